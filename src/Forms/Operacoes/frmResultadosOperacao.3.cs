@@ -1,0 +1,643 @@
+using LanveVio.Models;
+using LanveVio.Models.Modules;
+using LanveVio.Models.Modules.Sensoriamento;
+using LanveVio.Models.Operadores;
+using LanveVio.Operations.DataTransfer.Log;
+using LanveVio.Operations.DataTransfer.Log.Json;
+using LanveVio.Operations.DataTransfer.Log.Sensoriamento;
+using LanveVio.TypingsExtensions;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Http;
+using System.Windows.Forms;
+using Formatting = Newtonsoft.Json.Formatting;
+
+namespace LanveVio.Forms.Operacoes
+{
+    public partial class frmResultadosOperacao : Form
+    {
+        /// <summary>
+        /// Builds every chart on this screen from the log lists already loaded, so they must be
+        /// filled before this runs. Every chart shares the same X labels taken from LogsOperacao,
+        /// one per operation log, so a series is aligned with the labels only when it has one value
+        /// per operation log.
+        /// </summary>
+        private void InicializarGraficos()
+        {
+            // Preparar os labels do eixo X
+            List<string> labelsX = LogsOperacao.Select(x => x.Momento.ToString()).ToList();
+
+            // Gráfico de Dados Gerais
+            graficoMovGeral = new GraficoInterativoModel(
+                chart: chartMovGeral,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // The first series reads LogsOperacao, but the wheel series below read
+                        // LogsMovimentacao filtered by Rodando. If some movement logs are not
+                        // Rodando, those series come out shorter than the label list, and their
+                        // points shift against the timestamps instead of matching them by time.
+                        Titulo = "RPM SP",
+                        Valores = LogsOperacao.Select(x => (double)x.MovGeral.RPM_SP).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "EF SP",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_SP).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "EF Roda",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Roda).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "EF Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Motor).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "EF km/h",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Km_h).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET SP",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_SP).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET Roda",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Roda).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Motor).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET km/h",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Km_h).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT SP",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_SP).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT Roda",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Roda).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Motor).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT km/h",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Km_h).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF SP",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_SP).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF Roda",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Roda).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Motor).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF km/h",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Km_h).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    }
+                },
+                altura: 11
+            );
+
+            // Gráfico de Movimentação - Temperatura
+            graficoMovTemperatura = new GraficoInterativoModel(
+                chart: chartMovTemperatura,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // Every temperature series applies the same Rodando filter, so all of them
+                        // have the same length and stay aligned with one another. Whether they
+                        // also line up with the shared X labels depends on how many movement logs
+                        // pass the filter.
+                        Titulo = "EF Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Motor_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Motor_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Motor_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF Motor",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Motor_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "EF Driver",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Driver_Temp).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "ET Driver",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Driver_Temp).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DT Driver",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Driver_Temp).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "DF Driver",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Driver_Temp).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    }
+                },
+                altura: 11
+            );
+
+            // Gráfico de Movimentação - Tensão
+            graficoMovAlimentacao = new GraficoInterativoModel(
+                chart: chartMovTensao,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // The series here run in groups of four wheels (EF, ET, DT, DF), one group
+                        // each for voltage, current, battery current, power and PWM percent. Only
+                        // the battery current and power groups start visible, which keeps this
+                        // dense chart readable when it first opens.
+                        Titulo = "V EF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Voltage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V ET",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Voltage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V DT",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Voltage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V DF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Voltage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AM EF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Amperage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AM ET",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Amperage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AM DT",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Amperage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AM DF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Amperage).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AB EF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Amp_Bateria).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AB ET",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Amp_Bateria).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AB DT",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Amp_Bateria).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "AB DF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Amp_Bateria).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "W EF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Watt).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "W ET",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Watt).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "W DT",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Watt).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "W DF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Watt).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "% EF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_PWM_Porcent).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "% ET",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_PWM_Porcent).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "% DT",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_PWM_Porcent).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "% DF",
+                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_PWM_Porcent).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                },
+                altura: 11
+            );
+
+            // Gráfico de Atuadores
+            graficoAtu = new GraficoInterativoModel(
+                chart: chartAtuador,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // The actuator series read LogsAtuador with no filter, so they line up
+                        // with the X labels only when that list has one entry per operation log.
+                        // The casts to double are needed because the series model takes a list of
+                        // double.
+                        Titulo = "Pressão SP",
+                        Valores = LogsAtuador.Select(x => (double)x.PressaoSP).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "Pressão",
+                        Valores = LogsAtuador.Select(x => (double)x.PressaoBar).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "Potência",
+                        Valores = LogsAtuador.Select(x => x.Bomba_PWM).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "Volume",
+                        Valores = LogsAtuador.Select(x => (double)x.VolumeAplicado).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "Reservatório",
+                        Valores = LogsAtuador.Select(x => (double)x.VolumeReservatorio).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "Vazão",
+                        Valores = LogsAtuador.Select(x => (double)x.VazaoLMin).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    }
+                },
+                altura: 11
+            );
+
+            // Gráfico de Sensoriamento
+            graficoSen = new GraficoInterativoModel(
+                chart: chartSensoriamento,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // Each rail is read through a nested object (v_3v3, v_5v0 and so on), so
+                        // one log missing that object throws here and stops the whole chart setup.
+                        // The lower-voltage rails start hidden and the 12, 24 and 36 V rails start
+                        // visible.
+                        Titulo = "V 3v3",
+                        Valores = LogsSensoriamento.Select(x => x.v_3v3.VOLTAGE).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 3v3",
+                        Valores = LogsSensoriamento.Select(x => x.v_3v3.CURRENT).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V 5v0",
+                        Valores = LogsSensoriamento.Select(x => x.v_5v0.VOLTAGE).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 5v0",
+                        Valores = LogsSensoriamento.Select(x => x.v_5v0.CURRENT).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V 7v2",
+                        Valores = LogsSensoriamento.Select(x => x.v_7v2.VOLTAGE).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 7v2",
+                        Valores = LogsSensoriamento.Select(x => x.v_7v2.CURRENT).ToList(),
+                        Visivel = false, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V 12v",
+                        Valores = LogsSensoriamento.Select(x => x.v_12v.VOLTAGE).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 12v",
+                        Valores = LogsSensoriamento.Select(x => x.v_12v.CURRENT).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V 24v",
+                        Valores = LogsSensoriamento.Select(x => x.v_24v.VOLTAGE).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 24v",
+                        Valores = LogsSensoriamento.Select(x => x.v_24v.CURRENT).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "V 36v",
+                        Valores = LogsSensoriamento.Select(x => x.v_36v.VOLTAGE).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = "A 36v",
+                        Valores = LogsSensoriamento.Select(x => x.v_36v.CURRENT).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    }
+                },
+                altura: 11
+            );
+
+            // Gráfico de Dados Operacionais
+            graficoCpu = new GraficoInterativoModel(
+                chart: chartCpu,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel { Titulo = "CPU %", Valores = LogsOperacao.Select(x => x.CPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "GPU %", Valores = LogsOperacao.Select(x => x.GPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "HDD %", Valores = LogsOperacao.Select(x => x.DiskUsage).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "RAM %", Valores = LogsOperacao.Select(x => x.RAM_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "CPU Temp", Valores = LogsOperacao.Select(x => x.CPU_Temp).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "GPU Temp", Valores = LogsOperacao.Select(x => x.GPU_Temp).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads Ativas", Valores = LogsOperacao.Select(x => x.ThreadsAtivas).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads de Trabalho %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Work).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads de Portas %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Port).ToList(), Visivel = true, MostrarValor = true },
+                },
+                altura: 11
+            );
+
+            // Preparar exclusivo para o gráfico de ervas
+            Dictionary<DateTime, Dictionary<string, int>> agrupamento = new Dictionary<DateTime, Dictionary<string, int>>();
+            // Sums the weed counts per timestamp first, so that every weed series can be built
+            // later with one value per distinct Momento.
+            foreach (OperacaoSensoriamentoLogModel log in LogsOperacao)
+            {
+                // Checks for the key with Any over the whole dictionary, which costs a full scan
+                // for each log. Two logs with the same Momento share one bucket, so their counts
+                // add up instead of creating a second entry.
+                if (!agrupamento.Any(x => x.Key == log.Momento))
+                {
+                    // A timestamp gets a bucket even when no weeds were found at it. That keeps
+                    // every moment in the output, and the series then show a zero there rather
+                    // than skipping the point.
+                    agrupamento.Add(log.Momento, new Dictionary<string, int>());
+                }
+                // ErvasIdentificadas holds several dictionaries for each log, one per detection
+                // batch, and this loop merges all of them into the timestamp's bucket.
+                foreach (Dictionary<string, int> erva in log.Atuador.ErvasIdentificadas)
+                {
+                    // An empty batch contributes nothing; this check only skips the inner loop.
+                    if (erva.Any())
+                    {
+                        // Example: batches {A:2} and {A:1, B:4} at the same moment end as {A:3,
+                        // B:4} in that moment's bucket.
+                        foreach (KeyValuePair<string, int> ervaDetectada in erva)
+                        {
+                            // Caso não tenha adiciona e se tiver soma
+                            if (!agrupamento[log.Momento].ContainsKey(ervaDetectada.Key))
+                            {
+                                // The first time a weed appears at a timestamp, its count is
+                                // stored as it stands.
+                                agrupamento[log.Momento].Add(ervaDetectada.Key, ervaDetectada.Value);
+                            }
+                            else
+                            {
+                                // Later appearances add to the existing count. The value is an
+                                // int, so a very large total would overflow without being checked.
+                                agrupamento[log.Momento][ervaDetectada.Key] += ervaDetectada.Value;
+                            }
+                        }
+                    }
+                }
+            }
+            // Gráfico de Ervas
+            List<string> ervasProcuradas = LogsOperacao.SelectMany(x => x.Atuador.ErvasIdentificadas).SelectMany(e => e.Keys).Distinct().ToList();
+            // Each distinct weed name becomes its own series. The names come from every log, so a
+            // weed seen only once still gets a full-length series.
+            graficoErvas = new GraficoInterativoModel(
+                chart: chartErvas,
+                labelsX: labelsX,
+                series: new List<GraficoInterativoSerieModel>(
+                    ervasProcuradas.Select(
+                        erva => new GraficoInterativoSerieModel()
+                        {
+                            Titulo = erva,
+                            Valores = agrupamento.Values.Select(x =>
+                            {
+                                // A bucket that lacks this weed gives 0. Because of that, every
+                                // weed series has one point per distinct Momento, in the order the
+                                // keys were first added. When timestamps repeat, that count is
+                                // smaller than the number of X labels.
+                                return x.ContainsKey(erva) ? (double)x[erva] : 0;
+                            }).ToList(),
+                            Visivel = true,
+                            MostrarValor = true
+                        }
+                    ).ToList()
+                ),
+                altura: 11
+            )
+            {
+                // Set through the object initializer, so the title is assigned after the
+                // constructor has already run.
+                Titulo = "Ervas Identificadas"
+            };
+
+            // Gráfico de Uso das Workers Câmera
+            List<GraficoInterativoSerieModel> seriesCam = new List<GraficoInterativoSerieModel>();
+            // LogsCam_Solo holds one list of samples for each soil camera worker, and each of
+            // those lists adds two series to the chart.
+            foreach (List<CameraWorkerItemModel> log in LogsCam_Solo)
+            {
+                // IndexOf looks up the list by equality, so the label numbers start at 1 and
+                // follow the list order, for example "Solo 1" and "Solo 2". If the same list
+                // instance appears twice, both copies get the first one's number.
+                string solo = "Solo " + (LogsCam_Solo.IndexOf(log) + 1).ToString();
+                // Each camera worker's series have as many points as that worker's own samples.
+                // Nothing here aligns them to the operation timestamps used for the X labels.
+                seriesCam.AddRange(new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = solo + " RAM %",
+                        Valores = log.Select(x => x.RAM_Usage_Percent).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = solo + " CPU Temp",
+                        Valores = log.Select(x => x.CPU_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    }
+                });
+            }
+            // The path camera series are added only if at least one sample is non-null. The
+            // selects below still read every element, so a null entry mixed in with valid ones
+            // throws.
+            if (LogsCam_Caminho.Any(x => x != null))
+            {
+                // The variable name is reused from the soil loop, but here it holds the fixed
+                // label "Caminho".
+                string solo = "Caminho";
+                seriesCam.AddRange(new List<GraficoInterativoSerieModel>
+                {
+                    new GraficoInterativoSerieModel
+                    {
+                        // Uses the same RAM and CPU temperature pair as the soil workers, so all
+                        // the series on the camera chart follow one naming pattern.
+                        Titulo = solo + " RAM %",
+                        Valores = LogsCam_Caminho.Select(x => x.RAM_Usage_Percent).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    },
+                    new GraficoInterativoSerieModel
+                    {
+                        Titulo = solo + " CPU Temp",
+                        Valores = LogsCam_Caminho.Select(x => x.CPU_Temp).ToList(),
+                        Visivel = true, MostrarValor = true,
+                    }
+                });
+            }
+            // The camera chart can end up with no series at all, when there are no soil logs and
+            // no path samples. The chart is still built in that case.
+            graficoCameras = new GraficoInterativoModel(
+                chart: chartCameras,
+                labelsX: labelsX,
+                series: seriesCam,
+                altura: 11
+            );
+        }
+    }
+}

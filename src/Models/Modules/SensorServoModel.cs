@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanveVio.Services;
+
+namespace LanveVio.Models.Modules
+{
+    /// <summary>
+    /// Describes a servo output and builds its configuration and angle command payloads.
+    /// </summary>
+    public class SensorServoModel
+    {
+        public string ID { get; set; }
+        public int ID_Num { get; set; }
+        public string Descricao { get; set; }
+        public Enums.S_Code Componente { get; set; }
+        public List<FuncoesPinout> Funcoes { get; set; }
+        public bool Incremental { get; set; }
+        public bool Controlar { get; set; }
+        public bool Mandatorio { get; set; }
+        public bool Liberado
+        {
+            get
+            {
+                // A non-mandatory servo is always released; a mandatory one needs Controlar and
+                // Inicializado both true.
+                return Mandatorio ? (Controlar && Inicializado) : true;
+            }
+        }
+        public int _AnguloControle { get; set; }
+        public bool Inicializado { get; set; }
+        public DateTime UltimaLeitura
+        {
+            get
+            {
+                var UltimaLeitura = ValoresLeituras.OrderByDescending(x => x.atual.lidoEm).FirstOrDefault()?.atual?.lidoEm;
+                return UltimaLeitura ?? DateTime.MinValue;
+            }
+        }
+        public List<SensorValoresLeituraModel> ValoresLeituras { get; set; } = new List<SensorValoresLeituraModel>();
+        public (CanMessagePosicaoDados pos, byte[] dlc) ProtocoloConfiguracao(PinoutDataModel pinout, bool conectar)
+        {
+            // Only the first pin matching this ID is used.
+            PinoutModel pin = pinout.Pinos.FirstOrDefault(p => p.ComponenteID == this.ID);
+
+            // Five bytes: component, connect flag, incremental flag, bus, pin. Without a matching
+            // pin, the controller bus and the invalid-pin marker are sent.
+            List<byte> dados = new List<byte>()
+            {
+                (byte)Componente,
+                (byte)(conectar ? 0x01 : 0x00),
+                (byte)(Incremental ? 0x01 : 0x00),
+                (byte)(pin?.Barramento ?? TiposBarramentos.CONTROLADOR),
+                (byte)(pin != null ? pin.Pino : PinoutUtils.PINO_INVALIDO)
+            };
+            return (CanMessagePosicaoDados.Config1, dados.ToArray());
+        }
+        public (int id, CanMessagePosicaoDados pos, byte[] dlc) ProtocoloComando()
+        {
+            // The angle is cast to one byte, so only 0 to 255 fit; 300 would go out as 44.
+            List<byte> dados = new List<byte>() { (byte)_AnguloControle };
+            return (ID_Num, CanMessagePosicaoDados.Command1, dados.ToArray());
+        }
+    };
+}

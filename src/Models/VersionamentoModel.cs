@@ -1,0 +1,9 @@
+namespace LanveVio.Models
+{
+    /// <summary>
+    /// Model with no members.
+    /// </summary>
+    internal class VersionamentoModel
+    {
+    }
+}

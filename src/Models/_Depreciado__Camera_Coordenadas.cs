@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LanveVio.Models
+{
+    public class CameraCoordenadasModel
+    {
+        public List<CameraCoordenadasFrameModel> frames { get; set; }
+    }
+
+    /// <summary>
+    /// One frame of detections, with the device data attached.
+    /// </summary>
+    public class CameraCoordenadasFrameModel
+    {
+
+        public double timestamp { get; set; }
+        public double x_max { get; set; }
+        public double y_max { get; set; }
+        public OAKCameraModel device_data { get; set; } = new OAKCameraModel();
+        public CameraCoordenadasObjetoModel[] objetos { get; set; } = new List<CameraCoordenadasObjetoModel>().ToArray();
+
+        /// <summary>
+        /// The objects array is copied, but the objects in it are shared with the original. A null
+        /// objetos throws here.
+        /// </summary>
+        public CameraCoordenadasFrameModel Clone()
+        {
+            return new CameraCoordenadasFrameModel
+            {
+                timestamp = this.timestamp,
+                x_max = this.x_max,
+                y_max = this.y_max,
+                objetos = this.objetos.ToArray(),
+                device_data = this.device_data != null ? this.device_data.Clone() : null
+            };
+        }
+    }
+
+
+    public class CameraCoordenadasObjetoModel
+    {
+        public int id { get; set; }
+        public string descricao { get; set; }
+        public int x { get; set; }
+        public int y { get; set; }
+        public int altura { get; set; }
+        public int largura { get; set; }
+        public double confianca { get; set; }
+    }
+}

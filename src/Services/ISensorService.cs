@@ -1,0 +1,7 @@
+using LanveVio.Models;
+using LanveVio.Models.Enums;
+using LanveVio.Models.Modules;
+
+namespace LanveVio.Services
+{
+}
