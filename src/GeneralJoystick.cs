@@ -1,10 +1,10 @@
 using LanveVio.Comum;
 using LanveVio.Forms.IHM;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
-using LanveVio.Models.Services;
+using LanveVio.Services;
 using LanveVio.Services;
 using SharpDX.DirectInput;
 using System;

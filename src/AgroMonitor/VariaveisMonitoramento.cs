@@ -1,7 +1,5 @@
-using LanveVio.Interfaces;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
-using LanveVio.Repositories;
+using static LanveVio.Models.Enums;
 using LanveVio.Services;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
@@ -9,9 +7,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using System.Windows.Forms;
-using static LanveVio.Models.LoRaCarbonData;
 
 namespace AgroMonitor
 {

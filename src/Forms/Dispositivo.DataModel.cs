@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using LanveVio.Models.Modules;
 
 namespace LanveVio.Forms

@@ -1,7 +1,6 @@
 using LanveVio.Comum;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
-using LanveVio.Models.Extensions;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Properties;
 using LanveVio.Services;

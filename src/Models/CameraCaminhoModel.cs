@@ -1,23 +1,15 @@
-using LanveVio.Functions;
-using LanveVio.Servers.WebSoquete;
 using LanveVio.Services;
-using LanveVio.Servers.MQTT_new;
-using Microsoft.Kinect;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
-using MQTTnet;
-using MQTTnet.Formatter;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Net.Http;
-using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static LanveVio.Enums;
+using static LanveVio.Models.Enums;
 using static LanveVio.Models.CameraDeepLabV3PlusModel;
-using static LanveVio.Servers.CAN.CAN_DADOS;
 using Point = System.Drawing.Point;
 
 namespace LanveVio.Models

@@ -1,17 +1,12 @@
-using LanveVio.CustomControl;
-using LanveVio.Servers.WebSoquete;
 using LanveVio.Services;
-using LanveVio.Servers.MQTT_new;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using OpenTK.Platform;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static LanveVio.CustomControl.UCWeedCamSolo;
 
 
 namespace LanveVio.Models

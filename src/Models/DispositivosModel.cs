@@ -1,12 +1,10 @@
-using LanveVio.Services.CAN;
 using LanveVio.Services.Operadores;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LanveVio.Enums;
-using static LanveVio.Services.CAN.CAN;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

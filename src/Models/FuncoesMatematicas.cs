@@ -1,5 +1,4 @@
 using LanveVio.Models;
-using Microsoft.Kinect;
 using SharpDX.DirectInput;
 using System;
 using System.Collections.Generic;

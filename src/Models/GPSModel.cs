@@ -1,10 +1,9 @@
-using LanveVio.Functions;
 using LanveVio.Services;
 using System;
 using System.Collections.Generic;
-using static LanveVio.Enums;
-using static LanveVio.Functions.FuncoesMatematicas;
-using static LanveVio.Services.Variaveis;
+using static LanveVio.Models.Enums;
+using static LanveVio.Models.FuncoesMatematicas;
+using static LanveVio.Models.Variaveis;
 
 namespace LanveVio.Models
 {

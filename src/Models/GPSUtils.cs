@@ -1,5 +1,4 @@
 using LanveVio.Models;
-using LanveVio.Servidores;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,4 @@
 using AForge.Video.DirectShow;
-using MQTTnet;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Drawing;

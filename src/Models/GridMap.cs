@@ -1,4 +1,3 @@
-using LanveVio.Functions;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Drawing;

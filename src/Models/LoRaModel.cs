@@ -1,5 +1,4 @@
 using LanveVio.Services;
-using LanveVio.Views.Componentes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

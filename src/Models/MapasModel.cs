@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Linq;
 using Newtonsoft.Json;
 using LanveVio.Services;
-using static Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,6 +1,6 @@
 using LanveVio.Services;
 using System;
-using static Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

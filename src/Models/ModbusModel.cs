@@ -1,4 +1,3 @@
-using LanveVio.Services.Drivers;
 using LanveVio.Services.Operadores;
 using System;
 using static LanveVio.Models.Enums;

@@ -1,6 +1,5 @@
 using LanveVio.Models.Operacoes;
 using LanveVio.Services;
-using MQTTnet.Packets;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using LanveVio.Models.Arquivos;
 using System.Collections.Generic;
 using static LanveVio.Models.Enums;
 

@@ -11,8 +11,7 @@ using LanveVio.Forms.Operacoes;
 using LanveVio.Models.Operadores;
 using LanveVio.Services;
 using LanveVio.Services.Operadores;
-using MQTTnet;
-using static MqttService;
+using static LanveVio.Services.MqttService;
 using LanveVio.Models.Operacoes;
 using LanveVio.Models.Modules;
 using LanveVio.Comum;
@@ -533,7 +532,7 @@ namespace LanveVio.Models
 
             this.Controle.Angulo = 0;
             this.Controle.PercentualVelocidadeSP = 0;
-            this.Controle.TiposControle.ForEach(x => x.UltimaDirecao = LanveVio.Enums.Direcao.Parado);
+            this.Controle.TiposControle.ForEach(x => x.UltimaDirecao = LanveVio.Models.Enums.Direcao.Parado);
             this.Controle.TipoMovimento = Enums.TipoMovimentoDirecional.RodasDianteiras;
             this.GPSTrajetoria = new List<GPSModel>();
             this.Controle.BicosAtuados.ForEach(x => x.ComandoAtuar = false);

@@ -1,4 +1,4 @@
-using static LanveVio.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LanveVio.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Services;
 
 namespace LanveVio.Models
@@ -136,6 +136,44 @@ namespace LanveVio.Models
         }
 
 
+    }
+    /// <summary>
+    /// Snapshot of the drive and steering side of an operation.
+    /// </summary>
+    public class OperacaoSensoriamentoLogMvdModel
+    {
+        public double VelocidadeMedia { get; set; } = 0;
+        public double RPMMedio { get; set; } = 0;
+        public double TempoMovimentoSegs { get; set; } = 0;
+        /// <summary>
+        /// Converts the seconds into a DateTime counted from year 1 so it can be shown as a time of
+        /// day; 3725 seconds reads as 01:02:05, and a run past 24 hours wraps into the day part.
+        /// </summary>
+        public DateTime TempoMovimento => (new DateTime()).AddSeconds(TempoMovimentoSegs);
+        /// <summary>
+        /// The tuple is copied on assignment, but its status list is a reference, so Clone shares
+        /// these lists with the source.
+        /// </summary>
+        public (bool Ok, List<string> Status) Dir_Status { get; set; }
+        public (bool Ok, List<string> Status) MovEsq_Status { get; set; }
+        public (bool Ok, List<string> Status) MovDir_Status { get; set; }
+        public double DistanciaPercorridaParcial { get; set; } = 0;
+        public double DistanciaPercorridaTotal { get; set; } = 0;
+
+        public OperacaoSensoriamentoLogMvdModel Clone()
+        {
+            return new OperacaoSensoriamentoLogMvdModel
+            {
+                VelocidadeMedia = VelocidadeMedia,
+                RPMMedio = RPMMedio,
+                TempoMovimentoSegs = TempoMovimentoSegs,
+                Dir_Status = Dir_Status,
+                MovEsq_Status = MovEsq_Status,
+                MovDir_Status = MovDir_Status,
+                DistanciaPercorridaParcial = DistanciaPercorridaParcial,
+                DistanciaPercorridaTotal = DistanciaPercorridaTotal,
+            };
+        }
     }
     public class OperacaoSensoriamentoLogMovModel
     {

@@ -278,42 +278,4 @@ namespace LanveVio.Models
             };
         }
     }
-
-    /// <summary>
-    /// IMU part of the snapshot. Temperature, pressure and altitude are never filled by
-    /// AtualizarDados and keep their defaults.
-    /// </summary>
-    public class OperacaoSensoriamentoLogImuModel
-    {
-        public bool Iniciado { get; set; }
-
-        public double InclinacaoLateral { get; set; }
-
-        public double InclinacaoFrontal { get; set; }
-
-        public double Rotacao { get; set; }
-
-        public double RotacaoCorrigida { get; set; }
-
-        public double Temperatura { get; set; }
-
-        public double Pressao { get; set; }
-
-        public double Altitude { get; set; }
-
-        public OperacaoSensoriamentoLogImuModel Clone()
-        {
-            return new OperacaoSensoriamentoLogImuModel
-            {
-                Iniciado = this.Iniciado,
-                InclinacaoLateral = this.InclinacaoLateral,
-                InclinacaoFrontal = this.InclinacaoFrontal,
-                Rotacao = this.Rotacao,
-                RotacaoCorrigida = this.RotacaoCorrigida,
-                Temperatura = this.Temperatura,
-                Pressao = this.Pressao,
-                Altitude = this.Altitude,
-            };
-        }
-    }
 }

@@ -1,9 +1,8 @@
 using LanveVio.Services;
-using Microsoft.Kinect.Fusion;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LanveVio.Enums;
+using static LanveVio.Models.Enums;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
 
 namespace LanveVio.Models

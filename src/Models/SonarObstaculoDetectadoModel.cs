@@ -1,4 +1,3 @@
-using LanveVio.Views;
 using System;
 
 namespace LanveVio.Models {

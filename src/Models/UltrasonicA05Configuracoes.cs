@@ -1,7 +1,7 @@
-using LanveVio.Enums;
+using static LanveVio.Models.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using static LanveVio.Enums.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,4 +1,4 @@
-using LanveVio.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,4 +1,4 @@
-using LanveVio.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Services;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using LanveVio.Services;
-using static LanveVio.Enums.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,7 +1,6 @@
 using LanveVio.Models.Modules;
 using LanveVio.Services;
-using LanveVio.Services.Operacoes;
-using Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

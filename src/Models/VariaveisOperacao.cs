@@ -1,14 +1,7 @@
 using LanveVio.Models.Modules;
 using LanveVio.Services;
-using LanveVio.Services.MedidoresDensidade;
-using LanveVio.Services.MedidoresPotencial;
-using LanveVio.Services.MedidorFluxo;
-using LanveVio.Services.MedidorTensao;
-using LanveVio.Services.Operacoes;
 using LanveVio.Services.Operadores;
-using LanveVio.Services.Rotas;
-using LanveVio.Services.Sinaleiro;
-using Enums;
+using static LanveVio.Models.Enums;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,14 +1,13 @@
 using AForge.Video.DirectShow;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System.Collections.Generic;
 using System.Management; // Necessário adicionar o pacote System.Management ao projeto
-using LanveVio.Models.Enums.Custom;
 using System.Diagnostics;
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using MqttService;
+using static LanveVio.Services.MqttService;
 
 namespace LanveVio.Services
 {

@@ -1,4 +1,4 @@
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 
 namespace LanveVio.Services

@@ -1,6 +1,5 @@
-using LanveVio.Ferramentas;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using System;
@@ -12,7 +12,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using static LanveVio.Models.KinectServiceModel;
 
 namespace LanveVio.Services
 {

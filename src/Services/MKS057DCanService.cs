@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections.Generic;
 using LanveVio.Comum;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using System.Threading.Tasks;
 

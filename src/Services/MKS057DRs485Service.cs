@@ -1,5 +1,3 @@
-using LanveVio.Items;
-using LanveVio.Controles;
 
 using System;
 using System.Collections;
@@ -10,10 +8,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using Timer = LanveVio.Models.AsyncTaskTimerModel;
-using LanveVio.Removiveis;
 using System.Runtime.ConstrainedExecution;
 
 namespace LanveVio.Services

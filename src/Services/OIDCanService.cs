@@ -1,7 +1,7 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
-using CanManager;
+using static LanveVio.Services.CanManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System.Linq;
 using System.Threading.Tasks;
 

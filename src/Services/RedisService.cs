@@ -1,4 +1,4 @@
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Operadores;
 using LanveVio.Services.Operadores;
 using Newtonsoft.Json;

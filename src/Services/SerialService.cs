@@ -2,7 +2,7 @@ using System.IO.Ports;
 
 using LanveVio.Forms;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Services.Operadores;
 

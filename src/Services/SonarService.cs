@@ -1,4 +1,4 @@
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models;
 using System;
 using System.Collections.Generic;

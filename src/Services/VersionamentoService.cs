@@ -1,6 +1,6 @@
-using LanveVio.Forms.frmInstancial;
+using static LanveVio.Forms.frmInstancial;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

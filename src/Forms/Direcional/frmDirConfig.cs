@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using LanveVio.Comum;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Services;
 

@@ -7,15 +7,12 @@ using System.Windows.Forms;
 using AForge.Video;
 using AForge.Video.DirectShow;
 using LanveVio.Comum;
-using LanveVio.Forms.Acesso;
 using LanveVio.Models;
 using LanveVio.Models.Components;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
-using LanveVio.Models.Operations;
 using LanveVio.Properties;
 using LanveVio.Services;
-using LanveVio.Services.Atuadores;
 using LanveVio.Services.Operadores;
 using Image = System.Drawing.Image;
 

@@ -1,7 +1,7 @@
 using LanveVio.Forms.IHM;
 using LanveVio.Models;
 using LanveVio.Models.Components;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,6 @@
 using LanveVio.Comum;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
 using LanveVio.Properties;

@@ -1,10 +1,9 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
 using LanveVio.Properties;
 using LanveVio.Services;
-using Microsoft.Kinect;
 using Newtonsoft.Json;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
@@ -136,7 +135,7 @@ namespace LanveVio.Forms.Operacoes
                 // throws here before any view is touched.
                 GPSService.UltimaLeitura = LogsOperacao.FirstOrDefault().Gps;
 
-                (bool sucesso, List<string> ruas) = Variaveis.OperacaoEmAndamento.CarregarParametrizacaoOperacao(path: ofd.FileName.Replace("data.lgop", "operacao.opr"));
+                (bool sucesso, List<string> ruas) = Variaveis.OperacaoEmAndamento.CarregarParametrizacaoOperacao(pnlMapa, null, opPath: ofd.FileName.Replace("data.lgop", "operacao.opr"));
 
                 // Only the first GPS sample is loaded as the latest reading, so the
                 // parametrization load sees the run's start position; waiting for the GPS service

@@ -1,11 +1,6 @@
 using LanveVio.Models;
 using LanveVio.Models.Modules;
-using LanveVio.Models.Modules.Sensoriamento;
 using LanveVio.Models.Operadores;
-using LanveVio.Operations.DataTransfer.Log;
-using LanveVio.Operations.DataTransfer.Log.Json;
-using LanveVio.Operations.DataTransfer.Log.Sensoriamento;
-using LanveVio.TypingsExtensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -34,9 +29,9 @@ namespace LanveVio.Forms.Operacoes
 
             // Gráfico de Dados Gerais
             graficoMovGeral = new GraficoInterativoModel(
-                chart: chartMovGeral,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartMovGeral,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel
                     {
@@ -145,14 +140,14 @@ namespace LanveVio.Forms.Operacoes
                         Visivel = false, MostrarValor = true,
                     }
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Gráfico de Movimentação - Temperatura
             graficoMovTemperatura = new GraficoInterativoModel(
-                chart: chartMovTemperatura,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartMovTemperatura,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel
                     {
@@ -207,14 +202,14 @@ namespace LanveVio.Forms.Operacoes
                         Visivel = false, MostrarValor = true,
                     }
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Gráfico de Movimentação - Tensão
             graficoMovAlimentacao = new GraficoInterativoModel(
-                chart: chartMovTensao,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartMovTensao,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel
                     {
@@ -341,14 +336,14 @@ namespace LanveVio.Forms.Operacoes
                         Visivel = false, MostrarValor = true,
                     },
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Gráfico de Atuadores
             graficoAtu = new GraficoInterativoModel(
-                chart: chartAtuador,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartAtuador,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel
                     {
@@ -391,14 +386,14 @@ namespace LanveVio.Forms.Operacoes
                         Visivel = true, MostrarValor = true,
                     }
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Gráfico de Sensoriamento
             graficoSen = new GraficoInterativoModel(
-                chart: chartSensoriamento,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartSensoriamento,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel
                     {
@@ -477,14 +472,14 @@ namespace LanveVio.Forms.Operacoes
                         Visivel = true, MostrarValor = true,
                     }
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Gráfico de Dados Operacionais
             graficoCpu = new GraficoInterativoModel(
-                chart: chartCpu,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>
+                _chart: chartCpu,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>
                 {
                     new GraficoInterativoSerieModel { Titulo = "CPU %", Valores = LogsOperacao.Select(x => x.CPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
                     new GraficoInterativoSerieModel { Titulo = "GPU %", Valores = LogsOperacao.Select(x => x.GPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
@@ -496,7 +491,7 @@ namespace LanveVio.Forms.Operacoes
                     new GraficoInterativoSerieModel { Titulo = "Threads de Trabalho %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Work).ToList(), Visivel = true, MostrarValor = true },
                     new GraficoInterativoSerieModel { Titulo = "Threads de Portas %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Port).ToList(), Visivel = true, MostrarValor = true },
                 },
-                altura: 11
+                qtdLogs: 11
             );
 
             // Preparar exclusivo para o gráfico de ervas
@@ -548,9 +543,9 @@ namespace LanveVio.Forms.Operacoes
             // Each distinct weed name becomes its own series. The names come from every log, so a
             // weed seen only once still gets a full-length series.
             graficoErvas = new GraficoInterativoModel(
-                chart: chartErvas,
-                labelsX: labelsX,
-                series: new List<GraficoInterativoSerieModel>(
+                _chart: chartErvas,
+                _momentos: labelsX,
+                _series: new List<GraficoInterativoSerieModel>(
                     ervasProcuradas.Select(
                         erva => new GraficoInterativoSerieModel()
                         {
@@ -568,7 +563,7 @@ namespace LanveVio.Forms.Operacoes
                         }
                     ).ToList()
                 ),
-                altura: 11
+                qtdLogs: 11
             )
             {
                 // Set through the object initializer, so the title is assigned after the
@@ -633,10 +628,10 @@ namespace LanveVio.Forms.Operacoes
             // The camera chart can end up with no series at all, when there are no soil logs and
             // no path samples. The chart is still built in that case.
             graficoCameras = new GraficoInterativoModel(
-                chart: chartCameras,
-                labelsX: labelsX,
-                series: seriesCam,
-                altura: 11
+                _chart: chartCameras,
+                _momentos: labelsX,
+                _series: seriesCam,
+                qtdLogs: 11
             );
         }
     }

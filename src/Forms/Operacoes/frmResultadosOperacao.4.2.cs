@@ -1,7 +1,7 @@
 namespace LanveVio.Forms.Operacoes
 {
     using LanveVio.Models;
-    using LanveVio.Models.Enums;
+    using static LanveVio.Models.Enums;
     using LanveVio.Models.Modules;
     using LanveVio.Models.Operadores;
     using LanveVio.Properties;

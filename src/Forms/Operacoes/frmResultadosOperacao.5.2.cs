@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 
 namespace LanveVio.Forms.Operacoes

@@ -1,17 +1,10 @@
 namespace LanveVio.Forms.Operacoes
 {
-    using LanveVio.Core.Controller;
     using LanveVio.Services;
     using LanveVio.Models;
-    using System.Text.Json;
     using LanveVio.Models.Operadores;
-    using LanveVio.Core.Services.Calculator;
     using System.Drawing.Drawing2D;
-    using LanveVio.Core.Services;
-    using LanveVio.Core.Services.Render;
-    using LanveVio.Core.Services.Libraries;
     using LanveVio.Models.Modules;
-    using LanveVio.Core.Controllers;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -480,6 +473,52 @@ namespace LanveVio.Forms.Operacoes
         private Label label135;
         private ComboBox cmbMOV_Temperatura_Filtro;
         private Label label136;
+        private CheckBox chbDesenharCorredor;
+        private CheckBox chbSonarDeteccoes;
+        private DataGridView dtComandosAtu;
+        private DataGridView dtComandosDir;
+        private DataGridView dtComandosMov;
+        private Label label137;
+        private Label label138;
+        private Label label139;
+        private Label label140;
+        private Label label141;
+        private Label label142;
+        private Label label143;
+        private Label label144;
+        private Label lblDIR_Folga_DF;
+        private Label lblDIR_Folga_DT;
+        private Label lblDIR_Folga_EF;
+        private Label lblDIR_Folga_ET;
+        private Panel pnlSonarDeteccoes;
+        private Panel pnlTridimensional;
+        private TabPage tabComandos;
+        private TabPage tabFrontal;
+        private TabPage tabMPC;
+        private TabPage tabSonarDeteccoes;
+        private TabPage tabTopDown;
+        private TabPage tabTridimensional;
+        private TreeView tvwMPC;
+        private TextBox txtCamCaminhoErroAngular;
+        private TextBox txtCamCaminhoErroLateral;
+        private TextBox txtCamCaminhoStatusCarro;
+        private TextBox txtDIR_Folga_DF;
+        private TextBox txtDIR_Folga_DT;
+        private TextBox txtDIR_Folga_EF;
+        private TextBox txtDIR_Folga_ET;
+        private TextBox txtDistanciasLaterais;
+        private TextBox txtErroLateral;
+        private TextBox txtGPS_Correcao;
+        private TextBox txtGPS_DistanciaBase;
+        private TextBox txtSonarDecisao;
+        private TextBox txtSonarDistanciaObstaculo;
+        private TextBox txtSonarDistanciaParada;
+        private TextBox txtTempoCaminhandoRua;
+        private TextBox txtTempoDirecionando;
+        private TextBox txtTempoEntrandoRua;
+        private TextBox txtTempoManobrando;
+        private TextBox txtTempoParado;
+        private TextBox txtTempoSaindoRua;
 
         /// <summary>
         /// Position of the displayed moment within LogsOperacao, found by exact match on Momento.
@@ -498,78 +537,6 @@ namespace LanveVio.Forms.Operacoes
                 // one wins.
                 return LogsOperacao.IndexOf(LogsOperacao.FirstOrDefault(x => x.Momento == MomentoAtual));
             }
-        }
-
-        /// <summary>
-        /// Operation-level log entries for the loaded run. Their Momento values drive the timeline,
-        /// so the playback position is defined in terms of this list.
-        /// </summary>
-        private List<OperacaoSensoriamentoLogModel> LogsOperacao = new List<OperacaoSensoriamentoLogModel>();
-        /// <summary>
-        /// Per-source logs for the same run, kept as separate lists and filled independently.
-        /// Nothing here ties their indexes to LogsOperacao, so aligning them to the current moment
-        /// has to go through their own timestamps rather than a shared index.
-        /// </summary>
-        private List<DirSensoriamentoLogModel> LogsDirecional = new List<DirSensoriamentoLogModel>();
-        private List<MovSensoriamentoLogModel> LogsMovimentacao = new List<MovSensoriamentoLogModel>();
-        private List<AtuSensoriamentoLogModel> LogsAtuador = new List<AtuSensoriamentoLogModel>();
-        private List<SensoriamentoMensagemJsonModel> LogsSensoriamento = new List<SensoriamentoMensagemJsonModel>();
-        /// <summary>
-        /// One inner list per ground camera, matched by position with pathImagensSolo and
-        /// picsCamSolo. The three lists must grow and shrink together or a camera's frames get
-        /// shown with another camera's images or box.
-        /// </summary>
-        private List<List<CameraWorkerItemModel>> LogsCam_Solo = new List<List<CameraWorkerItemModel>>();
-        private List<string> pathImagensSolo = new List<string>();
-        private List<PictureBox> picsCamSolo = new List<PictureBox>();
-        /// <summary>
-        /// Only one path camera exists, so its frames are a flat list and its image folder a single
-        /// string rather than a per-camera collection.
-        /// </summary>
-        private List<CameraWorkerItemModel> LogsCam_Caminho = new List<CameraWorkerItemModel>();
-        private string pathImagensCaminho = "";
-        /// <summary>
-        /// Starts at the time the form is created, which matches no log entry, so idxMomentoAtual
-        /// is -1 until a run is loaded and the moment is set from the logs.
-        /// </summary>
-        private DateTime MomentoAtual = DateTime.Now;
-        private MapasModel Mapa = new MapasModel();
-        /// <summary>
-        /// Cursor into idxValoresFiltro for stepping through search results with the previous and
-        /// next buttons. It should be reset to 0 whenever idxValoresFiltro is rebuilt, so it never
-        /// points past the end of a shorter result list.
-        /// </summary>
-        private int idxMomentoFiltro = 0;
-        /// <summary>
-        /// Indexes of the log entries that matched the last peak search. An empty list means no
-        /// search is active or nothing matched, and stepping through it must be guarded in that
-        /// case.
-        /// </summary>
-        private List<int> idxValoresFiltro = new List<int>();
-        /// <summary>
-        /// Search modes shared by the filter combo boxes of the different charts. A mode is picked
-        /// by its text, so renaming an entry here also changes what the search logic has to compare
-        /// against.
-        /// </summary>
-        private string[] cmbItemsBuscaPor = new string[] { "Pico Máximo", "Pico Mínimo" };
-        private IContainer components = null;
-
-        /// <summary>
-        /// Turns on double buffering before any control is created, so replaying the run and
-        /// redrawing the maps and orientation panels does not flicker.
-        /// </summary>
-        public frmResultadosOperacao()
-        {
-            this.DoubleBuffered = true;
-            // These style flags only work as a group: UserPaint and AllPaintingInWmPaint make the
-            // form do all its own painting in WM_PAINT, and OptimizedDoubleBuffer then draws that
-            // painting off screen first. Dropping one of them brings back flicker during playback.
-            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer, true);
-
-            InitializeComponent();
-            // Must come after InitializeComponent, because the 3D view is set up inside panels
-            // that the designer code creates.
-            InitializeGLControl();
         }
     }
 }

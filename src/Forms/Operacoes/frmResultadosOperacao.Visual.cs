@@ -1,5 +1,5 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
 using System;

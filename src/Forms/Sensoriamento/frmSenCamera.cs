@@ -1,7 +1,5 @@
 using LanveVio.Models;
-using LanveVio.Printer;
 using LanveVio.Services;
-using Microsoft.Kinect;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
@@ -15,7 +13,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using static LanveVio.Models.Variaveis;
-using static Microsoft.Kinect.KinectSensor;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace LanveVio.Forms.Sensoriamento

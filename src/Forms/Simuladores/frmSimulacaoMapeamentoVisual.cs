@@ -1,6 +1,6 @@
 using LanveVio.Models;
 using LanveVio.Models.Operadores;
-using LanveVio.Models.Variaveis;
+using static LanveVio.Models.Variaveis;
 using LanveVio.Services;
 using LanveVio.Services.Operadores;
 using Newtonsoft.Json;

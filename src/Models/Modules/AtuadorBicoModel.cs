@@ -1,5 +1,4 @@
 using LanveVio.Services;
-using LanveVio.Views;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,9 +1,8 @@
 using LanveVio.Services;
-using LanveVio.Views;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LanveVio.Models.Modules.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models.Modules
 {

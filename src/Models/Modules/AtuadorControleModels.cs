@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using static LanveVio.Models.Modules.Enums;
+using static LanveVio.Models.Enums;
 using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;

@@ -2,7 +2,7 @@ namespace LanveVio.Models.Modules
 {
     using LanveVio.Comum;
     using LanveVio.Services;
-    using LanveVio.Services.CanManager;
+    using static LanveVio.Services.CanManager;
     using LanveVio.Services.Operadores;
     using Newtonsoft.Json;
     using System;
@@ -10,7 +10,7 @@ namespace LanveVio.Models.Modules
     using System.Linq;
     using System.Management;
     using System.Threading.Tasks;
-    using static LanveVio.Services.Enums;
+    using static LanveVio.Models.Enums;
     public class AtuadorModel : DispositivoBaseModel
     {
         #region Propriedades

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static LanveVio.Enums;
+using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models.Modules
 {

@@ -1,6 +1,5 @@
-using agApplication.backend.src.funcoes;
 using LanveVio.Models;
-using LanveVio.Models.Services;
+using LanveVio.Services;
 using LanveVio.Services;
 using System;
 using System.Collections.Generic;

@@ -1,14 +1,10 @@
 using LanveVio;
-using LanveVio.Criptografia;
 using LanveVio.Services;
-using LanveVio.Services.OIDCanService;
-using LanveVio.Services.OIDCanService.OidHandler;
-using MQTTnet.Protocol;
+using static LanveVio.Services.OIDCanService;
+using static LanveVio.Services.OIDCanService.OidHandler;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Serialization;
-using static LanveVio.Models.AlarmeServoModel;
 
 namespace LanveVio.Models.Modules
 {
@@ -202,7 +198,7 @@ namespace LanveVio.Models.Modules
             return Dados;
         }
 
-        public void EnviarComandoControle(LanveVio.Enums.Direcao DirecaoAtual)
+        public void EnviarComandoControle(LanveVio.Models.Enums.Direcao DirecaoAtual)
         {
             //Comanda
             bool enviaMovimentacao = Comandar && Inicializado;

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LanveVio.Services;
-using LanveVio.Services.CanManager;
+using static LanveVio.Services.CanManager;
 using LanveVio.Services.Operadores;
-using LanveVio.Models.Operacao;
 using LanveVio;
 using LanveVio.Models.Operadores;
 

@@ -1,5 +1,4 @@
 using System.Reflection.Emit;
-using System.Text.Json;
 using OpenTK.Graphics.ES30;
 
 namespace LanveVio.Models.Operadores

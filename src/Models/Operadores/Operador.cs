@@ -1,4 +1,3 @@
-using LanveVio.Models.ModelosJson.Operadores.StructWorkers;
 using LanveVio.Models.Operadores;
 
 namespace LanveVio.Models.Operadores
@@ -7,11 +6,6 @@ namespace LanveVio.Models.Operadores
     /// Code 1 is ScriptCarregado in every worker command enum, so a listener can recognise a loaded
     /// script before it knows the worker type.
     /// </summary>
-    public enum CameraWorkerCommandType
-    {
-        ScriptCarregado = 1
-    }
-
     public enum ManagerWorkerCommandType
     {
         ScriptCarregado = 1,

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 
 /// <summary>
 /// Snapshot of one ground analysis message, copyable and drawable onto the camera frame it came

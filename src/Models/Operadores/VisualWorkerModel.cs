@@ -1,7 +1,6 @@
 using LanveVio.Models.Operadores;
 using LanveVio.Services;
 using Microsoft.Web.WebView2.WinForms;
-using MQTTnet.Client;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

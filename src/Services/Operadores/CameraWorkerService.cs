@@ -1,5 +1,5 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using static LanveVio.Models.Operadores.OperadoresModels;
 using LanveVio.Models.Operadores;
 using Newtonsoft.Json;
-using static LanveVio.Models.Operadores.ScriptWorkerModel;
 
 namespace LanveVio.Services.Operadores
 {

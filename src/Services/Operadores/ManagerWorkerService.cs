@@ -1,7 +1,7 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Operadores;
-using LanveVio.Models.Variaveis;
+using static LanveVio.Models.Variaveis;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 using LanveVio.Models;
-using LanveVio.Models.Enums;
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
-using LanveVio.Models.Variaveis;
+using static LanveVio.Models.Variaveis;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;

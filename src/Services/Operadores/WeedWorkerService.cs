@@ -1,6 +1,6 @@
 using LanveVio.Models;
 using LanveVio.Models.Operadores;
-using LanveVio.Models.Variaveis;
+using static LanveVio.Models.Variaveis;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
