@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using System.Collections.Generic;
 using LanveVio.Models.Modules;
 

@@ -122,11 +122,11 @@ namespace LanveVio.Forms
                 // Dados
                 lbl.Text = id.Replace("AB", "Barramento ") + ": " + 
                     $"{codAlarmeSensor?.atual?.valor ?? 0}, " +
-                    $"{(tensaoSensor?.atual?.valor ?? -1).ToString("0.00")} {tensaoSensor?.unidade_medida}, " +
-                    $"{(correnteSensor?.atual?.valor ?? -1).ToString("0.00")} {correnteSensor?.unidade_medida}, " +
-                    $"{(potenciaSensor?.atual?.valor ?? -1).ToString("0.00")} {potenciaSensor?.unidade_medida}, " +
-                    $"{(temperaturaSensor?.atual?.valor ?? -1).ToString("0.00")} {temperaturaSensor?.unidade_medida}, " +
-                    $"{(energiaSensor?.atual?.valor ?? -1).ToString("0.00")} {energiaSensor?.unidade_medida}";
+                    $"{((dynamic)tensaoSensor?.atual?.valor ?? -1).ToString("0.00")} {tensaoSensor?.unidade_medida}, " +
+                    $"{((dynamic)correnteSensor?.atual?.valor ?? -1).ToString("0.00")} {correnteSensor?.unidade_medida}, " +
+                    $"{((dynamic)potenciaSensor?.atual?.valor ?? -1).ToString("0.00")} {potenciaSensor?.unidade_medida}, " +
+                    $"{((dynamic)temperaturaSensor?.atual?.valor ?? -1).ToString("0.00")} {temperaturaSensor?.unidade_medida}, " +
+                    $"{((dynamic)energiaSensor?.atual?.valor ?? -1).ToString("0.00")} {energiaSensor?.unidade_medida}";
 
                 // Status
                 lbl.ForeColor = Sensor.Inicializado ? Color.Green : Color.Red;

@@ -1,11 +1,20 @@
+using LanveVio.Forms.IHM;
+using LanveVio.Forms.Operacoes;
+using LanveVio.Forms.Sensoriamento;
+using LanveVio.Forms.Simuladores;
+using LanveVio.Models;
+using LanveVio.Services;
 using System;
 using System.Drawing;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace LanveVio.Forms
 {
     /// <summary>
-    /// Janela principal: estado da conexão, joystick em uso, progresso da atualização de arquivos.
+    /// Janela principal: inicia as rotinas do sistema, varre os dispositivos conectados, mostra o
+    /// quadro de cada um e abre as telas.
     /// </summary>
     public class frmPrincipal : Form
     {
@@ -13,6 +22,7 @@ namespace LanveVio.Forms
         public ComboBox cmbJoysticks = new ComboBox { Location = new Point(12, 36), Width = 220, DropDownStyle = ComboBoxStyle.DropDownList };
         public Label lblProgressoAtualizacao = new Label { Location = new Point(250, 12), AutoSize = true };
         public ProgressBar pgbAtualizacaoArquivos = new ProgressBar { Location = new Point(250, 36), Width = 340 };
+        private readonly Timer tmrVarredura = new Timer { Interval = 5000 };
 
         public frmPrincipal()
         {
@@ -20,6 +30,62 @@ namespace LanveVio.Forms
             ClientSize = new Size(620, 640);
             AutoScroll = true;
             Controls.AddRange(new Control[] { lblStatusConexao, cmbJoysticks, lblProgressoAtualizacao, pgbAtualizacaoArquivos });
+
+            var telas = new (string Texto, Func<Form> Criar)[]
+            {
+                ("Iniciar operação", () => new frmInicioOperacao()),
+                ("Parametrização", () => new frmParametrizacaoOperacao()),
+                ("Resultados", () => new frmResultadosOperacao()),
+                ("Acompanhamento", () => new frmAcompanhamento()),
+                ("Diagnósticos", () => new frmDiagnosticos()),
+                ("Códigos de falha", () => new frmMovDiagnosticos()),
+                ("Câmera", () => new frmSenCamera()),
+                ("Simulação visual", () => new frmSimulacaoMapeamentoVisual()),
+            };
+            for (int i = 0; i < telas.Length; i++)
+            {
+                var tela = telas[i];
+                var btn = new Button { Name = "btnTela" + i, Text = tela.Texto, Location = new Point(12 + i % 4 * 148, 80 + i / 4 * 40), Size = new Size(140, 32) };
+                btn.Click += (s, e) => tela.Criar().Show(this);
+                Controls.Add(btn);
+            }
+
+            tmrVarredura.Tick += async (s, e) => await VarrerDispositivos();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            RedisService.Iniciar();
+            _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoCoordenadasGPS, false, 2);
+            _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoTrajetoriaDinamica, false, 2);
+            _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoSelecaoRuasMapa, true, 1);
+            FilaService.IniciarRotinas();
+            VersionamentoService.IniciarRotinas();
+            WifiService.IniciarRotinas();
+            OAKCameraService.IniciarRotinas();
+            _ = VariaveisOperacao.Operadores.IniciarProcessamento();
+            tmrVarredura.Start();
+            _ = VarrerDispositivos();
+        }
+
+        /// <summary>
+        /// Procura dispositivos nas portas e mostra o quadro de cada dispositivo novo.
+        /// </summary>
+        public async Task VarrerDispositivos()
+        {
+            await SerialService.RealizarVarreduraPortasUSB();
+            foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem == null).ToList())
+            {
+                Controls.Add(disp.InstanciarDispositivo(Variaveis.DispositivosConectados.IndexOf(disp)));
+            }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            Variaveis.Fechando = true;
+            tmrVarredura.Stop();
+            base.OnFormClosing(e);
         }
     }
 }

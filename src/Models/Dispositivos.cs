@@ -42,6 +42,11 @@ namespace LanveVio.Models
 
         public double Saude { get; set; }
         public string? Erros { get; set; }
+        /// <summary>
+        /// Set when the device was found but failed to start; such a device does not count as connected.
+        /// </summary>
+        public bool Erro { get; set; }
+        public bool Conectado => !Erro;
 
         public int VelocidadeBarramento { get; set; }
 

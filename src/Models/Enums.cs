@@ -100,6 +100,7 @@ namespace LanveVio.Models
             Mod = 115,  // Modulador de Potência
             Oid = 116,  // Localização
             Snr = 117,
+            Trj = 118,
         }
         public enum TipoSensorGas
         {
@@ -116,7 +117,9 @@ namespace LanveVio.Models
         public enum TipoObstaculo
         {
             Ressalto,
-            Rebaixo
+            Rebaixo,
+            BemPerto,
+            BemLonge
         }
 
         /// <summary>
@@ -146,7 +149,8 @@ namespace LanveVio.Models
         {
             Parado,
             Horario,
-            Antihorario
+            Antihorario,
+            Indefinido
         }
 
         public enum StatusModulo
@@ -156,6 +160,8 @@ namespace LanveVio.Models
             Falha,
             Alerta,
             Operante,
+            Ok,
+            Critico,
         }
 
         public enum StatusMotor
@@ -178,7 +184,8 @@ namespace LanveVio.Models
             Parado,
             Ida,
             Volta,
-            Manobra
+            Manobra,
+            Desconhecida
         }
 
         public enum StatusCarroMapa
@@ -250,7 +257,9 @@ namespace LanveVio.Models
         {
             Apagado, 
             Aceso, 
-            Piscando 
+            Piscando,
+            OFF = Apagado,
+            ON = Aceso
         }
 
         public enum TiposShuntCorrente
@@ -279,7 +288,10 @@ namespace LanveVio.Models
             MovimentoArco,
             MovimentoLateral,
             MovimentoDiagonal,
-            Diagnostico
+            Diagnostico,
+            RodasFrontais,
+            SobRodas,
+            TodasOsLadosIndependente
         }
 
 
@@ -296,7 +308,8 @@ namespace LanveVio.Models
             BordaSaida,
             LigacaoSaida,
             CruvaEntreCorredores,
-            Desvio
+            Desvio,
+            CruvaEntreCorredores_Trajetoria
         }
 
         /// <summary>
@@ -381,6 +394,87 @@ namespace LanveVio.Models
             USB,
             Ethernet,
             CAN
+        }
+
+        public enum FuncoesPinout
+        {
+            NaoConectado,
+            Desabilitado,
+            RX,
+            TX,
+            SDA,
+            SCL,
+            I2C,
+            SCK,
+            CS,
+            DT,
+            Trigger,
+            M0,
+            M1,
+            Aux,
+            ENA,
+            DIR,
+            PUL,
+            PWM,
+            BRK,
+            INA,
+            INB,
+            Solenoide,
+            EncoderAbsoluto,
+            ServoFreio,
+            ServoAnguloLeitura,
+            Sinaleiro,
+            StatusLEDComando,
+            StatusLEDLeitura,
+            Tensao,
+            Corrente,
+            Potencia,
+            Energia,
+            Temperatura,
+            TMP,
+            Umidade,
+            Pressao,
+            PressaoSP,
+            Fluxo,
+            Massa,
+            Gas,
+            TVOC,
+            ECO2,
+            AQI,
+            LuzAmbiente,
+            LuzUV,
+            Chuva,
+            Iniciado,
+            EstadoLeitura,
+            CodAlarme
+        }
+
+        public enum ComparativoAnalogico
+        {
+            Igual,
+            Maior,
+            Menor
+        }
+
+        public enum AutonomiaCorredorStatus
+        {
+            OkCompleto,
+            OkSomenteTransito,
+            OkSupervisionado,
+            Critico
+        }
+
+        public enum Sensor_INA3221_ShuntModel
+        {
+            S_003 = 0,
+            S_001 = 1,
+            S_050 = 2
+        }
+
+        public enum Sensor_MQGeral_TipoModel
+        {
+            MQ2 = 0,
+            MQ7 = 1
         }
     }
 }

@@ -100,13 +100,13 @@ namespace LanveVio.Models
             double celsius = kelvin - 273.15 + offset;
             return Math.Round(celsius, 2);
         }
-        public static bool ValorEstaEntre(double valorAtual, double valorComparar, double margem)
+        public static bool ValorEstaEntre(this double valorAtual, double valorComparar, double margem)
         {
             if (valorAtual <= (valorComparar + margem) && valorAtual >= (valorComparar - margem)) { return true; } else
             return false;
 
         }
-        public static double Clamp(double valor, double minimo, double maximo)
+        public static double Clamp(double valor, double minimo = 0, double maximo = 100)
         {
             if (valor < minimo)
                 return minimo;
@@ -146,6 +146,13 @@ namespace LanveVio.Models
             var velocidade = ConverteKmhParaMs(CalculaVelocidadeRPM(((percentual / 100) * VariaveisEquipamento.RPM_Max_Roda)));
 
             return velocidade;
+        }
+        /// <summary>
+        /// Speed in m/s as a percent of the wheel's maximum RPM; the inverse of CalculaVelocidadeMsPercentual.
+        /// </summary>
+        public static double CalculaVelocidadePercentualMs(double velocidade)
+        {
+            return CalculaRPMVelocidade(ConverteMsParaKmh(velocidade)) / VariaveisEquipamento.RPM_Max_Roda * 100;
         }
         public static double GrausParaRadianos(double angle)
         {

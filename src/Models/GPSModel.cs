@@ -51,6 +51,10 @@ namespace LanveVio.Models
         public List<GPSSatelitesEmVistaModel> SatelitesEmVista { get; set; } = new List<GPSSatelitesEmVistaModel>();
         public DateTime UltimoComandoRespondido { get; set; }
         public double AnguloCarroDefinido { get; set; }
+        public bool Ntrip_ativado { get; set; }
+        public double AltitudeElipsoidal { get; set; }
+        public double IdadeCorrecao { get; set; }
+        public int Heartbeat { get; set; } = 0;
 
         /// <summary>
         /// The satellite count object is shared with the source, not copied; the satellite list is
@@ -78,7 +82,11 @@ namespace LanveVio.Models
                 TipoOrientacao = this.TipoOrientacao,
                 UltimoComandoRespondido = this.UltimoComandoRespondido,
                 OrientacaoMovimento = this.OrientacaoMovimento,
-                AnguloCarroDefinido = this.AnguloCarroDefinido
+                AnguloCarroDefinido = this.AnguloCarroDefinido,
+                Ntrip_ativado = this.Ntrip_ativado,
+                AltitudeElipsoidal = this.AltitudeElipsoidal,
+                IdadeCorrecao = this.IdadeCorrecao,
+                Heartbeat = this.Heartbeat
             };
         }
     }

@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using LanveVio.Models.Operacoes;
 using LanveVio.Services;
 using Newtonsoft.Json;

@@ -149,7 +149,7 @@ namespace LanveVio.Models
             get
             {
                 // The sign of ERPM gives the direction; exactly zero counts as undefined.
-                return ERPM > 0 ? Enums.Sentido.Horario : ERPM < 0 ? Enums.Sentido.AntiHorario : Enums.Sentido.Indefinido;
+                return ERPM > 0 ? Enums.Sentido.Horario : ERPM < 0 ? Enums.Sentido.Antihorario : Enums.Sentido.Indefinido;
             }
         }
         public double RPM

@@ -36,7 +36,7 @@ namespace LanveVio.Models
             {
                 // Positive ERPM means clockwise, negative means anticlockwise, and zero means
                 // undefined.
-                return ERPM.valor > 0 ? Enums.Sentido.Horario : ERPM.valor < 0 ? Enums.Sentido.AntiHorario : Enums.Sentido.Indefinido;
+                return ERPM.valor > 0 ? Enums.Sentido.Horario : ERPM.valor < 0 ? Enums.Sentido.Antihorario : Enums.Sentido.Indefinido;
             }
         }
         public double RPM

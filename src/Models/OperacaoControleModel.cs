@@ -6,6 +6,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Globalization;
+using System.Threading.Tasks;
+using LanveVio.Models.Operadores;
+using Newtonsoft.Json;
 
 namespace LanveVio.Models
 {
@@ -130,6 +134,16 @@ namespace LanveVio.Models
 		public Enums.TiposControladorDirecional TipoControleDirecional { get; set; } = Enums.TiposControladorDirecional.PID;
 
 		public List<MPCSimulacaoModel> SimulacaoMPC { get; set; } = new List<MPCSimulacaoModel>();
+		public double Latencia { get; set; }
+
+		public double ErroLateral { get; set; } = 0;
+		public Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel> DebugCustoMpc { get; set; } = new Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel>();
+
+		public PIDModel PIDdirecional { get; set; } = new PIDModel();
+
+		public KalmanFilter FiltroVelocidade { get; set; } = new KalmanFilter();
+
+		public ControladorMPCModel ControladorMPC { get; set; } = new ControladorMPCModel();
 
 		/// <summary>
 		/// Sets _tipoMovimento before TipoMovimento, so the setter sees an unchanged value and
@@ -158,8 +172,25 @@ namespace LanveVio.Models
 			TiposControle = new List<OperacaoControleTipoModel>(TiposControle),
 			VelocidadeMP = VelocidadeMP,
 			SimulacaoMPC = new List<MPCSimulacaoModel>(SimulacaoMPC),
+			Latencia = this.Latencia,
+			ErroLateral = this.ErroLateral,
+			DebugCustoMpc = new Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel>(DebugCustoMpc ?? new Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel>()),
 			PulverizadorAutomatico = PulverizadorAutomatico
 		};
+	}
+
+	/// <summary>
+	/// Runs the MPC_Controller script with the robot's pose and speed and reads back the command it
+	/// prints as JSON (tipo, angulo). Gives null when the script prints nothing.
+	/// </summary>
+	public class ControladorMPCModel
+	{
+		public async Task<MPCComandoModel> Compute(double latitude, double longitude, double orientacao, double velocidade)
+		{
+			var argumentos = new[] { latitude, longitude, orientacao, velocidade }.Select(x => x.ToString(CultureInfo.InvariantCulture)).ToArray();
+			var saida = await Task.Run(() => PythonService.RunScriptWithCallback(PythonService.ScriptMPCController, argumentos));
+			return string.IsNullOrWhiteSpace(saida) ? null : JsonConvert.DeserializeObject<MPCComandoModel>(saida);
+		}
 	}
 
 	public class OperacaoControleTipoModel

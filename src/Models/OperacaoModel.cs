@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -38,6 +39,7 @@ namespace LanveVio.Models
         public OperacaoControleModel ControleAnterior { get; set; } = new OperacaoControleModel();
         public MapasModel Mapa { get; set; } = new MapasModel();
         public List<GPSModel> GPSTrajetoria { get; set; } = new List<GPSModel>();
+        public OperacaoParametrosModel Parametros { get; set; } = new OperacaoParametrosModel();
         public OperacaoSensoriamentoLogModel Sensoriamento { get; set; } = new OperacaoSensoriamentoLogModel();
         public Form frmOperacao { get; set; }
         public PerformanceModel DadosPerformance { get; set; } = new PerformanceModel();
@@ -969,7 +971,7 @@ namespace LanveVio.Models
                         VolumeReservatorio = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VolumeReservatorio,
                         PressaoLinha_SP = Variaveis.OperacaoEmAndamento.Controle.PressaoLinha,
                         PressaoLinha = Variaveis.OperacaoEmAndamento.DispAtu.Dados.PressaoLinha,
-                        PotenciaBomba = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0,
+                        PotenciaBomba = Convert.ToDouble(Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),
                         BombaLigada = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault().ComandoAtuar,
                         VazaoFluxoMLpSInstantanea = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSInstantanea,
                         VazaoFluxoMLpSMedia = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSMedia,
@@ -984,7 +986,7 @@ namespace LanveVio.Models
                             Atuado = Bico.ComandoAtuar,
                             MediaNivelFluxo = Bico.MediaNivelFluxo,
                             Posicao = Bico.Posicao,
-                            StatusBico = Bico.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura)?.atual?.valor == Enums.Estado.Ligado,
+                            StatusBico = Equals(Bico.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura)?.atual?.valor, Enums.Estado.Ligado),
                             Atuacoes = Bico.Atuacoes,
                             TempoAtuado = Bico.TempoAtuado
                         }).ToList(),
@@ -1142,6 +1144,11 @@ namespace LanveVio.Models
                 return $"Operação {ModoNome}";
             }
         }
+
+        /// <summary>
+        /// The module health entries last read from the worker, as shown by PopularTreeView.
+        /// </summary>
+        public List<ManagerWorkerMessageResponseModulosPendentesModel> RetornaCodigoFalha() => HealthWorkerService.ModulosSaude;
 
         /// <summary>
         /// Rebuilds the health tree: module, then each family in use with its reasons and operating

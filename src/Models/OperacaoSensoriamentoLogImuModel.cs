@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using static LanveVio.Models.Enums;
 using LanveVio.Services;
 
@@ -49,7 +50,7 @@ namespace LanveVio.Models
 
         public double HerbicidaPorErva { get; set; } // ml
 
-        public bool ErvasNoRadar { get; set; } = false;
+        public int ErvasNoRadar { get; set; } = 0;
 
         public double PercentualErvasNoRadar { get; set; } = 0.0;
 
@@ -92,6 +93,8 @@ namespace LanveVio.Models
 
         public List<AtuBicoSensoriamentoLogModel> Bicos { get; set; }
         public DateTime UltimoComandoRespondido { get; set; } = DateTime.MinValue;
+        public List<Dictionary<string, int>> ErvasIdentificadas { get; set; }
+        public int QtdErvasIdentificadas => ErvasIdentificadas.Sum(x => x.Sum(y => y.Value));
 
         /// <summary>
         /// Builds a snapshot. The Iniciados dictionary and the Bicos list are new containers, so
@@ -103,6 +106,7 @@ namespace LanveVio.Models
             OperacaoSensoriamentoLogAtuModel novo = new OperacaoSensoriamentoLogAtuModel()
             {
                 QtdCamerasSolo = this.QtdCamerasSolo,
+                ErvasIdentificadas = new List<Dictionary<string, int>>(this.ErvasIdentificadas ?? new List<Dictionary<string, int>>()),
                 CapacidadeReservatorio = this.CapacidadeReservatorio,
                 ErvasNoRadar = this.ErvasNoRadar,
                 PercentualErvasNoRadar = this.PercentualErvasNoRadar,
@@ -279,6 +283,9 @@ namespace LanveVio.Models
         public double PercentualBateria { get; set; } = 0.0;
 
         public double PercentualBateriaConsumida { get; set; } = 0.0;
+        public double PorcentagemBateria { get; set; } = 0;
+        public double BateriaConsumida { get; set; } = 0;
+        public double PotenciaAcumulada { get; set; } = 0;
 
         public double CorrenteInstantanea { get; set; } = 0.0;
 
@@ -308,6 +315,9 @@ namespace LanveVio.Models
                 _dt = this._dt,
                 PercentualBateriaConsumida = this.PercentualBateriaConsumida,
                 PercentualBateria = this.PercentualBateria,
+                BateriaConsumida = BateriaConsumida,
+                PorcentagemBateria = PorcentagemBateria,
+                PotenciaAcumulada = PotenciaAcumulada,
                 CorrenteInstantanea = this.CorrenteInstantanea,
                 TensaoInstantanea = this.TensaoInstantanea,
                 PotenciaInstantanea = this.PotenciaInstantanea,
@@ -432,6 +442,7 @@ namespace LanveVio.Models
         public bool Inicializado { get; set; } = false;
         public bool Controlar { get; set; } = false;
         public double Angulo_SP { get; set; } = 0;   // Angulo previsto (Angulo calculado)
+        public double Angulo { get; set; } = 0;
         public double AnguloDriver { get; set; } = 0;// Angulo com base do ultimo comando enviado
         public double AnguloReal { get; set; } = 0;  // Angulo atual obtido do sensor
         public double AnguloLeitura { get; set; } = 0;

@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -67,6 +68,39 @@ namespace LanveVio.Models
 
         public PerformanceModel DadosPerformance { get; set; } = new PerformanceModel();
 
+        public SonarCamModel Sonar { get; set; } = new SonarCamModel();
+
+        public LivoxModel LivoxLidar { get; set; }
+
+        public List<OperacaoSensoriamentoLogErrosModel> Logs { get; set; } = null;
+
+        /// <summary>
+        /// Registra um novo log
+        /// </summary>
+        /// <param name="dispositivo">Dispositivo</param>
+        /// <param name="status">Status</param>
+        /// <param name="saude">Saúde</param>
+        /// <param name="mensagem">Mensagem</param>
+        /// <param name="id">Identificador do dispositivo com erro(não mandatório caso seja erro geral de dispositivo)</param>
+        /// <param name="condicoes">Condições em que esse erro aconteceu</param>
+        public void InserirLog(T_Code dispositivo, Enums.StatusModulo status, double saude, string mensagem, string id = null, string condicoes = null)
+        {
+            // The list is created lazily, so entries can be inserted whether Logs started as null
+            // or not.
+            if (Logs == null) Logs = new List<OperacaoSensoriamentoLogErrosModel>();
+
+            Logs.Add(new OperacaoSensoriamentoLogErrosModel()
+            {
+                Momento = DateTime.Now,
+                Dispositivo = dispositivo,
+                ID = id,
+                Status = status,
+                Saude = saude,
+                Mensagem = mensagem,
+                Condicoes = condicoes
+            });
+        }
+
         /// <summary>
         /// Metodo responsavel por copiar ou atualizar os valores do módulo selecionado para o objeto OperacaoEmAndamento.Sensoriamento
         /// </summary>
@@ -123,7 +157,7 @@ namespace LanveVio.Models
                         PressaoLinha = objAtu.Dados.PressaoLinha,
                         VazaoInstantanea = objAtu.Dados.VazaoFluxoMLpSInstantanea,
                         VazaoMedia = objAtu.Dados.VazaoFluxoMLpSMedia,
-                        LeituraPotenciaBomba = FuncoesMatematicas.Clamp(objAtu.Dados.BombasPressurizadoras.FirstOrDefault().ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0,0,100),
+                        LeituraPotenciaBomba = FuncoesMatematicas.Clamp(Convert.ToDouble(objAtu.Dados.BombasPressurizadoras.FirstOrDefault().ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),0,100),
                         VolumeVazaoMl = objAtu.Dados.VolumeVazaoML,
                     };
 
@@ -151,10 +185,10 @@ namespace LanveVio.Models
                         _dt = objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.dt ?? 0,
                         PorcentagemBateria = FuncoesMatematicas.Clamp(objSen.Dados.ContadorCarga.PercentualBateria),
                         BateriaConsumida = FuncoesMatematicas.Clamp(objSen.Dados.ContadorCarga.PercentualConsumido),
-                        CorrenteInstantanea = (objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0) / 1000.0,
-                        TensaoInstantanea = objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0,
-                        PotenciaInstantanea = objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0,
-                        PotenciaAcumulada = objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Temperatura)?.atual?.valor ?? 0,
+                        CorrenteInstantanea = Convert.ToDouble(objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0) / 1000.0,
+                        TensaoInstantanea = Convert.ToDouble(objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0),
+                        PotenciaInstantanea = Convert.ToDouble(objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),
+                        PotenciaAcumulada = Convert.ToDouble(objBateria.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Temperatura)?.atual?.valor ?? 0),
                         TempoEstimadoRestanteMinutos = objSen.Dados.ContadorCarga.TempoEstimadoMinutos,
                     };
 
@@ -234,6 +268,7 @@ namespace LanveVio.Models
             // Publish the finished snapshot in a single assignment, so readers never see a
             // half-filled log.
             Variaveis.OperacaoEmAndamento.Sensoriamento = opeLog;
+            Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura = opeLog;
             // Charge consumption is updated only after the snapshot is taken, so this log reflects
             // the values from before the update.
             Variaveis.OperacaoEmAndamento.DispSen?.Dados?.ContadorCarga?.AtualizarConsumo();

@@ -37,6 +37,7 @@ namespace LanveVio.Models
         /// </summary>
         public static MqttService MqttService { get; set; } = new MqttService("localhost", 1883);
         public static LoRaEspService LoraService => OperacaoEmAndamento.DispSen?.Dados?.loRaService;
+        public static LoRaService ConexaoLoRa { get; set; } = new LoRaService();
         public static LoRaParametrosModel LoraBaseParametros => OperacaoEmAndamento.DispSen?.Dados?.LoRaParametrosBase;
         public static string FaixaIPwifi { get; set; } = "192.168.100";
         public static string FaixaIPethernet { get; set; } = "192.168.105";

@@ -36,6 +36,9 @@ namespace LanveVio.Models
         /// to 100 when no DispMvd is present.
         /// </summary>
         public static int RPM_Max_Roda => (int)((Variaveis.OperacaoEmAndamento.DispMvd != null) ? (Variaveis.OperacaoEmAndamento.DispMvd.Dados.RPM_Max_MotorBLDC / RelacaoRPM) : 100);
+        public static int RPM_Min_Roda { get; set; } = 15;
+        public static double DensidadeHerbicida { get; set; } = 1.0; // 1kg/L
+        public static double CapacidadeReservatorio { get; set; } = 30;
         public static double RelacaoRPM => (Variaveis.OperacaoEmAndamento.DispMvd != null) ? Variaveis.OperacaoEmAndamento.DispMvd.Dados.ReducaoMotorBLDC : 1.0;
         public static double DiametroRoda => (Variaveis.OperacaoEmAndamento.DispMvd != null) ? Variaveis.OperacaoEmAndamento.DispMvd.Dados.DiametroRoda : 0.3556;
         /// <summary>

@@ -126,9 +126,9 @@ namespace LanveVio.Services
             tmrLoopComandos = new AsyncTaskTimerModel(
                 "tmrLoopComandos",
                 tmrLoopComandos_Tick,
-                period: 100,
-                due: null,
-                timeoutMs: 60000
+                interval: 100,
+                uiControl: null,
+                timeout: 60000
             );
             tmrLoopComandos.Start();
         }

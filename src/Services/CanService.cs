@@ -15,7 +15,7 @@ namespace LanveVio.Services
     public class CanService : IDisposable
     {
         #region Dispositivo CAN
-        public static WaveshareCANFDService Connector = new WaveshareCANFDService(0);
+        public static WaveshareCANFDService.WaveshareCANFDService Connector = new WaveshareCANFDService.WaveshareCANFDService(0);
         #endregion
 
         #region Variáveis Globais
@@ -96,11 +96,11 @@ namespace LanveVio.Services
                 // Any earlier timer is disposed first so only one send loop and one processing
                 // loop run.
                 tmrEnviarCAN?.Dispose();
-                tmrEnviarCAN = new Models.AsyncTaskTimerModel("tmrEnviarCAN", EnviarCAN, interval: 5, maxExecutionTime: 60000);
+                tmrEnviarCAN = new Models.AsyncTaskTimerModel("tmrEnviarCAN", EnviarCAN, interval: 5, timeout: 60000);
                 tmrEnviarCAN.Start();
 
                 tmrProcessarCAN?.Dispose();
-                tmrProcessarCAN = new Models.AsyncTaskTimerModel("tmrProcessarCAN", ProcessarCAN, interval: 10, maxExecutionTime: 60000);
+                tmrProcessarCAN = new Models.AsyncTaskTimerModel("tmrProcessarCAN", ProcessarCAN, interval: 10, timeout: 60000);
                 tmrProcessarCAN.Start();
 
                 IsConnected = true;

@@ -109,6 +109,7 @@ namespace LanveVio.Services
 
         #region Inicializacao_da_Porta
 
+        bool ICanService.Inicializar(SerialPort Porta) => Inicializar(Porta);
         /// <summary>
         /// Tenta inicializar a comunicação serial SLCAN, enviando comandos iniciais
         /// e disparando a thread de escuta.

@@ -17,6 +17,7 @@ namespace LanveVio.Services
 
         // Tempo estimado até descarregar totalmente
         public double TempoEstimadoMinutos { get; private set; }
+        public bool Iniciado { get; private set; } = false;
         private double CargaMaxima { get; set; } // em Coulombs
 
         private double CargaAtual { get; set; }  // em Coulombs
@@ -37,6 +38,7 @@ namespace LanveVio.Services
         public double PercentualBateria { get; private set; }
 
         public double ConsumidoWatts { get; set; }
+        public double DistanciaEstimadaRestante_m { get; private set; }
 
         public CoulombCounterService(double _max_Amp)
         {
@@ -52,7 +54,8 @@ namespace LanveVio.Services
         {
             var bateria = Variaveis.OperacaoEmAndamento.Sensoriamento.Bateria;
 
-            if (!bateria.Iniciado)
+            Iniciado = bateria.Iniciado;
+            if (!Iniciado)
                 return;
 
             // Percentage comes from voltage mapped linearly from the minimum to the maximum

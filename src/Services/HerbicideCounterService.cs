@@ -96,7 +96,7 @@ namespace LanveVio.Services
 
             bool pulverizando = Variaveis.OperacaoEmAndamento.DispAtu?.Dados?.BicosPulverizadores?.Any(x => x.Inicializado &&  (x.ValoresLeituras?.Any(y =>
                                     y.funcao == FuncoesPinout.EstadoLeitura &&
-                                    y.atual?.valor == Estado.Ligado
+                                    Equals(y.atual?.valor, Estado.Ligado)
                                 ) ?? false)) ?? false;
 
             // A missing reading counts as mass 0, which gives volume 0 and can be read as an empty

@@ -69,7 +69,7 @@ namespace LanveVio.Services
             // With no pins for this ID, Config1 carries only the address byte.
             if (localPinout.Pinos.Count > 0)
             {
-                byte[] promisedPinout = PinoutModel.PinoProtocolo(localPinout, Funcoes);
+                byte[] promisedPinout = PinoutModel.PinoProtocolo(localPinout, Funcoes, false);
                 pinoutProtocol.AddRange(promisedPinout);
             }
 

@@ -17,7 +17,7 @@ namespace LanveVio.Services
             {
                 // True only while CAN is connected, a Mov device is mapped, and at least one motor
                 // entry is marked as started.
-                return CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mov) && DadosLeitura.Any(x => x.Iniciado);
+                return CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mov) && DadosLeitura.Any(x => x.Iniciado);
             }
         }
         public static int TaxaAmostragem
@@ -217,7 +217,7 @@ namespace LanveVio.Services
 
         public static async Task<bool> VerificaDispositivoConectado()
         {
-            if (!CanService.IsConnected)
+            if (!CanManager.CanService.IsConnected)
                 return false;
 
             if (Variaveis.OperacaoEmAndamento.DispMvd == null)
@@ -227,7 +227,7 @@ namespace LanveVio.Services
 
             foreach (var Mod in Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos.Where(x => x.MovMotor.Inicializado == false))
             {
-                CanService.RegistrarHandler(Mod.MovMotor._EnderecoCAN_Rx, _OidHandler);
+                CanManager.CanService.RegistrarHandler(Mod.MovMotor._EnderecoCAN_Rx, _OidHandler);
                 RequisitarDado(Mod.MovMotor._EnderecoCAN_Tx, Mod.MovMotor._EnderecoCAN_Rx, OidHandler.OidParametros.CodErro);
 
                 DateTime Inicio = DateTime.Now;
@@ -287,7 +287,7 @@ namespace LanveVio.Services
                         SerialService.DispositivosMapeados.Add(new DispositivoDetalhesModel
                         {
                             Dispositivo = T_Code.Mov,
-                            Endereco = CanService._portName,
+                            Endereco = CanManager.CanService._portName,
                             Versao = "1.0",
                             Mod_ID = Mod_ID
                         });
@@ -299,7 +299,7 @@ namespace LanveVio.Services
         private static void EnviarComando(T_Code Dispositivo, byte idTx, byte idRx, byte funcCode, byte[] payload = null, bool get = true)
         {
             // The function code is passed twice, in two parameter positions of the queue call.
-            CanService.AdicionarMensagemNaFila(Dispositivo, idTx, idRx, funcCode, funcCode, payload, get);
+            CanManager.CanService.AdicionarMensagemNaFila(Dispositivo, idTx, idRx, funcCode, funcCode, payload, get);
         }
         public static void RequisitarDado(byte idTx, byte idRx, OidHandler.OidParametros dado)
         {

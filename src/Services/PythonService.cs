@@ -150,7 +150,7 @@ namespace LanveVio.Services
         /// <param name="Script">Nome do script a ser executado.</param>
         /// <param name="Argumentos">Argumentos para o script.</param>
         /// <returns>Retorna o processo iniciado.</returns>
-        public static Process RunScript(string Script, string[] Argumentos)
+        public static Process RunScript(string Script, params string[] Argumentos)
         {
             try
             {
@@ -231,7 +231,7 @@ namespace LanveVio.Services
         /// <param name="Script">Nome do script a ser executado.</param>
         /// <param name="Argumentos">Argumentos para o script.</param>
         /// <returns>Retorna o resultado da execução do script.</returns>
-        public static string RunScriptWithCallback(string Script, string[] Argumentos)
+        public static string RunScriptWithCallback(string Script, params string[] Argumentos)
         {
             try
             {

@@ -18,6 +18,16 @@ namespace LanveVio.Services
         private static ConnectionMultiplexer _redis;
         private static IDatabase _db;
 
+        public const string CtxDados_Operacao = CtxKey.DadosOperacao;
+        public const string CtxDados_Controle = CtxKey.DadosControle;
+        public const string CtxDados_VisualWorker = CtxKey.DadosVisualWorker;
+        public const string CtxDados_WeedWorker = CtxKey.DadosWeedWorker;
+        public const string CtxDados_ManagerWorker = CtxKey.DadosManagerWorker;
+        public const string CmdTx_VisualWorker = CmdKey.VisualWorkerTx;
+        public const string CmdRx_VisualWorker = CmdKey.VisualWorkerRx;
+        public const string CmdTx_ManagerWorker = CmdKey.ManagerWorkerTx;
+        public const string CampoControleBicos = "controle_bicos";
+
         /// <summary>
         /// Inicia o acesso ao REDis.
         /// </summary>

@@ -508,6 +508,15 @@ namespace LanveVio.Services
         }
 
         /// <summary>
+        /// Passa os dados do dicionario 'DadosSensor' para o modelo '_DadosLeitura'.
+        /// </summary>
+        private static void PreencherDadosLeitura()
+        {
+            // Registrador 0x2E (VERSION), lido junto com 0x2D pelo ConfiguraModulo.
+            _DadosLeitura.Versao = GetDeviceData("2E")?.ToString() ?? _DadosLeitura.Versao;
+        }
+
+        /// <summary>
         /// Recupera os dados que estão na lista 'DadosSensor'.
         /// </summary>
         /// <param name="key">Chave que selecionará qual valor será retornado.</param>

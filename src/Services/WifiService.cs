@@ -28,11 +28,9 @@ namespace LanveVio.Services
             // Runs the first check after 10 s. The next run is scheduled 60 s after each check
             // finishes, not on a fixed period, so a slow netsh call delays the following one.
             tmrMonitoramento = new AsyncTaskTimerModel(
-                timerName: "tmrMonitoramento",
-                taskFactory: tmrMonitoramento_Tick,
-                dueTimeMs: 10000,                   // Delay inicial de 10 segundos antes da primeira execução
-                period: null,                       // Não repete a execução periodicamente
-                repeticaoMs: 60000                  // Após a execução de cada tarefa, espera 60 segundos antes de executar novamente
+                id: "tmrMonitoramento",
+                taskToExecute: tmrMonitoramento_Tick,
+                interval: 10000                     // Delay inicial de 10 segundos antes da primeira execução
             );
             tmrMonitoramento.Start();
         }
@@ -40,6 +38,7 @@ namespace LanveVio.Services
         // Método que executa a rotina de monitoramento de forma assíncrona
         private static async Task tmrMonitoramento_Tick()
         {
+            tmrMonitoramento.SetInterval(60000); // Após a execução de cada tarefa, espera 60 segundos antes de executar novamente
             string nomeRede = Variaveis.NomeRedeWifiEquipamento;
 
             // Verifica se o perfil Wi-Fi não existe e tenta adicionar

@@ -559,14 +559,14 @@ namespace LanveVio.Forms.IHM
             double Fluxo = FluxoInicializado ? Dispositivo.Dados.VazaoFluxoMLpSInstantanea : -1;
             idx = PreencheDadosLinha(grid, Testes, idx, Fluxo);
 
-            bool statusB01_1 = B01Inicializado && B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB01_1 = B01Inicializado && (dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             // 1 matches the expected value of the "Ligar" row. -1 marks the row as failed, whether
             // the nozzle did not initialize or its state read false.
             idx = PreencheDadosLinha(grid, Testes, idx, statusB01_1 ? 1 : -1);
 
             await EnviarComandoBico(B01, false, 1000);
 
-            bool statusB01_0 = B01Inicializado && !B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB01_0 = B01Inicializado && !(dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             // 0 matches the expected value of the "Desligar" row. The state must read false after
             // the nozzle has been switched off.
             idx = PreencheDadosLinha(grid, Testes, idx, statusB01_0 ? 0 : -1);
@@ -574,34 +574,34 @@ namespace LanveVio.Forms.IHM
             // Liga Bico 02
             await EnviarComandoBico(B02, true, 1000);
 
-            bool statusB02_1 = B02Inicializado && B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB02_1 = B02Inicializado && (dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB02_1 ? 1 : -1);
 
             await EnviarComandoBico(B02, false, 1000);
 
-            bool statusB02_0 = B02Inicializado && !B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB02_0 = B02Inicializado && !(dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB02_0 ? 0 : -1);
 
             // Liga Bico 03
             await EnviarComandoBico(B03, true, 1000);
 
-            bool statusB03_1 = B03Inicializado && B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB03_1 = B03Inicializado && (dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB03_1 ? 1 : -1);
 
             await EnviarComandoBico(B03, false, 1000);
 
-            bool statusB03_0 = B03Inicializado && !B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB03_0 = B03Inicializado && !(dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB03_0 ? 0 : -1);
 
             // Liga Bico 04
             await EnviarComandoBico(B04, true, 1000);
 
-            bool statusB04_1 = B04Inicializado && B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB04_1 = B04Inicializado && (dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB04_1 ? 1 : -1);
 
             await EnviarComandoBico(B04, false, 1000);
 
-            bool statusB04_0 = B04Inicializado && B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB04_0 = B04Inicializado && !(dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB04_0 ? 0 : -1);
 
             // The pump is sent an off command. With no device passed, the call just waits the full
@@ -792,8 +792,8 @@ namespace LanveVio.Forms.IHM
 
                 //Tensao
                 var SensorAB7V2 = Modulo_Sen.Sensores.FirstOrDefault(x => x.ID == "AB7V2");
-                double CorrenteFreio = SensorAB7V2 != null ? SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor : -1;
-                double TensaoFreio = SensorAB7V2 != null ? SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor : -1;
+                double CorrenteFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor : -1;
+                double TensaoFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor : -1;
 
                 //Desativar
                 var (desatuar, angDesativar) = Modulo.MovMotor.ConfigFreio.AtualizarDadosFreio(false, 0, -1);
@@ -864,7 +864,7 @@ namespace LanveVio.Forms.IHM
                 Dispositivo.Dados.RequisitarDadosModulo(ServoFreio.ID_Num, CanMessagePosicaoDados.Dados1, CanMessagePosicaoDados.Dados1, true);
                 await Task.Delay(1000);
 
-                leituraAngulo = ServoFreio.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura).atual.valor;
+                leituraAngulo = (dynamic)ServoFreio.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura).atual.valor;
                 Sucesso = Teste.ComplementoValorPadrao == "<" ? leituraAngulo < Teste.ValorPadrao : Teste.ComplementoValorPadrao == ">" ? leituraAngulo > Teste.ValorPadrao : leituraAngulo == Teste.ValorPadrao;
             }
             Teste.ValorAferido = leituraAngulo;
@@ -1061,29 +1061,29 @@ namespace LanveVio.Forms.IHM
 
             // Tensão 5V
             var S5V = Modulo_Sen.Sensores.FirstOrDefault(x => x.ID == "AB5V");
-            double Tensao5V = S5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
+            double Tensao5V = (dynamic)S5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Tensao5V);
 
             // Corrente 5V
-            double Corrente5V = S5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
+            double Corrente5V = (dynamic)S5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Corrente5V);
 
             // Tensão 7V2
             var S7V2 = Modulo_Sen.Sensores.FirstOrDefault(x => x.ID == "AB7V2");
-            double Tensao7V2 = S7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
+            double Tensao7V2 = (dynamic)S7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Tensao7V2);
 
             // Corrente 7V2
-            double Corrente7V2 = S7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
+            double Corrente7V2 = (dynamic)S7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Corrente7V2);
 
             // Tensão 12V
             var S12V = Modulo_Sen.Sensores.FirstOrDefault(x => x.ID == "AB12V");
-            double Tensao12V = S12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
+            double Tensao12V = (dynamic)S12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Tensao12V);
 
             // Corrente 12V
-            double Corrente12V = S12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
+            double Corrente12V = (dynamic)S12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor;
             idx = PreencheDadosLinha(grid, Testes, idx, Corrente12V);
 
             // IMU
@@ -1411,7 +1411,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoSinaleiro(Dispositivo, Sinaleiro, true, 1000);
                 }
 
-                StatusLED Status = Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
+                StatusLED Status = (dynamic)Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == StatusLED.Aceso) ? 1 : -1);
 
                 if (Iniciado)
@@ -1419,7 +1419,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoSinaleiro(Dispositivo, Sinaleiro, false, 1000);
                 }
 
-                Status = Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
+                Status = (dynamic)Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == StatusLED.Apagado) ? 0 : -1);
             }
 
@@ -1490,7 +1490,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoRele(Dispositivo, Rele, true, 1000);
                 }
 
-                Estado Status = Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+                Estado Status = (dynamic)Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == Estado.Ligado) ? 1 : -1);
 
                 if (Iniciado)
@@ -1498,7 +1498,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoRele(Dispositivo, Rele, false, 1000);
                 }
 
-                Status = Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+                Status = (dynamic)Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == Estado.Desligado) ? 0 : -1);
             }
 

@@ -111,9 +111,9 @@ namespace LanveVio.Forms.Operacoes
             // Every 500 ms the timer refreshes the labels and grid and requests new camera frames,
             // with a 60 s timeout per tick.
             tmrLeitura = new AsyncTaskTimerModel(
-                nome: "tmrLeitura",
-                action: tmrLeitura_Tick,
-                intervalMs: 500,
+                id: "tmrLeitura",
+                taskToExecute: tmrLeitura_Tick,
+                interval: 500,
                 uiControl: this,
                 timeout: 60000
             );

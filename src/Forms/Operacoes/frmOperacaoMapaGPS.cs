@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using LanveVio.Models;
 using LanveVio.Models.Modules;
 using LanveVio.Services;
@@ -205,10 +206,10 @@ namespace LanveVio.Forms.Operacoes
                     Inicializado = x.Inicializado,
                     MediaNivelFluxo = x.MediaNivelFluxo,
                     Posicao = x.Posicao,
-                    StatusBico = x.ValoresLeituras.FirstOrDefault(y => y.funcao == FuncoesPinout.EstadoLeitura).atual.valor ?? false,
+                    StatusBico = (dynamic)x.ValoresLeituras.FirstOrDefault(y => y.funcao == FuncoesPinout.EstadoLeitura).atual.valor ?? false,
                     TempoAtuado = x.TempoAtuado
                 }).ToList(),
-                atuador.BombasPressurizadoras.FirstOrDefault().ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? false, 
+                (bool)(atuador.BombasPressurizadoras.FirstOrDefault().ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? false), 
                 atuador.PressaoLinha, 
                 atuador.TempoAtuado);
         }

@@ -141,7 +141,7 @@ namespace LanveVio.Forms.Operacoes
                 // parametrization load sees the run's start position; waiting for the GPS service
                 // to report active gives it time to consume that reading before the saved live
                 // position is put back.
-                bool carregou = await FuncoesGlobais.AguardarCondicaoAsync(() => GPSService.EstaAtivo);
+                bool carregou = await FuncoesGlobais.AguardarCondicaoAsync(() => GPSService.Iniciado);
                 GPSService.UltimaLeitura = AntigaPosGPS;
 
                 // When the data file names no entry for a log, the default key from T_Code is used

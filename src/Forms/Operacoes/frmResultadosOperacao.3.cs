@@ -40,103 +40,103 @@ namespace LanveVio.Forms.Operacoes
                         // Rodando, those series come out shorter than the label list, and their
                         // points shift against the timestamps instead of matching them by time.
                         Titulo = "RPM SP",
-                        Valores = LogsOperacao.Select(x => (double)x.MovGeral.RPM_SP).ToList(),
+                        Valores = LogsOperacao.Select(x => (double)x.Controle.RPM_SP).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "EF SP",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_SP).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.RPM_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "EF Roda",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Roda).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.RPM_Roda).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "EF Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Motor).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.RPM_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "EF km/h",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Km_h).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Velocidade).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET SP",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_SP).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.RPM_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET Roda",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Roda).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.RPM_Roda).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Motor).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.RPM_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET km/h",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Km_h).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Velocidade).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT SP",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_SP).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.RPM_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT Roda",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Roda).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.RPM_Roda).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Motor).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.RPM_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT km/h",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Km_h).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Velocidade).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF SP",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_SP).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.RPM_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF Roda",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Roda).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.RPM_Roda).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Motor).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.RPM_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF km/h",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Km_h).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Velocidade).ToList(),
                         Visivel = false, MostrarValor = true,
                     }
                 },
@@ -156,49 +156,49 @@ namespace LanveVio.Forms.Operacoes
                         // also line up with the shared X labels depends on how many movement logs
                         // pass the filter.
                         Titulo = "EF Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Motor_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Temperatura).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Motor_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Temperatura).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Motor_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Temperatura).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF Motor",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Motor_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Temperatura).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "EF Driver",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Driver_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.TemperaturaDriver).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "ET Driver",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Driver_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.TemperaturaDriver).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DT Driver",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Driver_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.TemperaturaDriver).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "DF Driver",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Driver_Temp).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.TemperaturaDriver).ToList(),
                         Visivel = false, MostrarValor = true,
                     }
                 },
@@ -218,121 +218,121 @@ namespace LanveVio.Forms.Operacoes
                         // the battery current and power groups start visible, which keeps this
                         // dense chart readable when it first opens.
                         Titulo = "V EF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Voltage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Tensao).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V ET",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Voltage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Tensao).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V DT",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Voltage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Tensao).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V DF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Voltage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Tensao).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AM EF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Amperage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Corrente_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AM ET",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Amperage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Corrente_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AM DT",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Amperage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Corrente_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AM DF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Amperage).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Corrente_Motor).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AB EF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Amp_Bateria).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Corrente_Barramento).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AB ET",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Amp_Bateria).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Corrente_Barramento).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AB DT",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Amp_Bateria).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Corrente_Barramento).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "AB DF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Amp_Bateria).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Corrente_Barramento).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "W EF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_Watt).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Potencia).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "W ET",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_Watt).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.Potencia).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "W DT",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_Watt).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.Potencia).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "W DF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_Watt).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.Potencia).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "% EF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.EF_PWM_Porcent).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.CicloTrabalho).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "% ET",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.ET_PWM_Porcent).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "ET").Select(x => x.CicloTrabalho).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "% DT",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DT_PWM_Porcent).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DT").Select(x => x.CicloTrabalho).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "% DF",
-                        Valores = LogsMovimentacao.Where(x => x.Rodando).Select(x => x.DF_PWM_Porcent).ToList(),
+                        Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "DF").Select(x => x.CicloTrabalho).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                 },
@@ -352,25 +352,25 @@ namespace LanveVio.Forms.Operacoes
                         // The casts to double are needed because the series model takes a list of
                         // double.
                         Titulo = "Pressão SP",
-                        Valores = LogsAtuador.Select(x => (double)x.PressaoSP).ToList(),
+                        Valores = LogsAtuador.Select(x => (double)x.PressaoLinha_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Pressão",
-                        Valores = LogsAtuador.Select(x => (double)x.PressaoBar).ToList(),
+                        Valores = LogsAtuador.Select(x => (double)x.PressaoLinha).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Potência",
-                        Valores = LogsAtuador.Select(x => x.Bomba_PWM).ToList(),
+                        Valores = LogsAtuador.Select(x => x.PotenciaBomba).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Volume",
-                        Valores = LogsAtuador.Select(x => (double)x.VolumeAplicado).ToList(),
+                        Valores = LogsAtuador.Select(x => (double)x.VolumeVazaoML).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
@@ -382,7 +382,7 @@ namespace LanveVio.Forms.Operacoes
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Vazão",
-                        Valores = LogsAtuador.Select(x => (double)x.VazaoLMin).ToList(),
+                        Valores = LogsAtuador.Select(x => (double)x.VazaoFluxoMLpSInstantanea).ToList(),
                         Visivel = true, MostrarValor = true,
                     }
                 },
@@ -402,73 +402,73 @@ namespace LanveVio.Forms.Operacoes
                         // The lower-voltage rails start hidden and the 12, 24 and 36 V rails start
                         // visible.
                         Titulo = "V 3v3",
-                        Valores = LogsSensoriamento.Select(x => x.v_3v3.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("3V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 3v3",
-                        Valores = LogsSensoriamento.Select(x => x.v_3v3.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("3V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V 5v0",
-                        Valores = LogsSensoriamento.Select(x => x.v_5v0.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("5V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 5v0",
-                        Valores = LogsSensoriamento.Select(x => x.v_5v0.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("5V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V 7v2",
-                        Valores = LogsSensoriamento.Select(x => x.v_7v2.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("7V2"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 7v2",
-                        Valores = LogsSensoriamento.Select(x => x.v_7v2.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("7V2"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V 12v",
-                        Valores = LogsSensoriamento.Select(x => x.v_12v.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("12V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 12v",
-                        Valores = LogsSensoriamento.Select(x => x.v_12v.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("12V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V 24v",
-                        Valores = LogsSensoriamento.Select(x => x.v_24v.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("24V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 24v",
-                        Valores = LogsSensoriamento.Select(x => x.v_24v.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("24V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "V 36v",
-                        Valores = LogsSensoriamento.Select(x => x.v_36v.VOLTAGE).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("36V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "A 36v",
-                        Valores = LogsSensoriamento.Select(x => x.v_36v.CURRENT).ToList(),
+                        Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("36V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToList(),
                         Visivel = true, MostrarValor = true,
                     }
                 },
@@ -481,15 +481,15 @@ namespace LanveVio.Forms.Operacoes
                 _momentos: labelsX,
                 _series: new List<GraficoInterativoSerieModel>
                 {
-                    new GraficoInterativoSerieModel { Titulo = "CPU %", Valores = LogsOperacao.Select(x => x.CPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "GPU %", Valores = LogsOperacao.Select(x => x.GPU_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "HDD %", Valores = LogsOperacao.Select(x => x.DiskUsage).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "RAM %", Valores = LogsOperacao.Select(x => x.RAM_Usage_Percent).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "CPU Temp", Valores = LogsOperacao.Select(x => x.CPU_Temp).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "GPU Temp", Valores = LogsOperacao.Select(x => x.GPU_Temp).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "Threads Ativas", Valores = LogsOperacao.Select(x => x.ThreadsAtivas).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "Threads de Trabalho %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Work).ToList(), Visivel = true, MostrarValor = true },
-                    new GraficoInterativoSerieModel { Titulo = "Threads de Portas %", Valores = LogsOperacao.Select(x => x.ThreadUsage_Port).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "CPU %", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.CPU_load ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "GPU %", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.GPU_load ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "HDD %", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.HDD_load ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "RAM %", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.RAM_usage ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "CPU Temp", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.CPU_temp ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "GPU Temp", Valores = LogsOperacao.Select(x => (double)(x.DadosPerformance.GPU_temp ?? 0)).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads Ativas", Valores = LogsOperacao.Select(x => (double)x.DadosPerformance.ActiveThreads).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads de Trabalho %", Valores = LogsOperacao.Select(x => ((double)x.DadosPerformance.MaxWorkerThreads - x.DadosPerformance.WorkerThreads) / x.DadosPerformance.MaxWorkerThreads * 100.0).ToList(), Visivel = true, MostrarValor = true },
+                    new GraficoInterativoSerieModel { Titulo = "Threads de Portas %", Valores = LogsOperacao.Select(x => ((double)x.DadosPerformance.MaxCompletionPortThreads - x.DadosPerformance.CompletionPortThreads) / x.DadosPerformance.MaxCompletionPortThreads * 100.0).ToList(), Visivel = true, MostrarValor = true },
                 },
                 qtdLogs: 11
             );

@@ -29,7 +29,7 @@ namespace LanveVio.Forms.Operacoes
             // fix quality; with no GPS record it reads "B -1: SemCorrecao".
             txtGPS_Correcao.Text = ((sensoriamento_GPS?.Ntrip_ativado == true ? "N " : "B ") + (sensoriamento_GPS?.IdadeCorrecao ?? -1) + ": " + (sensoriamento_GPS?.QualidadeFix ?? TiposCorrecaoGPS.SemCorrecao));
             txtGPS_Precisao.Text = (sensoriamento_GPS?.PrecisaoCm ?? 0).ToString("0.00") + " cm";
-            txtGPS_Satelites.Text = (sensoriamento_GPS?.NumeroSatelites ?? 0).ToString();
+            txtGPS_Satelites.Text = (sensoriamento_GPS?.NumeroSatelites?.valor ?? 0).ToString();
 
             LraSensoriamentoLogModel LoRa = LogsOperacao.FirstOrDefault(x => x.Momento == MomentoAtual).DadosLoRa;
 

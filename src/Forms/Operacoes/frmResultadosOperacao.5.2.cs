@@ -15,13 +15,13 @@ namespace LanveVio.Forms.Operacoes
         {
             // Both lookups expect an entry for ID; the fields below are read from them without a
             // null check.
-            var logs = LogsMovimentacao.FirstOrDefault(x => x.ID == ID);
-            var sensores = LogsSensoriamento.FirstOrDefault(x => x.ID == ID);
+            var logs = LogsMovimentacao.FirstOrDefault(x => x.Modulo_ID == ID);
+            var sensores = LogsSensoriamento.FirstOrDefault(x => x.Momento == MomentoAtual);
 
-            double _val1 = sensores.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double _val2 = sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double _val3 = sensores.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double _val4 = sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
+            double _val1 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val2 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val3 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val4 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
 
             // Brake is shown for the setpoint only from the servo whose code appears in ID, and
             // only when its angle is strictly between 0 and 180. A missing servo or reading gives
@@ -59,7 +59,7 @@ namespace LanveVio.Forms.Operacoes
                 // Only values up to the current moment are kept, so min and max cover the run so
                 // far. The series must hold more than idxMomentoAtual values for the indexing
                 // below.
-                var la = graficoMovTemperatura.Series.FirstOrDefault(x => x.Titulo == "Temperatura").Valores.Take(idxMomentoAtual + 1).ToList();
+                var la = graficoMovTemperatura.Series.FirstOrDefault(x => x.Titulo == ID + (cmbMOV_Temperatura_Componente.SelectedIndex / 4 == 0 ? " Motor" : " Driver")).Valores.Take(idxMomentoAtual + 1).ToList();
 
                 var gbxTp = tabMovTemperatura.FindControlRecursive<GroupBox>("gpbMOV_Temperatura_" + ID);
 
@@ -78,28 +78,26 @@ namespace LanveVio.Forms.Operacoes
                 // Mean, median and mode span every selected log, not just up to the current moment
                 // as min and max do.
                 txtMOV_Temperatura_Media.Text = LogsMovimentacao
-                    .Where(x => x.Selecionado[_sl])
+                    .Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Average(x => x.Temperatura[1]).ToString("0.00");
+                    .Average(x => (_sl == 0 ? x.Temperatura : x.TemperaturaDriver)).ToString("0.00");
 
-                txtMOV_Temperatura_Mediana.Text = LogsMovimentacao.Where(x => x.Selecionado[_sl])
+                txtMOV_Temperatura_Mediana.Text = FuncoesMatematicas.CalcularMediana(LogsMovimentacao.Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Select(x => x.Temperatura[1])
-                    .ToList()
-                    .CalcularMediana()
+                    .Select(x => (_sl == 0 ? x.Temperatura : x.TemperaturaDriver))
+                    .ToList())
                     .ToString("0.00");
 
-                txtMOV_Temperatura_Moda.Text = LogsMovimentacao.Where(x => x.Selecionado[_sl])
+                txtMOV_Temperatura_Moda.Text = FuncoesMatematicas.CalcularModa(LogsMovimentacao.Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Select(x => x.Temperatura[1])
-                    .ToList()
-                    .CalcularModa()
+                    .Select(x => (_sl == 0 ? x.Temperatura : x.TemperaturaDriver))
+                    .ToList())
                     .ToString("0.00");
             }
 
             if (cmbMOV_AlImentacao_Componente.SelectedIndex > -1)
             {
-                var la = graficoMovAlimentacao.Series.FirstOrDefault(x => x.Titulo == "Alimentacao").Valores.Take(idxMomentoAtual + 1).ToList();
+                var la = graficoMovAlimentacao.Series.FirstOrDefault(x => x.Titulo == new[] { "V", "AM", "AB", "W", "%" }[cmbMOV_AlImentacao_Componente.SelectedIndex / 4] + " " + ID).Valores.Take(idxMomentoAtual + 1).ToList();
 
                 var gbxTp = tabMovAlimentacao.FindControlRecursive<GroupBox>("gpbMOV_Alimentacao_" + ID);
 
@@ -116,22 +114,20 @@ namespace LanveVio.Forms.Operacoes
                 int _sl = cmbMOV_AlImentacao_Componente.SelectedIndex / 4;
 
                 txtMOV_Alimentacao_Media.Text = LogsMovimentacao
-                    .Where(x => x.Selecionado[_sl])
+                    .Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Average(x => x.Alimentacao[1]).ToString("0.00");
+                    .Average(x => new[] { x.Tensao, x.Corrente_Motor, x.Corrente_Barramento, x.Potencia, x.CicloTrabalho }[_sl]).ToString("0.00");
 
-                txtMOV_Alimentacao_Mediana.Text = LogsMovimentacao.Where(x => x.Selecionado[_sl])
+                txtMOV_Alimentacao_Mediana.Text = FuncoesMatematicas.CalcularMediana(LogsMovimentacao.Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Select(x => x.Alimentacao[1])
-                    .ToList()
-                    .CalcularMediana()
+                    .Select(x => new[] { x.Tensao, x.Corrente_Motor, x.Corrente_Barramento, x.Potencia, x.CicloTrabalho }[_sl])
+                    .ToList())
                     .ToString("0.00");
 
-                txtMOV_Alimentacao_Moda.Text = LogsMovimentacao.Where(x => x.Selecionado[_sl])
+                txtMOV_Alimentacao_Moda.Text = FuncoesMatematicas.CalcularModa(LogsMovimentacao.Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
-                    .Select(x => x.Alimentacao[1])
-                    .ToList()
-                    .CalcularModa()
+                    .Select(x => new[] { x.Tensao, x.Corrente_Motor, x.Corrente_Barramento, x.Potencia, x.CicloTrabalho }[_sl])
+                    .ToList())
                     .ToString("0.00");
             }
         }

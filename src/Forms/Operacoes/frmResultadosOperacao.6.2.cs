@@ -27,8 +27,8 @@ namespace LanveVio.Forms.Operacoes
                 var listaValores = selecaoSerie.Valores.Take(idxMomentoAtual + 1).ToList();
                 txtSen_Atual.Text = listaValores[idxMomentoAtual].ToString("0.00");
                 txtSen_Media.Text = listaValores.Average().ToString("0.00");
-                txtSen_Mediana.Text = listaValores.CalcularMediana().ToString("0.00");
-                txtSen_Moda.Text = listaValores.CalcularModa().ToString("0.00");
+                txtSen_Mediana.Text = FuncoesMatematicas.CalcularMediana(listaValores).ToString("0.00");
+                txtSen_Moda.Text = FuncoesMatematicas.CalcularModa(listaValores).ToString("0.00");
                 txtSen_Minimo.Text = listaValores.Min().ToString("0.00");
                 txtSen_Maximo.Text = listaValores.Max().ToString("0.00");
             }
@@ -56,9 +56,9 @@ namespace LanveVio.Forms.Operacoes
             var logSen = LogsSensoriamento.FirstOrDefault(x => x.Momento == MomentoAtual);
             // A mode light is lit only when its StatusLEDLeitura reading equals exactly 1; a
             // missing signal, reading or value falls back to the darker colour, as off.
-            pnlManual.BackColor = logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("MN"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
-            pnlAutomatico.BackColor = logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("AT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
-            pnlOperacao.BackColor = logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("OP"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Green : Color.DarkGreen;
+            pnlManual.BackColor = Convert.ToDouble(logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("MN"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor ?? 0) == 1 ? Color.Yellow : Color.Gold;
+            pnlAutomatico.BackColor = Convert.ToDouble(logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("AT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor ?? 0) == 1 ? Color.Yellow : Color.Gold;
+            pnlOperacao.BackColor = Convert.ToDouble(logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("OP"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor ?? 0) == 1 ? Color.Green : Color.DarkGreen;
 
             // Wi-Fi quality is labelled in dBm, so values are expected to be negative.
             lblSEN_QualidadeWifi.Text = $"Qualidade Wi-Fi: {logSen.QualidadeWifi} dBm";
@@ -166,8 +166,8 @@ namespace LanveVio.Forms.Operacoes
                 // has that many, so the current value is the last element of the prefix.
                 txtCpu_Atual.Text = listaValores[idxMomentoAtual].ToString("0.00");
                 txtCpu_Media.Text = listaValores.Average().ToString("0.00");
-                txtCpu_Mediana.Text = listaValores.CalcularMediana().ToString("0.00");
-                txtCpu_Moda.Text = listaValores.CalcularModa().ToString("0.00");
+                txtCpu_Mediana.Text = FuncoesMatematicas.CalcularMediana(listaValores).ToString("0.00");
+                txtCpu_Moda.Text = FuncoesMatematicas.CalcularModa(listaValores).ToString("0.00");
                 txtCpu_Minimo.Text = listaValores.Min().ToString("0.00");
                 txtCpu_Maximo.Text = listaValores.Max().ToString("0.00");
             }

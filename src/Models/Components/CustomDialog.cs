@@ -148,23 +148,23 @@ namespace LanveVio.Models.Components
         }
 
         public static T ShowDialog<T>(
-            string titulo,
+            string tituloForm,
             string mensagem,
-            MessageBoxIcon icone,
-            Dictionary<(string, T), Action> botoes)
+            MessageBoxIcon icon,
+            Dictionary<(string, T), Action> buttons)
         {
             T resultado = default(T);
 
             // Values are boxed to object because the non-generic constructor can't take T.
             var botoesConvertidos = new Dictionary<(string, object), Action>();
-            foreach (var item in botoes)
+            foreach (var item in buttons)
             {
                 botoesConvertidos.Add((item.Key.Item1, (object)item.Key.Item2), item.Value);
             }
 
             // A form shown with ShowDialog is not disposed when it closes, so the using block
             // releases it after the result is read.
-            using (var dialog = new CustomDialog(titulo, mensagem, icone, botoesConvertidos))
+            using (var dialog = new CustomDialog(tituloForm, mensagem, icon, botoesConvertidos))
             {
                 dialog.ShowDialog();
                 // Null means the box was closed without pressing a button, or the pressed button's

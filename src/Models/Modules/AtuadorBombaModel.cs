@@ -31,7 +31,7 @@ namespace LanveVio.Models.Modules
         public bool Inicializado { get; set; } = false;
         public DateTime UltimaLeitura { get { return ValoresLeituras.OrderByDescending(x => x.atual.lidoEm).FirstOrDefault()?.atual?.lidoEm ?? DateTime.MinValue; } }
         
-        public List<(CanMessagePosicaoDados,byte[])> ProtocoloConfiguracao(PinoutDataModel pinout, bool conectar)
+        public List<(CanMessagePosicaoDados Posicao, byte[] Dados)> ProtocoloConfiguracao(PinoutDataModel pinout, bool conectar)
         {
             List<byte> dadosConfig1 = new List<byte>() { (byte)this.Componente };
             // The line pressure is read from the running operation at build time and truncated to

@@ -1,7 +1,7 @@
+using LanveVio.Services;
 namespace LanveVio.Models.Modules
 {
     using LanveVio.Comum;
-    using LanveVio.Services;
     using static LanveVio.Services.CanManager;
     using LanveVio.Services.Operadores;
     using Newtonsoft.Json;
@@ -58,6 +58,7 @@ namespace LanveVio.Models.Modules
         public List<AtuadorBombaModel> BombasPressurizadoras { get; set; } = new List<AtuadorBombaModel>();
         public List<SensorModel> Sensores { get; set; } = new List<SensorModel>();
         public AtuadorMensagemJsonModel DadosLeitura { get; set; } = new AtuadorMensagemJsonModel();
+        public HerbicideCounterService ContadorCarga = new HerbicideCounterService(VariaveisEquipamento.CapacidadeReservatorio, VariaveisEquipamento.DensidadeHerbicida);
         public AtuHandler _AtuHandler = new AtuHandler();
 
         public string ScriptDeteccaoErvas { get; set; } = PythonService.ScriptWeedDetector;
@@ -529,7 +530,7 @@ namespace LanveVio.Models.Modules
             Variaveis.OperacaoEmAndamento.DispAtu?.AdicionarMensagemFila(ID_Num, posicaoTx, posicaoRx, null, aguardaResposta);
         }
 
-        public List<(int ID_Num, Services.CanMessagePosicaoDados Posicao, byte[] Dados)> ProtocoloConfiguracao(bool Conectar)
+        public List<(int ID, Services.CanMessagePosicaoDados PosicaoRx, byte[] Dados)> ProtocoloConfiguracao(bool Conectar)
         {
             List<(int ID_Num, Services.CanMessagePosicaoDados Posicao, byte[] Dados)> Mensagens = new List<(int ID_Num, Services.CanMessagePosicaoDados Posicao, byte[] Dados)>();
             // Module-level configuration is sent only while the module has not reported itself

@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using LanveVio.Models;
 using LanveVio.Services;
 using LanveVio.Services;
@@ -23,8 +24,8 @@ namespace LanveVio.Models.Modules
         /// </summary>
         public bool LeituraLigado => Leitura?.CorrenteMotor?.valor != 0;
         public bool ComandoLigado => RPM_SP > 0;
-        public LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro CodigoAlarme => Leitura?.CodigoAlarme?.valor ?? LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro.Sem_Erro;
-        public bool AlarmeMotor => CodigoAlarme != LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro.Sem_Erro;
+        public LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro CodigoAlarme => Leitura?.CodigoAlarme?.valor ?? LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro.NenhumErro;
+        public bool AlarmeMotor => CodigoAlarme != LanveVio.Services.OIDCanService.OidHandler.OidCodigoErro.NenhumErro;
 
         /// <summary>
         /// Integer division; a null ReducaoMotorBLDC counts as 1. A reduction of 0 would throw.
@@ -454,6 +455,83 @@ namespace LanveVio.Models.Modules
         }
 
         private static int Clamp(int v, int lo, int hi) => v < lo ? lo : (v > hi ? hi : v);
+
+        private int AnguloControleMin => Incremental ? AnguloMin : AnguloMax;
+        private int MargemRPM { get; set; } = 2;
+        private bool _controle { get; set; } = false;
+        private int RPM_SP { get; set; }
+
+        // Retorna o novo status // ângulo SP
+        public (bool Status, int AnguloSP) AtualizarDadosFreio(bool status, int rpm_sp = 0, int anguloInicial = -1, int anguloSP = -1)
+        {
+            var houveMudanca = _controle != status;
+            _controle = status;
+            RPM_SP = rpm_sp;
+
+            // When released, the angle returns to the rest end, AnguloMin if incremental,
+            // otherwise AnguloMax. The result reports whether the status changed, so the caller
+            // resends the servo angle only on transitions.
+            if (!_controle)
+            {
+                AnguloControle = AnguloControleMin;
+                return (houveMudanca, AnguloControle);
+            }
+
+            if (anguloInicial == -1) anguloInicial = AnguloInicial;
+            if (AnguloControle == -1) AnguloControle = AnguloControleMin;
+            // Engaging from rest jumps to the configured start angle first. Later calls move from
+            // the angle already reached instead of restarting each time.
+            if (AnguloControle == AnguloControleMin) AnguloControle = anguloInicial;
+
+            var angulo = anguloSP;
+            if (anguloSP == -1)
+            {
+                // Calcula o rpm da leitura para comparar com o rpm atual
+                var rpmLeitura = FuncoesMatematicas.CalculaRPMVelocidade(Variaveis.OperacaoEmAndamento.DispMvd.Dados.VelocidadeMedia);
+                rpmLeitura = Math.Max(rpmLeitura, 0); // evitar valores negativos se houver reversa ou GPS 
+                RPM_SP = Math.Max(RPM_SP, 0); // evitar valores negativos se houver reversa ou GPS 
+
+                // Within a 2 RPM margin the angle holds and false is returned, so the caller sends
+                // no new servo command.
+                if (Math.Abs(rpmLeitura - RPM_SP) <= MargemRPM)
+                {
+                    return (false, AnguloControle);
+                }
+
+                var rpmDiff = RPM_SP - (int)rpmLeitura;
+                // Integer division scales the RPM error down by FatorEscala. Example: setpoint 0,
+                // reading 57 gives a diff of -57 and an angle step of -5; a diff below 10 in
+                // magnitude gives a step of 0.
+                angulo = rpmDiff / FatorEscala;
+
+                // Only the magnitude is kept. Incremental servos step upward and others step
+                // downward, so the brake only tightens while engaged.
+                if (Incremental)
+                {
+                    angulo = Math.Abs(angulo);
+                }
+                else
+                {
+                    angulo = -Math.Abs(angulo);
+                }
+            }
+
+            // The travel is capped at AnguloControleMax (20) from AnguloInicial. Example: a start
+            // of 10 caps incremental at 30, and non-incremental at -10, where AnguloMax bounds the
+            // other side.
+            var limite = AnguloInicial + (Incremental ? AnguloControleMax : -AnguloControleMax);
+
+            if (Incremental)
+            {
+                AnguloControle = (int)FuncoesMatematicas.Clamp(AnguloControle + angulo, AnguloMin, limite);
+            }
+            else
+            {
+                AnguloControle = (int)FuncoesMatematicas.Clamp(AnguloControle - angulo, limite, AnguloMax);
+            }
+
+            return (true, AnguloControle);
+        }
     }
 
     public class MvdMotorMOVSensorimanetoGrafico

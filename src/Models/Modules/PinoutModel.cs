@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using LanveVio.Services;
 using Newtonsoft.Json;
 using System.Collections.Generic;

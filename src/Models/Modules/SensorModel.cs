@@ -1,3 +1,4 @@
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,5 +71,7 @@ namespace LanveVio.Models.Modules
         }
         
         public bool Aferir { get; set; } = false;
+        public double LimiteMinimo { get; set; }
+        public double LimiteMaximo { get; set; }
     };
 }

@@ -1,15 +1,16 @@
+using static LanveVio.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LanveVio.Services;
-using static LanveVio.Services.CanManager;
 using LanveVio.Services.Operadores;
 using LanveVio;
 using LanveVio.Models.Operadores;
 
 namespace LanveVio.Models.Modules
 {
+    using static LanveVio.Services.CanManager;
     public class SensoriamentoModel : DispositivoBaseModel
     {
         public Enums.T_Code Dispositivo { get; set; } = Enums.T_Code.Sen;

@@ -32,4 +32,15 @@ public class OperacaoParametrosModel
     public int QtdCamerasSolo { get; set; }
     public bool MovimentoAutomatico { get; set; }
     public bool PulverizadorAutomatico { get; set; }
+
+    public OperacaoParametrosControleModel Controle { get; set; }
+    public OperacaoSensoriamentoLogModel DadosLeitura { get; set; }
+}
+
+public class OperacaoParametrosControleModel
+{
+    /// <summary>
+    /// When this is false, AtualizarStatusBloqueio clears all stop and resume outputs.
+    /// </summary>
+    public bool SonarAtivado { get; set; }
 }

@@ -45,5 +45,7 @@ namespace LanveVio.Models.Operadores
         public string mc { get; set; }
         public string mi { get; set; }
         public int versao { get; set; }
+        public double CPU_Temp { get; set; }
+        public double RAM_Usage_Percent { get; set; }
     }
 }

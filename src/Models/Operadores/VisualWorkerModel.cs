@@ -66,6 +66,8 @@ namespace LanveVio.Models.Operadores {
     public bool DeveParar { get; set; } = false;
     public bool EnviarComandoParada { get; set; } = false;
     public bool EnviarComandoRetomada { get; set; } = false;
+    public bool DesvioNecessario { get; set; }
+    public Enums.Direcao DirecaoDesvio { get; set; }
     /// <summary>
     /// Remembers that a stop was requested, so that resume is signalled only once, after the
     /// obstacle clears.
@@ -122,6 +124,8 @@ namespace LanveVio.Models.Operadores {
         DeveParar = this.DeveParar,
         EnviarComandoParada = this.EnviarComandoParada,
         EnviarComandoRetomada = this.EnviarComandoRetomada,
+        DesvioNecessario = this.DesvioNecessario,
+        DirecaoDesvio = this.DirecaoDesvio,
         _comandoParadaEnviado = this._comandoParadaEnviado,
       };
     }
@@ -219,6 +223,11 @@ namespace LanveVio.Models.Operadores {
     public VisualWorkerMessageSegmentacaoSemanticaModel segmentacao { get; set; }
     public VisualWorkerMessageMatrizConfiancaModel matriz_confianca { get; set; }
     public List<VisualWorkerMessageDeteccaoModel> deteccao { get; set; }
+    public List<VisualWorkerMessageAnaliseBBoxModel> anomalias { get; set; }
+    public List<VisualWorkerMessageAnaliseBBoxModel> sombras { get; set; }
+    public VisualWorkerMessageAnaliseSoloModel solo { get; set; }
+    public List<VisualWorkerMessageRadar2DPerfilModel> corredor_prof { get; set; }
+    public List<VisualWorkerMessageRadar2DPerfilModel> corredor_seg { get; set; }
     /// <summary>
     /// Null parts become empty objects, so a clone never has null segmentacao, matriz_confianca or
     /// deteccao.
@@ -228,7 +237,12 @@ namespace LanveVio.Models.Operadores {
         timestamp = this.timestamp,
         segmentacao = this.segmentacao?.Clone() ?? new VisualWorkerMessageSegmentacaoSemanticaModel(),
         matriz_confianca = this.matriz_confianca?.Clone() ?? new VisualWorkerMessageMatrizConfiancaModel(),
-        deteccao = this.deteccao?.Select(x => x.Clone()).ToList() ?? new List<VisualWorkerMessageDeteccaoModel>()
+        deteccao = this.deteccao?.Select(x => x.Clone()).ToList() ?? new List<VisualWorkerMessageDeteccaoModel>(),
+        anomalias = new List<VisualWorkerMessageAnaliseBBoxModel>(this.anomalias ?? new List<VisualWorkerMessageAnaliseBBoxModel>()),
+        sombras = new List<VisualWorkerMessageAnaliseBBoxModel>(this.sombras ?? new List<VisualWorkerMessageAnaliseBBoxModel>()),
+        solo = this.solo?.Clone(),
+        corredor_prof = new List<VisualWorkerMessageRadar2DPerfilModel>(this.corredor_prof ?? new List<VisualWorkerMessageRadar2DPerfilModel>()),
+        corredor_seg = new List<VisualWorkerMessageRadar2DPerfilModel>(this.corredor_seg ?? new List<VisualWorkerMessageRadar2DPerfilModel>())
       };
     }
     public Bitmap PlotarAnalise(OAKCameraFrameModel frame) {

@@ -121,8 +121,8 @@ namespace LanveVio.Services.Operadores
                     CamerasConectadas.AddRange(
                         camerasDic.Values.Select(x => new OAKCameraModel()
                         {
-                            Dispositivo = x.dispositivo,
-                            Version = x.versao,
+                            Dispositivo = (T_Code)x.dispositivo,
+                            Version = x.versao.ToString(),
                             Name = x.modelo,
                             Id = x.mx_id
                         }).ToList()

@@ -67,7 +67,7 @@ namespace LanveVio.Services.Operadores
             DadosLeitura.Iniciado = true;
 
             // The condition is polled against DadosLeitura.Pronto, which only RedisCallback sets.
-            bool pronto = await FuncoesGlobais.AguardarCondicaoAsync(this.ScriptPronto, timeoutMs: 5000);
+            bool pronto = await FuncoesGlobais.AguardarCondicaoAsync(this.ScriptPronto, TimeOut: 5000);
 
             if (pronto)
             {

@@ -138,4 +138,16 @@ namespace LanveVio.Services.Operadores
 
         public void AtualizarSaude() => Saude = OperadoresModels.AtualizarSaude(RedisService.CtxDados_ManagerWorker);
     }
+
+    public static class ExtensoesBool
+    {
+        /// <summary>
+        /// Executa a ação somente quando o valor for verdadeiro.
+        /// </summary>
+        public static void IfTrue(this bool condicao, Action acao)
+        {
+            if (condicao)
+                acao();
+        }
+    }
 }
