@@ -1,12 +1,27 @@
 // Stand-in for OpenTK.GLControl (OpenTK 2.0 WinForms control, namespace OpenTK): only the members LanveVio uses.
-// A plain UserControl: it creates no GL context, raises Load/Paint/Resize/mouse events as any
-// control does, and leaves all drawing to the caller's GL code.
+// A plain UserControl that makes a GL context current on the UI thread, so the caller's GL code
+// runs; the context belongs to a hidden OpenTK window, so what is drawn is not shown in the control.
 using System.Windows.Forms;
+using OpenTK.Graphics;
 
 namespace OpenTK
 {
     public class GLControl : UserControl
     {
+        private static NativeWindow janela;
+        private static GraphicsContext contexto;
+
+        public GLControl()
+        {
+            if (contexto == null)
+            {
+                janela = new NativeWindow(1, 1, "", GameWindowFlags.Default, GraphicsMode.Default, DisplayDevice.Default) { Visible = false };
+                contexto = new GraphicsContext(GraphicsMode.Default, janela.WindowInfo);
+                contexto.MakeCurrent(janela.WindowInfo);
+                contexto.LoadAll();
+            }
+        }
+
         /// <summary>Callers set this as on an embedded form; a control is never top level.</summary>
         public bool TopLevel
         {
@@ -21,7 +36,6 @@ namespace OpenTK
             set => BorderStyle = value == FormBorderStyle.None ? BorderStyle.None : BorderStyle.FixedSingle;
         }
 
-        /// <summary>No GL context and so no back buffer: nothing to present.</summary>
-        public void SwapBuffers() { }
+        public void SwapBuffers() => contexto.SwapBuffers();
     }
 }

@@ -18,7 +18,7 @@ namespace LanveVio.Forms
     /// </summary>
     public class frmPrincipal : Form
     {
-        public Label lblStatusConexao = new Label { Location = new Point(12, 12), AutoSize = true };
+        public Label lblStatusConexao = new Label { Location = new Point(12, 12), Size = new Size(230, 20) };
         public ComboBox cmbJoysticks = new ComboBox { Location = new Point(12, 36), Width = 220, DropDownStyle = ComboBoxStyle.DropDownList };
         public Label lblProgressoAtualizacao = new Label { Location = new Point(250, 12), AutoSize = true };
         public ProgressBar pgbAtualizacaoArquivos = new ProgressBar { Location = new Point(250, 36), Width = 340 };
@@ -57,6 +57,7 @@ namespace LanveVio.Forms
         {
             base.OnLoad(e);
             RedisService.Iniciar();
+            RedisService.LimparDadosIniciais();
             _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoCoordenadasGPS, false, 2);
             _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoTrajetoriaDinamica, false, 2);
             _ = Variaveis.MqttService.AdicionarNovoTopico(MapasVariaveisModel.TopicoSelecaoRuasMapa, true, 1);

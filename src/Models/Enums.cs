@@ -276,8 +276,8 @@ namespace LanveVio.Models
             Autonomo,
             DGPS,
             PPS,
-            RTKFlutuante,
-            RTKFixo
+            RTKFixo,
+            RTKFlutuante
         }
 
         public enum TipoMovimentoDirecional

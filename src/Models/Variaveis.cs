@@ -19,7 +19,7 @@ namespace LanveVio.Models
         public static string CaminhoSistema { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
         public static string CaminhoLogsDispositivos { get; } = "Logs/";
         public static string CaminhoOperacoes { get; } = "Operacoes/";
-        public static string CaminhoOperacoesSalvas { get; } = $"OperacoesSalvas\\";
+        public static string CaminhoOperacoesSalvas { get; } = $"OperacoesSalvas/";
         public static string CaminhoMapasConvertidos { get; } = "Mapas/";
         public static string CaminhoParametros { get; } = "Parametros/";
         public static string CaminhoModelos { get; } = @"C:\LanveVioModels\";

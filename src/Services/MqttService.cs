@@ -28,7 +28,6 @@ namespace LanveVio.Services
             public DateTime Momento { get; set; }
         }
 
-        private const int MaxMensagensPorTopico = 100;
         private readonly MqttClient cliente = new MqttClient();
         private readonly string Host;
         private readonly int Porta;
@@ -76,7 +75,6 @@ namespace LanveVio.Services
             {
                 var mensagem = new MqttTopicosMensagensModel() { Mensagem = Encoding.UTF8.GetString(conteudo), Momento = DateTime.Now };
                 item.Mensagens.Add(mensagem);
-                if (item.Mensagens.Count > MaxMensagensPorTopico) item.Mensagens.RemoveAt(0);
                 _ = item.Callback?.Invoke(mensagem);
             }
         }

@@ -119,6 +119,7 @@ namespace LanveVio.Services
         }
         public static void IniciarRotinas()
         {
+            Directory.CreateDirectory(Variaveis.CaminhoParametros);
             tmrAtualizacaoArquivos?.Dispose();
             tmrAtualizacaoArquivos = new LanveVio.Models.AsyncTaskTimerModel("tmrAtualizarArquivos", tmrAtualizacaoArquivos_Tick, 300, null,
                     60000);

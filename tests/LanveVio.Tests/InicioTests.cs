@@ -1,4 +1,5 @@
 using LanveVio.Forms;
+using LanveVio.Models;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,13 +10,27 @@ namespace LanveVio.Tests
         [Fact]
         public void JanelaPrincipalAbreEFecha()
         {
-            var frm = new frmPrincipal();
-            frmInstancial.frmPrincipal = frm;
-            frm.Show();
-            Application.DoEvents();
-            Assert.True(frm.Visible);
-            frm.Close();
-            Assert.True(frm.IsDisposed);
+            // Na thread de interface dos testes, que segue tratando mensagens depois do teste.
+            TelasTests.NaUI(() =>
+            {
+                var anterior = frmInstancial.frmPrincipal;
+                var frm = new frmPrincipal();
+                frmInstancial.frmPrincipal = frm;
+                try
+                {
+                    frm.Show();
+                    Application.DoEvents();
+                    Assert.True(frm.Visible);
+                    frm.Close();
+                    Assert.True(frm.IsDisposed);
+                    Assert.True(Variaveis.Fechando);
+                }
+                finally
+                {
+                    frmInstancial.frmPrincipal = anterior;
+                    Variaveis.Fechando = false;
+                }
+            });
         }
     }
 }

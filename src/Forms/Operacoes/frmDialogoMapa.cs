@@ -39,11 +39,12 @@ namespace LanveVio.Forms.Operacoes
         }
 
         /// <summary>
-        /// Inicia a operação já carregada em Variaveis.OperacaoEmAndamento (a calibragem inicial roda
-        /// fora da thread da tela).
+        /// Abre a tela da operação já carregada em Variaveis.OperacaoEmAndamento e a inicia (a
+        /// calibragem inicial roda fora da thread da tela).
         /// </summary>
         public void IniciarOperacao()
         {
+            Variaveis.OperacaoEmAndamento.AbrirForm();
             Task.Run(async () => await Variaveis.OperacaoEmAndamento.IniciarOperacao());
         }
     }

@@ -217,6 +217,7 @@ namespace LanveVio.Forms.Operacoes
 
         private void frmInicioOperacao_Load(object sender, EventArgs e)
         {
+            Directory.CreateDirectory(CaminhoOperacoesSistema);
             PopulateDrivesComboBox();
             AtualizarOpLiberada();
         }

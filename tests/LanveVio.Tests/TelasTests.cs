@@ -1,0 +1,297 @@
+using LanveVio.Forms;
+using LanveVio.Forms.Atuador;
+using LanveVio.Forms.Direcional;
+using LanveVio.Forms.IHM;
+using LanveVio.Forms.Movimentacao;
+using LanveVio.Forms.Operacoes;
+using LanveVio.Forms.Sensoriamento;
+using LanveVio.Forms.Simuladores;
+using LanveVio.Models;
+using LanveVio.Services;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using static LanveVio.Models.Enums;
+
+namespace LanveVio.Tests
+{
+    /// <summary>
+    /// Abre cada tela pelo caminho que o programa usa, numa única thread de interface com a janela
+    /// principal mostrada, e verifica que ela aparece e fecha sem exceção.
+    /// </summary>
+    public class TelasTests
+    {
+        private static readonly BlockingCollection<Action> fila = new BlockingCollection<Action>();
+        private static readonly List<string> erros = new List<string>();
+        private static frmPrincipal principal;
+        private static readonly Lazy<bool> iniciado = new Lazy<bool>(Iniciar);
+
+        private static bool Iniciar()
+        {
+            // Entre os testes a thread de interface continua tratando mensagens, como o laço do
+            // programa: outras threads chamam a janela principal por Invoke.
+            var ui = new Thread(() =>
+            {
+                while (true)
+                {
+                    if (fila.TryTake(out var acao, 10)) acao();
+                    Application.DoEvents();
+                }
+            }) { IsBackground = true, Name = "UI" };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Executar(() =>
+            {
+                Application.ThreadException += (s, e) => erros.Add(e.Exception.ToString());
+                principal = new frmPrincipal();
+                frmInstancial.frmPrincipal = principal;
+                principal.Show();
+                Rodar(300);
+                // O que a varredura faz ao terminar: cria os dispositivos e mostra o quadro de cada um.
+                // A varredura só escreve no console o erro que AtualizarDispositivos lançar.
+                try { SerialService.AtualizarDispositivos(); }
+                catch (Exception ex) { Console.WriteLine("Erro ao realizar varredura de portas: " + ex.Message); }
+                foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem == null).ToList())
+                {
+                    principal.Controls.Add(disp.InstanciarDispositivo(Variaveis.DispositivosConectados.IndexOf(disp)));
+                }
+                Rodar(100);
+            });
+            return true;
+        }
+
+        internal static void NaUI(Action acao)
+        {
+            _ = iniciado.Value;
+            try { Executar(acao); }
+            finally
+            {
+                // Fecha o que um teste que falhou deixou aberto, para não afetar os seguintes.
+                Executar(() =>
+                {
+                    foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != principal && f.Visible).ToList()) f.Close();
+                    Rodar(100);
+                });
+            }
+        }
+
+        private static void Executar(Action acao)
+        {
+            Exception falha = null;
+            using var feito = new ManualResetEventSlim();
+            fila.Add(() =>
+            {
+                try { acao(); }
+                catch (Exception ex) { falha = ex; }
+                finally { feito.Set(); }
+            });
+            Assert.True(feito.Wait(30000), "a thread de interface não respondeu");
+            if (falha != null) ExceptionDispatchInfo.Capture(falha).Throw();
+        }
+
+        private static void Rodar(int ms)
+        {
+            var fim = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < fim)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private static string Textos(Control c) => string.Join(" ", new[] { c.Text }.Concat(c.Controls.Cast<Control>().Select(Textos)).Where(t => !string.IsNullOrEmpty(t)));
+
+        /// <summary>
+        /// Executa abrir e devolve a tela do tipo pedido que ficou visível. Diálogos modais de outro
+        /// tipo (avisos de erro) contam como falha e são fechados; um modal do tipo pedido é
+        /// verificado e fechado pelo temporizador.
+        /// </summary>
+        private static Form Abrir(Type tipo, Action abrir)
+        {
+            Form tela = null;
+            bool modal = false;
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType() == tipo && f.Visible);
+            erros.Clear();
+            var tmr = new System.Windows.Forms.Timer { Interval = 100 };
+            tmr.Tick += (s, e) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (f.GetType() == tipo) { tela = f; modal = true; }
+                    else erros.Add($"diálogo inesperado: {Textos(f)}");
+                    f.Close();
+                }
+            };
+            tmr.Start();
+            try
+            {
+                abrir();
+                Rodar(400);
+            }
+            finally { tmr.Stop(); tmr.Dispose(); }
+            tela ??= Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == tipo && f.Visible);
+            Assert.Empty(erros);
+            Assert.NotNull(tela);
+            if (!modal) Assert.True(tela.Visible);
+            return tela;
+        }
+
+        private static void Fechar(Form tela)
+        {
+            if (tela.Visible) tela.Close();
+            Rodar(150);
+            Assert.Empty(erros);
+            Assert.False(tela.Visible);
+        }
+
+        private static void AbrirEFechar(Type tipo, Action abrir) => Fechar(Abrir(tipo, abrir));
+
+        private static Button Botao(Control pai, string nome) => pai.Controls.Find(nome, true).OfType<Button>().Single();
+
+        private static IDispositivosService Dispositivo(T_Code codigo) => Variaveis.DispositivosConectados.First(x => x.Dispositivo == codigo);
+
+        public static IEnumerable<object[]> BotoesTelas => new[]
+        {
+            new object[] { 0, typeof(frmInicioOperacao) },
+            new object[] { 1, typeof(frmParametrizacaoOperacao) },
+            new object[] { 2, typeof(frmResultadosOperacao) },
+            new object[] { 4, typeof(frmDiagnosticos) },
+            new object[] { 5, typeof(frmMovDiagnosticos) },
+            new object[] { 6, typeof(frmSenCamera) },
+            new object[] { 7, typeof(frmSimulacaoMapeamentoVisual) },
+        };
+
+        [Theory]
+        [MemberData(nameof(BotoesTelas))]
+        public void TelaAbrePeloBotaoDaJanelaPrincipal(int indice, Type tipo)
+        {
+            NaUI(() => AbrirEFechar(tipo, () => Botao(principal, "btnTela" + indice).PerformClick()));
+        }
+
+        /// <summary>
+        /// Carrega uma operação como a escolha do plano faz e dá a ela uma leitura de tmrLeitura,
+        /// depois de publicar no Redis o que os cinco workers publicam quando estão no ar e os
+        /// módulos prontos: o batimento de cada um (vale 2 s), a operação liberada, o contexto
+        /// ainda sem análise do worker visual e uma análise sem ervas do worker de ervas.
+        /// </summary>
+        private static void CarregarOperacaoLiberada(ModoOperacao modo)
+        {
+            var agora = DateTimeOffset.Now.ToUnixTimeMilliseconds() / 1000.0;
+            foreach (var ctx in new[] { RedisService.CtxDados_ManagerWorker, RedisService.CtxDados_VisualWorker, "ctx:dados_health_worker", "ctx:dados_camera_worker" })
+                RedisService.SetObject(ctx, new { momento = agora.ToString(CultureInfo.InvariantCulture) });
+            RedisService.SetObject(RedisService.CtxDados_WeedWorker, new
+            {
+                momento = agora.ToString(CultureInfo.InvariantCulture),
+                ts_analise = agora,
+                analise = new { timestamp = agora, width = 640, height = 480, deteccoes = new object[0], controle = new { }, ervas_identificadas = new object[0] }
+            });
+            RedisService.AtualizarCampos(RedisService.CtxDados_Operacao, ("liberado", true));
+            OperacaoModel.CarregarParametrosOperacaoPadrao(modo);
+            Variaveis.OperacaoEmAndamento.Sensoriamento.AtualizarDados();
+        }
+
+        [Theory]
+        [InlineData(ModoOperacao.Manual, typeof(frmOperacaoManual))]
+        [InlineData(ModoOperacao.MapaGPS, typeof(frmOperacaoMapaGPS))]
+        [InlineData(ModoOperacao.Manual, typeof(frmAcompanhamento))]
+        public void TelaDeOperacaoAbreComAOperacaoLiberada(ModoOperacao modo, Type tipo)
+        {
+            NaUI(() =>
+            {
+                var anterior = Variaveis.OperacaoEmAndamento;
+                try
+                {
+                    CarregarOperacaoLiberada(modo);
+                    // O acompanhamento abre pelo seu botão; a tela da operação, por onde a operação a abre.
+                    AbrirEFechar(tipo, () =>
+                    {
+                        if (tipo == typeof(frmAcompanhamento)) Botao(principal, "btnTela3").PerformClick();
+                        else Variaveis.OperacaoEmAndamento.AbrirForm();
+                    });
+                }
+                finally { Variaveis.OperacaoEmAndamento = anterior; }
+            });
+        }
+
+        [Fact]
+        public void DialogoMapaAbrePeloInicioDeOperacao()
+        {
+            NaUI(() =>
+            {
+                var inicio = Abrir(typeof(frmInicioOperacao), () => Botao(principal, "btnTela0").PerformClick());
+                try
+                {
+                    var picMapa = inicio.Controls.Find("picMapa", true).Single();
+                    AbrirEFechar(typeof(frmDialogoMapa), () => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picMapa, new object[] { EventArgs.Empty }));
+                }
+                finally { Fechar(inicio); }
+            });
+        }
+
+        [Theory]
+        [InlineData(T_Code.Mvd, typeof(frmMvdConfig))]
+        [InlineData(T_Code.Atu, typeof(frmAtuConfig))]
+        [InlineData(T_Code.Sen, typeof(frmSenConfig))]
+        public void ConfiguracaoAbrePeloQuadroDoDispositivo(T_Code codigo, Type tipo)
+        {
+            NaUI(() =>
+            {
+                var disp = Dispositivo(codigo);
+                AbrirEFechar(tipo, () => Botao(disp.gpbItem, "btn" + disp._Nome + "Config").PerformClick());
+            });
+        }
+
+        [Theory]
+        [InlineData(T_Code.Mvd)]
+        [InlineData(T_Code.Atu)]
+        [InlineData(T_Code.Sen)]
+        public void PinoutAbrePeloQuadroDoDispositivo(T_Code codigo)
+        {
+            NaUI(() =>
+            {
+                var disp = Dispositivo(codigo);
+                AbrirEFechar(typeof(frmPinout), () => Botao(disp.gpbItem, "btn" + disp._Nome + "Pinout").PerformClick());
+            });
+        }
+
+        [Theory]
+        [InlineData("Direcional", typeof(frmDirConfig))]
+        [InlineData("Movimentação", typeof(frmMovConfig))]
+        public void ConfiguracaoDoMvdAbrePeloSeuBotao(string botao, Type tipo)
+        {
+            NaUI(() =>
+            {
+                var disp = Dispositivo(T_Code.Mvd);
+                var mvd = Abrir(typeof(frmMvdConfig), () => Botao(disp.gpbItem, "btn" + disp._Nome + "Config").PerformClick());
+                try
+                {
+                    AbrirEFechar(tipo, () => mvd.Controls.OfType<Button>().Single(b => b.Text == botao).PerformClick());
+                }
+                finally { Fechar(mvd); }
+            });
+        }
+
+        [Fact]
+        public void ConfiguracaoA05AbrePelaParametrizacao()
+        {
+            NaUI(() =>
+            {
+                var param = Abrir(typeof(frmParametrizacaoOperacao), () => Botao(principal, "btnTela1").PerformClick());
+                try
+                {
+                    // O grupo do Sen só fica habilitado com o módulo marcado.
+                    param.Controls.Find("chbD_Sen", true).OfType<CheckBox>().Single().Checked = true;
+                    AbrirEFechar(typeof(frmA05Config), () => Botao(param, "btnA05").PerformClick());
+                }
+                finally { Fechar(param); }
+            });
+        }
+    }
+}
