@@ -254,14 +254,14 @@ namespace LanveVio.Forms.Operacoes
             int totalRuaErvasIdentificadas = 0;
             double herbicidaPorErva = log.Atuador.HerbicidaPorErva != 0d ? log.Atuador.HerbicidaPorErva : herbicidaConsumido / (totalRuaErvasIdentificadas > 0 ? totalRuaErvasIdentificadas : 1);
 
-            this.lblPercentualBateria.Text = $"Bateria {log.Bateria.PercentualBateria.ToString("0.00")}%";
-            FuncoesGlobais.PreencheValorProgressBar(pgbPercentualBateria, log.Bateria.PercentualBateria);
-            this.lblBateriaConsumida.Text = $"Consumido {log.Bateria.PercentualBateriaConsumida.ToString("0.00")}%";
+            this.lblPercentualBateria.Text = $"Bateria {log.Bateria.PorcentagemBateria.ToString("0.00")}%";
+            FuncoesGlobais.PreencheValorProgressBar(pgbPercentualBateria, log.Bateria.PorcentagemBateria);
+            this.lblBateriaConsumida.Text = $"Consumido {log.Bateria.BateriaConsumida.ToString("0.00")}%";
             FuncoesGlobais.PreencheValorProgressBar(pgbPercentualReservatorio, atuador.PercentualReservatorio);
             this.lblPercentualReservatorio.Text = $"Reservatório {atuador.PercentualReservatorio.ToString("0.00")}%";
             FuncoesGlobais.PreencheValorProgressBar(pgbHerbicidaConsumido, herbicidaPercentual);
             this.lblHerbicidaConsumido.Text = $"Consumido {herbicidaConsumido.ToString("0.00")} ml";
-            FuncoesGlobais.PreencheValorProgressBar(pgbBateriaConsumida, log.Bateria.PercentualBateriaConsumida);
+            FuncoesGlobais.PreencheValorProgressBar(pgbBateriaConsumida, log.Bateria.BateriaConsumida);
             this.txtTempoMovimento.Text = FuncoesGlobais.ConverterSegundosParaHHmmss((int)log.Movimentacao.TempoMovimentoSegs);
 
             this.txtStatusOperacao.Text = log.StatusOperacao.ToString();
