@@ -172,8 +172,8 @@ namespace LanveVio.Models.Modules
         /// <summary>
         /// Lateral movement and rotation on the axis: traction stops, every wheel turns to the
         /// angle of the movement type (the wheels always turn the Direita way), and once all reach
-        /// their Angulo_SP within 10 s the traction runs forward for Direita and backward for
-        /// Esquerda. Parado stops traction and straightens the wheels.
+        /// it within 10 s (PosicaoTipoMovimentoConcluido) the traction runs forward for Direita and
+        /// backward for Esquerda. Parado stops traction and straightens the wheels.
         /// </summary>
         public async Task ExecutarMovimentoDirecionalCombinado(Enums.Direcao Direcao)
         {
@@ -183,7 +183,7 @@ namespace LanveVio.Models.Modules
             Modulos.ForEach(x => x.MovMotor.EnviarComandoControle(Enums.Direcao.Parado));
             Modulos.ForEach(x => x.DirMotor.EnviarComandoControle(direcaoRodas));
 
-            bool posicionado = await FuncoesGlobais.AguardarCondicaoAsync(() => Modulos.All(x => x.DirMotor.AtingiuAnguloSP), 10000, 200);
+            bool posicionado = await FuncoesGlobais.AguardarCondicaoAsync(() => Modulos.All(x => x.DirMotor.PosicaoTipoMovimentoConcluido(direcaoRodas)), 10000, 200);
 
             if (!parar && posicionado)
             {
