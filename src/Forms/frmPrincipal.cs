@@ -76,6 +76,14 @@ namespace LanveVio.Forms
         public async Task VarrerDispositivos()
         {
             await SerialService.RealizarVarreduraPortasUSB();
+            MostrarDispositivos();
+        }
+
+        /// <summary>
+        /// Mostra o quadro de cada dispositivo conectado que ainda não tem um.
+        /// </summary>
+        public void MostrarDispositivos()
+        {
             foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem == null).ToList())
             {
                 Controls.Add(disp.InstanciarDispositivo(Variaveis.DispositivosConectados.IndexOf(disp)));

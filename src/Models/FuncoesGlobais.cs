@@ -121,7 +121,7 @@ namespace LanveVio.Models
             ExecutarMetodoComVerificacaoCrossThread(pgb, () =>
             {
                 if (double.IsNaN(valor)) valor = pgb.Minimum;
-                pgb.Value = (int)Math.Max(pgb.Minimum, Math.Min(pgb.Maximum, valor));
+                pgb.Value = (int)FuncoesMatematicas.Clamp(valor, pgb.Minimum, pgb.Maximum);
                 return true;
             });
         }
@@ -170,7 +170,7 @@ namespace LanveVio.Models
 
             void Ponteiro(float graus, Color cor, float espessura)
             {
-                double rad = (graus + offset) * Math.PI / 180.0;
+                double rad = FuncoesMatematicas.GrausParaRadianos(graus + offset);
                 using (var pen = new Pen(cor, espessura) { EndCap = LineCap.ArrowAnchor })
                 {
                     g.DrawLine(pen, cx, cy, cx + (float)(raio * Math.Cos(rad)), cy + (float)(raio * Math.Sin(rad)));
@@ -215,15 +215,8 @@ namespace LanveVio.Models
 
         public static Bitmap EspelharImagemHorizontalmente(Image imagem)
         {
-            var espelhada = new Bitmap(imagem.Width, imagem.Height);
-            using (Graphics g = Graphics.FromImage(espelhada))
-            {
-                g.InterpolationMode = InterpolationMode.NearestNeighbor;
-                g.PixelOffsetMode = PixelOffsetMode.Half;
-                g.TranslateTransform(imagem.Width, 0);
-                g.ScaleTransform(-1, 1);
-                g.DrawImage(imagem, 0, 0, imagem.Width, imagem.Height);
-            }
+            var espelhada = new Bitmap(imagem);
+            espelhada.RotateFlip(RotateFlipType.RotateNoneFlipX);
             return espelhada;
         }
 
@@ -266,14 +259,11 @@ namespace LanveVio.Models
         }
 
         /// <summary>
-        /// Inverso de HexByteToString; aceita o texto com ou sem o prefixo "0x".
+        /// Inverso de HexByteToString; aceita o texto com ou sem o prefixo "0x" (Convert o aceita na base 16).
         /// </summary>
         public static byte StringToHexByte(string texto)
         {
-            texto = texto.Trim();
-            if (texto.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
-                texto = texto.Substring(2);
-            return Convert.ToByte(texto, 16);
+            return Convert.ToByte(texto.Trim(), 16);
         }
 
         /// <summary>

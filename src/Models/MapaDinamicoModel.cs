@@ -16,7 +16,6 @@ namespace LanveVio.Models
     /// </summary>
     public class MapaDinamicoModel
     {
-        private readonly Form formulario;
         private readonly Panel pnlMapa;
         private float pixelsPorMetro = 10f;
         private PointF deslocamento = PointF.Empty;
@@ -33,7 +32,6 @@ namespace LanveVio.Models
 
         public MapaDinamicoModel(Form form, Panel pnl)
         {
-            formulario = form;
             pnlMapa = pnl;
 
             typeof(Panel).GetProperty("DoubleBuffered", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pnlMapa, true);
@@ -45,7 +43,7 @@ namespace LanveVio.Models
             pnlMapa.MouseDoubleClick += (s, e) => { deslocamento = PointF.Empty; pnlMapa.Invalidate(); };
             pnlMapa.MouseWheel += (s, e) => { Zoom(e.Delta, e.Location); ((HandledMouseEventArgs)e).Handled = true; };
             // Com o foco em outro controle a roda chega ao formulário; vale se o cursor está sobre o mapa.
-            formulario.MouseWheel += (s, e) =>
+            form.MouseWheel += (s, e) =>
             {
                 Point local = pnlMapa.PointToClient(Control.MousePosition);
                 if (pnlMapa.Visible && pnlMapa.ClientRectangle.Contains(local))
@@ -72,7 +70,7 @@ namespace LanveVio.Models
         private void Zoom(int delta, Point cursor)
         {
             float fator = delta > 0 ? 1.25f : 0.8f;
-            float novaEscala = Math.Max(0.2f, Math.Min(200f, pixelsPorMetro * fator));
+            float novaEscala = (float)FuncoesMatematicas.Clamp(pixelsPorMetro * fator, 0.2f, 200f);
             float razao = novaEscala / pixelsPorMetro;
             float cx = cursor.X - pnlMapa.Width / 2f;
             float cy = cursor.Y - pnlMapa.Height / 2f;
@@ -97,9 +95,8 @@ namespace LanveVio.Models
 
         private PointF Converter(GPSModel ponto)
         {
-            double graus = Math.PI / 180.0;
-            double leste = (ponto.Longitude - posicaoAtual.Longitude) * graus * GPSUtils.RaioDaTerra * Math.Cos(posicaoAtual.Latitude * graus);
-            double norte = (ponto.Latitude - posicaoAtual.Latitude) * graus * GPSUtils.RaioDaTerra;
+            double leste = FuncoesMatematicas.GrausParaRadianos(ponto.Longitude - posicaoAtual.Longitude) * GPSUtils.RaioDaTerra * Math.Cos(FuncoesMatematicas.GrausParaRadianos(posicaoAtual.Latitude));
+            double norte = FuncoesMatematicas.GrausParaRadianos(ponto.Latitude - posicaoAtual.Latitude) * GPSUtils.RaioDaTerra;
 
             return new PointF(
                 pnlMapa.Width / 2f + deslocamento.X + (float)(leste * pixelsPorMetro),

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using System.IO;
 using static LanveVio.Models.Enums;
 
@@ -18,14 +19,19 @@ namespace LanveVio.Models
         public string ArquivoDownload { get; set; }
         public TipoArquivoVersionado TipoArquivo { get; set; }
 
+        // The three values below are derived, so they are not written to the .vsf file.
+
         /// <summary>
         /// Local name carries the version, e.g. "model-1_1.blob", so a new version is downloaded
         /// beside the old one and the old one is cleaned up afterwards.
         /// </summary>
+        [JsonIgnore]
         public string NomeArquivoLocal => $"{Arquivo}-{Versao}{Extensao}";
 
+        [JsonIgnore]
         public string CaminhoCompleto => Path.Combine(Diretorio, NomeArquivoLocal);
 
+        [JsonIgnore]
         public bool ArquivoAtualizado => File.Exists(CaminhoCompleto);
     }
 }

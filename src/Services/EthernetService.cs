@@ -184,8 +184,7 @@ namespace LanveVio.Services
         {
             try
             {
-                NetworkInterface wifi = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(x => x.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 && x.OperationalStatus == OperationalStatus.Up);
-                if (wifi == null)
+                if (!WifiService.VerificaInterfaceConectada(out string wifi))
                     return false;
 
                 if (mudarWifi)
@@ -194,7 +193,7 @@ namespace LanveVio.Services
                     ProcessStartInfo psi = new ProcessStartInfo
                     {
                         FileName = "netsh",
-                        Arguments = $"interface ipv4 set address name=\"{wifi.Name}\" {origem}",
+                        Arguments = $"interface ipv4 set address name=\"{wifi}\" {origem}",
                         RedirectStandardOutput = true,
                         UseShellExecute = false,
                         CreateNoWindow = true
@@ -213,7 +212,7 @@ namespace LanveVio.Services
 
                 if (dhcp)
                 {
-                    string ip = ObterIpAtual(wifi.Name);
+                    string ip = ObterIpAtual(wifi);
                     if (string.IsNullOrEmpty(ip))
                         return false;
                     Variaveis.IP_Host = ip;

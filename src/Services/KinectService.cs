@@ -11,7 +11,7 @@ namespace LanveVio.Services
     /// </summary>
     public class KinectService
     {
-        public static bool Iniciado { get; private set; } = false;
+        public static bool Iniciado { get; } = false;
         public static bool MostrarGrade { get; set; } = false;
         public static KinectParametrosModel Parametros { get; set; } = new KinectParametrosModel
         {
@@ -39,7 +39,6 @@ namespace LanveVio.Services
         public static void InicializarKinect(Action<Bitmap> aoReceberCor, Action<Bitmap> aoReceberProfundidade, Action<KinectModel> aoAtualizar, Action<string> aoMudarStatus)
         {
             string sensor = ProcurarSensor();
-            Iniciado = false;
 
             if (sensor == null)
             {

@@ -1,3 +1,5 @@
+using LanveVio.Models;
+using System;
 using System.Drawing;
 
 namespace LanveVio.Services
@@ -9,5 +11,10 @@ namespace LanveVio.Services
     {
         public string Name { get; set; }
         public Color DiffuseColor { get; set; } = Color.Gray;
+
+        /// <summary>
+        /// Canal de cor escrito de 0 a 1 (MTL, VRML, PLY em ponto flutuante) convertido para 0 a 255.
+        /// </summary>
+        public static int Canal(double valor) => (int)Math.Round(FuncoesMatematicas.Clamp(valor, 0, 1) * 255);
     }
 }

@@ -83,8 +83,7 @@ namespace LanveVio.Services
 
         private static int Canal(string valor)
         {
-            float v = float.Parse(valor, CultureInfo.InvariantCulture);
-            return (int)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255);
+            return Material.Canal(float.Parse(valor, CultureInfo.InvariantCulture));
         }
     }
 }

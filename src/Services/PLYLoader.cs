@@ -1,3 +1,4 @@
+using LanveVio.Models;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -134,7 +135,7 @@ namespace LanveVio.Services
 
         private static int Canal(double valor, bool inteiro)
         {
-            return (int)Math.Max(0, Math.Min(255, inteiro ? valor : Math.Round(valor * 255)));
+            return inteiro ? (int)FuncoesMatematicas.Clamp(valor, 0, 255) : Material.Canal(valor);
         }
 
         private static double LerBinario(BinaryReader leitor, string tipo)

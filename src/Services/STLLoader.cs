@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Text;
 
 namespace LanveVio.Services
 {
@@ -25,7 +26,7 @@ namespace LanveVio.Services
             if (dados.Length >= 84 && 84 + 50L * BitConverter.ToUInt32(dados, 80) == dados.Length)
                 CarregarBinario(dados);
             else
-                CarregarAscii(path);
+                CarregarAscii(Encoding.ASCII.GetString(dados).Split('\n'));
         }
 
         private void CarregarBinario(byte[] dados)
@@ -50,10 +51,10 @@ namespace LanveVio.Services
             }
         }
 
-        private void CarregarAscii(string path)
+        private void CarregarAscii(string[] linhas)
         {
             int verticesFaceta = 0;
-            foreach (string linha in File.ReadLines(path))
+            foreach (string linha in linhas)
             {
                 string[] partes = linha.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (partes.Length >= 4 && partes[0] == "vertex")

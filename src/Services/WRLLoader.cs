@@ -136,8 +136,7 @@ namespace LanveVio.Services
 
         private static Color Cor(List<float> valores, int indice)
         {
-            Func<float, int> canal = v => (int)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255);
-            return Color.FromArgb(canal(valores[indice]), canal(valores[indice + 1]), canal(valores[indice + 2]));
+            return Color.FromArgb(Material.Canal(valores[indice]), Material.Canal(valores[indice + 1]), Material.Canal(valores[indice + 2]));
         }
 
         /// <summary>

@@ -58,10 +58,7 @@ namespace LanveVio.Tests
                 // A varredura só escreve no console o erro que AtualizarDispositivos lançar.
                 try { SerialService.AtualizarDispositivos(); }
                 catch (Exception ex) { Console.WriteLine("Erro ao realizar varredura de portas: " + ex.Message); }
-                foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem == null).ToList())
-                {
-                    principal.Controls.Add(disp.InstanciarDispositivo(Variaveis.DispositivosConectados.IndexOf(disp)));
-                }
+                principal.MostrarDispositivos();
                 Rodar(100);
             });
             return true;

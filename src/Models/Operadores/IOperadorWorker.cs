@@ -15,7 +15,7 @@ namespace LanveVio.Models.Operadores
         /// <summary>
         /// UltimaMensagem is kept, so the time of the last message survives a reset.
         /// </summary>
-        public void ReiniciarEstado()
+        public virtual void ReiniciarEstado()
         {
             Iniciado = false;
             IniciadoEm = DateTime.MinValue;
