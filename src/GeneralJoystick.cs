@@ -5,7 +5,6 @@ using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Models.Operadores;
 using LanveVio.Services;
-using LanveVio.Services;
 using SharpDX.DirectInput;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using static LanveVio.Models.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using static LanveVio.Models.Enums;
 
 namespace LanveVio.Models
 {

@@ -1,7 +1,6 @@
 using static LanveVio.Models.Enums;
 using LanveVio.Models;
 using LanveVio.Services;
-using LanveVio.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
