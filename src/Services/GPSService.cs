@@ -27,6 +27,7 @@ namespace LanveVio.Services
         public static DateTime UltimoEnvioCorrecaoRTK = DateTime.MinValue;
         public static double PrecisaoMinimaCm { get; set; } = 100;
         private static StringBuilder _buffer = new StringBuilder();
+        private static AsyncTaskTimerModel tmrLeitura;
 
         //Definições gerais
         public static bool Iniciado
@@ -68,10 +69,14 @@ namespace LanveVio.Services
             PortaGPS.PortName = Porta.PortName;
             PortaGPS.ReadTimeout = 2000;
             PortaGPS.WriteTimeout = 2000;
-            // The handler is removed before it is added, so calling this method again never
-            // attaches it twice and never parses each line twice.
-            PortaGPS.DataReceived -= PortaGPS_DataReceived;
-            PortaGPS.DataReceived += PortaGPS_DataReceived;
+            // The port is read by a timer that calls the receive handler when bytes wait, as the
+            // CAN and LoRa services read theirs (Mono never raises DataReceived). Only one timer
+            // runs, so calling this method again never parses each line twice.
+            if (!(tmrLeitura?.IsRunning ?? false))
+            {
+                tmrLeitura = new AsyncTaskTimerModel("tmrLeitura_GPS", async () => { if (PortaGPS?.IsOpen == true && PortaGPS.BytesToRead > 0) PortaGPS_DataReceived(PortaGPS, null); }, 20);
+                tmrLeitura.Start();
+            }
             // The caller's port is closed so that the same COM name can be opened through
             // PortaGPS.
             Porta.Close();
