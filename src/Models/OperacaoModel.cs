@@ -30,6 +30,7 @@ namespace LanveVio.Models
     {
         public Enums.ModoOperacao Modo { get; set; }
         public string Descricao { get; set; }
+        public string OprPath { get; set; }
         public DispositivosService<MovimentacaoUnificadaModel> DispMvd { get; set; }
         public DispositivosService<SensoriamentoModel> DispSen { get; set; }
         public DispositivosService<AtuadorModel> DispAtu { get; set; }
@@ -265,6 +266,7 @@ namespace LanveVio.Models
                 };
 
                 Variaveis.OperacaoEmAndamento.Descricao = operacao.Descricao;
+                Variaveis.OperacaoEmAndamento.OprPath = caminhoArquivo;
                 Variaveis.OperacaoEmAndamento.QuantidadeCamerasSolo = operacao.QtdCamerasSolo;
                 // Null lists from older files become empty lists rather than null.
                 Variaveis.OperacaoEmAndamento.ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>(operacao.ModulosMandatorios ?? new List<OperacaoModulosMandatoriosModel>());
@@ -524,6 +526,8 @@ namespace LanveVio.Models
             // The folder is built from CaminhoOperacoes alone, matching the paths used by
             // SalvarLog and SalvarLogs.
             System.IO.Directory.CreateDirectory(Variaveis.CaminhoOperacoes + this.ID + "/");
+            // The plan (.opr) is copied into the run folder, where the results screen reads it.
+            SalvarOperacao();
 
             DispMvd?.Dados?.ReiniciarLeituras(DispMvd?.Dados);
             DispAtu?.Dados?.ReiniciarLeituras(DispAtu?.Dados);
@@ -1065,6 +1069,21 @@ namespace LanveVio.Models
             string Texto = Newtonsoft.Json.JsonConvert.SerializeObject(Objeto, Newtonsoft.Json.Formatting.None);
             if (!System.IO.File.Exists(caminho)) System.IO.File.WriteAllText(caminho, "[" + Texto);
             else System.IO.File.AppendAllText(caminho, "," + Texto + (Fim ? "]" : ""));
+        }
+
+        private void SalvarOperacao()
+        {
+            if (string.IsNullOrEmpty(Variaveis.OperacaoEmAndamento.OprPath)) return;
+            var nomeDirOop = Variaveis.CaminhoOperacoes + Variaveis.OperacaoEmAndamento.ID;
+
+            if (!Directory.Exists(nomeDirOop))
+            {
+                Directory.CreateDirectory(nomeDirOop);
+            }
+
+            nomeDirOop += "/operacao.opr";
+
+            File.Copy(Variaveis.OperacaoEmAndamento.OprPath, nomeDirOop);
         }
 
         private void SalvarLogCameraSolo()

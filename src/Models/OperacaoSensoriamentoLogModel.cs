@@ -269,9 +269,10 @@ namespace LanveVio.Models
             // half-filled log.
             Variaveis.OperacaoEmAndamento.Sensoriamento = opeLog;
             Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura = opeLog;
-            // Charge consumption is updated only after the snapshot is taken, so this log reflects
-            // the values from before the update.
+            // Charge and herbicide consumption are updated only after the snapshot is taken, so
+            // this log reflects the values from before the update.
             Variaveis.OperacaoEmAndamento.DispSen?.Dados?.ContadorCarga?.AtualizarConsumo();
+            objAtu?.Dados?.ContadorCarga?.AtualizarConsumo(objMvd?.Dados?.DistanciaPercorridaTotal ?? 0, Variaveis.OperacaoEmAndamento.TempoDecorridoSegs);
         }
 
         /// <summary>

@@ -120,6 +120,7 @@ namespace LanveVio.Services
         public static void IniciarRotinas()
         {
             Directory.CreateDirectory(Variaveis.CaminhoParametros);
+            Directory.CreateDirectory(Variaveis.CaminhoMapasConvertidos);
             tmrAtualizacaoArquivos?.Dispose();
             tmrAtualizacaoArquivos = new LanveVio.Models.AsyncTaskTimerModel("tmrAtualizarArquivos", tmrAtualizacaoArquivos_Tick, 300, null,
                     60000);

@@ -170,6 +170,7 @@ namespace LanveVio.Forms.Operacoes
             if (openFile.ShowDialog() == DialogResult.OK)
             {
                 string File = openFile.FileName;
+                Variaveis.OperacaoEmAndamento.CarregarParametrizacaoOperacao(null, null, File);
                 MessageBox.Show("Operação " + Enum.GetName(typeof(ModoOperacao), Variaveis.OperacaoEmAndamento.Modo) + " carregada com sucesso!", "Sucesso");
                 CarregarParametros();
             }
