@@ -65,6 +65,7 @@ namespace LanveVio.Forms
             VersionamentoService.IniciarRotinas();
             WifiService.IniciarRotinas();
             OAKCameraService.IniciarRotinas();
+            GeneralJoystick.IniciarRotinas();
             _ = VariaveisOperacao.Operadores.IniciarProcessamento();
             tmrVarredura.Start();
             _ = VarrerDispositivos();

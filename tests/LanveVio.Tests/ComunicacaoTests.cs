@@ -23,33 +23,32 @@ namespace LanveVio.Tests
         {
             OperacaoTests.PrepararModulos();
             OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.TreinamentoIA);
-            var guid = DirectInput.AttachDevice(DeviceType.Gamepad, "Gamepad de teste");
             // GeneralJoystick é interna ao programa.
             var gj = typeof(SerialService).Assembly.GetType("LanveVio.GeneralJoystick");
-            object Chamar(string metodo) => gj.GetMethod(metodo).Invoke(null, null);
+            object Conectado() => gj.GetField("JoystickConectado").GetValue(null);
             Direcao UltimaDirecao() => (Direcao)gj.GetField("UltimaDirecao").GetValue(null);
             var comandos = (List<ComandosDispositivo>)gj.GetField("Comandos").GetValue(null);
+            var cmb = frmInstancial.frmPrincipal.cmbJoysticks;
+            var guid = DirectInput.AttachDevice(DeviceType.Gamepad, "Gamepad de teste");
             try
             {
-                Chamar("IniciarRotinas");
-                Chamar("AtualizaDispositivo");
-                Assert.NotNull(gj.GetField("JoystickConectado").GetValue(null));
-                Assert.Contains("Gamepad de teste", frmInstancial.frmPrincipal.cmbJoysticks.Items.Cast<string>());
+                // A varredura da janela principal acha o gamepad, lista-o e o seleciona.
+                Assert.True(await Bancada.Esperar(() => Conectado() != null && cmb.Items.Contains("Gamepad de teste") && cmb.SelectedIndex == 0, 60000));
 
+                var inicio = DateTime.Now;
                 DirectInput.Feed(guid, JoystickOffset.Buttons0, 128);
-                for (int i = 0; i < 30 && !comandos.Any(x => x.Comando == Keys.Up); i++) await Task.Delay(50);
-                var comando = comandos.Last(x => x.Comando == Keys.Up);
-                Assert.Equal(T_Code.Mov, comando.Dispositivo);
+                Assert.True(await Bancada.Esperar(() => comandos.ToArray().Any(x => x.Comando == Keys.Up && x.Momento >= inicio), 3000));
+                Assert.Equal(T_Code.Mov, comandos.ToArray().Last(x => x.Comando == Keys.Up).Dispositivo);
                 Assert.Equal(Direcao.Frente, UltimaDirecao());
 
                 DirectInput.Feed(guid, JoystickOffset.Buttons0, 0);
-                for (int i = 0; i < 30 && UltimaDirecao() != Direcao.Parado; i++) await Task.Delay(50);
-                Assert.Equal(Direcao.Parado, UltimaDirecao());
+                Assert.True(await Bancada.Esperar(() => UltimaDirecao() == Direcao.Parado, 3000));
             }
             finally
             {
+                // O temporizador do joystick nota a desconexão e o solta.
                 DirectInput.DetachDevice(guid);
-                Chamar("InicializarJoysticksConectados");
+                await Bancada.Esperar(() => Conectado() == null, 5000);
             }
         }
 
