@@ -242,7 +242,7 @@ namespace LanveVio.Services
         /// 
         /// Como funciona:
         /// 1. Obtém a lista de portas COM disponíveis no sistema.
-        /// 2. Para cada porta não mapeada, procura dispositivos específicos (LoRa, GPS, adaptador do barramento CAN).
+        /// 2. Para cada porta não mapeada, procura dispositivos específicos (LoRa, GPS, sensores Modbus, adaptador do barramento CAN).
         /// 3. Fora do modo monitor, procura dispositivos USB e no barramento CAN, remove dispositivos cujas portas
         ///    deixaram de existir e atualiza as câmeras mapeadas.
         /// 4. Atualiza a lista de dispositivos conectados e inicia os serviços necessários.
@@ -264,6 +264,7 @@ namespace LanveVio.Services
         /// Exemplos de dispositivos suportados:
         /// - Dispositivo LoRa (LRA)
         /// - Dispositivo GPS
+        /// - Sensores Modbus (PZEM, WT901C, A05)
         /// - Dispositivos no barramento CAN (SEN, ATU, MKS, OID)
         /// - Câmeras, Kinect e joystick
         /// 
@@ -310,8 +311,8 @@ namespace LanveVio.Services
                     };
 
                     // The probes run in a fixed order: LoRa only in monitor mode, then GPS, then
-                    // the CAN adapter. A port claimed by one probe skips the rest through
-                    // continue, so one port never gets two services.
+                    // the Modbus sensors, then the CAN adapter. A port claimed by one probe skips
+                    // the rest through continue, so one port never gets two services.
                     if (!LoRaBaseService.Iniciado && Variaveis.IsAgroMonitor)
                     {
                         bool LoRa = await ProcurarDispositivoLoRa(_Porta);
@@ -334,6 +335,11 @@ namespace LanveVio.Services
 
                             continue;
                         }
+                    }
+
+                    if (await ProcurarDispositivosModbus(_Porta))
+                    {
+                        continue;
                     }
 
                     // Unlike the probes above, a found CAN adapter does not skip to the next port,
@@ -648,6 +654,35 @@ namespace LanveVio.Services
             porta.Close();
 
             return false;
+        }
+
+        /// <summary>
+        /// The Modbus sensors share one bus (ModbusService keeps a single port): each sensor not
+        /// answering yet is probed, in the order ModbusService polls them. Once one is found, the
+        /// probes go to its bus whatever port is given, so the port counts as claimed only when the
+        /// bus is on it. A port that cannot be opened holds no bus.
+        /// </summary>
+        private static async Task<bool> ProcurarDispositivosModbus(SerialPort Porta)
+        {
+            try
+            {
+                AtualizarConsole($"{Porta.PortName} - Procurando dispositivos Modbus");
+
+                if (!PZEMService.Iniciado && await PZEMService.VerificaPortaPZEM(Porta))
+                    AtualizarConsole("Dispositivo PZEM encontrado");
+
+                if (!WT901CService.Iniciado && await WT901CService.VerificaPortaWT901C(Porta))
+                    AtualizarConsole("Dispositivo WT901C encontrado");
+
+                if (!UltrasonicA05Service.Iniciado && await UltrasonicA05Service.VerificaPortaA05(Porta))
+                    AtualizarConsole("Dispositivo A05 encontrado");
+
+                return ModbusService.Iniciado && ModbusService._PortaModbus.PortName == Porta.PortName;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private static async Task<bool> ProcurarDispositivoGPS(SerialPort Porta)
