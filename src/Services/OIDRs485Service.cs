@@ -1112,10 +1112,10 @@ namespace LanveVio.Services
         {
             lock (FilaLock)
             {
-                // Only one unsent command may exist per address, register and direction. A newer
-                // command for the same target is discarded while the older one is still pending,
-                // so the queued value wins.
-                if (!FilaComandos.Any(x => x.Endereco == Comando.Endereco && x.Parametro.Registro == Comando.Parametro.Registro && x.Get == Comando.Get && !x.Enviado))
+                // Only one unsent command may exist per address, register, direction and value. A
+                // write of another value still goes out after the pending one, as ConfigurarDriver
+                // needs for its two control-mode writes (brake, then speed).
+                if (!FilaComandos.Any(x => x.Endereco == Comando.Endereco && x.Parametro.Registro == Comando.Parametro.Registro && x.Get == Comando.Get && x.Valor == Comando.Valor && !x.Enviado))
                 {
                     FilaComandos.Add(Comando);
                 }

@@ -243,7 +243,7 @@ namespace LanveVio.Services
         /// Como funciona:
         /// 1. Obtém a lista de portas COM disponíveis no sistema.
         /// 2. Para cada porta não mapeada, procura dispositivos específicos (LoRa, GPS, sensores Modbus, adaptador do barramento CAN).
-        /// 3. Fora do modo monitor, procura dispositivos USB e no barramento CAN, remove dispositivos cujas portas
+        /// 3. Fora do modo monitor, procura dispositivos USB, no barramento CAN e nos conversores RS-485/TCP, remove dispositivos cujas portas
         ///    deixaram de existir e atualiza as câmeras mapeadas.
         /// 4. Atualiza a lista de dispositivos conectados e inicia os serviços necessários.
         /// 
@@ -372,6 +372,8 @@ namespace LanveVio.Services
                 // Called with no port, so the CAN service starts with whatever port it already
                 // holds. Modules are searched again on every scan.
                 await ProcurarDispositivosCAN();
+
+                await ProcurarMotoresEthernet();
 
                 // Only COM-type entries whose port name no longer appears in the system list are
                 // dropped. Entries of other connection types are left to the camera logic below.
@@ -615,6 +617,35 @@ namespace LanveVio.Services
             }
 
             return CanManager.CanService.Iniciado;
+        }
+
+        /// <summary>
+        /// The motor search over the RS-485/TCP converters at the Mvd device's addresses: steering
+        /// (MKS) at IP_Dir, traction at IP_Mov, as OID drivers (those the Mvd modules describe) and,
+        /// when none answers, as BLD300R. Like the CAN search, each runs again while fewer drivers
+        /// answer than the Mvd device lists; each reconnects to its converter.
+        /// </summary>
+        private static async Task ProcurarMotoresEthernet()
+        {
+            var Mvd = Variaveis.OperacaoEmAndamento.DispMvd?.Dados;
+
+            if (!string.IsNullOrEmpty(Mvd?.IP_Dir) && MKS057DRs485Service.DadosLeitura.Count(x => x.Iniciado) < Mvd.Modulos.Count)
+            {
+                AtualizarConsole($"{Mvd.IP_Dir} - Procurando dispositivos MKS");
+
+                if (await MKS057DRs485Service.VerificaPortaMKS())
+                    AtualizarConsole("Dispositivo MKS encontrado");
+            }
+
+            if (!string.IsNullOrEmpty(Mvd?.IP_Mov) && OIDRs485Service.DadosLeitura.Count(x => x.Iniciado) < Mvd.Modulos.Count && BLD300RService.DadosLeitura.Count(x => x.Iniciado) < Mvd.Modulos.Count)
+            {
+                AtualizarConsole($"{Mvd.IP_Mov} - Procurando dispositivos OID");
+
+                if (await OIDRs485Service.VerificaPortaOID())
+                    AtualizarConsole("Dispositivo OID encontrado");
+                else if (await BLD300RService.VerificaPortaBLD())
+                    AtualizarConsole("Dispositivo BLD encontrado");
+            }
         }
 
         private static void ProcurarDispositivosUSB()

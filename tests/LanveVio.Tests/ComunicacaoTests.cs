@@ -6,8 +6,6 @@ using SharpDX.DirectInput;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -144,57 +142,6 @@ namespace LanveVio.Tests
             var recebido = new byte[] { 0xFF, 0x00 }.Concat(resposta).Concat(new byte[] { 0x13 }).ToArray();
             Assert.True(ModbusService.FindModbus(pedido.Concat(ModbusService.Crc16(pedido)).ToArray(), recebido, out var modbus));
             Assert.Equal(resposta.ToArray(), modbus);
-        }
-
-        /// <summary>
-        /// O conversor RS-485/TCP é um listener local na porta do programa (8899); o endereço vem
-        /// do ajuste IP_Mov do módulo Mvd. O listener responde como o driver OID ao pedido de erro.
-        /// </summary>
-        [Fact]
-        public async Task OIDViaConversorTcpEDescobertoPeloCodigoDeErro()
-        {
-            OperacaoTests.PrepararModulos();
-            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.TreinamentoIA);
-            var mvd = Variaveis.OperacaoEmAndamento.DispMvd.Dados;
-            mvd.IP_Mov = "127.0.0.1";
-            var listener = new TcpListener(IPAddress.Loopback, VariaveisPortas.Ethernet_TCP);
-            listener.Start();
-            var pedidos = new List<byte[]>();
-            var driver = Task.Run(async () =>
-            {
-                using (var cliente = await listener.AcceptTcpClientAsync())
-                {
-                    var s = cliente.GetStream();
-                    var buf = new byte[256];
-                    int n;
-                    while ((n = await s.ReadAsync(buf, 0, buf.Length)) > 0)
-                    {
-                        var pedido = buf.Take(n).ToArray();
-                        lock (pedidos) pedidos.Add(pedido);
-                        var resposta = new List<byte> { pedido[0], pedido[1], 0x02, 0x00, 0x00 };
-                        resposta.AddRange(ModbusService.Crc16(resposta.ToArray()));
-                        await s.WriteAsync(resposta.ToArray(), 0, resposta.Count);
-                    }
-                }
-            });
-            try
-            {
-                Assert.True(await OIDRs485Service.VerificaPortaOID());
-                var enderecos = mvd.Modulos.Select(x => x.MovMotor._EnderecoCAN_Tx).ToList();
-                lock (pedidos)
-                {
-                    Assert.Contains(pedidos, p => p.Take(6).SequenceEqual(new byte[] { p[0], 0x04, 0x13, 0x88, 0x00, 0x01 }) && ModbusService.VerifyChecksum(p));
-                    Assert.All(enderecos, e => Assert.Contains(pedidos, p => p[0] == e));
-                }
-                Assert.All(enderecos, e => Assert.True(OIDRs485Service.DadosLeitura.Single(x => x.EnderecoTx == e).Iniciado));
-                Assert.Contains(SerialService.DispositivosMapeados, x => x.Dispositivo == T_Code.Mov);
-            }
-            finally
-            {
-                OIDRs485Service.PararRotinas();
-                OIDRs485Service._ethernetService?.Disconnect();
-                listener.Stop();
-            }
         }
     }
 }

@@ -1,7 +1,11 @@
+using LanveVio.Forms;
+using LanveVio.Forms.Direcional;
+using LanveVio.Forms.Movimentacao;
 using LanveVio.Models;
 using LanveVio.Services;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 using static LanveVio.Models.Enums;
 
@@ -29,6 +33,46 @@ namespace LanveVio.Tests
             Assert.True(await Bancada.Esperar(() => PZEMService.UltimaLeitura.Energia > energia && PZEMService.UltimaLeitura.Corrente == 50));
             Assert.Equal(40, PZEMService.UltimaLeitura.Tensao, 2);
             Bancada.Enviar("modbus", "carga 0");
+        }
+
+        /// <summary>
+        /// Com o IP dos conversores apontado para esta máquina nas telas de configuração do Mvd, a
+        /// varredura acha os drivers do substituto "conversor" (OID na tração, MKS na direção); um
+        /// comando de velocidade chega ao OID e volta na leitura da velocidade.
+        /// </summary>
+        [Fact]
+        public async Task VarreduraAchaMotoresNoConversorEVelocidadeVoltaNaLeitura()
+        {
+            OperacaoTests.PrepararModulos();
+            TelasTests.NaUI(() =>
+            {
+                var disp = TelasTests.Dispositivo(T_Code.Mvd);
+                var mvd = TelasTests.Abrir(typeof(frmMvdConfig), () => TelasTests.Botao(disp.gpbItem, "btn" + disp._Nome + "Config").PerformClick());
+                foreach (var (tipo, botao, salvar) in new[] { (typeof(frmMovConfig), "Movimentação", "btnSalvar"), (typeof(frmDirConfig), "Direcional", "btnSalvarSentido") })
+                {
+                    var tela = TelasTests.Abrir(tipo, () => mvd.Controls.OfType<Button>().Single(b => b.Text == botao).PerformClick());
+                    tela.Controls.Find("txtIP", true).Single().Text = "127.0.0.1";
+                    TelasTests.Botao(tela, salvar).PerformClick();
+                    TelasTests.Fechar(tela);
+                }
+                TelasTests.Fechar(mvd);
+            });
+            var modulos = Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos.Select(x => x.Modulo_ID).ToList();
+            bool Mapeados(T_Code codigo) => modulos.All(m => SerialService.DispositivosMapeados.ToArray().Any(x => x.Dispositivo == codigo && x.Mod_ID == m && x.Endereco == "127.0.0.1"));
+            Assert.True(await Bancada.Esperar(() => Mapeados(T_Code.Mov) && Mapeados(T_Code.Dir), 60000));
+
+            var velocidade = OIDRs485Service.Parametros.First(x => x.Chave == "ControleVelocidade");
+            var leitura = OIDRs485Service.Parametros.First(x => x.Chave == "VelocidadeAngular");
+            // A fila guarda um só comando pendente por registro: o de velocidade entra de novo até o
+            // da configuração do driver ter saído e a leitura trazer a velocidade pedida.
+            Assert.True(await Bancada.Esperar(() =>
+            {
+                OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = velocidade, Valor = 300 });
+                OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = leitura, Get = true, AguardaResposta = true, TamanhoEsperado = 9 });
+                return OIDRs485Service.DadosLeitura.ToArray().Single(x => x.EnderecoTx == 1).ERPM == 300 * velocidade.Escala;
+            }));
+            Assert.Contains($"OID 1: escreve 6003 = [0, {300 * velocidade.Escala}]", Bancada.Log("conversor"));
+            OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = velocidade, Valor = 0 });
         }
     }
 }

@@ -110,7 +110,7 @@ namespace LanveVio.Tests
         /// tipo (avisos de erro) contam como falha e são fechados; um modal do tipo pedido é
         /// verificado e fechado pelo temporizador.
         /// </summary>
-        private static Form Abrir(Type tipo, Action abrir)
+        internal static Form Abrir(Type tipo, Action abrir)
         {
             Form tela = null;
             bool modal = false;
@@ -140,7 +140,7 @@ namespace LanveVio.Tests
             return tela;
         }
 
-        private static void Fechar(Form tela)
+        internal static void Fechar(Form tela)
         {
             if (tela.Visible) tela.Close();
             Rodar(150);
@@ -150,9 +150,9 @@ namespace LanveVio.Tests
 
         private static void AbrirEFechar(Type tipo, Action abrir) => Fechar(Abrir(tipo, abrir));
 
-        private static Button Botao(Control pai, string nome) => pai.Controls.Find(nome, true).OfType<Button>().Single();
+        internal static Button Botao(Control pai, string nome) => pai.Controls.Find(nome, true).OfType<Button>().Single();
 
-        private static IDispositivosService Dispositivo(T_Code codigo) => Variaveis.DispositivosConectados.First(x => x.Dispositivo == codigo);
+        internal static IDispositivosService Dispositivo(T_Code codigo) => Variaveis.DispositivosConectados.First(x => x.Dispositivo == codigo);
 
         public static IEnumerable<object[]> BotoesTelas => new[]
         {
