@@ -5,6 +5,7 @@ using LanveVio.Models;
 using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
 using LanveVio.Services;
+using Newtonsoft.Json;
 
 namespace LanveVio.Forms
 {
@@ -24,7 +25,8 @@ namespace LanveVio.Forms
         public frmPinout(T_Code dispositivo)
         {
             Dispositivo = dispositivo;
-            Pinout = PinoutModel.CarregarPinout(dispositivo);
+            // O Mvd não tem arquivo de pinout versionado: a tela edita uma cópia do mapa que o módulo tem em memória.
+            Pinout = dispositivo == T_Code.Mvd && ModuloMvdModel.Pinout != null ? JsonConvert.DeserializeObject<PinoutDataModel>(JsonConvert.SerializeObject(ModuloMvdModel.Pinout)) : PinoutModel.CarregarPinout(dispositivo);
 
             this.Text = "Pinout " + dispositivo;
             this.StartPosition = FormStartPosition.CenterScreen;

@@ -2,7 +2,9 @@ using LanveVio.Forms;
 using LanveVio.Forms.Direcional;
 using LanveVio.Forms.Movimentacao;
 using LanveVio.Models;
+using LanveVio.Models.Modules;
 using LanveVio.Services;
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -73,6 +75,38 @@ namespace LanveVio.Tests
             }));
             Assert.Contains($"OID 1: escreve 6003 = [0, {300 * velocidade.Escala}]", Bancada.Log("conversor"));
             OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = velocidade, Valor = 0 });
+        }
+
+        private static T Controle<T>(Form tela, Func<T, bool> filtro) where T : Control =>
+            tela.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).OfType<T>().First(filtro);
+
+        /// <summary>
+        /// O mapa de pinos do Mvd, que não tem arquivo versionado, reabre pelo botão do quadro do
+        /// módulo com o que se salvou nele.
+        /// </summary>
+        [Fact]
+        public void PinoutDoMvdReabreComOQueFoiSalvo()
+        {
+            var anterior = ModuloMvdModel.Pinout;
+            TelasTests.NaUI(() =>
+            {
+                var disp = TelasTests.Dispositivo(T_Code.Mvd);
+                Form Abrir() => TelasTests.Abrir(typeof(frmPinout), () => TelasTests.Botao(disp.gpbItem, "btn" + disp._Nome + "Pinout").PerformClick());
+                try
+                {
+                    var tela = Abrir();
+                    Controle<CheckBox>(tela, c => c.Text == "Expansor GPIO").Checked = true;
+                    Controle<TextBox>(tela, c => true).Text = "0x21";
+                    Controle<Button>(tela, c => c.Text == "Salvar").PerformClick();
+                    TelasTests.Fechar(tela);
+
+                    tela = Abrir();
+                    Assert.True(Controle<CheckBox>(tela, c => c.Text == "Expansor GPIO").Checked);
+                    Assert.Equal("0x21", Controle<TextBox>(tela, c => true).Text);
+                    TelasTests.Fechar(tela);
+                }
+                finally { ModuloMvdModel.Pinout = anterior; }
+            });
         }
     }
 }
