@@ -288,6 +288,7 @@ namespace LanveVio.Models
 
                     // Salvar mapa para pasta da operação (interativo)
                     var jsonInterativo = Newtonsoft.Json.JsonConvert.SerializeObject(operacao.Mapa.mapaService.DadosMapa, Newtonsoft.Json.Formatting.None);
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(caminhoMapaCarregado));
                     System.IO.File.WriteAllText(caminhoMapaCarregado, jsonInterativo, System.Text.Encoding.UTF8);
 
                     Variaveis.OperacaoEmAndamento.Mapa = operacao.Mapa;

@@ -22,7 +22,7 @@ namespace LanveVio.Models
         public static string CaminhoOperacoesSalvas { get; } = $"OperacoesSalvas/";
         public static string CaminhoMapasConvertidos { get; } = "Mapas/";
         public static string CaminhoParametros { get; } = "Parametros/";
-        public static string CaminhoModelos { get; } = @"C:\LanveVioModels\";
+        public static string CaminhoModelos { get; } = @"C:\LanveVioModels\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         public static string NomeAplicacao => Assembly.GetExecutingAssembly().GetName().Name.ToString();
         public static string Versao => Assembly.GetExecutingAssembly().GetName().Version.ToString();
         public static List<IDispositivosService> DispositivosConectados { get; set; } = new List<IDispositivosService>();

@@ -61,7 +61,7 @@ namespace LanveVio.Services
                 // removing the name and extension with string replace, which also removes any
                 // other matches in the path.
                 string extensao = "." + CaminhoArquivo.Split('.')[CaminhoArquivo.Split('.').Length - 1];
-                NomeArquivos = CaminhoArquivo.Split('\\')[CaminhoArquivo.Split('\\').Length - 1].Replace(extensao, "");
+                NomeArquivos = CaminhoArquivo.Split('\\', '/')[CaminhoArquivo.Split('\\', '/').Length - 1].Replace(extensao, "");
                 CaminhoMapa = CaminhoArquivo.Replace(NomeArquivos, "").Replace(extensao, "").Replace("\\", "/");
 
                 lock (processLock)

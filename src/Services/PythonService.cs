@@ -21,17 +21,17 @@ namespace LanveVio.Services
         /// <summary>
         /// Caminho geral para o diretório do Python.
         /// </summary>
-        public static string CaminhoGeral = @"Python\";
+        public static string CaminhoGeral = "Python" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Caminho relativo para os scripts Python.
         /// </summary>
-        public static string CaminhoScripts = @"Scripts\";
+        public static string CaminhoScripts = "Scripts" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Caminho relativo para os arquivos de leitura.
         /// </summary>
-        public static string CaminhoLeitura = @"Output\";
+        public static string CaminhoLeitura = "Output" + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Caminho completo para o executável do Python.
@@ -155,7 +155,7 @@ namespace LanveVio.Services
             try
             {
                 // Plain concatenation, not Path.Combine, so CaminhoGeral and CaminhoScripts must
-                // each keep their trailing backslash or the folder names run together.
+                // each keep their trailing separator or the folder names run together.
                 var caminhoPython = CaminhoGeral + CaminhoScripts + Script;
                 // Each argument is wrapped in double quotes, backslashes become forward slashes
                 // and inner quotes are escaped. A null argument becomes "". Example: C:\a"b turns

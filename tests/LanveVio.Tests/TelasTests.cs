@@ -11,7 +11,7 @@ using LanveVio.Services;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -47,6 +47,8 @@ namespace LanveVio.Tests
             }) { IsBackground = true, Name = "UI" };
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
+            // A pasta do programa, onde o programa a acha ao rodar (o executor de testes roda de outra).
+            Variaveis.CaminhoSistema = Path.GetDirectoryName(typeof(Variaveis).Assembly.Location) + Path.DirectorySeparatorChar;
             Executar(() =>
             {
                 Application.ThreadException += (s, e) => erros.Add(e.Exception.ToString());
@@ -93,7 +95,7 @@ namespace LanveVio.Tests
             if (falha != null) ExceptionDispatchInfo.Capture(falha).Throw();
         }
 
-        private static void Rodar(int ms)
+        internal static void Rodar(int ms)
         {
             var fim = DateTime.Now.AddMilliseconds(ms);
             while (DateTime.Now < fim)
@@ -173,25 +175,17 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
-        /// Carrega uma operação como a escolha do plano faz e dá a ela uma leitura de tmrLeitura,
-        /// depois de publicar no Redis o que os cinco workers publicam quando estão no ar e os
-        /// módulos prontos: o batimento de cada um (vale 2 s), a operação liberada, o contexto
-        /// ainda sem análise do worker visual e uma análise sem ervas do worker de ervas.
+        /// Carrega uma operação como a escolha do plano faz, sem módulos obrigatórios (como a
+        /// parametrização a deixa quando eles são desmarcados), e espera os workers que o programa
+        /// iniciou a liberarem.
         /// </summary>
         private static void CarregarOperacaoLiberada(ModoOperacao modo)
         {
-            var agora = DateTimeOffset.Now.ToUnixTimeMilliseconds() / 1000.0;
-            foreach (var ctx in new[] { RedisService.CtxDados_ManagerWorker, RedisService.CtxDados_VisualWorker, "ctx:dados_health_worker", "ctx:dados_camera_worker" })
-                RedisService.SetObject(ctx, new { momento = agora.ToString(CultureInfo.InvariantCulture) });
-            RedisService.SetObject(RedisService.CtxDados_WeedWorker, new
-            {
-                momento = agora.ToString(CultureInfo.InvariantCulture),
-                ts_analise = agora,
-                analise = new { timestamp = agora, width = 640, height = 480, deteccoes = new object[0], controle = new { }, ervas_identificadas = new object[0] }
-            });
-            RedisService.AtualizarCampos(RedisService.CtxDados_Operacao, ("liberado", true));
             OperacaoModel.CarregarParametrosOperacaoPadrao(modo);
-            Variaveis.OperacaoEmAndamento.Sensoriamento.AtualizarDados();
+            Variaveis.OperacaoEmAndamento.ModulosMandatorios.Clear();
+            var fim = DateTime.Now.AddSeconds(20);
+            while (!Variaveis.OperacaoEmAndamento.OperacaoLiberada && DateTime.Now < fim) Rodar(100);
+            Assert.True(Variaveis.OperacaoEmAndamento.OperacaoLiberada, Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
         }
 
         [Theory]

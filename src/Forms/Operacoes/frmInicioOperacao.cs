@@ -305,7 +305,7 @@ namespace LanveVio.Forms.Operacoes
                 var OperacaoAtual = await FuncoesGlobais.AguardarCondicaoAsync(() =>
                 {
                     return OperacaoEmAndamento.Trajetoria?.CorredorAtual != null;
-                });
+                }, TimeOut: 15000);
 
                 if (!OperacaoAtual)
                 {

@@ -120,7 +120,7 @@ namespace LanveVio.Forms.Operacoes
         {
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Filter = "Arquivos de Operação|*.lgop";
-            ofd.InitialDirectory = Application.StartupPath + "\\" + Variaveis.CaminhoOperacoes;
+            ofd.InitialDirectory = Path.Combine(Application.StartupPath, Variaveis.CaminhoOperacoes);
 
             if (ofd.ShowDialog() == DialogResult.OK)
             {
@@ -155,7 +155,7 @@ namespace LanveVio.Forms.Operacoes
                 // Media folders sit beside the data file, named after their log key, found by
                 // swapping the "data.lgop" file name; a file with another name leaves the path
                 // unchanged.
-                pathImagensCaminho = ofd.FileName.Replace("data.lgop", data.cam_caminho + "\\");
+                pathImagensCaminho = ofd.FileName.Replace("data.lgop", data.cam_caminho + Path.DirectorySeparatorChar);
                 LogsCam_Caminho = JsonConvert.DeserializeObject<List<CameraWorkerItemModel>>(OperacaoModel.DeserializarDadosOperacao(ofd.FileName, data.cam_caminho ?? T_Code.Snr.ToString())).ToList();
 
                 // Lists and the camera panel are rebuilt on every load, so camera boxes from a
@@ -175,7 +175,7 @@ namespace LanveVio.Forms.Operacoes
                     List<CameraWorkerItemModel> log = JsonConvert.DeserializeObject<List<CameraWorkerItemModel>>(OperacaoModel.DeserializarDadosOperacao(ofd.FileName, cam)).ToList();
                     LogsCam_Solo.Add(log);
 
-                    pathImagensSolo.Add(ofd.FileName.Replace("data.lgop", cam + "\\"));
+                    pathImagensSolo.Add(ofd.FileName.Replace("data.lgop", cam + Path.DirectorySeparatorChar));
 
                     PictureBox pic = new PictureBox()
                     {

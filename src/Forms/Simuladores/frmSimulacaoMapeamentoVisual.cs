@@ -128,11 +128,7 @@ namespace LanveVio.Forms.Simuladores
 
         async Task EnviarImagemVisualWorker(string caminho)
         {
-            var comando = new
-            {
-                TipoComando = VisualWorkerCommandType.EnviarImagemMock,
-                Parametros = caminho
-            };
+            var comando = new ComandoRedis<VisualWorkerCommandType, string>(VisualWorkerCommandType.EnviarImagemMock, caminho);
             RedisService.Publish("cmd_rx:visual_worker", JsonConvert.SerializeObject(comando));
 
             // This is a fixed wait with no acknowledgement. If the worker has not finished by

@@ -1,0 +1,1 @@
+../cameras_oak.py

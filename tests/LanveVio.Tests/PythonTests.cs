@@ -1,0 +1,188 @@
+using LanveVio.Forms;
+using LanveVio.Forms.Operacoes;
+using LanveVio.Forms.Simuladores;
+using LanveVio.Models;
+using LanveVio.Models.Components;
+using LanveVio.Models.Operacoes;
+using LanveVio.Services;
+using LanveVio.Services.Operadores;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+using static LanveVio.Models.Enums;
+
+namespace LanveVio.Tests
+{
+    /// <summary>
+    /// O lado Python que o programa inicia por PythonService.RunScript: os workers (substituto
+    /// stubs/operadores.py em Python/Scripts/workers/main_async.py), os scripts de mapa e o
+    /// controlador MPC (stubs/mapas.py e stubs/operadores.py, arquivos versionados que o
+    /// substituto do servidor serve).
+    /// </summary>
+    public class PythonTests
+    {
+        /// <summary>
+        /// Atualiza os arquivos versionados como uma versão de produção (Producao ligado), que
+        /// baixa a lista do servidor.
+        /// </summary>
+        internal static async Task AtualizarArquivosEmProducao()
+        {
+            var producao = Variaveis.Producao;
+            Variaveis.Producao = true;
+            try
+            {
+                Assert.True(await Bancada.Esperar(() => !VersionamentoService.AtualizandoArquivos));
+                await VersionamentoService.AtualizarArquivoVersionamento(true);
+            }
+            finally { Variaveis.Producao = producao; }
+        }
+
+        [Fact]
+        public async Task WorkersIniciadosPeloProgramaLiberamAOperacao()
+        {
+            OperacaoTests.PrepararModulos();
+            var operadores = VariaveisOperacao.Operadores;
+            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.Manual);
+            // Sem módulos obrigatórios, como a parametrização os deixa quando desmarcados.
+            Variaveis.OperacaoEmAndamento.ModulosMandatorios.Clear();
+            bool Liberada() => Variaveis.OperacaoEmAndamento.OperacaoLiberada;
+            Assert.True(await Bancada.Esperar(() => operadores.Conectado && Liberada()), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+
+            operadores.Encerrar();
+            Assert.True(await Bancada.Esperar(() => !operadores.Conectado && !Liberada()));
+            Assert.False(await Bancada.Esperar(Liberada, 5000));
+            // O programa reinicia os workers depois de 10 s sem eles.
+            Assert.True(await Bancada.Esperar(() => operadores.Conectado && Liberada(), 30000));
+        }
+
+        /// <summary>
+        /// Um plano com mapa (três ruas GeoJSON, duas a percorrer, sem módulos obrigatórios),
+        /// escolhido e iniciado no início de operação: o conversor de mapas dá as ruas e a
+        /// trajetória, os workers liberam a operação e o usuário confirma o início.
+        /// </summary>
+        [Fact]
+        public async Task PlanoComMapaEIniciadoPeloInicioDeOperacao()
+        {
+            OperacaoTests.PrepararModulos();
+            Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
+            var longitudes = new[] { -47.30000, -47.30003, -47.30006 };
+            var mapa = new MapasModel { RuasPercorrer = new List<string> { "0", "2" } };
+            mapa.mapaService.DadosMapa = new MapaFeatureCollectionModel
+            {
+                type = "FeatureCollection",
+                features = longitudes.Select(lon => new MapaFeatureModel
+                {
+                    type = "Feature",
+                    properties = new MapaFeaturePropertiesModel { Name = "Rua" },
+                    geometry = new MapaFeatureGeometryModel { type = "LineString", coordinates = new[] { -22.5, -22.5002, -22.5004 }.Select(lat => new List<double> { lon, lat }).ToList() }
+                }).ToList()
+            };
+            var plano = new OperacaoParametrosModel { Modo = ModoOperacao.MapaGPS, Descricao = "Com mapa", DirAnguloMaximo = 30, MovVelocidadeSErvasPercent = 50, MovVelocidadeCErvasPercent = 30, MovimentoAutomatico = true, QtdCamerasSolo = 1, Mapa = mapa, ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>() };
+            var pasta = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas;
+            Directory.CreateDirectory(pasta);
+            File.WriteAllText(pasta + "plano_mapa.opr", JsonConvert.SerializeObject(plano));
+            void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+            bool Ate(Func<bool> condicao)
+            {
+                for (var fim = DateTime.Now.AddSeconds(12); !condicao() && DateTime.Now < fim;) TelasTests.Rodar(100);
+                return condicao();
+            }
+            try
+            {
+                TelasTests.NaUI(() =>
+                {
+                    frmInstancial.frmPrincipal.Controls.Find("btnTela0", true).OfType<Button>().Single().PerformClick();
+                    TelasTests.Rodar(300);
+                    var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
+                    Clicar(inicio.Controls.Find("fpnl_plano_mapa.opr", true).Single().Controls.OfType<PictureBox>().Single());
+                    var op = Variaveis.OperacaoEmAndamento;
+                    Assert.True(Ate(() => op.Trajetoria?.CorredorAtual != null && op.OperacaoLiberada), op.ErroOperacaoLiberada);
+                    Assert.Equal(new[] { "0", "1", "2" }, op.Mapa.mapaService.DadosMapa.features.Select(x => x.geometry.id));
+                    Assert.Equal(new[] { longitudes[0], longitudes[2] }, op.Trajetoria.RuasPlantacao.Select(rua => rua.Select(p => p.Longitude).Distinct().Single()));
+
+                    // O usuário confirma o início no diálogo.
+                    using var sim = new System.Windows.Forms.Timer { Interval = 100 };
+                    sim.Tick += (s, e) => Application.OpenForms.OfType<CustomDialog>().SelectMany(Botoes).FirstOrDefault(b => b.Text == "Sim")?.PerformClick();
+                    sim.Start();
+                    Clicar(inicio.Controls.Find("picIniciar", true).Single());
+                    Assert.True(Ate(() => op.Iniciado && Application.OpenForms.OfType<frmOperacaoMapaGPS>().Any(f => f.Visible)));
+                });
+            }
+            finally
+            {
+                if (Variaveis.OperacaoEmAndamento.Iniciado) await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
+            }
+        }
+
+        /// <summary>
+        /// A simulação de mapeamento visual manda ao worker visual a foto escolhida e mostra a
+        /// análise dele: numa foto com o corredor de solo à direita do centro, erro lateral positivo.
+        /// </summary>
+        [Fact]
+        public void SimulacaoVisualMostraAAnaliseDaFotoPeloWorker()
+        {
+            var foto = Path.GetFullPath("0_rgb.jpeg");
+            using (var bmp = new Bitmap(320, 240))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.FromArgb(0, 160, 0));
+                g.FillRectangle(new SolidBrush(Color.FromArgb(140, 90, 40)), 180, 0, 80, 240);
+                bmp.Save(foto, ImageFormat.Jpeg);
+            }
+            TelasTests.NaUI(() =>
+            {
+                frmInstancial.frmPrincipal.Controls.Find("btnTela7", true).OfType<Button>().Single().PerformClick();
+                TelasTests.Rodar(300);
+                var sim = Application.OpenForms.OfType<frmSimulacaoMapeamentoVisual>().Single();
+                // O que a escolha da pasta deixa: a lista das fotos *_rgb.jpeg dela.
+                typeof(frmSimulacaoMapeamentoVisual).GetField("imagens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, new List<string> { foto });
+                sim.Controls.Find("txtImagemAtual", true).Single().Text = "0";
+                sim.Controls.Find("btnIr", true).OfType<Button>().Single().PerformClick();
+                for (var fim = DateTime.Now.AddSeconds(10); Variaveis.OperacaoEmAndamento.Sensoriamento.OperadorVisual?.Analises?.segmentacao?.width != 320 && DateTime.Now < fim;) TelasTests.Rodar(100);
+                // O envio mostra a análise 50 ms depois, antes da resposta do worker: o botão
+                // Atualizar mostra a que chegou.
+                var erroLateral = sim.Controls.Find("txtErroLateral", true).Single();
+                erroLateral.Text = "";
+                sim.Controls.Find("btnAtualizar", true).OfType<Button>().Single().PerformClick();
+                for (var fim = DateTime.Now.AddSeconds(5); erroLateral.Text == "" && DateTime.Now < fim;) TelasTests.Rodar(100);
+                Assert.True(double.Parse(erroLateral.Text) > 20, erroLateral.Text);
+                Assert.NotNull(sim.Controls.Find("imgSegmentacao", true).OfType<PictureBox>().Single().Image);
+            });
+        }
+
+        private static IEnumerable<Button> Botoes(Control c) => c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(Botoes));
+
+        [Fact]
+        public async Task ControladorMPCRespondeAoErroDeRumo()
+        {
+            OperacaoTests.PrepararModulos();
+            await AtualizarArquivosEmProducao();
+            Assert.True(VersionamentoService.ArquivoScript(TipoArquivoVersionado.ScriptMPCController).ArquivoAtualizado);
+            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.MapaGPS);
+            // Uma rua reta para o norte, pontos a cada ~11 m: o rumo até o próximo ponto é 0°.
+            var pontos = Enumerable.Range(0, 5).Select(i => new PontoTrajetoriaModel(TipoPontoRua.Rua) { Posicao = new GPSModel { Latitude = -22.5 + i * 0.0001, Longitude = -47.3 }, LarguraCorredor = 1 }).ToList();
+            Variaveis.OperacaoEmAndamento.Trajetoria = new TrajetoriaMapaOperacaoModel(new List<List<GPSModel>>()) { _TrajetoriaFixa = pontos };
+            Assert.True(await Bancada.Esperar(() =>
+            {
+                HealthWorkerService.AtualizarDadosOperacao();
+                return RedisService.GetField<object[]>(RedisService.CtxDados_Operacao, "Dir.Trajetoria.Pontos")?.Length == 5;
+            }));
+            var mpc = Variaveis.OperacaoEmAndamento.Controle.ControladorMPC;
+
+            var aDireita = await mpc.Compute(-22.5001, -47.3, 10, 1);
+            var aEsquerda = await mpc.Compute(-22.5001, -47.3, 340, 1);
+
+            Assert.Equal(-10, aDireita.angulo, 1);
+            Assert.Equal(20, aEsquerda.angulo, 1);
+            Assert.Equal(TipoMovimentoDirecional.RodasDianteiras, aEsquerda.tipo);
+        }
+    }
+}
