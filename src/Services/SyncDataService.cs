@@ -46,7 +46,7 @@ namespace LanveVio.Services
             bool sucesso = true;
 
             //Verificar se não existe uma operação em andamento no momento
-            if (!Variaveis.OperacaoEmAndamento.Iniciado && APIService.HasInternet)
+            if (!Variaveis.OperacaoEmAndamento.Iniciado && APIService.HasInternet && Directory.Exists(Variaveis.CaminhoOperacoes))
             {
                 //Listar todas as operações disponíveis para sincronização
                 List<string> Operacoes = Directory.GetDirectories(Variaveis.CaminhoOperacoes).ToList();
@@ -149,7 +149,8 @@ namespace LanveVio.Services
             }
 
             //Listar imagens do trabalho realizado pelo tratorista
-            List<string> imagensTrabalho = Directory.GetFiles(Path.Combine(SyncOperacao.Caminho, T_Code.Knt.ToString())).Where(x => x.Contains("rgb")).ToList();
+            string pastaTrabalho = Path.Combine(SyncOperacao.Caminho, T_Code.Knt.ToString());
+            List<string> imagensTrabalho = Directory.Exists(pastaTrabalho) ? Directory.GetFiles(pastaTrabalho).Where(x => x.Contains("rgb")).ToList() : new List<string>();
             foreach (string arquivo in imagensTrabalho)
             {
                 string nomeImagem = Path.GetFileName(arquivo);

@@ -11,7 +11,7 @@ namespace LanveVio.Tests
     /// </summary>
     internal static class Bancada
     {
-        private static string Pasta => Environment.GetEnvironmentVariable("STANDINS") ?? "/tmp/lanvevio-standins";
+        internal static string Pasta => Environment.GetEnvironmentVariable("STANDINS") ?? "/tmp/lanvevio-standins";
 
         public static void Enviar(string nome, string comando)
         {
