@@ -39,12 +39,13 @@ namespace LanveVio.Forms.Operacoes
         }
 
         /// <summary>
-        /// Abre a tela da operação já carregada em Variaveis.OperacaoEmAndamento; o botão de
-        /// iniciar/finalizar da tela é quem inicia e encerra a execução (uma de cada vez).
+        /// Abre a tela da operação já carregada em Variaveis.OperacaoEmAndamento e a inicia (a
+        /// calibragem inicial roda fora da thread da tela).
         /// </summary>
         public void IniciarOperacao()
         {
             Variaveis.OperacaoEmAndamento.AbrirForm();
+            Task.Run(async () => await Variaveis.OperacaoEmAndamento.IniciarOperacao());
         }
     }
 }

@@ -195,8 +195,10 @@ namespace LanveVio.Forms.Operacoes
 
         private async Task tmrLeitura_Tick()
         {
-            // The window title is rebuilt each tick from the current run state.
+            // The window title and the start/stop button are rebuilt each tick from the current run
+            // state, as in frmOperacaoMapaGPS, so a run started from the start dialog shows here.
             this.Text = Variaveis.OperacaoEmAndamento.TextoFormOperacao("Manual");
+            btnIniciarOperacao.Text = !Variaveis.OperacaoEmAndamento.Iniciado ? "Iniciar Operação" : "Finalizar Operação";
 
             // Invalidate only queues a repaint. The Paint handlers read the latest module data
             // when the panels are drawn.
