@@ -26,6 +26,12 @@ namespace LanveVio.Services
         public static bool CorrecaoRTK = true;
         public static DateTime UltimoEnvioCorrecaoRTK = DateTime.MinValue;
         public static double PrecisaoMinimaCm { get; set; } = 100;
+        // Caster NTRIP das correções RTK; o endereço pode vir da variável de ambiente NTRIP_HOST.
+        public static string NtripHost { get; set; } = Environment.GetEnvironmentVariable("NTRIP_HOST") ?? "gps-ntrip.ibge.gov.br";
+        public static int NtripPorta { get; set; } = 2101;
+        public static string NtripMountpoint { get; set; } = "EESC0";
+        public static string NtripUsuario { get; set; } = "YOUR_NTRIP_USERNAME";
+        public static string NtripSenha { get; set; } = "YOUR_NTRIP_PASSWORD";
         private static StringBuilder _buffer = new StringBuilder();
         private static AsyncTaskTimerModel tmrLeitura;
 
@@ -514,24 +520,18 @@ namespace LanveVio.Services
             if (LoopRTK) return;
             LoopRTK = true;
 
-            string host = "gps-ntrip.ibge.gov.br";
-            int port = 2101;
-            string mountpoint = "EESC0";
-            string username = "YOUR_NTRIP_USERNAME";
-            string password = "YOUR_NTRIP_PASSWORD";
-
             while (true)
             {
                 try
                 {
-                    string credentials = string.IsNullOrEmpty(username) ? "" : Convert.ToBase64String(Encoding.ASCII.GetBytes($"{username}:{password}"));
-                    string request = $"GET /{mountpoint} HTTP/1.0\r\n" +
+                    string credentials = string.IsNullOrEmpty(NtripUsuario) ? "" : Convert.ToBase64String(Encoding.ASCII.GetBytes($"{NtripUsuario}:{NtripSenha}"));
+                    string request = $"GET /{NtripMountpoint} HTTP/1.0\r\n" +
                                      $"User-Agent: NTRIP Client/2.0\r\n" +
                                      $"Accept: */*\r\nConnection: keep-alive\r\n" +
                                      (!string.IsNullOrEmpty(credentials) ? $"Authorization: Basic {credentials}\r\n" : "") + "\r\n";
 
                     // A new connection is opened on every pass of the outer loop.
-                    using (TcpClient client = new TcpClient(host, port))
+                    using (TcpClient client = new TcpClient(NtripHost, NtripPorta))
                     using (NetworkStream stream = client.GetStream())
                     using (StreamWriter writer = new StreamWriter(stream, Encoding.ASCII))
                     {
