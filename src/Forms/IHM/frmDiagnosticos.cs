@@ -559,49 +559,49 @@ namespace LanveVio.Forms.IHM
             double Fluxo = FluxoInicializado ? Dispositivo.Dados.VazaoFluxoMLpSInstantanea : -1;
             idx = PreencheDadosLinha(grid, Testes, idx, Fluxo);
 
-            bool statusB01_1 = B01Inicializado && (dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB01_1 = B01Inicializado && (dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado;
             // 1 matches the expected value of the "Ligar" row. -1 marks the row as failed, whether
-            // the nozzle did not initialize or its state read false.
+            // the nozzle did not initialize or its state did not read Ligado.
             idx = PreencheDadosLinha(grid, Testes, idx, statusB01_1 ? 1 : -1);
 
             await EnviarComandoBico(B01, false, 1000);
 
-            bool statusB01_0 = B01Inicializado && !(dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
-            // 0 matches the expected value of the "Desligar" row. The state must read false after
-            // the nozzle has been switched off.
+            bool statusB01_0 = B01Inicializado && (dynamic)B01.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Desligado;
+            // 0 matches the expected value of the "Desligar" row. The state must read Desligado
+            // after the nozzle has been switched off.
             idx = PreencheDadosLinha(grid, Testes, idx, statusB01_0 ? 0 : -1);
 
             // Liga Bico 02
             await EnviarComandoBico(B02, true, 1000);
 
-            bool statusB02_1 = B02Inicializado && (dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB02_1 = B02Inicializado && (dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB02_1 ? 1 : -1);
 
             await EnviarComandoBico(B02, false, 1000);
 
-            bool statusB02_0 = B02Inicializado && !(dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB02_0 = B02Inicializado && (dynamic)B02.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Desligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB02_0 ? 0 : -1);
 
             // Liga Bico 03
             await EnviarComandoBico(B03, true, 1000);
 
-            bool statusB03_1 = B03Inicializado && (dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB03_1 = B03Inicializado && (dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB03_1 ? 1 : -1);
 
             await EnviarComandoBico(B03, false, 1000);
 
-            bool statusB03_0 = B03Inicializado && !(dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB03_0 = B03Inicializado && (dynamic)B03.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Desligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB03_0 ? 0 : -1);
 
             // Liga Bico 04
             await EnviarComandoBico(B04, true, 1000);
 
-            bool statusB04_1 = B04Inicializado && (dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB04_1 = B04Inicializado && (dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB04_1 ? 1 : -1);
 
             await EnviarComandoBico(B04, false, 1000);
 
-            bool statusB04_0 = B04Inicializado && !(dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+            bool statusB04_0 = B04Inicializado && (dynamic)B04.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Desligado;
             idx = PreencheDadosLinha(grid, Testes, idx, statusB04_0 ? 0 : -1);
 
             // The pump is sent an off command. With no device passed, the call just waits the full
@@ -730,7 +730,7 @@ namespace LanveVio.Forms.IHM
             foreach (var Modulo in Dispositivo.Dados.Modulos)
             {
                 //Dispositivo conectado
-                bool Conectado = SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Bld && x.Mod_ID == Modulo.Modulo_ID);
+                bool Conectado = SerialService.DispositivosMapeados.Any(x => (x.Dispositivo == T_Code.Bld || x.Dispositivo == T_Code.Mov) && x.Mod_ID == Modulo.Modulo_ID);
                 idx = PreencheDadosLinha(grid, Testes, idx, Conectado ? 1 : 0);
 
                 //Modulo Inicializado
@@ -937,7 +937,7 @@ namespace LanveVio.Forms.IHM
                 var Leitura = Modulo.DirMotor.Leitura;
 
                 //Dispositivo conectado
-                bool Conectado = SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mks && x.Mod_ID == Modulo.Modulo_ID);
+                bool Conectado = SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Dir && x.Mod_ID == Modulo.Modulo_ID);
                 idx = PreencheDadosLinha(grid, Testes, idx, Conectado ? 1 : 0);
 
                 //Modulo Inicializado

@@ -187,8 +187,9 @@ namespace LanveVio.Forms.Operacoes
         #region Desenho Atuadores
 
         /// <summary>
-        /// Each nozzle is projected into a log model for drawing. StatusBico comes from the
-        /// nozzle's EstadoLeitura reading and falls back to false when that value is null.
+        /// Each nozzle is projected into a log model for drawing. StatusBico is true when the
+        /// nozzle's EstadoLeitura reading is Ligado; the pump counts as on while its power reading
+        /// is above 0, as in the manual operation screen.
         /// </summary>
         private void pnlAtuadores_Paint(object sender, PaintEventArgs e)
         {
@@ -206,10 +207,10 @@ namespace LanveVio.Forms.Operacoes
                     Inicializado = x.Inicializado,
                     MediaNivelFluxo = x.MediaNivelFluxo,
                     Posicao = x.Posicao,
-                    StatusBico = (dynamic)x.ValoresLeituras.FirstOrDefault(y => y.funcao == FuncoesPinout.EstadoLeitura).atual.valor ?? false,
+                    StatusBico = (dynamic)x.ValoresLeituras.FirstOrDefault(y => y.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado,
                     TempoAtuado = x.TempoAtuado
                 }).ToList(),
-                (bool)(atuador.BombasPressurizadoras.FirstOrDefault().ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? false), 
+                (dynamic)atuador.BombasPressurizadoras.FirstOrDefault().ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor > 0, 
                 atuador.PressaoLinha, 
                 atuador.TempoAtuado);
         }

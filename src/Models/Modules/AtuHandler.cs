@@ -11,7 +11,7 @@ namespace LanveVio.Models.Modules
     /// </summary>
     public class AtuHandler : ICanMessageHandler
     {
-        public Enums.T_Code Dispositivo { get; set; }
+        public Enums.T_Code Dispositivo { get; set; } = Enums.T_Code.Atu;
 
         /// <summary>
         /// Reads two bytes with the high byte first, so idx + 1 must still lie inside data. For

@@ -8,7 +8,7 @@ namespace LanveVio.Models.Modules
 {
     public class SenHandler : ICanMessageHandler
     {
-        public Enums.T_Code Dispositivo { get; set; }
+        public Enums.T_Code Dispositivo { get; set; } = Enums.T_Code.Sen;
 
         // ============ CONVERSÕES DE BYTES ============
         private double ConverterByteParaDouble(byte[] data, int idx)

@@ -2055,7 +2055,7 @@ namespace LanveVio.Models.Modules
             {
                 // The servo angle is resent each tick until the reported angle equals the
                 // commanded one. A missing reading counts as 0.
-                if (((int?)comp.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0) != comp._AnguloControle)
+                if (Convert.ToInt32(comp.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0) != comp._AnguloControle)
                 {
                     GeneralJoystick.EnviarComandoSensoriamento(Enums.S_Code.sFRO, comp.ID, comp._AnguloControle);
                 }
