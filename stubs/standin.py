@@ -26,6 +26,7 @@ class Dispositivo:
             self.mestre, escravo = os.openpty()
             tty.setraw(escravo)
             self._escravo = escravo  # mantido aberto: fechar a porta no programa não derruba o terminal
+            os.set_blocking(self.mestre, False)  # com a porta parada, o que se escreve se perde, como numa UART
             if os.path.lexists(porta):
                 os.unlink(porta)
             os.symlink(os.ttyname(escravo), porta)
@@ -47,7 +48,10 @@ class Dispositivo:
     def escrever(self, dados):
         if isinstance(dados, str):
             dados = dados.encode('ascii')
-        os.write(self.mestre, dados)
+        try:
+            os.write(self.mestre, dados)
+        except BlockingIOError:
+            pass
 
     def _ler_controle(self):
         self._pendente += os.read(self._controle, 4096)

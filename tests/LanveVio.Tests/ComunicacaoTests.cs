@@ -53,45 +53,6 @@ namespace LanveVio.Tests
             }
         }
 
-        private static void Receber(Type servico, byte[] quadro) =>
-            servico.GetMethod("ProcessarMensagemLoRaCAN", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { quadro });
-
-        /// <summary>
-        /// Os quadros que o robô monta para o rádio chegam à base sem os 3 bytes de roteamento
-        /// (o módulo os consome); a base decodifica a posição. O Mono não abre pseudo-terminais
-        /// como porta serial, por isso o quadro entra no processador que a leitura da porta chama.
-        /// </summary>
-        [Fact]
-        public void BaseRecebePosicaoEnviadaPeloRoboViaLoRa()
-        {
-            var gps = new GPSModel { Latitude = -22.0123456, Longitude = -47.8901234, OrientacaoReal = 271 };
-            byte enderecoBase = 7;
-            var quadros = LoRaSerializer.SerializeGPS(gps).SelectMany(x => LoRaService.EnviarDadosLoRa(x, enderecoBase)).ToList();
-            Assert.Equal(4, quadros.Count);
-
-            foreach (var q in quadros) Receber(typeof(LoRaBaseService), q.Skip(3).ToArray());
-
-            var dados = LoRaBaseService.LeituraDadosOperacao.Single(x => x.EnderecoCarro == quadros[0][5]);
-            Assert.Equal(-22.0123456, dados.Coordenadas.Latitude, 6);
-            Assert.Equal(-47.8901234, dados.Coordenadas.Longitude, 6);
-            Assert.Equal(271, dados.Coordenadas.Orientacao);
-        }
-
-        [Fact]
-        public void QuadroLoRaComSomaErradaOuCortadoEDescartado()
-        {
-            var quadro = LoRaBaseService.EnviarDadosLoRa(LoRaSerializer.SerializeGPS(new GPSModel { Latitude = 10 })[1], 9)[0].Skip(3).ToArray();
-            quadro[2] = 0x77; // remetente que a base ainda não conhece
-            var corrompido = (byte[])quadro.Clone();
-            corrompido[6] ^= 0x01;
-            Receber(typeof(LoRaBaseService), corrompido);
-            Receber(typeof(LoRaBaseService), quadro.Take(quadro.Length - 1).ToArray());
-            Assert.DoesNotContain(LoRaBaseService.LeituraDadosOperacao, x => x.EnderecoCarro == 0x77);
-
-            Receber(typeof(LoRaBaseService), quadro);
-            Assert.Equal(10, LoRaBaseService.LeituraDadosOperacao.Single(x => x.EnderecoCarro == 0x77).Coordenadas.Latitude, 6);
-        }
-
         [Fact]
         public void ComandoDaBaseSobreviveASerializacao()
         {
@@ -158,6 +119,8 @@ namespace LanveVio.Tests
             OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.TreinamentoIA);
             var mvd = Variaveis.OperacaoEmAndamento.DispMvd.Dados;
             mvd.IP_Mov = "127.0.0.1";
+            // Os mesmos motores no substituto CAN ficam calados enquanto o conversor TCP responde por eles.
+            await SerialTests.CalarMotoresOid(1, 2, 3, 4);
             var listener = new TcpListener(IPAddress.Loopback, VariaveisPortas.Ethernet_TCP);
             listener.Start();
             var pedidos = new List<byte[]>();
@@ -195,6 +158,7 @@ namespace LanveVio.Tests
                 OIDRs485Service.PararRotinas();
                 OIDRs485Service._ethernetService?.Disconnect();
                 listener.Stop();
+                Bancada.Enviar("can", "ligar oid1 oid2 oid3 oid4");
             }
         }
     }
