@@ -183,7 +183,11 @@ namespace LanveVio.Services
 
                         foreach (IDispositivosService Disp in Variaveis.DispositivosConectados)
                         {
+                            // The new settings replace the module's data; its recorder moves to
+                            // them, as the scan starts it for a module it connects.
+                            Disp.Dados.PararRegistrador();
                             Disp.CarregarParametrosModulos();
+                            Disp.Dados.IniciarRegistrador();
                         }
                     }
                 }

@@ -28,13 +28,22 @@ namespace LanveVio.Tests
         {
             PrepararModulos();
             var mvd = (DispositivosService<MovimentacaoUnificadaModel>)Variaveis.DispositivosConectados.First(x => x.Dispositivo == T_Code.Mvd);
+            var anterior = mvd.Dados.IP_Mov;
             mvd.Dados.IP_Mov = "127.0.0.2";
-            mvd.SalvarParametros(mvd.Dados);
+            try
+            {
+                mvd.SalvarParametros(mvd.Dados);
 
-            var relido = DispositivosServiceFactory.CreateDispositivoService(T_Code.Mvd, "Nome: Mvd", "");
-            relido.CarregarParametrosModulos();
-            Assert.Equal("127.0.0.2", ((MovimentacaoUnificadaModel)relido.Dados).IP_Mov);
-            Assert.Equal(mvd.Dados.Modulos.Count, ((MovimentacaoUnificadaModel)relido.Dados).Modulos.Count);
+                var relido = DispositivosServiceFactory.CreateDispositivoService(T_Code.Mvd, "Nome: Mvd", "");
+                relido.CarregarParametrosModulos();
+                Assert.Equal("127.0.0.2", ((MovimentacaoUnificadaModel)relido.Dados).IP_Mov);
+                Assert.Equal(mvd.Dados.Modulos.Count, ((MovimentacaoUnificadaModel)relido.Dados).Modulos.Count);
+            }
+            finally
+            {
+                mvd.Dados.IP_Mov = anterior;
+                mvd.SalvarParametros(mvd.Dados);
+            }
         }
 
         [Fact]

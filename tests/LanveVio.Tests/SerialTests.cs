@@ -72,23 +72,28 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
-        /// Cala os motores de tração dados no substituto CAN e apaga suas leituras no programa,
-        /// como se nunca tivessem respondido; "ligar oidN" no substituto os traz de volta.
+        /// Cala os motores dados no substituto CAN ("oidN" na tração, "mksN" na direção) e apaga
+        /// suas leituras e mapeamentos no programa, como se nunca tivessem respondido (o programa
+        /// nunca esquece um módulo achado); "ligar" no substituto os traz de volta.
         /// </summary>
-        internal static async Task CalarMotoresOid(params byte[] enderecos)
+        internal static async Task CalarMotores(params string[] motores)
         {
-            var comando = "desligar " + string.Join(" ", enderecos.Select(e => "oid" + e));
+            var comando = "desligar " + string.Join(" ", motores);
             int Lidos() => Regex.Matches(Bancada.Log("can"), "comando: " + comando + "$", RegexOptions.Multiline).Count;
             var antes = Lidos();
             Bancada.Enviar("can", comando);
             Assert.True(await Bancada.Esperar(() => Lidos() > antes));
             await Task.Delay(200); // respostas que já estavam a caminho
-            lock (OIDCanService.DadosLeitura) OIDCanService.DadosLeitura.RemoveAll(x => enderecos.Contains(x.EnderecoTx));
+            bool Calado(string tipo, byte endereco) => motores.Contains(tipo + endereco);
+            lock (OIDCanService.DadosLeitura) OIDCanService.DadosLeitura.RemoveAll(x => Calado("oid", x.EnderecoTx));
+            lock (MKS057DCanService.DadosLeitura) MKS057DCanService.DadosLeitura.RemoveAll(x => Calado("mks", x.EnderecoTx));
+            foreach (var modulo in Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos)
+                SerialService.DispositivosMapeados.RemoveAll(x => x.Mod_ID == modulo.Modulo_ID && (x.Dispositivo == T_Code.Mov && Calado("oid", modulo.MovMotor._EnderecoCAN_Tx) || x.Dispositivo == T_Code.Dir && Calado("mks", modulo.DirMotor._EnderecoCAN_Tx)));
         }
 
         /// <summary>
-        /// O programa nunca esquece um módulo achado; o teste o devolve ao estado de nunca achado
-        /// (sem mapeamento nem leitura) com o substituto calado, e a varredura volta a procurá-lo.
+        /// Com o motor calado e devolvido ao estado de nunca achado, a varredura volta a procurá-lo
+        /// e não o mapeia.
         /// </summary>
         [Fact]
         public async Task ModuloQueNaoRespondeNaoEMapeado()
@@ -99,8 +104,7 @@ namespace LanveVio.Tests
             int Procuras() => Regex.Matches(Bancada.Log("can"), @"sem resposta \(oid4 desligado\): t00420F00$", RegexOptions.Multiline).Count;
             try
             {
-                await CalarMotoresOid(4);
-                SerialService.DispositivosMapeados.RemoveAll(x => x.Dispositivo == T_Code.Mov && x.Mod_ID == "DF");
+                await CalarMotores("oid4");
                 var antes = Procuras();
                 Assert.True(await Bancada.Esperar(() => Procuras() > antes, 40000));
                 await Task.Delay(1000); // a procura espera a resposta por 500 ms
