@@ -184,6 +184,8 @@ namespace LanveVio.Services
                         foreach (IDispositivosService Disp in Variaveis.DispositivosConectados)
                         {
                             Disp.CarregarParametrosModulos();
+                            // Os parâmetros relidos são um objeto novo: o registrador dele inicia como na varredura.
+                            Disp.Dados.IniciarRegistrador();
                         }
                     }
                 }
