@@ -1,9 +1,11 @@
 // Stand-in for AForge.Video and AForge.Video.DirectShow (AForge.NET 2.2): only the members LanveVio uses.
 // No DirectShow here: video input devices are the V4L2 nodes listed in /sys/class/video4linux
-// (none on a machine without a camera). There is no capture backend, so a started device
+// (none on a machine without a camera), then those a caller attached with
+// FilterInfoCollection.AttachDevice. There is no capture backend, so a started device
 // delivers no frames; it runs until stopped or until its device node is gone.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -36,16 +38,30 @@ namespace AForge.Video.DirectShow
 
     public class FilterInfoCollection : CollectionBase
     {
+        private static readonly List<FilterInfo> Anexados = new List<FilterInfo>();
+
+        /// <summary>Attaches a video input device (for tests), listed after the machine's own.</summary>
+        public static void AttachDevice(string name, string monikerString)
+        {
+            lock (Anexados) Anexados.Add(new FilterInfo(name, monikerString));
+        }
+
+        public static void DetachDevice(string monikerString)
+        {
+            lock (Anexados) Anexados.RemoveAll(x => x.MonikerString == monikerString);
+        }
+
         public FilterInfoCollection(Guid category)
         {
             const string sys = "/sys/class/video4linux";
-            if (category != FilterCategory.VideoInputDevice || !Directory.Exists(sys)) return;
-            foreach (var dir in Directory.GetDirectories(sys, "video*").OrderBy(x => x))
+            if (category != FilterCategory.VideoInputDevice) return;
+            foreach (var dir in Directory.Exists(sys) ? Directory.GetDirectories(sys, "video*").OrderBy(x => x) : Enumerable.Empty<string>())
             {
                 string arq = Path.Combine(dir, "name");
                 string nome = File.Exists(arq) ? File.ReadAllText(arq).Trim() : Path.GetFileName(dir);
                 InnerList.Add(new FilterInfo(nome, "/dev/" + Path.GetFileName(dir)));
             }
+            lock (Anexados) InnerList.AddRange(Anexados);
         }
     }
 

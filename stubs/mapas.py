@@ -12,16 +12,17 @@
   GPS positions received on the topic.
 
 Shapefiles are not read. Files go to Python/Output beside the Python/Scripts folder it runs
-from. Standard library only; MQTT 3.1.1 over a socket. Ends with the program that started it.
+from. Standard library only; MQTT through standin.Mqtt. Ends with the program that started it.
 """
 import html
 import json
 import math
 import os
 import select
-import socket
 import sys
 import time
+
+from standin import Mqtt
 
 SAIDA = os.path.join(os.path.dirname(os.path.abspath(sys.argv[0])), '..', 'Output')
 
@@ -75,47 +76,6 @@ class Pagina:
                     % ('<meta http-equiv="refresh" content="1">' if self.acompanhar else '', ''.join(svg),
                        len(linhas), html.escape(json.dumps(self.posicoes[-1:]))))
         os.replace(self.arquivo + '.tmp', self.arquivo)
-
-
-class Mqtt:
-    def __init__(self, topicos):
-        self.s = socket.create_connection(('127.0.0.1', 1883))
-        cliente = b'lanvevio-mapa-%d' % os.getpid()
-        self.pacote(0x10, b'\x00\x04MQTT\x04\x02\x00\x3c' + len(cliente).to_bytes(2, 'big') + cliente)
-        self.pacote(0x82, b'\x00\x01' + b''.join(len(t).to_bytes(2, 'big') + t.encode() + b'\x00' for t in topicos))
-        self.buf = b''
-
-    def pacote(self, tipo, corpo):
-        n, tamanho = len(corpo), b''
-        while True:
-            n, d = n // 128, n % 128
-            tamanho += bytes([d | (0x80 if n else 0)])
-            if not n:
-                break
-        self.s.sendall(bytes([tipo]) + tamanho + corpo)
-
-    def recebidas(self):
-        """Lê o que chegou e devolve as publicações completas: [(tópico, texto)]."""
-        dados = self.s.recv(65536)
-        if not dados:
-            raise ConnectionError('broker fechou a conexão')
-        self.buf += dados
-        mensagens = []
-        while True:
-            i = 1  # o tamanho restante vem em 1 a 4 bytes depois do tipo, 7 bits cada
-            while i < len(self.buf) and self.buf[i] & 0x80:
-                i += 1
-            if i >= len(self.buf):
-                break
-            n = sum((b & 0x7f) << (7 * k) for k, b in enumerate(self.buf[1:i + 1]))
-            if len(self.buf) < i + 1 + n:
-                break
-            tipo, corpo, self.buf = self.buf[0], self.buf[i + 1:i + 1 + n], self.buf[i + 1 + n:]
-            if tipo >> 4 == 3:  # PUBLISH
-                t = int.from_bytes(corpo[:2], 'big')
-                inicio = 2 + t + (2 if tipo & 0x06 else 0)
-                mensagens.append((corpo[2:2 + t].decode(), corpo[inicio:].decode()))
-        return mensagens
 
 
 def acompanhar(pagina, topico_gps, topico_selecao=None, topico_trajetoria=None):

@@ -5,11 +5,15 @@ program scans (/dev/ttyS<n>); it keeps the terminal's other end open, so the pro
 close the port as often as it likes. Every stand-in takes commands, one a line, from its control
 FIFO ($STANDINS/<name>.in, <name> from $STANDIN_NOME), which the tests and the user write to;
 what it prints goes to its log ($STANDINS/<name>.log, made by stubs/standins).
+
+Mqtt is the small MQTT 3.1.1 client of the Python-side stand-ins that the program runs from
+Python/Scripts (mapas.py, camera_caminho.py); the build copies this file there beside them.
 """
 import atexit
 import os
 import select
 import signal
+import socket
 import sys
 import time
 import tty
@@ -79,3 +83,51 @@ class Dispositivo:
             if self.periodo and time.time() >= proximo:
                 proximo += self.periodo
                 self.a_cada()
+
+
+class Mqtt:
+    """Cliente do broker local: inscreve os tópicos dados, publica e lê as publicações."""
+
+    def __init__(self, topicos=()):
+        self.s = socket.create_connection(('127.0.0.1', 1883))
+        cliente = b'lanvevio-py-%d' % os.getpid()
+        self.pacote(0x10, b'\x00\x04MQTT\x04\x02\x00\x3c' + len(cliente).to_bytes(2, 'big') + cliente)
+        if topicos:
+            self.pacote(0x82, b'\x00\x01' + b''.join(len(t).to_bytes(2, 'big') + t.encode() + b'\x00' for t in topicos))
+        self.buf = b''
+
+    def pacote(self, tipo, corpo):
+        n, tamanho = len(corpo), b''
+        while True:
+            n, d = n // 128, n % 128
+            tamanho += bytes([d | (0x80 if n else 0)])
+            if not n:
+                break
+        self.s.sendall(bytes([tipo]) + tamanho + corpo)
+
+    def publicar(self, topico, texto):
+        t = topico.encode()
+        self.pacote(0x30, len(t).to_bytes(2, 'big') + t + texto.encode())
+
+    def recebidas(self):
+        """Lê o que chegou e devolve as publicações completas: [(tópico, texto)]."""
+        dados = self.s.recv(65536)
+        if not dados:
+            raise ConnectionError('broker fechou a conexão')
+        self.buf += dados
+        mensagens = []
+        while True:
+            i = 1  # o tamanho restante vem em 1 a 4 bytes depois do tipo, 7 bits cada
+            while i < len(self.buf) and self.buf[i] & 0x80:
+                i += 1
+            if i >= len(self.buf):
+                break
+            n = sum((b & 0x7f) << (7 * k) for k, b in enumerate(self.buf[1:i + 1]))
+            if len(self.buf) < i + 1 + n:
+                break
+            tipo, corpo, self.buf = self.buf[0], self.buf[i + 1:i + 1 + n], self.buf[i + 1 + n:]
+            if tipo >> 4 == 3:  # PUBLISH
+                t = int.from_bytes(corpo[:2], 'big')
+                inicio = 2 + t + (2 if tipo & 0x06 else 0)
+                mensagens.append((corpo[2:2 + t].decode(), corpo[inicio:].decode()))
+        return mensagens

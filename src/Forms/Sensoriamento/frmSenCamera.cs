@@ -51,6 +51,7 @@ namespace LanveVio.Forms.Sensoriamento
 
         private void frmSenCamera_FormClosing(object sender, FormClosingEventArgs e)
         {
+            tmrLeitura?.Dispose();
             try
             {
                 // Blocks the UI thread until the broker confirms, so the subscription is gone
@@ -96,6 +97,12 @@ namespace LanveVio.Forms.Sensoriamento
 
         private void btnIniciar_Click(object sender, EventArgs e)
         {
+            // O detector de ruas publica o ângulo da linha: VideoUrl é o tópico MQTT e o caminho do vídeo.
+            cameraService.IniciarCamera(PythonService.ScriptStreetDetector, new[] { cameraService.cameraIndex.ToString(), VideoPorta, VideoUrl }, VideoPorta, new List<string> { VideoUrl }, VideoUrl);
+
+            tmrLeitura = new System.Windows.Forms.Timer();
+            tmrLeitura.Tick += TmrLeitura_Tick;
+            tmrLeitura.Start();
         }
 
         void AtualizaListaCameras()
@@ -119,6 +126,10 @@ namespace LanveVio.Forms.Sensoriamento
 
         void ListarObjetosDetectados()
         {
+            // Até IniciarCamera registrar o tópico e montar o endereço do vídeo, não há o que ler.
+            if (cameraService.URLcamera.Count == 0)
+                return;
+
             // The browser is created lazily on the first tick and reused afterwards, so the stream
             // is not reloaded every tick.
             if (browser == null)
@@ -129,8 +140,9 @@ namespace LanveVio.Forms.Sensoriamento
                 browser.Dock = DockStyle.Fill;
             }
 
-            // Readings are rebuilt from empty on each tick.
-            pnlLeituras.Controls.Clear();
+            // Readings are rebuilt from empty on each tick; the old labels are disposed, not only
+            // removed, so their window handles don't pile up.
+            foreach (var anterior in pnlLeituras.Controls.Cast<Control>().ToList()) anterior.Dispose();
 
             int Y = 0;
 
@@ -138,8 +150,7 @@ namespace LanveVio.Forms.Sensoriamento
 
             CameraCoordenadasFrameModel leituraFrame = null;
             // Only messages stamped after the camera service's IniciadoEm count, so a reading left
-            // on the topic from an earlier run is never shown. With no topic named VideoUrl,
-            // TopicoCamera is null and this line throws.
+            // on the topic from an earlier run is never shown.
             var caminho = TopicoCamera.Mensagens.LastOrDefault(x => x.Momento > this.cameraService.IniciadoEm);
 
             if (caminho != null)
@@ -151,6 +162,13 @@ namespace LanveVio.Forms.Sensoriamento
                     leituraFrame = JsonConvert.DeserializeObject<CameraCoordenadasFrameModel>(caminho.Mensagem);
                 }
                 catch { }
+            }
+
+            foreach (var objeto in (leituraFrame?.objetos ?? new CameraCoordenadasObjetoModel[0]).Take(MaxLeituras))
+            {
+                var lbl = new Label { AutoSize = true, Location = new Point(0, Y), Text = $"{objeto.id} - {objeto.descricao}: x {objeto.x}, y {objeto.y}, {objeto.largura} x {objeto.altura}, {objeto.confianca:P0}" };
+                pnlLeituras.Controls.Add(lbl);
+                Y += lbl.Height;
             }
         }
 
