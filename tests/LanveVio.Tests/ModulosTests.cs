@@ -46,6 +46,27 @@ namespace LanveVio.Tests
         public async Task VarreduraAchaMotoresNoConversorEVelocidadeVoltaNaLeitura()
         {
             OperacaoTests.PrepararModulos();
+            var dados = Variaveis.OperacaoEmAndamento.DispMvd.Dados;
+            var (ipMov, ipDir) = (dados.IP_Mov, dados.IP_Dir);
+            // Os mesmos motores respondem no substituto CAN: calados, a varredura os procura nos conversores.
+            var motoresCan = new[] { "oid1", "oid2", "oid3", "oid4", "mks5", "mks6", "mks7", "mks8" };
+            await SerialTests.CalarMotores(motoresCan);
+            try
+            {
+                await AcharMotoresNoConversor();
+            }
+            finally
+            {
+                (dados.IP_Mov, dados.IP_Dir) = (ipMov, ipDir);
+                Variaveis.OperacaoEmAndamento.DispMvd.SalvarParametros(dados);
+                OIDRs485Service.PararRotinas();
+                MKS057DRs485Service.PararRotinas();
+                Bancada.Enviar("can", "ligar " + string.Join(" ", motoresCan));
+            }
+        }
+
+        private static async Task AcharMotoresNoConversor()
+        {
             TelasTests.NaUI(() =>
             {
                 var disp = TelasTests.Dispositivo(T_Code.Mvd);
