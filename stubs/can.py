@@ -302,9 +302,10 @@ class DriverMKS(Modulo):
         if func == 0x33:
             return [self.quadro([0x33] + list(round(p * self.PULSOS / self.CONTAGENS).to_bytes(4, 'big', signed=True)))]
         if func == 0x34:
-            # IN_1 (ativo em nível baixo) é o sensor de zero do munhão, a menos de 1 grau do centro.
+            # IN_1 (ativo em nível baixo) é o sensor de zero do munhão: o ímã o aciona a menos de
+            # 5 graus do centro (a 10 rpm do motor, o munhão passa por ele em mais de 3 s).
             graus = p / self.CONTAGENS * 360 / 20
-            return [self.quadro([0x34, (0 if abs(graus) < 1 else 1) | 0x02])]
+            return [self.quadro([0x34, (0 if abs(graus) < 5 else 1) | 0x02])]
         if func == 0x36:
             return [self.quadro([0x36, 0, 0])]
         if func == 0x92:

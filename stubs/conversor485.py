@@ -90,7 +90,10 @@ class Conversor(Dispositivo):
         self.fontes[cliente.fileno()] = lambda: self.ler(cliente, buffer)
 
     def ler(self, cliente, buffer):
-        dados = cliente.recv(4096)
+        try:
+            dados = cliente.recv(4096)
+        except ConnectionResetError:  # o programa desfez a conexão para reconectar
+            dados = b''
         if not dados:
             del self.fontes[cliente.fileno()]
             cliente.close()

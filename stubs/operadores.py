@@ -15,7 +15,9 @@
   the image, one vertical strip per nozzle (green areas at any amount for the green detector).
 
 No neural network and no camera: the analyses are plain rules on the pixels of the image given
-(JPEG read with djpeg, libjpeg-turbo-progs). Standard library only; Redis over RESP.
+(JPEG read with djpeg, libjpeg-turbo-progs), and the camera worker lists in ctx:dados_cameras
+the OAK cameras it plays (the path camera and two ground cameras, whose frames are those of that
+image), with this machine's temperature and memory use. Standard library only; Redis over RESP.
 """
 import base64
 import json
@@ -37,6 +39,7 @@ MODULOS = {53: 'Imu', 100: 'Mov', 101: 'Dir', 102: 'Sen', 103: 'Atu', 104: 'Gps'
 NAO_INICIADO, PARAMETRIZANDO, CALIBRANDO, AGUARDANDO, EM_ANDAMENTO = range(5)
 DESCONECTADO, OPERANTE = 0, 4
 RODAS_DIANTEIRAS, SOB_RODAS = 0, 8
+CAMERAS = (('caminho', 117), ('solo0', 112), ('solo1', 112))  # (nome, T_Code: Snr ou Cam)
 TIPOS_FRAME = {1: 'rgb', 2: 'heatmap', 3: 'radartopdown', 4: 'segmentacao', 5: 'debug'}
 
 
@@ -92,6 +95,18 @@ class Redis:
         valor = self.json(chave)
         valor.update(campos)
         self.comando('SET', chave, json.dumps(valor))
+
+
+def cameras():
+    with open('/proc/meminfo') as f:
+        mem = {l.split(':')[0]: int(l.split()[1]) for l in f}
+    try:
+        with open('/sys/class/thermal/thermal_zone0/temp') as f:
+            temperatura = int(f.read()) / 1000
+    except (OSError, ValueError):
+        temperatura = 0.0
+    return {'OAK-' + nome: {'mx_id': 'OAK-' + nome, 'modelo': 'OAK-D', 'dispositivo': codigo, 'versao': 1, 'CPU_Temp': temperatura,
+                            'RAM_Usage_Percent': round(100 * (1 - mem['MemAvailable'] / mem['MemTotal']), 1)} for nome, codigo in CAMERAS}
 
 
 def distancia_rumo(lat1, lon1, lat2, lon2):
@@ -273,6 +288,7 @@ class Operadores:
         agora = time.time()
         for w in WORKERS:
             self.r.mesclar('ctx:dados_%s_worker' % w, {'momento': agora, 'frequencia': 2.0, 'latencia': 0.0})
+        self.r.comando('SET', 'ctx:dados_cameras', json.dumps(cameras()))
         op = self.r.json('ctx:dados_operacao')
         self.operacao(op)
         self.ervas(op)

@@ -81,13 +81,18 @@ namespace LanveVio.Forms
         }
 
         /// <summary>
-        /// Mostra o quadro de cada dispositivo conectado que ainda não tem um.
+        /// Mostra o quadro de cada dispositivo conectado que ainda não tem um e atualiza o estado
+        /// da conexão mostrado em cada quadro.
         /// </summary>
         public void MostrarDispositivos()
         {
             foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem == null).ToList())
             {
                 Controls.Add(disp.InstanciarDispositivo(Variaveis.DispositivosConectados.IndexOf(disp)));
+            }
+            foreach (var disp in Variaveis.DispositivosConectados.Where(x => x.gpbItem != null))
+            {
+                disp.gpbItem.Controls["lbl" + disp._Nome + "Sta"].Text = disp.Dados.ConexaoAtiva ? "Conectado" : "Desconectado";
             }
         }
 

@@ -404,6 +404,20 @@ namespace LanveVio.Services
                         }
                         );
                     }
+
+                    // The camera also takes the Sen module's place of its kind that has no camera
+                    // yet (the path camera, or the next ground camera), so the run's logs find its
+                    // data under its Id.
+                    var sen = Variaveis.OperacaoEmAndamento?.DispSen?.Dados;
+                    var lugar = sen == null || sen.CamerasSolo.Append(sen.CameraCaminho).Any(x => x.Id == cam.Id) ? null
+                        : cam.Dispositivo == T_Code.Snr ? new[] { sen.CameraCaminho }.FirstOrDefault(x => string.IsNullOrEmpty(x.Id))
+                        : cam.Dispositivo == T_Code.Cam ? sen.CamerasSolo.FirstOrDefault(x => string.IsNullOrEmpty(x.Id)) : null;
+                    if (lugar != null)
+                    {
+                        lugar.Id = cam.Id;
+                        lugar.Name = cam.Name;
+                        lugar.Dispositivo = cam.Dispositivo;
+                    }
                 }
 
                 // The list is copied with ToList so entries can be removed from

@@ -8,8 +8,11 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using LanveVio.Forms.Operacoes;
 using Xunit;
 using static LanveVio.Models.Enums;
 
@@ -46,8 +49,92 @@ namespace LanveVio.Tests
             }
         }
 
+        private static void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+
+        private static bool Ate(Func<bool> condicao, int segundos = 20)
+        {
+            for (var fim = DateTime.Now.AddSeconds(segundos); !condicao() && DateTime.Now < fim;) TelasTests.Rodar(100);
+            return condicao();
+        }
+
+        /// <summary>
+        /// Um plano escolhido e iniciado no início de operação, pulverizado à mão na tela manual e
+        /// encerrado pelo botão dela, deixa na pasta da execução o plano, o índice data.lgop e os
+        /// logs; "Resultados" abre o data.lgop com as amostras da execução. Com os bicos ligados o
+        /// reservatório (MASRS do Atu) esvazia e o contador de herbicida soma o consumo; desligados,
+        /// nada muda.
+        /// </summary>
         [Fact]
-        public void PlanoOprCarregaParametrosDaOperacao()
+        public async Task ExecucaoDoPlanoDeixaOsLogsQueOsResultadosMostram()
+        {
+            PrepararModulos();
+            PythonTests.PlanoComMapa(ModoOperacao.Manual, "execucao.opr");
+            frmOperacaoManual tela = null;
+            TelasTests.NaUI(() =>
+            {
+                TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick();
+                TelasTests.Rodar(300);
+                var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
+                Clicar(inicio.Controls.Find("fpnl_execucao.opr", true).Single().Controls.OfType<PictureBox>().Single());
+                Assert.True(Ate(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null && Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+                TelasTests.ResponderDialogos(() => Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
+                Assert.True(Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null && Variaveis.OperacaoEmAndamento.Iniciado));
+                Assert.True(Ate(() => TelasTests.Botao(tela, "btnIniciarOperacao").Text == "Finalizar Operação"));
+            }, fecharTelas: false);
+            var op = Variaveis.OperacaoEmAndamento;
+            var atu = op.DispAtu.Dados;
+            string pasta;
+            OperacaoSensoriamentoLogModel[] amostras;
+            try
+            {
+                Assert.True(await Bancada.Esperar(() => !op.Calibrando && atu.ContadorCarga.Iniciado && atu.MassaReservatorio > 0, 60000));
+
+                // A bomba (na aba do pulverizador) pressuriza a linha; cada clique num bico o liga ou desliga.
+                void Clicar(params string[] botoes) => TelasTests.NaUI(() => TelasTests.Botoes(tela).Where(b => botoes.Any(b.Name.StartsWith)).ToList().ForEach(b =>
+                {
+                    if (b.Parent is TabPage aba) ((TabControl)aba.Parent).SelectedTab = aba;
+                    b.PerformClick();
+                }), fecharTelas: false);
+                Clicar("btnLigarBomba", "btn_");
+                var (massa, consumido) = (atu.MassaReservatorio, atu.ContadorCarga.VolumeConsumido_L);
+                Assert.True(await Bancada.Esperar(() => atu.MassaReservatorio < massa - 0.1 && atu.ContadorCarga.VolumeConsumido_L > consumido + 0.05));
+                Clicar("btnDesligarBomba", "btn_");
+                Assert.True(await Bancada.Esperar(() => atu.BicosPulverizadores.All(b => !Equals(b.ValoresLeituras.First(x => x.funcao == FuncoesPinout.EstadoLeitura).atual?.valor, Estado.Ligado))));
+                await Task.Delay(1000);
+                (massa, consumido) = (atu.MassaReservatorio, atu.ContadorCarga.VolumeConsumido_L);
+                await Task.Delay(2000);
+                Assert.Equal(massa, atu.MassaReservatorio);
+                Assert.Equal(consumido, atu.ContadorCarga.VolumeConsumido_L);
+
+                TelasTests.NaUI(() => TelasTests.Botao(tela, "btnIniciarOperacao").PerformClick(), fecharTelas: false);
+                Assert.True(await Bancada.Esperar(() => !op.Iniciado && !op.Finalizando));
+                pasta = Path.GetFullPath(Variaveis.CaminhoOperacoes + op.ID);
+                foreach (var arquivo in new[] { "operacao.opr", "data.lgop", "operacao.json", "Mov.json", "Dir.json", "Atu.json", "Sen.json" })
+                    Assert.True(File.Exists(Path.Combine(pasta, arquivo)), arquivo);
+                amostras = JsonConvert.DeserializeObject<OperacaoSensoriamentoLogModel[]>(OperacaoModel.DeserializarDadosOperacao(Path.Combine(pasta, "data.lgop"), "operacao"));
+                Assert.True(amostras.Length >= 5, amostras.Length.ToString());
+            }
+            finally { TelasTests.NaUI(() => { }); }
+
+            TelasTests.NaUI(() =>
+            {
+                var resultados = TelasTests.Abrir(typeof(frmResultadosOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela2").PerformClick());
+                TelasTests.ResponderDialogos(() => TelasTests.Botao(resultados, "btnCarregarOperacao").PerformClick(), Path.Combine(pasta, "data.lgop"));
+                var trb = Campo<TrackBar>(resultados, "trbMomento");
+                Assert.True(Ate(() => trb.Maximum == amostras.Length - 1), trb.Maximum.ToString());
+                Assert.Equal(amostras[0].Momento.ToString("HH:mm:ss"), Campo<TextBox>(resultados, "txtMomento").Text);
+                TelasTests.Fechar(resultados);
+            });
+        }
+
+        private static T Campo<T>(Form tela, string nome) where T : Control => tela.Controls.Find(nome, true).OfType<T>().Single();
+
+        /// <summary>
+        /// O plano escolhido no Carregar da parametrização passa a ser a operação, e a tela mostra
+        /// os valores dele.
+        /// </summary>
+        [Fact]
+        public void ParametrizacaoCarregaOPlanoEscolhido()
         {
             PrepararModulos();
             var plano = new OperacaoParametrosModel
@@ -64,18 +151,25 @@ namespace LanveVio.Tests
             var caminho = Path.GetFullPath("teste.opr");
             File.WriteAllText(caminho, JsonConvert.SerializeObject(plano));
 
-            var (ok, ruas) = Variaveis.OperacaoEmAndamento.CarregarParametrizacaoOperacao(null, null, caminho);
-
-            Assert.True(ok);
-            Assert.Empty(ruas);
-            var op = Variaveis.OperacaoEmAndamento;
-            Assert.Equal("Talhão 3", op.Descricao);
-            Assert.Equal(2, op.QuantidadeCamerasSolo);
-            Assert.Equal(80, op.CapacidadeReservatorio);
-            Assert.Equal(30, op.Controle.Angulo_Max);
-            Assert.Equal(-30, op.Controle.Angulo_Min);
-            Assert.Equal(2.5, op.Controle.PressaoLinha);
-            Assert.Equal((int)(VariaveisEquipamento.RPM_Max_Roda * 0.5), op.Controle.RPM_Max);
+            TelasTests.NaUI(() =>
+            {
+                var tela = TelasTests.Abrir(typeof(frmParametrizacaoOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela1").PerformClick());
+                try
+                {
+                    var dialogos = TelasTests.ResponderDialogos(() => TelasTests.Botao(tela, "btnCarregar").PerformClick(), caminho, "OK");
+                    Assert.StartsWith("Sucesso", dialogos[1]);
+                    var op = Variaveis.OperacaoEmAndamento;
+                    Assert.Equal("Talhão 3", op.Descricao);
+                    Assert.Equal(2.5, op.Controle.PressaoLinha);
+                    Assert.Equal("MapeamentoVisual", Campo<ComboBox>(tela, "cmbOperacao").Text);
+                    Assert.Equal(30, Campo<NumericUpDown>(tela, "nudAnguloMaximo").Value);
+                    Assert.Equal(-30, Campo<NumericUpDown>(tela, "nudAnguloMinimo").Value);
+                    Assert.Equal(2, Campo<NumericUpDown>(tela, "nudQtdCameras").Value);
+                    Assert.Equal(80, Campo<NumericUpDown>(tela, "nudCapacidadereservatorio").Value);
+                    Assert.Equal((int)(VariaveisEquipamento.RPM_Max_Roda * 0.5), Campo<NumericUpDown>(tela, "nudVelocidadeSemErvas").Value);
+                }
+                finally { TelasTests.Fechar(tela); }
+            });
         }
     }
 }

@@ -63,6 +63,8 @@ namespace LanveVio.Tests
                 MKS057DRs485Service.PararRotinas();
                 Bancada.Enviar("can", "ligar " + string.Join(" ", motoresCan));
             }
+            // A varredura volta a achar os motores CAN, como os outros testes os esperam.
+            Assert.True(await Bancada.Esperar(() => Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos.All(m => m.MovMotor.Inicializado && m.DirMotor.Inicializado), 60000));
         }
 
         private static async Task AcharMotoresNoConversor()

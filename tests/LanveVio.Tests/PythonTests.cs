@@ -68,12 +68,14 @@ namespace LanveVio.Tests
         /// escolhido e iniciado no início de operação: o conversor de mapas dá as ruas e a
         /// trajetória, os workers liberam a operação e o usuário confirma o início.
         /// </summary>
-        [Fact]
-        public async Task PlanoComMapaEIniciadoPeloInicioDeOperacao()
+        internal static readonly double[] longitudes = { -47.30000, -47.30003, -47.30006 };
+
+        /// <summary>
+        /// Um plano (.opr, como o da parametrização) de três ruas GeoJSON, duas a percorrer, sem
+        /// módulos obrigatórios, na pasta dos planos salvos; devolve o caminho dele.
+        /// </summary>
+        internal static string PlanoComMapa(ModoOperacao modo, string arquivo, bool movimentoAutomatico = false)
         {
-            OperacaoTests.PrepararModulos();
-            Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
-            var longitudes = new[] { -47.30000, -47.30003, -47.30006 };
             var mapa = new MapasModel { RuasPercorrer = new List<string> { "0", "2" } };
             mapa.mapaService.DadosMapa = new MapaFeatureCollectionModel
             {
@@ -85,10 +87,19 @@ namespace LanveVio.Tests
                     geometry = new MapaFeatureGeometryModel { type = "LineString", coordinates = new[] { -22.5, -22.5002, -22.5004 }.Select(lat => new List<double> { lon, lat }).ToList() }
                 }).ToList()
             };
-            var plano = new OperacaoParametrosModel { Modo = ModoOperacao.MapaGPS, Descricao = "Com mapa", DirAnguloMaximo = 30, MovVelocidadeSErvasPercent = 50, MovVelocidadeCErvasPercent = 30, MovimentoAutomatico = true, QtdCamerasSolo = 1, Mapa = mapa, ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>() };
-            var pasta = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas;
-            Directory.CreateDirectory(pasta);
-            File.WriteAllText(pasta + "plano_mapa.opr", JsonConvert.SerializeObject(plano));
+            var plano = new OperacaoParametrosModel { Modo = modo, Descricao = arquivo, DirAnguloMaximo = 30, MovVelocidadeSErvasPercent = 50, MovVelocidadeCErvasPercent = 30, AtuCapacidadeReservatorio = 80, AtuPressaoLinha = 60, QtdCamerasSolo = 1, MovimentoAutomatico = movimentoAutomatico, Mapa = mapa, ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>() };
+            var caminho = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas + arquivo;
+            Directory.CreateDirectory(Path.GetDirectoryName(caminho));
+            File.WriteAllText(caminho, JsonConvert.SerializeObject(plano));
+            return caminho;
+        }
+
+        [Fact]
+        public async Task PlanoComMapaEIniciadoPeloInicioDeOperacao()
+        {
+            OperacaoTests.PrepararModulos();
+            Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
+            PlanoComMapa(ModoOperacao.MapaGPS, "plano_mapa.opr", movimentoAutomatico: true);
             void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
             bool Ate(Func<bool> condicao)
             {
@@ -110,7 +121,7 @@ namespace LanveVio.Tests
 
                     // O usuário confirma o início no diálogo.
                     using var sim = new System.Windows.Forms.Timer { Interval = 100 };
-                    sim.Tick += (s, e) => Application.OpenForms.OfType<CustomDialog>().SelectMany(Botoes).FirstOrDefault(b => b.Text == "Sim")?.PerformClick();
+                    sim.Tick += (s, e) => Application.OpenForms.OfType<CustomDialog>().SelectMany(TelasTests.Botoes).FirstOrDefault(b => b.Text == "Sim")?.PerformClick();
                     sim.Start();
                     Clicar(inicio.Controls.Find("picIniciar", true).Single());
                     Assert.True(Ate(() => op.Iniciado && Application.OpenForms.OfType<frmOperacaoMapaGPS>().Any(f => f.Visible)));
@@ -157,8 +168,6 @@ namespace LanveVio.Tests
                 Assert.NotNull(sim.Controls.Find("imgSegmentacao", true).OfType<PictureBox>().Single().Image);
             });
         }
-
-        private static IEnumerable<Button> Botoes(Control c) => c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(Botoes));
 
         [Fact]
         public async Task ControladorMPCRespondeAoErroDeRumo()

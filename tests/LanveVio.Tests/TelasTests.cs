@@ -66,14 +66,20 @@ namespace LanveVio.Tests
             return true;
         }
 
-        internal static void NaUI(Action acao)
+        /// <summary>
+        /// Executa a ação na thread de interface e depois fecha as telas que ficaram abertas, salvo
+        /// num passo de um teste que segue com elas.
+        /// </summary>
+        internal static void NaUI(Action acao, bool fecharTelas = true)
         {
             _ = iniciado.Value;
-            try { Executar(acao); }
+            bool executou = false;
+            try { Executar(acao); executou = true; }
             finally
             {
-                // Fecha o que um teste que falhou deixou aberto, para não afetar os seguintes.
-                Executar(() =>
+                // Fecha o que ficou aberto, e o que um passo que falhou deixou, para não afetar os
+                // testes seguintes.
+                if (fecharTelas || !executou) Executar(() =>
                 {
                     foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != principal && f.Visible).ToList()) f.Close();
                     Rodar(100);
@@ -153,6 +159,39 @@ namespace LanveVio.Tests
         private static void AbrirEFechar(Type tipo, Action abrir) => Fechar(Abrir(tipo, abrir));
 
         internal static Button Botao(Control pai, string nome) => pai.Controls.Find(nome, true).OfType<Button>().Single();
+
+        internal static IEnumerable<Button> Botoes(Control c) => c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(Botoes));
+
+        /// <summary>
+        /// Executa clicar e responde, na ordem, os diálogos modais que aparecem (até 15 s): o de
+        /// arquivo recebe o caminho dado e abre; os outros, o botão de texto dado. Devolve os textos
+        /// dos diálogos respondidos.
+        /// </summary>
+        internal static List<string> ResponderDialogos(Action clicar, params string[] respostas)
+        {
+            var pendentes = new Queue<string>(respostas);
+            var vistos = new List<string>();
+            var tmr = new System.Windows.Forms.Timer { Interval = 100 };
+            tmr.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal);
+                if (f == null || pendentes.Count == 0) return;
+                vistos.Add(Textos(f));
+                var resposta = pendentes.Dequeue();
+                var nomeArquivo = f.Controls.OfType<ComboBox>().FirstOrDefault(x => x.GetType() == typeof(ComboBox) && x.DropDownStyle == ComboBoxStyle.DropDown);
+                if (nomeArquivo != null) (nomeArquivo.Text, resposta) = (resposta, "Open");
+                Botoes(f).First(b => b.Text == resposta).PerformClick();
+            };
+            tmr.Start();
+            try
+            {
+                clicar();
+                for (var fim = DateTime.Now.AddSeconds(15); pendentes.Count > 0 && DateTime.Now < fim;) Rodar(100);
+            }
+            finally { tmr.Stop(); tmr.Dispose(); }
+            Assert.Empty(pendentes);
+            return vistos;
+        }
 
         internal static IDispositivosService Dispositivo(T_Code codigo) => Variaveis.DispositivosConectados.First(x => x.Dispositivo == codigo);
 
