@@ -341,7 +341,8 @@ class Operadores:
             'timestamp': agora, 'width': self.imagem.larg if self.imagem else 0, 'height': self.imagem.alt if self.imagem else 0,
             'deteccoes': deteccoes, 'controle': controle,
             'ervas_identificadas': [{'erva': 1} if controle[str(b)] else {} for b in range(bicos)]}})
-        if controle != self.controle_ervas:
+        # Os bicos só seguem as detecções com a pulverização automática ligada pelo programa.
+        if controle != self.controle_ervas and self.r.json('ctx:dados_controle').get('pulverizador_automatico'):
             self.controle_ervas = controle
             self.publicar('weed', 6, controle)  # EnviarDadosControle
 

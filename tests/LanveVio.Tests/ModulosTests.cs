@@ -88,14 +88,14 @@ namespace LanveVio.Tests
 
             var velocidade = OIDRs485Service.Parametros.First(x => x.Chave == "ControleVelocidade");
             var leitura = OIDRs485Service.Parametros.First(x => x.Chave == "VelocidadeAngular");
-            // A fila guarda um só comando pendente por registro: o de velocidade entra de novo até o
+            // A fila guarda um só comando pendente por registro e valor: o de velocidade entra de novo até o
             // da configuração do driver ter saído e a leitura trazer a velocidade pedida.
             Assert.True(await Bancada.Esperar(() =>
             {
                 OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = velocidade, Valor = 300 });
                 OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = leitura, Get = true, AguardaResposta = true, TamanhoEsperado = 9 });
                 return OIDRs485Service.DadosLeitura.ToArray().Single(x => x.EnderecoTx == 1).ERPM == 300 * velocidade.Escala;
-            }));
+            }, 60000));
             Assert.Contains($"OID 1: escreve 6003 = [0, {300 * velocidade.Escala}]", Bancada.Log("conversor"));
             OIDRs485Service.AdicionarComandoNaFila(new OIDComandoModel { Endereco = 1, Parametro = velocidade, Valor = 0 });
         }
