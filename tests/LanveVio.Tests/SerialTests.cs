@@ -78,6 +78,9 @@ namespace LanveVio.Tests
         /// </summary>
         internal static async Task CalarMotores(params string[] motores)
         {
+            // Um motor calado no meio de um referenciamento (o da calibragem de uma execução) o
+            // deixaria referenciando até o limite de 2 min, e a varredura não procura motores então.
+            Assert.True(await Bancada.Esperar(() => !MKS057DCanService.Referenciando, 130000));
             var comando = "desligar " + string.Join(" ", motores);
             int Lidos() => Regex.Matches(Bancada.Log("can"), "comando: " + comando + "$", RegexOptions.Multiline).Count;
             var antes = Lidos();
