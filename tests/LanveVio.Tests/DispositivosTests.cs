@@ -97,7 +97,7 @@ namespace LanveVio.Tests
                 }), fecharTelas: false);
                 Clicar("btnLigarBomba", "btn_");
                 var (massa, consumido) = (atu.MassaReservatorio, atu.ContadorCarga.VolumeConsumido_L);
-                Assert.True(await Bancada.Esperar(() => atu.MassaReservatorio < massa - 0.1 && atu.ContadorCarga.VolumeConsumido_L > consumido + 0.05));
+                Assert.True(await Bancada.Esperar(() => atu.MassaReservatorio < massa - 0.1 && atu.ContadorCarga.VolumeConsumido_L > consumido + 0.05), $"massa {massa} -> {atu.MassaReservatorio} kg, consumo {consumido} -> {atu.ContadorCarga.VolumeConsumido_L} L");
                 Clicar("btnDesligarBomba", "btn_");
                 Assert.True(await Bancada.Esperar(() => atu.BicosPulverizadores.All(b => !Equals(b.ValoresLeituras.First(x => x.funcao == FuncoesPinout.EstadoLeitura).atual?.valor, Estado.Ligado))));
                 await Task.Delay(1000);
