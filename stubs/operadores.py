@@ -312,12 +312,17 @@ class Operadores:
                 campos['status'] = EM_ANDAMENTO
         else:
             self.inicio_espera, self.alvo, self.finalizou = None, None, False
+            # A saúde de cada módulo que o programa publica e de cada obrigatório; só os obrigatórios
+            # prendem a liberação.
+            mandatorios = op.get('modulos_mandatorios') or []
+            chaves = self.r.comando('KEYS', 'ctx:dados_modulo_*')
+            publicados = [c for c, nome in MODULOS.items() if 'ctx:dados_modulo_' + nome in chaves]
             modulos = []
-            for m in op.get('modulos_mandatorios') or []:
+            for m in sorted(set(mandatorios) | set(publicados)):
                 ok = self.conectado(m)
                 modulos.append({'modulo': m, 'conectado': ok, 'status': OPERANTE if ok else DESCONECTADO, 'saude': 100 if ok else 0,
                                 'motivos': [] if ok else ['Desconectado'], 'saude_individual': [], 'condicoes_operacionais': []})
-            pendentes = [MODULOS.get(m['modulo'], str(m['modulo'])) for m in modulos if not m['conectado']]
+            pendentes = [MODULOS.get(m['modulo'], str(m['modulo'])) for m in modulos if not m['conectado'] and m['modulo'] in mandatorios]
             liberado = bool(op.get('configurado')) and not pendentes
             motivo = ('' if liberado else 'Operação não configurada' if not op.get('configurado')
                       else 'Módulos obrigatórios não conectados: ' + ', '.join(pendentes))
