@@ -528,7 +528,7 @@ namespace LanveVio.Models
             // SalvarLog and SalvarLogs.
             System.IO.Directory.CreateDirectory(Variaveis.CaminhoOperacoes + this.ID + "/");
             // The plan (.opr) is copied into the run folder, where the results screen reads it.
-            SalvarOperacao();
+            if (!string.IsNullOrEmpty(this.OprPath)) File.Copy(this.OprPath, Variaveis.CaminhoOperacoes + this.ID + "/operacao.opr");
 
             DispMvd?.Dados?.ReiniciarLeituras(DispMvd?.Dados);
             DispAtu?.Dados?.ReiniciarLeituras(DispAtu?.Dados);
@@ -1070,21 +1070,6 @@ namespace LanveVio.Models
             string Texto = Newtonsoft.Json.JsonConvert.SerializeObject(Objeto, Newtonsoft.Json.Formatting.None);
             if (!System.IO.File.Exists(caminho)) System.IO.File.WriteAllText(caminho, "[" + Texto);
             else System.IO.File.AppendAllText(caminho, "," + Texto + (Fim ? "]" : ""));
-        }
-
-        private void SalvarOperacao()
-        {
-            if (string.IsNullOrEmpty(Variaveis.OperacaoEmAndamento.OprPath)) return;
-            var nomeDirOop = Variaveis.CaminhoOperacoes + Variaveis.OperacaoEmAndamento.ID;
-
-            if (!Directory.Exists(nomeDirOop))
-            {
-                Directory.CreateDirectory(nomeDirOop);
-            }
-
-            nomeDirOop += "/operacao.opr";
-
-            File.Copy(Variaveis.OperacaoEmAndamento.OprPath, nomeDirOop);
         }
 
         private void SalvarLogCameraSolo()

@@ -30,11 +30,6 @@ namespace LanveVio.Tests
             var arquivo = Path.Combine(Bancada.Pasta, "camera_caminho.json");
             void Objetos(params string[] descricoes) => File.WriteAllText(arquivo, JsonConvert.SerializeObject(
                 descricoes.Select((d, i) => new CameraCoordenadasObjetoModel { id = i + 1, descricao = d, x = 100 * i, y = 50, altura = 30, largura = 40, confianca = 0.9 })));
-            bool Ate(Func<bool> condicao)
-            {
-                for (var fim = DateTime.Now.AddSeconds(20); !condicao() && DateTime.Now < fim;) TelasTests.Rodar(50);
-                return condicao();
-            }
             Form tela = null;
             Control leituras = null;
             void Iniciar()
@@ -62,9 +57,9 @@ namespace LanveVio.Tests
                 {
                     Objetos("rua", "planta");
                     Iniciar();
-                    Assert.True(Ate(() => Lista("rua", "planta")));
+                    Assert.True(TelasTests.Ate(() => Lista("rua", "planta")));
                     Objetos("erva");
-                    Assert.True(Ate(() => Lista("erva")));
+                    Assert.True(TelasTests.Ate(() => Lista("erva")));
                     TelasTests.Fechar(tela);
 
                     // De novo, sem objetos: o quadro com a erva, recebido antes deste início, não aparece.
@@ -73,7 +68,7 @@ namespace LanveVio.Tests
                     for (var fim = DateTime.Now.AddSeconds(1); DateTime.Now < fim; TelasTests.Rodar(50))
                         Assert.Empty(leituras.Controls);
                     Objetos("planta");
-                    Assert.True(Ate(() => Lista("planta")));
+                    Assert.True(TelasTests.Ate(() => Lista("planta")));
                     TelasTests.Fechar(tela);
                 });
             }

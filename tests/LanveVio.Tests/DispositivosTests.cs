@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
-using System.Reflection;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -49,14 +48,6 @@ namespace LanveVio.Tests
             }
         }
 
-        private static void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
-
-        private static bool Ate(Func<bool> condicao, int segundos = 20)
-        {
-            for (var fim = DateTime.Now.AddSeconds(segundos); !condicao() && DateTime.Now < fim;) TelasTests.Rodar(100);
-            return condicao();
-        }
-
         /// <summary>
         /// Um plano escolhido e iniciado no início de operação, pulverizado à mão na tela manual e
         /// encerrado pelo botão dela, deixa na pasta da execução o plano, o índice data.lgop e os
@@ -75,11 +66,11 @@ namespace LanveVio.Tests
                 TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick();
                 TelasTests.Rodar(300);
                 var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
-                Clicar(inicio.Controls.Find("fpnl_execucao.opr", true).Single().Controls.OfType<PictureBox>().Single());
-                Assert.True(Ate(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null && Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
-                TelasTests.ResponderDialogos(() => Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
-                Assert.True(Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null && Variaveis.OperacaoEmAndamento.Iniciado));
-                Assert.True(Ate(() => TelasTests.Botao(tela, "btnIniciarOperacao").Text == "Finalizar Operação"));
+                TelasTests.Clicar(inicio.Controls.Find("fpnl_execucao.opr", true).Single().Controls.OfType<PictureBox>().Single());
+                Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null && Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+                TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
+                Assert.True(TelasTests.Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null && Variaveis.OperacaoEmAndamento.Iniciado));
+                Assert.True(TelasTests.Ate(() => TelasTests.Botao(tela, "btnIniciarOperacao").Text == "Finalizar Operação"));
             }, fecharTelas: false);
             var op = Variaveis.OperacaoEmAndamento;
             var atu = op.DispAtu.Dados;
@@ -121,7 +112,7 @@ namespace LanveVio.Tests
                 var resultados = TelasTests.Abrir(typeof(frmResultadosOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela2").PerformClick());
                 TelasTests.ResponderDialogos(() => TelasTests.Botao(resultados, "btnCarregarOperacao").PerformClick(), Path.Combine(pasta, "data.lgop"));
                 var trb = Campo<TrackBar>(resultados, "trbMomento");
-                Assert.True(Ate(() => trb.Maximum == amostras.Length - 1), trb.Maximum.ToString());
+                Assert.True(TelasTests.Ate(() => trb.Maximum == amostras.Length - 1), trb.Maximum.ToString());
                 Assert.Equal(amostras[0].Momento.ToString("HH:mm:ss"), Campo<TextBox>(resultados, "txtMomento").Text);
                 TelasTests.Fechar(resultados);
             });

@@ -100,12 +100,6 @@ namespace LanveVio.Tests
             OperacaoTests.PrepararModulos();
             Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
             PlanoComMapa(ModoOperacao.MapaGPS, "plano_mapa.opr", movimentoAutomatico: true);
-            void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
-            bool Ate(Func<bool> condicao)
-            {
-                for (var fim = DateTime.Now.AddSeconds(12); !condicao() && DateTime.Now < fim;) TelasTests.Rodar(100);
-                return condicao();
-            }
             try
             {
                 TelasTests.NaUI(() =>
@@ -113,9 +107,9 @@ namespace LanveVio.Tests
                     frmInstancial.frmPrincipal.Controls.Find("btnTela0", true).OfType<Button>().Single().PerformClick();
                     TelasTests.Rodar(300);
                     var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
-                    Clicar(inicio.Controls.Find("fpnl_plano_mapa.opr", true).Single().Controls.OfType<PictureBox>().Single());
+                    TelasTests.Clicar(inicio.Controls.Find("fpnl_plano_mapa.opr", true).Single().Controls.OfType<PictureBox>().Single());
                     var op = Variaveis.OperacaoEmAndamento;
-                    Assert.True(Ate(() => op.Trajetoria?.CorredorAtual != null && op.OperacaoLiberada), op.ErroOperacaoLiberada);
+                    Assert.True(TelasTests.Ate(() => op.Trajetoria?.CorredorAtual != null && op.OperacaoLiberada, 12), op.ErroOperacaoLiberada);
                     Assert.Equal(new[] { "0", "1", "2" }, op.Mapa.mapaService.DadosMapa.features.Select(x => x.geometry.id));
                     Assert.Equal(new[] { longitudes[0], longitudes[2] }, op.Trajetoria.RuasPlantacao.Select(rua => rua.Select(p => p.Longitude).Distinct().Single()));
 
@@ -123,8 +117,8 @@ namespace LanveVio.Tests
                     using var sim = new System.Windows.Forms.Timer { Interval = 100 };
                     sim.Tick += (s, e) => Application.OpenForms.OfType<CustomDialog>().SelectMany(TelasTests.Botoes).FirstOrDefault(b => b.Text == "Sim")?.PerformClick();
                     sim.Start();
-                    Clicar(inicio.Controls.Find("picIniciar", true).Single());
-                    Assert.True(Ate(() => op.Iniciado && Application.OpenForms.OfType<frmOperacaoMapaGPS>().Any(f => f.Visible)));
+                    TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single());
+                    Assert.True(TelasTests.Ate(() => op.Iniciado && Application.OpenForms.OfType<frmOperacaoMapaGPS>().Any(f => f.Visible), 12));
                 });
             }
             finally
@@ -157,13 +151,13 @@ namespace LanveVio.Tests
                 typeof(frmSimulacaoMapeamentoVisual).GetField("imagens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, new List<string> { foto });
                 sim.Controls.Find("txtImagemAtual", true).Single().Text = "0";
                 sim.Controls.Find("btnIr", true).OfType<Button>().Single().PerformClick();
-                for (var fim = DateTime.Now.AddSeconds(10); Variaveis.OperacaoEmAndamento.Sensoriamento.OperadorVisual?.Analises?.segmentacao?.width != 320 && DateTime.Now < fim;) TelasTests.Rodar(100);
+                TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Sensoriamento.OperadorVisual?.Analises?.segmentacao?.width == 320, 10);
                 // O envio mostra a análise 50 ms depois, antes da resposta do worker: o botão
                 // Atualizar mostra a que chegou.
                 var erroLateral = sim.Controls.Find("txtErroLateral", true).Single();
                 erroLateral.Text = "";
                 sim.Controls.Find("btnAtualizar", true).OfType<Button>().Single().PerformClick();
-                for (var fim = DateTime.Now.AddSeconds(5); erroLateral.Text == "" && DateTime.Now < fim;) TelasTests.Rodar(100);
+                TelasTests.Ate(() => erroLateral.Text != "", 5);
                 Assert.True(double.Parse(erroLateral.Text) > 20, erroLateral.Text);
                 Assert.NotNull(sim.Controls.Find("imgSegmentacao", true).OfType<PictureBox>().Single().Image);
             });

@@ -160,6 +160,16 @@ namespace LanveVio.Tests
 
         internal static Button Botao(Control pai, string nome) => pai.Controls.Find(nome, true).OfType<Button>().Single();
 
+        /// <summary>O clique num controle que não é botão (as figuras que as telas usam como botões).</summary>
+        internal static void Clicar(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+
+        /// <summary>Na thread de interface: trata as mensagens até a condição valer ou o limite passar.</summary>
+        internal static bool Ate(Func<bool> condicao, int segundos = 20)
+        {
+            for (var fim = DateTime.Now.AddSeconds(segundos); !condicao() && DateTime.Now < fim;) Rodar(100);
+            return condicao();
+        }
+
         internal static IEnumerable<Button> Botoes(Control c) => c.Controls.OfType<Button>().Concat(c.Controls.Cast<Control>().SelectMany(Botoes));
 
         /// <summary>
@@ -186,7 +196,7 @@ namespace LanveVio.Tests
             try
             {
                 clicar();
-                for (var fim = DateTime.Now.AddSeconds(15); pendentes.Count > 0 && DateTime.Now < fim;) Rodar(100);
+                Ate(() => pendentes.Count == 0, 15);
             }
             finally { tmr.Stop(); tmr.Dispose(); }
             Assert.Empty(pendentes);
@@ -259,7 +269,7 @@ namespace LanveVio.Tests
                 try
                 {
                     var picMapa = inicio.Controls.Find("picMapa", true).Single();
-                    AbrirEFechar(typeof(frmDialogoMapa), () => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picMapa, new object[] { EventArgs.Empty }));
+                    AbrirEFechar(typeof(frmDialogoMapa), () => Clicar(picMapa));
                 }
                 finally { Fechar(inicio); }
             });
