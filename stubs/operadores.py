@@ -38,9 +38,9 @@ MODULOS = {53: 'Imu', 100: 'Mov', 101: 'Dir', 102: 'Sen', 103: 'Atu', 104: 'Gps'
 # Enums do programa
 NAO_INICIADO, PARAMETRIZANDO, CALIBRANDO, AGUARDANDO, EM_ANDAMENTO = range(5)
 DESCONECTADO, OPERANTE = 0, 4
-RODAS_DIANTEIRAS, SOB_RODAS = 0, 8
+RODAS_DIANTEIRAS = 0  # TipoMovimentoDirecional: o programa configura a tração e a direção para ele
 CAMERAS = (('caminho', 117), ('solo0', 112), ('solo1', 112))  # (nome, T_Code: Snr ou Cam)
-TIPOS_FRAME = {1: 'rgb', 2: 'heatmap', 3: 'radartopdown', 4: 'segmentacao', 5: 'debug'}
+TIPOS_FRAME = {1: 'rgb', 2: 'heatmap', 3: 'radar', 4: 'segmentacao', 5: 'debug'}  # nomes que os Resultados leem
 
 
 class Redis:
@@ -119,8 +119,7 @@ def distancia_rumo(lat1, lon1, lat2, lon2):
 def comando_direcao(dir_, lat, lon, orientacao, alvo=None):
     """Comando de direção para a pose: ganho 1 sobre o erro de rumo até o ponto alvo (o primeiro
     da trajetória, a partir de alvo ou do ponto mais próximo, que ainda está além da distância de
-    proximidade), limitado ao ângulo máximo; erro de rumo acima dele pede o giro sobre as rodas,
-    como o controle do programa. Devolve também o novo alvo."""
+    proximidade), limitado ao ângulo máximo, nas rodas dianteiras. Devolve também o novo alvo."""
     traj = dir_.get('Trajetoria') or {}
     pontos = traj.get('Pontos') or []
     proximidade = traj.get('DistanciaProximidade', 2.5)
@@ -134,10 +133,10 @@ def comando_direcao(dir_, lat, lon, orientacao, alvo=None):
     erro = (rumo - orientacao + 180) % 360 - 180
     maximo = dir_.get('Angulo_Max') or 30
     angulo = max(-maximo, min(maximo, erro))
-    return {'tipo': SOB_RODAS if abs(erro) >= maximo else RODAS_DIANTEIRAS, 'angulo': round(angulo, 2), 'erro': erro}, alvo
+    return {'tipo': RODAS_DIANTEIRAS, 'angulo': round(angulo, 2), 'erro': erro}, alvo
 
 
-# Imagens: JPEG lido pelo djpeg (PPM), quadros devolvidos em PNG.
+# Imagens: JPEG lido pelo djpeg (PPM), quadros devolvidos em PNG e gravados em JPEG (cjpeg).
 def ler_imagem(caminho):
     ppm = subprocess.run(['djpeg', '-pnm', caminho], capture_output=True, check=True).stdout
     campos = ppm.split(maxsplit=4)
@@ -156,6 +155,10 @@ def png(larg, alt, pixels):
             + bloco(b'IDAT', zlib.compress(linhas)) + bloco(b'IEND', b''))
 
 
+def jpeg(larg, alt, pixels):
+    return subprocess.run(['cjpeg'], input=b'P6 %d %d 255\n' % (larg, alt) + pixels, capture_output=True, check=True).stdout
+
+
 def planta(pixels, i):
     r, g, b = pixels[i], pixels[i + 1], pixels[i + 2]
     return g > r + 10 and g > b + 10
@@ -171,14 +174,14 @@ class Imagem:
         n = self.larg * self.alt
         self.mascara = bytes(1 if planta(self.pixels, i * 3) else 0 for i in range(n))
 
-    def quadro(self, tipo):
+    def quadro(self, tipo, formato=png):
         if tipo == 1:
             pixels = self.pixels
         elif tipo == 2:  # brilho
             pixels = bytes(v for i in range(0, len(self.pixels), 3) for v in (sum(self.pixels[i:i + 3]) // 3,) * 3)
         else:  # segmentação: planta em verde, solo em marrom
             pixels = b''.join(b'\x00\xc8\x00' if m else b'\x8c\x5a\x28' for m in self.mascara)
-        return png(self.larg, self.alt, pixels)
+        return formato(self.larg, self.alt, pixels)
 
     def faixas(self):
         """Para cada faixa horizontal, de baixo para cima: (y do centro, x das colunas de solo)."""
@@ -276,8 +279,8 @@ class Operadores:
         elif (worker, cmd) in (('visual', 6), ('weed', 5)):  # SaveCameraFrames
             nome, pasta, tipos = (params['Item1'], params['Item2'], params['Item3']) if worker == 'visual' else (params['nome'], params['caminho'], params['frames'])
             for tipo in tipos if self.imagem else []:
-                with open(os.path.join(pasta, '%s_%s.png' % (nome, TIPOS_FRAME.get(tipo, tipo))), 'wb') as f:
-                    f.write(self.imagem.quadro(tipo))
+                with open(os.path.join(pasta, '%s_%s.jpeg' % (nome, TIPOS_FRAME.get(tipo, tipo))), 'wb') as f:
+                    f.write(self.imagem.quadro(tipo, jpeg))
         elif worker == 'visual' and cmd == 2:  # CalibrarProfundidade
             self.r.mesclar('ctx:dados_visual_worker', {'calibracao': {'frames': params, 'momento': time.time(), 'profundidade': False}})
         elif worker == 'weed' and cmd == 7:  # ReiniciarDeteccoes
@@ -301,7 +304,21 @@ class Operadores:
         return bool(entradas) and all(e['conectado'] and time.time() - e.get('timestamp', 0) < 5 for e in entradas)
 
     def operacao(self, op):
-        campos = {}
+        # A saúde de cada módulo que o programa publica e de cada obrigatório; só os obrigatórios
+        # prendem a liberação, que vale também durante a execução.
+        mandatorios = op.get('modulos_mandatorios') or []
+        chaves = self.r.comando('KEYS', 'ctx:dados_modulo_*')
+        publicados = [c for c, nome in MODULOS.items() if 'ctx:dados_modulo_' + nome in chaves]
+        modulos = []
+        for m in sorted(set(mandatorios) | set(publicados)):
+            ok = self.conectado(m)
+            modulos.append({'modulo': m, 'conectado': ok, 'status': OPERANTE if ok else DESCONECTADO, 'saude': 100 if ok else 0,
+                            'motivos': [] if ok else ['Desconectado'], 'saude_individual': [], 'condicoes_operacionais': []})
+        pendentes = [MODULOS.get(m['modulo'], str(m['modulo'])) for m in modulos if not m['conectado'] and m['modulo'] in mandatorios]
+        liberado = bool(op.get('configurado')) and not pendentes
+        motivo = ('' if liberado else 'Operação não configurada' if not op.get('configurado')
+                  else 'Módulos obrigatórios não conectados: ' + ', '.join(pendentes))
+        campos = dict(liberado=liberado, motivo_nao_liberado=motivo, status_modulos=modulos)
         if op.get('iniciado'):
             if op.get('calibrando'):
                 campos['status'] = CALIBRANDO
@@ -312,22 +329,7 @@ class Operadores:
                 campos['status'] = EM_ANDAMENTO
         else:
             self.inicio_espera, self.alvo, self.finalizou = None, None, False
-            # A saúde de cada módulo que o programa publica e de cada obrigatório; só os obrigatórios
-            # prendem a liberação.
-            mandatorios = op.get('modulos_mandatorios') or []
-            chaves = self.r.comando('KEYS', 'ctx:dados_modulo_*')
-            publicados = [c for c, nome in MODULOS.items() if 'ctx:dados_modulo_' + nome in chaves]
-            modulos = []
-            for m in sorted(set(mandatorios) | set(publicados)):
-                ok = self.conectado(m)
-                modulos.append({'modulo': m, 'conectado': ok, 'status': OPERANTE if ok else DESCONECTADO, 'saude': 100 if ok else 0,
-                                'motivos': [] if ok else ['Desconectado'], 'saude_individual': [], 'condicoes_operacionais': []})
-            pendentes = [MODULOS.get(m['modulo'], str(m['modulo'])) for m in modulos if not m['conectado'] and m['modulo'] in mandatorios]
-            liberado = bool(op.get('configurado')) and not pendentes
-            motivo = ('' if liberado else 'Operação não configurada' if not op.get('configurado')
-                      else 'Módulos obrigatórios não conectados: ' + ', '.join(pendentes))
-            campos.update(liberado=liberado, motivo_nao_liberado=motivo, status_modulos=modulos,
-                          status=PARAMETRIZANDO if op.get('configurado') else NAO_INICIADO)
+            campos['status'] = PARAMETRIZANDO if op.get('configurado') else NAO_INICIADO
         if any(op.get(k) != v for k, v in campos.items()):
             self.r.mesclar('ctx:dados_operacao', campos)
 

@@ -197,8 +197,9 @@ namespace LanveVio.Models
             sfd.Filter = "Arquivo de Operação (*.opr)|*.opr";
             sfd.DefaultExt = "opr";
             sfd.AddExtension = true;
-            // The dialog opens in the same folder that CarregarParametrizacaoOperacao reads from.
-            sfd.InitialDirectory = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoes;
+            // The dialog opens in the saved plans folder that frmInicioOperacao lists.
+            sfd.InitialDirectory = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas;
+            Directory.CreateDirectory(sfd.InitialDirectory);
             sfd.FileName = descricao;
 
             if (sfd.ShowDialog() == DialogResult.OK)

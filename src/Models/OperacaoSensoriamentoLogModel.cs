@@ -118,6 +118,8 @@ namespace LanveVio.Models
             var objCtrl = Variaveis.OperacaoEmAndamento.Controle;
 
             Variaveis.OperacaoEmAndamento.DadosPerformance.AtualizarDadosPerformance();
+            // The traction's curve compensation reads this cycle's factor per module.
+            MovimentacaoMovimentoCompensadoModel.AtualizarDados();
 
             #region CALCULOS AUXILIARES
             var numPlantasAfetadas = 0;

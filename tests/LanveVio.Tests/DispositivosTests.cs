@@ -51,7 +51,8 @@ namespace LanveVio.Tests
         /// <summary>
         /// Um plano escolhido e iniciado no início de operação, pulverizado à mão na tela manual e
         /// encerrado pelo botão dela, deixa na pasta da execução o plano, o índice data.lgop e os
-        /// logs; "Resultados" abre o data.lgop com as amostras da execução. Com os bicos ligados o
+        /// logs; "Resultados" abre o data.lgop com as amostras da execução e as fotos das câmeras
+        /// (as da foto que a simulação visual deu aos workers). Com os bicos ligados o
         /// reservatório (MASRS do Atu) esvazia e o contador de herbicida soma o consumo; desligados,
         /// nada muda.
         /// </summary>
@@ -60,6 +61,7 @@ namespace LanveVio.Tests
         {
             PrepararModulos();
             PythonTests.PlanoComMapa(ModoOperacao.Manual, "execucao.opr");
+            TelasTests.NaUI(() => PythonTests.MandarFotoPelaSimulacao());
             frmOperacaoManual tela = null;
             TelasTests.NaUI(() =>
             {
@@ -114,8 +116,44 @@ namespace LanveVio.Tests
                 var trb = Campo<TrackBar>(resultados, "trbMomento");
                 Assert.True(TelasTests.Ate(() => trb.Maximum == amostras.Length - 1), trb.Maximum.ToString());
                 Assert.Equal(amostras[0].Momento.ToString("HH:mm:ss"), Campo<TextBox>(resultados, "txtMomento").Text);
+                Assert.Equal(320, Campo<PictureBox>(resultados, "picCameraCaminho").Image.Width);
                 TelasTests.Fechar(resultados);
             });
+        }
+
+        /// <summary>
+        /// Com "Personalizado" marcado, o Salvar da parametrização grava o plano pelo diálogo de
+        /// arquivo, na pasta que o início de operação lista, e o plano relido traz os valores digitados.
+        /// </summary>
+        [Fact]
+        public void ParametrizacaoSalvaOPlanoQueOInicioLista()
+        {
+            PrepararModulos();
+            var caminho = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas + "Talhão 5.opr";
+            File.Delete(caminho);
+            TelasTests.NaUI(() =>
+            {
+                OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.Manual);
+                Variaveis.OperacaoEmAndamento.Descricao = "Talhão 5";
+                var tela = TelasTests.Abrir(typeof(frmParametrizacaoOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela1").PerformClick());
+                Campo<NumericUpDown>(tela, "nudAnguloMaximo").Value = 27;
+                Campo<NumericUpDown>(tela, "nudCapacidadereservatorio").Value = 55;
+                Campo<NumericUpDown>(tela, "nudQtdCameras").Value = 2;
+                Campo<NumericUpDown>(tela, "nudVelocidadeSemErvas").Value = VariaveisEquipamento.RPM_Max_Roda / 2;
+                Campo<CheckBox>(tela, "chbSalvar").Checked = true;
+                var dialogos = TelasTests.ResponderDialogos(() => TelasTests.Botao(tela, "btnSalvar").PerformClick(), "Talhão 5", "OK");
+                Assert.StartsWith("Sucesso", dialogos[1]);
+
+                var inicio = TelasTests.Abrir(typeof(frmInicioOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick());
+                Assert.Single(inicio.Controls.Find("fpnl_Talhão 5.opr", true));
+                TelasTests.Fechar(inicio);
+            });
+
+            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.MapeamentoVisual);
+            Variaveis.OperacaoEmAndamento.CarregarParametrizacaoOperacao(null, null, caminho);
+            var op = Variaveis.OperacaoEmAndamento;
+            Assert.Equal((ModoOperacao.Manual, "Talhão 5", 27d, 55d, 2), (op.Modo, op.Descricao, op.Controle.Angulo_Max, op.CapacidadeReservatorio, op.QuantidadeCamerasSolo));
+            Assert.Equal(VariaveisEquipamento.RPM_Max_Roda / 2, op.Controle.RPM_Max);
         }
 
         private static T Campo<T>(Form tela, string nome) where T : Control => tela.Controls.Find(nome, true).OfType<T>().Single();

@@ -3,6 +3,7 @@ using LanveVio.Forms.Operacoes;
 using LanveVio.Forms.Simuladores;
 using LanveVio.Models;
 using LanveVio.Models.Components;
+using LanveVio.Models.Modules;
 using LanveVio.Models.Operacoes;
 using LanveVio.Services;
 using LanveVio.Services.Operadores;
@@ -14,6 +15,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -100,10 +102,21 @@ namespace LanveVio.Tests
             OperacaoTests.PrepararModulos();
             Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
             PlanoComMapa(ModoOperacao.MapaGPS, "plano_mapa.opr", movimentoAutomatico: true);
+            // O robô parado antes do começo da rua da trajetória, 5° fora do rumo dela (sul).
+            Bancada.Enviar("gps", "pos -22.49995 -47.30003");
+            Bancada.Enviar("gps", "rumo 175");
+            Bancada.Enviar("gps", "vel 0");
+            var gps = GPSService.UltimaLeitura;
+            Assert.True(await Bancada.Esperar(() => Math.Abs(gps.Latitude + 22.49995) < 1e-6 && gps.OrientacaoReal == 175));
+            var mvd = TelasTests.Dispositivo(T_Code.Mvd);
+            Assert.True(await Bancada.Esperar(() => ((MovimentacaoUnificadaModel)mvd.Dados).Modulos.All(m => m.MovMotor.Inicializado && m.DirMotor.Inicializado), 60000));
             try
             {
                 TelasTests.NaUI(() =>
                 {
+                    // Os motores marcados no quadro do Mvd recebem os comandos.
+                    var motores = mvd.gpbItem.Controls.Find("clb" + mvd._Nome, true).OfType<CheckedListBox>().Single();
+                    for (int i = 0; i < motores.Items.Count; i++) motores.SetItemChecked(i, true);
                     frmInstancial.frmPrincipal.Controls.Find("btnTela0", true).OfType<Button>().Single().PerformClick();
                     TelasTests.Rodar(300);
                     var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
@@ -119,11 +132,24 @@ namespace LanveVio.Tests
                     sim.Start();
                     TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single());
                     Assert.True(TelasTests.Ate(() => op.Iniciado && Application.OpenForms.OfType<frmOperacaoMapaGPS>().Any(f => f.Visible), 12));
-                });
+                    // A tela do mapa aberta com a execução já iniciada oferece finalizá-la, não iniciar outra.
+                    Assert.True(TelasTests.Ate(() => TelasTests.Botao(Application.OpenForms.OfType<frmOperacaoMapaGPS>().Single(), "btnIniciarOperacao").Text == "Finalizar Operação", 5));
+                }, fecharTelas: false);
+                // Depois da calibração e dos 25 s de espera do início, os comandos do gerente chegam
+                // à tração e à direção.
+                var op = Variaveis.OperacaoEmAndamento;
+                Assert.True(await Bancada.Esperar(() => !op.Calibrando, 60000));
+                var antes = Bancada.Log("can").Length;
+                string Novos() => Bancada.Log("can").Substring(antes);
+                Assert.True(await Bancada.Esperar(() => Regex.IsMatch(Novos(), @"oid1: velocidade [1-9]") && Regex.IsMatch(Novos(), @"mks\d: alvo"), 45000), Novos());
+                // Já em curva, um erro maior muda o ângulo e a velocidade, compensada em cada roda.
+                Bancada.Enviar("gps", "rumo 170");
+                Assert.True(await Bancada.Esperar(() => Regex.Matches(Novos(), @"oid1: velocidade [1-9]").Count > 1, 5000), Novos());
             }
             finally
             {
                 if (Variaveis.OperacaoEmAndamento.Iniciado) await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
+                TelasTests.NaUI(() => { });
             }
         }
 
@@ -131,8 +157,11 @@ namespace LanveVio.Tests
         /// A simulação de mapeamento visual manda ao worker visual a foto escolhida e mostra a
         /// análise dele: numa foto com o corredor de solo à direita do centro, erro lateral positivo.
         /// </summary>
-        [Fact]
-        public void SimulacaoVisualMostraAAnaliseDaFotoPeloWorker()
+        /// <summary>
+        /// Na thread de interface: a simulação de mapeamento visual manda ao worker visual uma foto
+        /// 320x240 com o corredor de solo à direita do centro; devolve a tela da simulação.
+        /// </summary>
+        internal static frmSimulacaoMapeamentoVisual MandarFotoPelaSimulacao()
         {
             var foto = Path.GetFullPath("0_rgb.jpeg");
             using (var bmp = new Bitmap(320, 240))
@@ -142,16 +171,23 @@ namespace LanveVio.Tests
                 g.FillRectangle(new SolidBrush(Color.FromArgb(140, 90, 40)), 180, 0, 80, 240);
                 bmp.Save(foto, ImageFormat.Jpeg);
             }
+            frmInstancial.frmPrincipal.Controls.Find("btnTela7", true).OfType<Button>().Single().PerformClick();
+            TelasTests.Rodar(300);
+            var sim = Application.OpenForms.OfType<frmSimulacaoMapeamentoVisual>().Single();
+            // O que a escolha da pasta deixa: a lista das fotos *_rgb.jpeg dela.
+            typeof(frmSimulacaoMapeamentoVisual).GetField("imagens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, new List<string> { foto });
+            sim.Controls.Find("txtImagemAtual", true).Single().Text = "0";
+            sim.Controls.Find("btnIr", true).OfType<Button>().Single().PerformClick();
+            TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Sensoriamento.OperadorVisual?.Analises?.segmentacao?.width == 320, 10);
+            return sim;
+        }
+
+        [Fact]
+        public void SimulacaoVisualMostraAAnaliseDaFotoPeloWorker()
+        {
             TelasTests.NaUI(() =>
             {
-                frmInstancial.frmPrincipal.Controls.Find("btnTela7", true).OfType<Button>().Single().PerformClick();
-                TelasTests.Rodar(300);
-                var sim = Application.OpenForms.OfType<frmSimulacaoMapeamentoVisual>().Single();
-                // O que a escolha da pasta deixa: a lista das fotos *_rgb.jpeg dela.
-                typeof(frmSimulacaoMapeamentoVisual).GetField("imagens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, new List<string> { foto });
-                sim.Controls.Find("txtImagemAtual", true).Single().Text = "0";
-                sim.Controls.Find("btnIr", true).OfType<Button>().Single().PerformClick();
-                TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Sensoriamento.OperadorVisual?.Analises?.segmentacao?.width == 320, 10);
+                var sim = MandarFotoPelaSimulacao();
                 // O envio mostra a análise 50 ms depois, antes da resposta do worker: o botão
                 // Atualizar mostra a que chegou.
                 var erroLateral = sim.Controls.Find("txtErroLateral", true).Single();
@@ -173,19 +209,25 @@ namespace LanveVio.Tests
             // Uma rua reta para o norte, pontos a cada ~11 m: o rumo até o próximo ponto é 0°.
             var pontos = Enumerable.Range(0, 5).Select(i => new PontoTrajetoriaModel(TipoPontoRua.Rua) { Posicao = new GPSModel { Latitude = -22.5 + i * 0.0001, Longitude = -47.3 }, LarguraCorredor = 1 }).ToList();
             Variaveis.OperacaoEmAndamento.Trajetoria = new TrajetoriaMapaOperacaoModel(new List<List<GPSModel>>()) { _TrajetoriaFixa = pontos };
-            Assert.True(await Bancada.Esperar(() =>
+            try
             {
-                HealthWorkerService.AtualizarDadosOperacao();
-                return RedisService.GetField<object[]>(RedisService.CtxDados_Operacao, "Dir.Trajetoria.Pontos")?.Length == 5;
-            }));
-            var mpc = Variaveis.OperacaoEmAndamento.Controle.ControladorMPC;
+                Assert.True(await Bancada.Esperar(() =>
+                {
+                    HealthWorkerService.AtualizarDadosOperacao();
+                    return RedisService.GetField<object[]>(RedisService.CtxDados_Operacao, "Dir.Trajetoria.Pontos")?.Length == 5;
+                }));
+                var mpc = Variaveis.OperacaoEmAndamento.Controle.ControladorMPC;
 
-            var aDireita = await mpc.Compute(-22.5001, -47.3, 10, 1);
-            var aEsquerda = await mpc.Compute(-22.5001, -47.3, 340, 1);
+                var aDireita = await mpc.Compute(-22.5001, -47.3, 10, 1);
+                var aEsquerda = await mpc.Compute(-22.5001, -47.3, 340, 1);
 
-            Assert.Equal(-10, aDireita.angulo, 1);
-            Assert.Equal(20, aEsquerda.angulo, 1);
-            Assert.Equal(TipoMovimentoDirecional.RodasDianteiras, aEsquerda.tipo);
+                Assert.Equal(-10, aDireita.angulo, 1);
+                Assert.Equal(20, aEsquerda.angulo, 1);
+                Assert.Equal(TipoMovimentoDirecional.RodasDianteiras, aEsquerda.tipo);
+            }
+            // Essa trajetória, sem a janela que o carregamento do mapa monta, não serve à leitura
+            // do GPS, que a atualiza a cada posição: a operação padrão volta no fim.
+            finally { OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.Manual); }
         }
     }
 }

@@ -97,7 +97,7 @@ namespace LanveVio.Tests
                 catch (Exception ex) { falha = ex; }
                 finally { feito.Set(); }
             });
-            Assert.True(feito.Wait(30000), "a thread de interface não respondeu");
+            Assert.True(feito.Wait(30000), "a thread de interface não respondeu; telas abertas: " + string.Join(" | ", Application.OpenForms.Cast<Form>().ToList().Select(Textos)));
             if (falha != null) ExceptionDispatchInfo.Capture(falha).Throw();
         }
 
@@ -174,7 +174,7 @@ namespace LanveVio.Tests
 
         /// <summary>
         /// Executa clicar e responde, na ordem, os diálogos modais que aparecem (até 15 s): o de
-        /// arquivo recebe o caminho dado e abre; os outros, o botão de texto dado. Devolve os textos
+        /// arquivo recebe o caminho dado e abre ou salva; os outros, o botão de texto dado. Devolve os textos
         /// dos diálogos respondidos.
         /// </summary>
         internal static List<string> ResponderDialogos(Action clicar, params string[] respostas)
@@ -189,7 +189,7 @@ namespace LanveVio.Tests
                 vistos.Add(Textos(f));
                 var resposta = pendentes.Dequeue();
                 var nomeArquivo = f.Controls.OfType<ComboBox>().FirstOrDefault(x => x.GetType() == typeof(ComboBox) && x.DropDownStyle == ComboBoxStyle.DropDown);
-                if (nomeArquivo != null) (nomeArquivo.Text, resposta) = (resposta, "Open");
+                if (nomeArquivo != null) (nomeArquivo.Text, resposta) = (resposta, f.Text.StartsWith("Save") ? "Save" : "Open");
                 Botoes(f).First(b => b.Text == resposta).PerformClick();
             };
             tmr.Start();

@@ -88,6 +88,9 @@ namespace LanveVio.Forms.Operacoes
 
             // The map can only be reloaded while no operation is running.
             btnCarregarMapa.Enabled = !Variaveis.OperacaoEmAndamento.Iniciado;
+            // The button caption doubles as the screen's record of a running operation, so it
+            // follows the run's state both ways, also when the run starts or stops elsewhere.
+            AtualizaComponentesOperacao();
             this.Text = Variaveis.OperacaoEmAndamento.TextoFormOperacao("Mapa GPS");
 
             lblDistanciaPercorrida.Text = "Distancia Percorrida: " + _Sensoriamento.Trajetoria.DistanciaPercorrida.ToString("0.00") + " m";
@@ -112,14 +115,6 @@ namespace LanveVio.Forms.Operacoes
             lblDistancia.Text = "Distância Operação: " + _Sensoriamento.Trajetoria.DistanciaTotal.ToString("00.00") + " m";
 
             lblPerformance.Text = _Sensoriamento.DadosPerformance.PerformanceStr;
-
-            // The button caption doubles as the screen's record of a running operation. When the
-            // operation stops elsewhere while the caption still reads "Finalizar Operação", the
-            // caption is reset here.
-            if (!Variaveis.OperacaoEmAndamento.Iniciado && btnIniciarOperacao.Text == "Finalizar Operação")
-            {
-                AtualizaComponentesOperacao();
-            }
         }
 
         #endregion

@@ -1,4 +1,4 @@
-using LanveVio.Comum;
+﻿using LanveVio.Comum;
 using LanveVio.Models;
 using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
@@ -158,8 +158,13 @@ namespace LanveVio.Forms.Operacoes
             Variaveis.OperacaoEmAndamento.Controle.PercentualInicioPulverizacao = (double)(nudAtuarem.Value / 100);
             Variaveis.OperacaoEmAndamento.DispAtu.Dados.ScriptDeteccaoErvas = cmbScriptErvas.Text + ".py";
 
+            // With "Personalizado" ticked the plan is also saved as a .opr file, named after the
+            // operation (or its mode) and holding the live operation's map and settings.
+            var op = Variaveis.OperacaoEmAndamento;
             if (chbSalvar.Checked)
-                MessageBox.Show("Operação " + Enum.GetName(typeof(ModoOperacao), Variaveis.OperacaoEmAndamento.Modo) + " salva com sucesso!", "Sucesso");
+                op.SalvarParametrizacaoOperacao(op.Descricao ?? Enum.GetName(typeof(ModoOperacao), op.Modo), op.CapacidadeReservatorio, op.Controle.PressaoLinha, op.Controle.TempoAtuacao, (int)nudAtuarem.Value, (int)nudAnguloMaximo.Value, (int)nudVelocidadeMP.Value,
+                    (int)Math.Round(nudVelocidadeSemErvas.Value * 100 / VariaveisEquipamento.RPM_Max_Roda), (int)Math.Round(nudVelocidadeComErvas.Value * 100 / VariaveisEquipamento.RPM_Max_Roda),
+                    op.DispSen?.Dados.ConfiguracaoSensorUltrassom, op.Controle.SonarAtivado, op.QuantidadeCamerasSolo, op.Controle.TipoControleDirecional, op.Controle.MovimentoAutomatico, op.Controle.PulverizadorAutomatico);
         }
 
         private void btnCarregar_Click(object sender, EventArgs e)
