@@ -290,8 +290,7 @@ namespace LanveVio.Models
             MovimentoDiagonal,
             Diagnostico,
             RodasFrontais,
-            SobRodas,
-            TodasOsLadosIndependente
+            SobRodas
         }
 
 

@@ -19,8 +19,8 @@ namespace LanveVio.Models
         /// </summary>
         public static double LarguraEquipamentoMm => (LarguraEsquerda + LarguraDireita + 10) * 10;
         public static double DistanciaEntreEixos { get; } = 92;
-        public static double TensaoMinimaBateria { get; set; } = 20.0;
-        public static double TensaoMaximaBateria { get; set; } = 20.0;
+        public static double TensaoMinimaBateria { get; set; } = 30.0;
+        public static double TensaoMaximaBateria { get; set; } = 42.0;
         public static double CorrenteMaximaBateria { get; set; } = 20.0;
         public static double PercentualTensaoBateriaMin { get; set; } = 25.0;
         public static double PercentualReservatorioMin { get; set; } = 5.0;

@@ -124,17 +124,17 @@ namespace LanveVio.Services
             List<(string FullName, string PastaImagem, string TipoImagem)> arquivosParaSyncar = new();
 
             //Listar pastas de imagem do solo
-            List<string> pastaImagensSolo = Directory.GetDirectories(SyncOperacao.Caminho).Where(x => x.Contains("Cam_Solo_")).ToList();
-            // Each Cam_Solo_ folder's last character is appended to its file names, so "a.jpg" in
-            // "Cam_Solo_2" becomes "a_2.jpg"; this keeps same-named images from different cameras
-            // apart in the zip.
+            List<string> pastaImagensSolo = Directory.GetDirectories(SyncOperacao.Caminho).Where(x => Path.GetFileName(x).StartsWith(T_Code.Cam.ToString())).ToList();
+            // Each ground camera folder's last character (its index) is appended to its file names,
+            // so "a_rgb.jpeg" in "Cam1" becomes "a_rgb_1.jpeg"; this keeps same-named images from
+            // different cameras apart in the zip.
             foreach (string pasta in pastaImagensSolo)
             {
                 //Identificar o sufixo da pasta
                 string sufixoImagem = $"_{pasta[pasta.Length - 1]}";
 
                 //Listar as imagens da pasta
-                List<string> imagens = Directory.GetFiles(pasta).Where(x => x.Contains(".jpg")).ToList();
+                List<string> imagens = Directory.GetFiles(pasta).Where(x => x.Contains("_rgb.jpeg")).ToList();
 
                 foreach (string imagem in imagens)
                 {
@@ -149,7 +149,8 @@ namespace LanveVio.Services
             }
 
             //Listar imagens do trabalho realizado pelo tratorista
-            string pastaTrabalho = Path.Combine(SyncOperacao.Caminho, T_Code.Knt.ToString());
+            // The path camera's frames; a run logged without the Sen module has no such folder.
+            string pastaTrabalho = Path.Combine(SyncOperacao.Caminho, T_Code.Snr.ToString());
             List<string> imagensTrabalho = Directory.Exists(pastaTrabalho) ? Directory.GetFiles(pastaTrabalho).Where(x => x.Contains("rgb")).ToList() : new List<string>();
             foreach (string arquivo in imagensTrabalho)
             {

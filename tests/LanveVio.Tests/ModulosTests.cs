@@ -1,3 +1,4 @@
+using LanveVio.Comum;
 using LanveVio.Forms;
 using LanveVio.Forms.Direcional;
 using LanveVio.Forms.Movimentacao;
@@ -35,6 +36,25 @@ namespace LanveVio.Tests
             Assert.True(await Bancada.Esperar(() => PZEMService.UltimaLeitura.Energia > energia && PZEMService.UltimaLeitura.Corrente == 50));
             Assert.Equal(40, PZEMService.UltimaLeitura.Tensao, 2);
             Bancada.Enviar("modbus", "carga 0");
+        }
+
+        /// <summary>
+        /// A carga da bateria vem da tensão do barramento de 36 V do Sen (AB36V), entre a mínima e
+        /// a máxima da bateria.
+        /// </summary>
+        [Fact]
+        public async Task BateriaDoSenDaOPercentualPelaTensao()
+        {
+            OperacaoTests.PrepararModulos();
+            var contador = ((DispositivosService<SensoriamentoModel>)TelasTests.Dispositivo(T_Code.Sen)).Dados.ContadorCarga;
+            try
+            {
+                Bancada.Enviar("can", "valor 17 33 900");
+                Assert.True(await Bancada.Esperar(() => contador.PercentualBateria == 25), contador.PercentualBateria.ToString());
+                Bancada.Enviar("can", "valor 17 39 900");
+                Assert.True(await Bancada.Esperar(() => contador.PercentualBateria == 75), contador.PercentualBateria.ToString());
+            }
+            finally { Bancada.Enviar("can", "valor 17 36.5 900"); }
         }
 
         /// <summary>

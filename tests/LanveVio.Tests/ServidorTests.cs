@@ -43,6 +43,22 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
+        /// Num começo novo (sem a lista de versões), fora da produção, o programa baixa do servidor
+        /// cada arquivo da lista dele: o progresso da atualização chega ao fim.
+        /// </summary>
+        [Fact]
+        public async Task ArquivosDaListaDoProgramaSaoTodosBaixados()
+        {
+            OperacaoTests.PrepararModulos();
+            Assert.True(await Bancada.Esperar(() => !VersionamentoService.AtualizandoArquivos));
+            File.Delete(Path.Combine(Variaveis.CaminhoParametros, "version_files.vsf"));
+            VersionamentoService.ForcarDownloadArquivos = true;
+            try { await VersionamentoService.AtualizarArquivoVersionamento(true); }
+            finally { VersionamentoService.ForcarDownloadArquivos = false; }
+            Assert.Equal(100, VersionamentoService.ProgressoAtualizacao, 1);
+        }
+
+        /// <summary>
         /// Com o servidor fora do ar, os downloads forçados falham, os arquivos ficam como estavam
         /// e o estado diz que o equipamento está desconectado.
         /// </summary>
@@ -72,26 +88,33 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
-        /// Uma operação terminada com duas imagens de câmeras de solo e um quadro rgb do Knt: o
-        /// servidor recebe exatamente essas imagens, no zip, sob o id da operação.
+        /// Uma execução do programa, com as fotos que a simulação visual deu aos workers: o
+        /// servidor recebe, no zip e sob o id da operação, os quadros rgb que ela gravou, os da
+        /// câmera de solo em solo/ (com o índice dela) e os da câmera do caminho em caminho/.
         /// </summary>
         [Fact]
         public async Task ImagensDeUmaOperacaoSaoEnviadasAoServidor()
         {
             OperacaoTests.PrepararModulos();
-            var id = "sync_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss_fff");
-            var imagens = new Dictionary<string, string>
+            TelasTests.NaUI(() => PythonTests.MandarFotoPelaSimulacao());
+            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.Manual);
+            var op = Variaveis.OperacaoEmAndamento;
+            op.ModulosMandatorios.Clear();
+            Assert.True(await Bancada.Esperar(() => op.OperacaoLiberada), op.ErroOperacaoLiberada);
+            string pasta = null;
+            IEnumerable<string> Quadros(string camera) => Directory.Exists(Path.Combine(pasta, camera)) ? Directory.GetFiles(Path.Combine(pasta, camera), "*_rgb.jpeg").Select(Path.GetFileName) : new string[0];
+            try
             {
-                ["Cam_Solo_1/12.jpg"] = "solo/12_1.jpg",
-                ["Cam_Solo_2/12.jpg"] = "solo/12_2.jpg",
-                ["Knt/12_rgb.jpg"] = "caminho/12_rgb.jpg",
-            };
-            foreach (var imagem in imagens.Keys)
-            {
-                var caminho = Path.Combine(Variaveis.CaminhoOperacoes, id, imagem);
-                Directory.CreateDirectory(Path.GetDirectoryName(caminho));
-                File.WriteAllText(caminho, "imagem " + imagem);
+                await op.IniciarOperacao();
+                pasta = Path.Combine(Variaveis.CaminhoOperacoes, op.ID);
+                Assert.True(await Bancada.Esperar(() => Quadros("Cam0").Count() >= 2 && Quadros("Snr").Count() >= 2));
             }
+            finally { await op.FinalizarOperacao(); }
+            await Task.Delay(1000);
+            var id = op.ID;
+            var imagens = Directory.GetDirectories(pasta, "Cam*").Select(Path.GetFileName)
+                .SelectMany(cam => Quadros(cam).Select(x => (cam + "/" + x, "solo/" + x.Replace(".jpeg", "_" + cam.Substring(3) + ".jpeg"))))
+                .Concat(Quadros("Snr").Select(x => ("Snr/" + x, "caminho/" + x))).ToDictionary(x => x.Item1, x => x.Item2);
             var recebido = Path.Combine(Bancada.Pasta, "servidor", id, "imagens.zip");
             bool Enviadas()
             {
@@ -112,8 +135,11 @@ namespace LanveVio.Tests
             {
                 Assert.Equal(imagens.Values.OrderBy(x => x), zip.Entries.Select(x => x.FullName).OrderBy(x => x));
                 foreach (var imagem in imagens)
-                    using (var r = new StreamReader(zip.GetEntry(imagem.Value).Open()))
-                        Assert.Equal("imagem " + imagem.Key, r.ReadToEnd());
+                    using (var r = new MemoryStream())
+                    {
+                        zip.GetEntry(imagem.Value).Open().CopyTo(r);
+                        Assert.Equal(File.ReadAllBytes(Path.Combine(pasta, imagem.Key)), r.ToArray());
+                    }
             }
         }
     }

@@ -35,10 +35,10 @@ namespace LanveVio.Forms.Operacoes
                 {
                     new GraficoInterativoSerieModel
                     {
-                        // The first series reads LogsOperacao, but the wheel series below read
-                        // LogsMovimentacao filtered by Rodando. If some movement logs are not
-                        // Rodando, those series come out shorter than the label list, and their
-                        // points shift against the timestamps instead of matching them by time.
+                        // The first series reads LogsOperacao, the wheel series below read each
+                        // module's LogsMovimentacao entries. A module with fewer logged entries
+                        // than the label list gives a shorter series, whose points shift against
+                        // the timestamps instead of matching them by time.
                         Titulo = "RPM SP",
                         Valores = LogsOperacao.Select(x => (double)x.Controle.RPM_SP).ToList(),
                         Visivel = true, MostrarValor = true,
@@ -151,10 +151,9 @@ namespace LanveVio.Forms.Operacoes
                 {
                     new GraficoInterativoSerieModel
                     {
-                        // Every temperature series applies the same Rodando filter, so all of them
-                        // have the same length and stay aligned with one another. Whether they
-                        // also line up with the shared X labels depends on how many movement logs
-                        // pass the filter.
+                        // Each temperature series holds one module's movement logs, so whether
+                        // it lines up with the shared X labels depends on how many entries that
+                        // module logged.
                         Titulo = "EF Motor",
                         Valores = LogsMovimentacao.Where(x => x.Modulo_ID == "EF").Select(x => x.Temperatura).ToList(),
                         Visivel = true, MostrarValor = true,
@@ -397,10 +396,9 @@ namespace LanveVio.Forms.Operacoes
                 {
                     new GraficoInterativoSerieModel
                     {
-                        // Each rail is read through a nested object (v_3v3, v_5v0 and so on), so
-                        // one log missing that object throws here and stops the whole chart setup.
-                        // The lower-voltage rails start hidden and the 12, 24 and 36 V rails start
-                        // visible.
+                        // Each rail is the voltage of the sensor whose ID names it; a log without
+                        // that sensor or reading gives 0. The lower-voltage rails start hidden and
+                        // the 12, 24 and 36 V rails start visible.
                         Titulo = "V 3v3",
                         Valores = LogsSensoriamento.Select(x => Convert.ToDouble(x.Sensores?.FirstOrDefault(y => y.ID.Contains("3V"))?.ValoresLeituras?.FirstOrDefault(z => z.funcao == Enums.FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToList(),
                         Visivel = false, MostrarValor = true,

@@ -13,8 +13,8 @@ namespace LanveVio.Forms.Operacoes
         //========================================================================================
         private void AtulizarDadosMotorMovimentacao(string ID)
         {
-            // Both lookups expect an entry for ID; the fields below are read from them without a
-            // null check.
+            // The module's first movement log and the sensing log of the current moment; the
+            // servo readings below expect that sensing log to exist.
             var logs = LogsMovimentacao.FirstOrDefault(x => x.Modulo_ID == ID);
             var sensores = LogsSensoriamento.FirstOrDefault(x => x.Momento == MomentoAtual);
 
@@ -75,8 +75,8 @@ namespace LanveVio.Forms.Operacoes
                 // medias....
                 int _sl = cmbMOV_Temperatura_Componente.SelectedIndex / 4;
 
-                // Mean, median and mode span every selected log, not just up to the current moment
-                // as min and max do.
+                // Mean, median and mode span every log of the module, not just up to the current
+                // moment as min and max do.
                 txtMOV_Temperatura_Media.Text = LogsMovimentacao
                     .Where(x => x.Modulo_ID == ID)
                     .DefaultIfEmpty()
