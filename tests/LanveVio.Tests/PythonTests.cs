@@ -1,3 +1,4 @@
+using LanveVio.Comum;
 using LanveVio.Forms;
 using LanveVio.Forms.Operacoes;
 using LanveVio.Forms.Simuladores;
@@ -115,8 +116,7 @@ namespace LanveVio.Tests
                 TelasTests.NaUI(() =>
                 {
                     // Os motores marcados no quadro do Mvd recebem os comandos.
-                    var motores = mvd.gpbItem.Controls.Find("clb" + mvd._Nome, true).OfType<CheckedListBox>().Single();
-                    for (int i = 0; i < motores.Items.Count; i++) motores.SetItemChecked(i, true);
+                    MarcarMotores(mvd, true);
                     frmInstancial.frmPrincipal.Controls.Find("btnTela0", true).OfType<Button>().Single().PerformClick();
                     TelasTests.Rodar(300);
                     var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
@@ -149,8 +149,14 @@ namespace LanveVio.Tests
             finally
             {
                 if (Variaveis.OperacaoEmAndamento.Iniciado) await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
-                TelasTests.NaUI(() => { });
+                TelasTests.NaUI(() => MarcarMotores(mvd, false));
             }
+        }
+
+        private static void MarcarMotores(IDispositivosService mvd, bool marcar)
+        {
+            var motores = mvd.gpbItem.Controls.Find("clb" + mvd._Nome, true).OfType<CheckedListBox>().Single();
+            for (int i = 0; i < motores.Items.Count; i++) motores.SetItemChecked(i, marcar);
         }
 
         /// <summary>
