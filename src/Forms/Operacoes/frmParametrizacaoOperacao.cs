@@ -1,4 +1,4 @@
-﻿using LanveVio.Comum;
+using LanveVio.Comum;
 using LanveVio.Models;
 using static LanveVio.Models.Enums;
 using LanveVio.Models.Modules;
