@@ -103,6 +103,10 @@ namespace LanveVio.Services
 
             try
             {
+                // Bytes still waiting are the reply to an earlier request that came after its
+                // timeout: they are dropped, so the reply read next is this request's.
+                while (_client.Available > 0)
+                    await _stream.ReadAsync(new byte[_client.Available], 0, _client.Available);
                 await _stream.WriteAsync(data, 0, data.Length);
                 await _stream.FlushAsync();
                 return true;
