@@ -97,10 +97,8 @@ namespace LanveVio.Tests
         {
             OperacaoTests.PrepararModulos();
             TelasTests.NaUI(() => PythonTests.MandarFotoPelaSimulacao());
-            OperacaoModel.CarregarParametrosOperacaoPadrao(ModoOperacao.Manual);
+            TelasTests.NaUI(() => TelasTests.CarregarOperacaoLiberada(ModoOperacao.Manual));
             var op = Variaveis.OperacaoEmAndamento;
-            op.ModulosMandatorios.Clear();
-            Assert.True(await Bancada.Esperar(() => op.OperacaoLiberada), op.ErroOperacaoLiberada);
             string pasta = null;
             IEnumerable<string> Quadros(string camera) => Directory.Exists(Path.Combine(pasta, camera)) ? Directory.GetFiles(Path.Combine(pasta, camera), "*_rgb.jpeg").Select(Path.GetFileName) : new string[0];
             try

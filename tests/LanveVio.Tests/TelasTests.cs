@@ -228,13 +228,11 @@ namespace LanveVio.Tests
         /// parametrização a deixa quando eles são desmarcados), e espera os workers que o programa
         /// iniciou a liberarem.
         /// </summary>
-        private static void CarregarOperacaoLiberada(ModoOperacao modo)
+        internal static void CarregarOperacaoLiberada(ModoOperacao modo)
         {
             OperacaoModel.CarregarParametrosOperacaoPadrao(modo);
             Variaveis.OperacaoEmAndamento.ModulosMandatorios.Clear();
-            var fim = DateTime.Now.AddSeconds(20);
-            while (!Variaveis.OperacaoEmAndamento.OperacaoLiberada && DateTime.Now < fim) Rodar(100);
-            Assert.True(Variaveis.OperacaoEmAndamento.OperacaoLiberada, Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+            Assert.True(Ate(() => Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
         }
 
         [Theory]
