@@ -7,8 +7,9 @@ http://127.0.0.1:8000), for VersionamentoService and SyncDataService:
 
   python3 servidor.py SERVED_FOLDER RECEIVED_FOLDER [PORT]
 
-Control FIFO commands: "parar" closes the port (the server is off the network), "iniciar" opens
-it again. Standard library only.
+Control FIFO commands: "parar" closes the port (the server is off the network), "recusar" keeps
+it on the network but answers each upload with 503 and stores nothing, "iniciar" opens it again
+and accepts uploads. Standard library only.
 """
 import email.parser
 import email.policy
@@ -39,6 +40,9 @@ class Pedido(http.server.BaseHTTPRequestHandler):
             self.send_error(404)
             return
         corpo = self.rfile.read(int(self.headers['Content-Length']))
+        if self.server.recusar:
+            self.send_error(503)
+            return
         mensagem = email.parser.BytesParser(policy=email.policy.HTTP).parsebytes(
             b'Content-Type: ' + self.headers['Content-Type'].encode() + b'\r\n\r\n' + corpo)
         partes = {p.get_param('name', header='content-disposition'): p for p in mensagem.iter_parts()}
@@ -70,15 +74,17 @@ class Servidor(Dispositivo):
             self.http = http.server.HTTPServer(('127.0.0.1', self.porta), Pedido)
             self.http.servidos, self.http.recebidos, self.http.log = self.servidos, self.recebidos, self.log
             self.fontes[self.http.fileno()] = self.http.handle_request
+        self.http.recusar = False
 
     def comando(self, palavras):
         if palavras[0] == 'parar' and self.http:
             del self.fontes[self.http.fileno()]
             self.http.server_close()
             self.http = None
-        elif palavras[0] == 'iniciar':
+        elif palavras[0] in ('iniciar', 'recusar'):
             self.iniciar()
-        self.log('servidor', 'no ar' if self.http else 'parado')
+            self.http.recusar = palavras[0] == 'recusar'
+        self.log('servidor', 'parado' if not self.http else 'recusando envios' if self.http.recusar else 'no ar')
 
 
 if __name__ == '__main__':

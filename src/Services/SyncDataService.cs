@@ -115,8 +115,8 @@ namespace LanveVio.Services
             return SyncOperacao;
         }
         /// <summary>
-        /// Builds (source path, name inside the zip, zip folder) for every image not already listed
-        /// in Sync.json.
+        /// Builds (source path, name inside the zip, zip folder) for every image not already sent
+        /// with success according to Sync.json.
         /// </summary>
         private static List<(string FullName, string PastaImagem, string TipoImagem)> ListarArquivosParaSyncar(SyncDataModel SyncOperacao)
         {
@@ -160,9 +160,9 @@ namespace LanveVio.Services
                 arquivosParaSyncar.Add((arquivo, nomeImagem, "caminho"));
             }
 
-            // Compares full source paths against recorded names, so anything recorded once, failed
-            // or not, is never offered again.
-            arquivosParaSyncar = arquivosParaSyncar.Where(x => !SyncOperacao.Arquivos.Select(a => a.Nome).Contains(x.FullName)).ToList();
+            // Compares full source paths against recorded names: a file sent with success is not
+            // offered again, a failed one goes in the next attempt.
+            arquivosParaSyncar = arquivosParaSyncar.Where(x => !SyncOperacao.Arquivos.Any(a => a.Nome == x.FullName && a.Sucesso)).ToList();
 
             return arquivosParaSyncar;
         }
@@ -182,9 +182,9 @@ namespace LanveVio.Services
             SyncOperacao.InicioSync.Add(DateTime.Now);
 
             List<(string FullName, string PastaImagem, string TipoImagem)> arquivosParaSyncar = ListarArquivosParaSyncar(SyncOperacao);
-            // New files are recorded before the upload, so a failed or thrown upload still leaves
-            // them in the list and excluded from later listings.
-            SyncOperacao.Arquivos.AddRange(arquivosParaSyncar.Select(x => new SyncDataArquivoModel()
+            // New files are recorded before the upload, once each: a failed file sent again keeps
+            // its record.
+            SyncOperacao.Arquivos.AddRange(arquivosParaSyncar.Where(x => !SyncOperacao.Arquivos.Any(a => a.Nome == x.FullName)).Select(x => new SyncDataArquivoModel()
             {
                 Nome = x.FullName,
                 Sucesso = false,
@@ -213,8 +213,8 @@ namespace LanveVio.Services
                 // Registrar o status de sincronização nos arquivos sincronizados
                 foreach (var arquivoSync in SyncOperacao.Arquivos.Where(x => !x.Sucesso))
                 {
-                    // Updates every record not yet successful, including ones from earlier failed
-                    // runs, although only this run's files were in the zip.
+                    // Updates every record not yet successful: the failed ones of earlier attempts
+                    // were in this zip too.
                     arquivoSync.Syncado = true;
                     arquivoSync.Sucesso = sucesso;
                     arquivoSync.SyncadoEm = DateTime.Now;

@@ -69,7 +69,7 @@ namespace LanveVio.Tests
                 TelasTests.Rodar(300);
                 var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
                 TelasTests.Clicar(inicio.Controls.Find("fpnl_execucao.opr", true).Single().Controls.OfType<PictureBox>().Single());
-                Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null && Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+                TelasTests.EsperarLiberacao(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null);
                 TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
                 Assert.True(TelasTests.Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null && Variaveis.OperacaoEmAndamento.Iniciado));
                 Assert.True(TelasTests.Ate(() => TelasTests.Botao(tela, "btnIniciarOperacao").Text == "Finalizar Operação"));

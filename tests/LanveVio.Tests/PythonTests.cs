@@ -122,7 +122,7 @@ namespace LanveVio.Tests
                     var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
                     TelasTests.Clicar(inicio.Controls.Find("fpnl_plano_mapa.opr", true).Single().Controls.OfType<PictureBox>().Single());
                     var op = Variaveis.OperacaoEmAndamento;
-                    Assert.True(TelasTests.Ate(() => op.Trajetoria?.CorredorAtual != null && op.OperacaoLiberada, 12), op.ErroOperacaoLiberada);
+                    TelasTests.EsperarLiberacao(() => op.Trajetoria?.CorredorAtual != null, 15);
                     Assert.Equal(new[] { "0", "1", "2" }, op.Mapa.mapaService.DadosMapa.features.Select(x => x.geometry.id));
                     Assert.Equal(new[] { longitudes[0], longitudes[2] }, op.Trajetoria.RuasPlantacao.Select(rua => rua.Select(p => p.Longitude).Distinct().Single()));
 

@@ -90,7 +90,8 @@ namespace LanveVio.Tests
         /// <summary>
         /// Uma execução do programa, com as fotos que a simulação visual deu aos workers: o
         /// servidor recebe, no zip e sob o id da operação, os quadros rgb que ela gravou, os da
-        /// câmera de solo em solo/ (com o índice dela) e os da câmera do caminho em caminho/.
+        /// câmera de solo em solo/ (com o índice dela) e os da câmera do caminho em caminho/. Um
+        /// envio que o servidor recusou vai de novo no seguinte.
         /// </summary>
         [Fact]
         public async Task ImagensDeUmaOperacaoSaoEnviadasAoServidor()
@@ -114,20 +115,35 @@ namespace LanveVio.Tests
                 .SelectMany(cam => Quadros(cam).Select(x => (cam + "/" + x, "solo/" + x.Replace(".jpeg", "_" + cam.Substring(3) + ".jpeg"))))
                 .Concat(Quadros("Snr").Select(x => ("Snr/" + x, "caminho/" + x))).ToDictionary(x => x.Item1, x => x.Item2);
             var recebido = Path.Combine(Bancada.Pasta, "servidor", id, "imagens.zip");
-            bool Enviadas()
+            JToken[] Registros()
             {
-                try { return JObject.Parse(File.ReadAllText(Path.Combine(Variaveis.CaminhoOperacoes, id, "Sync.json")))["Arquivos"].Count(x => (bool)x["Sucesso"]) == imagens.Count; }
-                catch (Exception ex) when (ex is IOException || ex is Newtonsoft.Json.JsonException) { return false; }
+                try { return JObject.Parse(File.ReadAllText(Path.Combine(Variaveis.CaminhoOperacoes, id, "Sync.json")))["Arquivos"].ToArray(); }
+                catch (Exception ex) when (ex is IOException || ex is Newtonsoft.Json.JsonException) { return new JToken[0]; }
             }
+            // Cada imagem uma vez no registro, com o resultado dado.
+            bool Registradas(bool sucesso) => Registros().Length == imagens.Count && Registros().All(x => (bool)x["Syncado"] && (bool)x["Sucesso"] == sucesso);
+            var log = Bancada.Log("servidor").Length;
+            Bancada.Enviar("servidor", "recusar");
+            Assert.True(await Bancada.Esperar(() => Bancada.Log("servidor").Substring(log).Contains("recusando envios")));
             var producao = Variaveis.Producao;
             Variaveis.Producao = true;
             try
             {
+                // O servidor recusa o envio: as imagens ficam registradas como falhas.
                 await SyncDataService.SincronizarArquivosComServidor();
                 // Uma verificação de rotina pode estar sincronizando ao mesmo tempo: o envio é dela.
-                Assert.True(await Bancada.Esperar(Enviadas));
+                Assert.True(await Bancada.Esperar(() => Registradas(false)));
+                Assert.False(File.Exists(recebido));
+                // De volta, o envio seguinte leva as que falharam.
+                Bancada.Enviar("servidor", "iniciar");
+                await SyncDataService.SincronizarArquivosComServidor();
+                Assert.True(await Bancada.Esperar(() => Registradas(true)));
             }
-            finally { Variaveis.Producao = producao; }
+            finally
+            {
+                Variaveis.Producao = producao;
+                Bancada.Enviar("servidor", "iniciar");
+            }
 
             using (var zip = ZipFile.OpenRead(recebido))
             {

@@ -232,7 +232,27 @@ namespace LanveVio.Tests
         {
             OperacaoModel.CarregarParametrosOperacaoPadrao(modo);
             Variaveis.OperacaoEmAndamento.ModulosMandatorios.Clear();
-            Assert.True(Ate(() => Variaveis.OperacaoEmAndamento.OperacaoLiberada), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
+            EsperarLiberacao();
+        }
+
+        /// <summary>
+        /// Na thread de interface: espera a liberação que os workers calcularam depois da carga da
+        /// operação (com a condição dada, a rota do mapa pronta). A carga e o cálculo da rota marcam
+        /// a operação como não configurada; o programa só a configura de novo depois de ler isso, e
+        /// até lá ainda mostra a liberação de antes, que o clique seguinte já pode não achar. Vale a
+        /// liberação lida com a operação configurada por 2 s seguidos (quatro leituras do programa).
+        /// </summary>
+        internal static void EsperarLiberacao(Func<bool> condicao = null, int segundos = 20)
+        {
+            DateTime? desde = null;
+            bool Liberada()
+            {
+                var op = Variaveis.OperacaoEmAndamento;
+                if (!(op.OperacaoConfigurada && op.OperacaoLiberada && (condicao?.Invoke() ?? true))) desde = null;
+                else desde ??= DateTime.Now;
+                return DateTime.Now - desde >= TimeSpan.FromSeconds(2);
+            }
+            Assert.True(Ate(Liberada, segundos), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
         }
 
         [Theory]
