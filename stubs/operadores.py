@@ -6,7 +6,8 @@
   (cmd_rx:<worker> -> cmd_tx:<worker>), releases the operation in ctx:dados_operacao once the
   program has configured it and the modules it lists are connected, analyses the image it is
   given (EnviarImagemMock) and, during an automatic run, sends the steering setpoints towards
-  the trajectory the program published and finishes the run at its end;
+  the trajectory the program published, and a stop when the program finishes the run or when it
+  finishes the run itself at the trajectory's end;
 - run as mpc_controller-<versão>.py (ControladorMPCModel.Compute, versioned file from the
   server): prints the command for the pose it is given, a proportional rule on the heading
   error towards the trajectory the program published;
@@ -243,6 +244,7 @@ class Operadores:
         self.inicio_espera = None
         self.alvo = None
         self.finalizou = False
+        self.ultimo_setpoint = 0
         self.pai = os.getppid()
         for w in WORKERS:
             self.publicar(w, 1)  # ScriptCarregado
@@ -356,19 +358,33 @@ class Operadores:
     def gerente(self, op):
         if op.get('status') != EM_ANDAMENTO or self.finalizou or not self.r.json('ctx:dados_controle').get('movimento_automatico'):
             return
+        if op.get('finalizando'):  # o programa está finalizando a execução
+            self.parar()
+            return
         gps = self.r.json('ctx:dados_modulo_Gps')
         if 'lat' not in gps:
             return
         comando, self.alvo = comando_direcao(op.get('Dir') or {}, gps['lat'], gps['lon'], gps.get('theta', 0), self.alvo)
         if comando is None:
-            self.finalizou = True
+            self.parar()
             self.publicar('manager', 5)  # FinalizarOperacao: chegou ao fim da trajetória
             return
         mov = op.get('Mov') or {}
         vmax, vmin = mov.get('PercentualVelocidadeMax', 50), mov.get('PercentualVelocidadeMin', 20)
         maximo = (op.get('Dir') or {}).get('Angulo_Max') or 30
-        self.publicar('manager', 4, {'angulo_sp': comando['angulo'], 'tipo_movimento_direcional': comando['tipo'],
-                                     'velocidade_sp': round(vmax - (vmax - vmin) * min(1, abs(comando['erro']) / maximo), 1)})
+        self.setpoint(comando['angulo'], comando['tipo'], round(vmax - (vmax - vmin) * min(1, abs(comando['erro']) / maximo), 1))
+
+    def setpoint(self, angulo, tipo, velocidade):
+        self.ultimo_setpoint = time.time()
+        self.publicar('manager', 4, {'angulo_sp': angulo, 'tipo_movimento_direcional': tipo, 'velocidade_sp': velocidade})
+
+    def parar(self):
+        """Fim da execução: a parada (velocidade e ângulo 0), uma vez. O programa deixa de mandar à
+        tração um setpoint que chega até 500 ms depois do comando anterior (DelayEnvioComando) e
+        não o manda depois: a parada espera esse intervalo."""
+        self.finalizou = True
+        time.sleep(max(0.0, self.ultimo_setpoint + 0.6 - time.time()))
+        self.setpoint(0, RODAS_DIANTEIRAS, 0)
 
 
 def mpc(args):

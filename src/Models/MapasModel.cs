@@ -241,7 +241,9 @@ namespace LanveVio.Models
         {
             browser = new Microsoft.Web.WebView2.WinForms.WebView2();
             browser.Source = new Uri(mapaService.MapaUrl);
-            pnlMapa.Controls.Add(browser);
+            // A load without a map panel (Parametrização's Carregar) has no page to show; failing
+            // here would leave the load's timer running, recomputing the route on every tick.
+            pnlMapa?.Controls.Add(browser);
             browser.Dock = DockStyle.Fill;
         }
 

@@ -9,6 +9,8 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using SharpDX.DirectInput;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LanveVio.Forms.Operacoes;
@@ -157,6 +159,61 @@ namespace LanveVio.Tests
         }
 
         private static T Campo<T>(Form tela, string nome) where T : Control => tela.Controls.Find(nome, true).OfType<T>().Single();
+
+        /// <summary>
+        /// Um plano com mapa carregado e salvo na parametrização, escolhido e iniciado no início de
+        /// operação, fica liberado durante a execução: o botão A do joystick move a tração.
+        /// </summary>
+        [Fact]
+        public async Task PlanoComMapaSalvoNaParametrizacaoFicaLiberadoNaExecucao()
+        {
+            PrepararModulos();
+            Assert.True(await Bancada.Esperar(() => VersionamentoService.ArquivoScript(TipoArquivoVersionado.Script_MapLoad).ArquivoAtualizado));
+            var origem = PythonTests.PlanoComMapa(ModoOperacao.Manual, "origem.opr");
+            File.Delete(Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas + "Talhão 7.opr");
+            var mvd = TelasTests.Dispositivo(T_Code.Mvd);
+            Assert.True(await Bancada.Esperar(() => ((MovimentacaoUnificadaModel)mvd.Dados).Modulos.All(m => m.MovMotor.Inicializado && m.DirMotor.Inicializado), 60000));
+            var gamepad = DirectInput.AttachDevice(DeviceType.Gamepad, "Gamepad de teste");
+            try
+            {
+                TelasTests.NaUI(() =>
+                {
+                    var tela = TelasTests.Abrir(typeof(frmParametrizacaoOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela1").PerformClick());
+                    // O usuário carrega o plano, carrega-o de novo depois que o mapa dele carregou, e salva.
+                    for (int i = 0; i < 2; i++)
+                    {
+                        TelasTests.ResponderDialogos(() => TelasTests.Botao(tela, "btnCarregar").PerformClick(), origem, "OK");
+                        var trajetoria = Variaveis.OperacaoEmAndamento.Trajetoria;
+                        Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Trajetoria != trajetoria));
+                    }
+                    Campo<CheckBox>(tela, "chbSalvar").Checked = true;
+                    TelasTests.ResponderDialogos(() => TelasTests.Botao(tela, "btnSalvar").PerformClick(), "Talhão 7", "OK");
+                    TelasTests.Fechar(tela);
+                    PythonTests.MarcarMotores(mvd, true);
+                    var inicio = TelasTests.Abrir(typeof(frmInicioOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick());
+                    TelasTests.Clicar(inicio.Controls.Find("fpnl_Talhão 7.opr", true).Single().Controls.OfType<PictureBox>().Single());
+                    TelasTests.EsperarLiberacao(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null);
+                    TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
+                    Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Iniciado));
+                }, fecharTelas: false);
+                var op = Variaveis.OperacaoEmAndamento;
+                Assert.True(await Bancada.Esperar(() => !op.Calibrando && op.OperacaoLiberada, 60000), op.ErroOperacaoLiberada);
+                Assert.False(await Bancada.Esperar(() => !op.OperacaoLiberada, 5000), op.ErroOperacaoLiberada);
+
+                var cmb = frmInstancial.frmPrincipal.cmbJoysticks;
+                Assert.True(await Bancada.Esperar(() => cmb.Items.Contains("Gamepad de teste") && cmb.SelectedIndex == 0, 60000));
+                var antes = Bancada.Log("can").Length;
+                DirectInput.Feed(gamepad, JoystickOffset.Buttons0, 128);
+                Assert.True(await Bancada.Esperar(() => Regex.IsMatch(Bancada.Log("can").Substring(antes), @"oid\d: velocidade [1-9]"), 5000), op.ErroOperacaoLiberada);
+                DirectInput.Feed(gamepad, JoystickOffset.Buttons0, 0);
+            }
+            finally
+            {
+                DirectInput.DetachDevice(gamepad);
+                if (Variaveis.OperacaoEmAndamento.Iniciado) await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
+                TelasTests.NaUI(() => PythonTests.MarcarMotores(mvd, false));
+            }
+        }
 
         /// <summary>
         /// O plano escolhido no Carregar da parametrização passa a ser a operação, e a tela mostra

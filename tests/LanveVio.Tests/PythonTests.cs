@@ -90,7 +90,7 @@ namespace LanveVio.Tests
                     geometry = new MapaFeatureGeometryModel { type = "LineString", coordinates = new[] { -22.5, -22.5002, -22.5004 }.Select(lat => new List<double> { lon, lat }).ToList() }
                 }).ToList()
             };
-            var plano = new OperacaoParametrosModel { Modo = modo, Descricao = arquivo, DirAnguloMaximo = 30, MovVelocidadeSErvasPercent = 50, MovVelocidadeCErvasPercent = 30, AtuCapacidadeReservatorio = 80, AtuPressaoLinha = 60, QtdCamerasSolo = 1, MovimentoAutomatico = movimentoAutomatico, Mapa = mapa, ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>() };
+            var plano = new OperacaoParametrosModel { Modo = modo, Descricao = arquivo, DirAnguloMaximo = 30, MovVelocidadeSErvasPercent = 50, MovVelocidadeCErvasPercent = 30, AtuCapacidadeReservatorio = 80, AtuPressaoLinha = 60, QtdCamerasSolo = 1, MovimentoAutomatico = movimentoAutomatico, Mapa = mapa, ModulosMandatorios = new List<OperacaoModulosMandatoriosModel>(), ConfiguracaoUltrassom = UltrasonicA05Helper.CarregarConfiguracaoPadrao(ConfiguracaoSensorUltrassonico.NaoUtilizado) };
             var caminho = Variaveis.CaminhoSistema + Variaveis.CaminhoOperacoesSalvas + arquivo;
             Directory.CreateDirectory(Path.GetDirectoryName(caminho));
             File.WriteAllText(caminho, JsonConvert.SerializeObject(plano));
@@ -145,6 +145,13 @@ namespace LanveVio.Tests
                 // Já em curva, um erro maior muda o ângulo e a velocidade, compensada em cada roda.
                 Bancada.Enviar("gps", "rumo 170");
                 Assert.True(await Bancada.Esperar(() => Regex.Matches(Novos(), @"oid1: velocidade [1-9]").Count > 1, 5000), Novos());
+
+                // "Finalizar Operação" na tela do mapa: o gerente manda a parada, que o programa
+                // leva à tração antes de encerrar a execução.
+                TelasTests.NaUI(() => TelasTests.Botao(Application.OpenForms.OfType<frmOperacaoMapaGPS>().Single(), "btnIniciarOperacao").PerformClick(), fecharTelas: false);
+                Assert.True(await Bancada.Esperar(() => !op.Iniciado && !op.Finalizando, 10000));
+                string Tracao(int oid) => Regex.Matches(Bancada.Log("can"), $@"oid{oid}: (velocidade -?\d+|freio|corrente -?\d+)").Cast<Match>().Last().Groups[1].Value;
+                Assert.All(new[] { 1, 2, 3, 4 }, oid => Assert.Matches("^(velocidade 0|freio|corrente 0)$", Tracao(oid)));
             }
             finally
             {
@@ -153,7 +160,7 @@ namespace LanveVio.Tests
             }
         }
 
-        private static void MarcarMotores(IDispositivosService mvd, bool marcar)
+        internal static void MarcarMotores(IDispositivosService mvd, bool marcar)
         {
             var motores = mvd.gpbItem.Controls.Find("clb" + mvd._Nome, true).OfType<CheckedListBox>().Single();
             for (int i = 0; i < motores.Items.Count; i++) motores.SetItemChecked(i, marcar);
