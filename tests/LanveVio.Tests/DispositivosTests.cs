@@ -174,6 +174,7 @@ namespace LanveVio.Tests
             var mvd = TelasTests.Dispositivo(T_Code.Mvd);
             Assert.True(await Bancada.Esperar(() => ((MovimentacaoUnificadaModel)mvd.Dados).Modulos.All(m => m.MovMotor.Inicializado && m.DirMotor.Inicializado), 60000));
             var gamepad = DirectInput.AttachDevice(DeviceType.Gamepad, "Gamepad de teste");
+            var cmb = frmInstancial.frmPrincipal.cmbJoysticks;
             try
             {
                 TelasTests.NaUI(() =>
@@ -200,16 +201,19 @@ namespace LanveVio.Tests
                 Assert.True(await Bancada.Esperar(() => !op.Calibrando && op.OperacaoLiberada, 60000), op.ErroOperacaoLiberada);
                 Assert.False(await Bancada.Esperar(() => !op.OperacaoLiberada, 5000), op.ErroOperacaoLiberada);
 
-                var cmb = frmInstancial.frmPrincipal.cmbJoysticks;
                 Assert.True(await Bancada.Esperar(() => cmb.Items.Contains("Gamepad de teste") && cmb.SelectedIndex == 0, 60000));
                 var antes = Bancada.Log("can").Length;
                 DirectInput.Feed(gamepad, JoystickOffset.Buttons0, 128);
                 Assert.True(await Bancada.Esperar(() => Regex.IsMatch(Bancada.Log("can").Substring(antes), @"oid\d: velocidade [1-9]"), 5000), op.ErroOperacaoLiberada);
+                antes = Bancada.Log("can").Length;
                 DirectInput.Feed(gamepad, JoystickOffset.Buttons0, 0);
+                Assert.True(await Bancada.Esperar(() => Regex.IsMatch(Bancada.Log("can").Substring(antes), @"oid\d: (velocidade 0|freio|corrente)"), 5000));
             }
             finally
             {
+                // A varredura do joystick nota a desconexão e o solta.
                 DirectInput.DetachDevice(gamepad);
+                await Bancada.Esperar(() => !cmb.Items.Contains("Gamepad de teste"), 10000);
                 if (Variaveis.OperacaoEmAndamento.Iniciado) await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
                 TelasTests.NaUI(() => PythonTests.MarcarMotores(mvd, false));
             }
