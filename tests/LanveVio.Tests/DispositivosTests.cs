@@ -197,8 +197,10 @@ namespace LanveVio.Tests
                     TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
                     Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Iniciado));
                 }, fecharTelas: false);
+                // O início da execução desfaz a configuração e a calibragem dele segura os comandos:
+                // vale a liberação que volta depois dela.
+                TelasTests.NaUI(() => TelasTests.EsperarLiberacao(() => !Variaveis.OperacaoEmAndamento.Calibrando, 25), fecharTelas: false);
                 var op = Variaveis.OperacaoEmAndamento;
-                Assert.True(await Bancada.Esperar(() => !op.Calibrando && op.OperacaoLiberada, 60000), op.ErroOperacaoLiberada);
                 Assert.False(await Bancada.Esperar(() => !op.OperacaoLiberada, 5000), op.ErroOperacaoLiberada);
 
                 Assert.True(await Bancada.Esperar(() => cmb.Items.Contains("Gamepad de teste") && cmb.SelectedIndex == 0, 60000));
