@@ -67,13 +67,8 @@ namespace LanveVio.Tests
             frmOperacaoManual tela = null;
             TelasTests.NaUI(() =>
             {
-                TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick();
-                TelasTests.Rodar(300);
-                var inicio = Application.OpenForms.OfType<frmInicioOperacao>().Single();
-                TelasTests.Clicar(inicio.Controls.Find("fpnl_execucao.opr", true).Single().Controls.OfType<PictureBox>().Single());
-                TelasTests.EsperarLiberacao(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null);
-                TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
-                Assert.True(TelasTests.Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null && Variaveis.OperacaoEmAndamento.Iniciado));
+                TelasTests.IniciarPlanoPeloInicio("execucao.opr");
+                Assert.True(TelasTests.Ate(() => (tela = Application.OpenForms.OfType<frmOperacaoManual>().SingleOrDefault()) != null));
                 Assert.True(TelasTests.Ate(() => TelasTests.Botao(tela, "btnIniciarOperacao").Text == "Finalizar Operação"));
             }, fecharTelas: false);
             var op = Variaveis.OperacaoEmAndamento;
@@ -191,11 +186,7 @@ namespace LanveVio.Tests
                     TelasTests.ResponderDialogos(() => TelasTests.Botao(tela, "btnSalvar").PerformClick(), "Talhão 7", "OK");
                     TelasTests.Fechar(tela);
                     PythonTests.MarcarMotores(mvd, true);
-                    var inicio = TelasTests.Abrir(typeof(frmInicioOperacao), () => TelasTests.Botao(frmInstancial.frmPrincipal, "btnTela0").PerformClick());
-                    TelasTests.Clicar(inicio.Controls.Find("fpnl_Talhão 7.opr", true).Single().Controls.OfType<PictureBox>().Single());
-                    TelasTests.EsperarLiberacao(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null);
-                    TelasTests.ResponderDialogos(() => TelasTests.Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
-                    Assert.True(TelasTests.Ate(() => Variaveis.OperacaoEmAndamento.Iniciado));
+                    TelasTests.IniciarPlanoPeloInicio("Talhão 7.opr");
                 }, fecharTelas: false);
                 // O início da execução desfaz a configuração e a calibragem dele segura os comandos:
                 // vale a liberação que volta depois dela.

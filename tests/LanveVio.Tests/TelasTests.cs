@@ -255,6 +255,19 @@ namespace LanveVio.Tests
             Assert.True(Ate(Liberada, segundos), Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada);
         }
 
+        /// <summary>
+        /// Na thread de interface: escolhe no início de operação o plano salvo dado, espera a
+        /// liberação dele com a rota do mapa pronta e o inicia, com "Sim" na confirmação.
+        /// </summary>
+        internal static void IniciarPlanoPeloInicio(string arquivo)
+        {
+            var inicio = Abrir(typeof(frmInicioOperacao), () => Botao(principal, "btnTela0").PerformClick());
+            Clicar(inicio.Controls.Find("fpnl_" + arquivo, true).Single().Controls.OfType<PictureBox>().Single());
+            EsperarLiberacao(() => Variaveis.OperacaoEmAndamento.Trajetoria?.CorredorAtual != null);
+            ResponderDialogos(() => Clicar(inicio.Controls.Find("picIniciar", true).Single()), "Sim");
+            Assert.True(Ate(() => Variaveis.OperacaoEmAndamento.Iniciado));
+        }
+
         [Theory]
         [InlineData(ModoOperacao.Manual, typeof(frmOperacaoManual))]
         [InlineData(ModoOperacao.MapaGPS, typeof(frmOperacaoMapaGPS))]
