@@ -92,6 +92,13 @@ namespace LanveVio.Tests
             lock (MKS057DCanService.DadosLeitura) MKS057DCanService.DadosLeitura.RemoveAll(x => Calado("mks", x.EnderecoTx));
             foreach (var modulo in Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos)
                 SerialService.DispositivosMapeados.RemoveAll(x => x.Mod_ID == modulo.Modulo_ID && (x.Dispositivo == T_Code.Mov && Calado("oid", modulo.MovMotor._EnderecoCAN_Tx) || x.Dispositivo == T_Code.Dir && Calado("mks", modulo.DirMotor._EnderecoCAN_Tx)));
+            // Pedidos de leitura que já estavam na fila do programa ainda chegam aos motores calados;
+            // respondidos depois de "ligar", recriariam a leitura sem o mapeamento, e a varredura
+            // não os procuraria mais: espera 1,5 s sem nenhum pedido a eles (até 30 s).
+            int Pedidos() => Regex.Matches(Bancada.Log("can"), $@"sem resposta \(({string.Join("|", motores)}) desligado\)").Count;
+            int pedidos;
+            var fim = DateTime.Now.AddSeconds(30);
+            do { pedidos = Pedidos(); await Task.Delay(1500); } while (Pedidos() != pedidos && DateTime.Now < fim);
         }
 
         /// <summary>
