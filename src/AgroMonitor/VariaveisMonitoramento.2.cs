@@ -161,7 +161,9 @@ namespace AgroMonitor
 
                 if (LoRaBaseService.Iniciado)
                 {
-                    var _dadosRecebidos = LoRaBaseService.LeituraDadosOperacao
+                    List<LoRaProtocoloTransmissaoModel> _dadosRecebidos;
+                    lock (LoRaBaseService._dadosOperacaoLock)
+                        _dadosRecebidos = LoRaBaseService.LeituraDadosOperacao
                         .Where(x => x.RecebidoEm.AddMilliseconds(VariaveisEquipamento.TempoMaximoSalvarLogs) > DateTime.Now).ToList();
 
                     var _dadosAtuais = _dadosRecebidos
@@ -280,9 +282,9 @@ namespace AgroMonitor
                     RoversNaRede.Remove(device_id);
                 }
 
-                // Topics are matched by substring, so every registered topic whose name contains
-                // the id is unsubscribed and removed.
-                var topicos_rover = Variaveis.MqttServiceLocal.Topicos.Where(x => x.Topico.Contains(device_id)).ToList();
+                // The robot's command and telemetry topics are matched by exact name, then
+                // unsubscribed and removed.
+                var topicos_rover = Variaveis.MqttServiceLocal.Topicos.Where(x => x.Topico == VariaveisEquipamento.TopicoMqttComandos.Replace("<id>", device_id) || x.Topico == VariaveisEquipamento.TopicoMqttTelemetria.Replace("<id>", device_id)).ToList();
                 foreach (var topico in topicos_rover)
                 {
                     await Variaveis.MqttServiceLocal.UnsubscribeAsync(topico);
