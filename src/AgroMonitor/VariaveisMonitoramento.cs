@@ -135,7 +135,9 @@ namespace AgroMonitor
 
                 if (LoRaBaseService.Iniciado)
                 {
-                    var dadosConectados = LoRaBaseService.LeituraDadosOperacao.Where(x => x.RecebidoEm.AddMilliseconds(VariaveisEquipamento.TempoMaximoSalvarLogs) > DateTime.Now)
+                    List<LoRaProtocoloTransmissaoModel> dadosConectados;
+                    lock (LoRaBaseService._dadosOperacaoLock)
+                        dadosConectados = LoRaBaseService.LeituraDadosOperacao.Where(x => x.RecebidoEm.AddMilliseconds(VariaveisEquipamento.TempoMaximoSalvarLogs) > DateTime.Now)
                                                                           .ToList();
 
                     var dadosFiltrados = dadosConectados
