@@ -653,11 +653,10 @@ namespace LanveVio.Comum
                     ModuloMvdModel.Pinout = PinoutModel.CarregarPinout(Dispositivo);
                     break;
                 default:
-                    Dados = default;
-                    break;
+                    // Other codes have no settings to load.
+                    return;
             }
-            // Runs after the switch, so for any code other than Sen, Atu or Mvd Dados is default
-            // and this call faults on a null reference type.
+            // Clears the readings of the settings just loaded.
             Dados.LimparDados(Dados);
         }
     }
