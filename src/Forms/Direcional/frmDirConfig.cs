@@ -100,6 +100,13 @@ namespace LanveVio.Forms.Direcional
 
         private void btnSalvarSentido_Click(object sender, EventArgs e)
         {
+            if (Disp == null)
+            {
+                Disp = Variaveis.DispositivosConectados.FirstOrDefault(x => x.Dispositivo == T_Code.Mvd) as DispositivosService<MovimentacaoUnificadaModel>;
+                if (Disp != null) { frmDirConfig_Load(sender, e); }
+                return;
+            }
+
             #region Sentido de Giro
 
             List<ComboBox> ListaCMB_Sentido = (from GroupBox gpb in new List<GroupBox>() { gpbET, gpbEF, gpbDT, gpbDF } from ComboBox cmb in gpb.Controls.OfType<ComboBox>() select cmb).ToList();
