@@ -22,8 +22,7 @@ namespace LanveVio.Forms.Movimentacao
 
         private void frmMovConfig_Load(object sender, EventArgs e)
         {
-            // With no movement device connected the form stays empty. Saving still dereferences
-            // Disp.
+            // With no movement device connected the form stays empty and saving does nothing.
             if (Disp is null) { return; }
 
             cmbTipoMovimento.Items.Clear();
@@ -122,6 +121,10 @@ namespace LanveVio.Forms.Movimentacao
 
         private void btnSalvar_Click(object sender, EventArgs e)
         {
+            if (Disp is null) { return; }
+
+            if (!int.TryParse(txtTorqueMaximo.Text, out int torqueMaximo)) { return; }
+
             List<ComboBox> cmbs = gpbET.Controls.OfType<ComboBox>().ToList().Union(gpbEF.Controls.OfType<ComboBox>().ToList()).Union(gpbDT.Controls.OfType<ComboBox>().ToList()).Union(gpbDF.Controls.OfType<ComboBox>().ToList()).ToList();
 
             foreach (ComboBox cmb in cmbs)
@@ -156,9 +159,9 @@ namespace LanveVio.Forms.Movimentacao
 
                     Modulo.MovMotor.NumeroPolos = Convert.ToInt32(nudNumPolos.Value);
                     Modulo.MovMotor.Rampa = Convert.ToInt32(nudRampa.Value);
-                    // Convert.ToInt32 throws FormatException on empty or non-numeric text,
-                    // aborting the save partway with some modules already changed in memory.
-                    Modulo.MovMotor.CorrenteTorqueMaximo = Convert.ToInt32(txtTorqueMaximo.Text);
+                    // The torque text was parsed before the loop, so no module is changed when it
+                    // is empty or non-numeric.
+                    Modulo.MovMotor.CorrenteTorqueMaximo = torqueMaximo;
 
                     TextBox txt = FuncoesGlobais.FindControlRecursive<TextBox>(gpbSentido, $"txt{Modulo.Modulo_ID}Endereco");                    
                     Modulo.MovMotor._EnderecoCAN_Tx = FuncoesGlobais.StringToHexByte(txt.Text);
