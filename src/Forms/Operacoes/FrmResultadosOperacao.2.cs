@@ -99,7 +99,7 @@ namespace LanveVio.Forms.Operacoes
 
                 // The image folder is found by swapping the "data.lgop" file name for the camera
                 // key, so this only works when the log keeps that exact name.
-                pathImagensCaminho = openFileDialog.FileName.Replace("data.lgop", operacaoDados.cam_caminho + @"\");
+                pathImagensCaminho = openFileDialog.FileName.Replace("data.lgop", (operacaoDados.cam_caminho ?? T_Code.Snr.ToString()) + @"\");
                 LogsCam_Caminho = JsonConvert.DeserializeObject<List<CameraWorkerItemModel>>(OperacaoModel.DeserializarDadosOperacao(openFileDialog.FileName, operacaoDados.cam_caminho ?? T_Code.Snr.ToString())).ToList();
 
                 LogsCam_Solo = new List<List<CameraWorkerItemModel>>();
