@@ -86,6 +86,7 @@ namespace LanveVio.Forms.Operacoes
                 errorMessage: "Erro ao carregar pré-visualização da operação!",
                 acao: async () =>
                 {
+                    await GarantirDialogoMapa();
                     frmDialogo.Show();
                     await frmDialogo.AtualizarRuasSelecionadas(ruasSelecionadas);
                 });
@@ -103,6 +104,7 @@ namespace LanveVio.Forms.Operacoes
                 errorMessage: "Erro ao iniciar operação!",
                 acao: async() => 
                 {
+                    await GarantirDialogoMapa();
                     // Readiness is checked at the moment of the click, so modules that connect
                     // after the plan was selected are taken into account.
                     if(OperacaoEmAndamento.OperacaoLiberada)
@@ -292,6 +294,18 @@ namespace LanveVio.Forms.Operacoes
             }
         }
 
+        private async Task GarantirDialogoMapa()
+        {
+            if (frmDialogo.IsDisposed)
+            {
+                frmDialogo = new frmDialogoMapa();
+                if (pathOperacaoSelecionada != "")
+                {
+                    await CarregarDadosOperacao(pathOperacaoSelecionada);
+                }
+            }
+        }
+
         private async Task CarregarDadosOperacao(string path)
         {
             try
@@ -419,13 +433,6 @@ namespace LanveVio.Forms.Operacoes
                 {
                     if (isOperation)
                     {
-                        // All item borders are cleared before the chosen one is highlighted, so at
-                        // most one plan appears selected.
-                        fpnlPastas.Controls.OfType<FlowLayoutPanel>().ToList().ForEach(flowLayoutPanel =>
-                        {
-                            flowLayoutPanel.BorderStyle = BorderStyle.None;
-                        });
-
                         FuncoesGlobais.ExecutarMetodoComVerificacaoCrossThreadAsync(fpnlPastas,async () =>
                         {
                             // A new map dialog is created for every selection. The field always
@@ -440,7 +447,21 @@ namespace LanveVio.Forms.Operacoes
 
                             await CarregarDadosOperacao(path);
 
-                            ((FlowLayoutPanel)fpnlPastas.Controls.Find(pnlNome, false).First()).BorderStyle = BorderStyle.FixedSingle;
+                            if (this.pathOperacaoSelecionada == path)
+                            {
+                                // All item borders are cleared before the chosen one is highlighted, so at
+                                // most one plan appears selected.
+                                fpnlPastas.Controls.OfType<FlowLayoutPanel>().ToList().ForEach(flowLayoutPanel =>
+                                {
+                                    flowLayoutPanel.BorderStyle = BorderStyle.None;
+                                });
+
+                                var itemSelecionado = fpnlPastas.Controls.Find(pnlNome, false).FirstOrDefault() as FlowLayoutPanel;
+                                if (itemSelecionado != null)
+                                {
+                                    itemSelecionado.BorderStyle = BorderStyle.FixedSingle;
+                                }
+                            }
 
                             this.Cursor = Cursors.Default;
                         });
