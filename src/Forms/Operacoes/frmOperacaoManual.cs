@@ -142,13 +142,12 @@ namespace LanveVio.Forms.Operacoes
                     btnIniciarOperacao.Enabled = false;
                 }));
 
-                Task.Run(async () => await Variaveis.OperacaoEmAndamento.FinalizarOperacao());
-
+                Task.Run(async () => await Variaveis.OperacaoEmAndamento.FinalizarOperacao()).ContinueWith(_ =>
                 btnIniciarOperacao.Invoke(new MethodInvoker(() =>
                 {
                     btnIniciarOperacao.Text = "Iniciar Operação";
                     btnIniciarOperacao.Enabled = true;
-                }));
+                })));
             }
             else
             {
@@ -245,27 +244,35 @@ namespace LanveVio.Forms.Operacoes
                 {
                     ReqFrameCam = true;
 
-                    var frame = await WeedWorkerService.GetCameraFrame(CameraFrameType.Rgb);
-
-                    // Only the first soil camera receives frames, even though Load creates one
-                    // panel per camera.
-                    Panel targetPanel = FuncoesGlobais.FindControlRecursive<Panel>(flwCamerasSolo, "pnlCamSolo_" + Variaveis.OperacaoEmAndamento.DispSen.Dados.CamerasSolo[0].Name);
-                    // The previous image is disposed before the panel gets a new one, so bitmaps
-                    // from earlier frames are released.
-                    targetPanel.BackgroundImage?.Dispose();
-
                     try
                     {
-                        // A missing frame leaves the panel with a null image. Conversion errors
-                        // are swallowed so the flag is still cleared below.
-                        targetPanel.BackgroundImage = (Image)frame?.image();
+                        var frame = await WeedWorkerService.GetCameraFrame(CameraFrameType.Rgb);
+
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            // Only the first soil camera receives frames, even though Load creates one
+                            // panel per camera.
+                            Panel targetPanel = FuncoesGlobais.FindControlRecursive<Panel>(flwCamerasSolo, "pnlCamSolo_" + Variaveis.OperacaoEmAndamento.DispSen.Dados.CamerasSolo[0].Name);
+                            // The previous image is disposed before the panel gets a new one, so bitmaps
+                            // from earlier frames are released.
+                            targetPanel.BackgroundImage?.Dispose();
+
+                            try
+                            {
+                                // A missing frame, or one that fails to convert, leaves the panel
+                                // without an image.
+                                targetPanel.BackgroundImage = (Image)frame?.image();
+                            }
+                            catch
+                            {
+                                targetPanel.BackgroundImage = null;
+                            }
+                        }));
                     }
-                    catch
+                    finally
                     {
-
+                        ReqFrameCam = false;
                     }
-
-                    ReqFrameCam = false;
                 });
             }
 
@@ -275,35 +282,46 @@ namespace LanveVio.Forms.Operacoes
                 {
                     ReqFrameSnr = true;
 
-                    var frame = await VisualWorkerService.GetCameraFrame(CameraFrameType.Rgb);
-
-                    pnlCameraRua.BackgroundImage?.Dispose();
-
                     try
                     {
-                        pnlCameraRua.BackgroundImage = (Image)frame?.image();
+                        var frame = await VisualWorkerService.GetCameraFrame(CameraFrameType.Rgb);
+
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            pnlCameraRua.BackgroundImage?.Dispose();
+
+                            try
+                            {
+                                pnlCameraRua.BackgroundImage = (Image)frame?.image();
+                            }
+                            catch
+                            {
+                                pnlCameraRua.BackgroundImage = null;
+                            }
+                        }));
+
+                        // The segmentation frame is requested only after the RGB frame has been
+                        // handled, so both panels update in sequence under one flag.
+                        var frame2 = await VisualWorkerService.GetCameraFrame(CameraFrameType.Segmentacao);
+
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            pnlDeteccoesRua.BackgroundImage?.Dispose();
+
+                            try
+                            {
+                                pnlDeteccoesRua.BackgroundImage = (Image)frame2?.image();
+                            }
+                            catch
+                            {
+                                pnlDeteccoesRua.BackgroundImage = null;
+                            }
+                        }));
                     }
-                    catch
+                    finally
                     {
-
+                        ReqFrameSnr = false;
                     }
-
-                    // The segmentation frame is requested only after the RGB frame has been
-                    // handled, so both panels update in sequence under one flag.
-                    var frame2 = await VisualWorkerService.GetCameraFrame(CameraFrameType.Segmentacao);
-
-                    pnlDeteccoesRua.BackgroundImage?.Dispose();
-
-                    try
-                    {
-                        pnlDeteccoesRua.BackgroundImage = (Image)frame2?.image();
-                    }
-                    catch
-                    {
-
-                    }
-
-                    ReqFrameSnr = false;
                 });
             }
         }
@@ -599,23 +617,23 @@ namespace LanveVio.Forms.Operacoes
 
             // valor is read as dynamic so ToString("0.00") works for any numeric type. A null
             // valor becomes 0 and shows "0.00".
-            gridDados.Rows[8].Cells[1].Value = ((dynamic)(Bat3V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[9].Cells[1].Value = ((dynamic)(Bat3V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[8].Cells[1].Value = ((dynamic)(Bat3V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[9].Cells[1].Value = ((dynamic)(Bat3V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
-            gridDados.Rows[10].Cells[1].Value = ((dynamic)(Bat5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[11].Cells[1].Value = ((dynamic)(Bat5V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[10].Cells[1].Value = ((dynamic)(Bat5V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[11].Cells[1].Value = ((dynamic)(Bat5V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
-            gridDados.Rows[12].Cells[1].Value = ((dynamic)(Bat7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[13].Cells[1].Value = ((dynamic)(Bat7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[12].Cells[1].Value = ((dynamic)(Bat7V2?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[13].Cells[1].Value = ((dynamic)(Bat7V2?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
-            gridDados.Rows[14].Cells[1].Value = ((dynamic)(Bat12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[15].Cells[1].Value = ((dynamic)(Bat12V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[14].Cells[1].Value = ((dynamic)(Bat12V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[15].Cells[1].Value = ((dynamic)(Bat12V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
-            gridDados.Rows[16].Cells[1].Value = ((dynamic)(Bat19V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[17].Cells[1].Value = ((dynamic)(Bat19V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[16].Cells[1].Value = ((dynamic)(Bat19V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[17].Cells[1].Value = ((dynamic)(Bat19V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
-            gridDados.Rows[18].Cells[1].Value = ((dynamic)(Bat24V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? 0)).ToString("0.00");
-            gridDados.Rows[19].Cells[1].Value = ((dynamic)(Bat24V.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[18].Cells[1].Value = ((dynamic)(Bat24V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao)?.atual?.valor ?? 0)).ToString("0.00");
+            gridDados.Rows[19].Cells[1].Value = ((dynamic)(Bat24V?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente)?.atual?.valor ?? 0)).ToString("0.00");
 
             // The rows from here on follow the order set in PopularInformacoesGerais.
             gridDados.Rows[20].Cells[1].Value = _Sensoriamento.Atuador.PercentualReservatorio.ToString("00.00");
