@@ -182,6 +182,7 @@ namespace LanveVio.Forms.Operacoes
             }
 
             Bitmap defaultBitmapClone = new Bitmap(defaultBitmap);
+            defaultBitmap.Dispose();
 
             // A missing or unreadable file gives a 1x1 black image, so the picture boxes always
             // get an image.
@@ -192,12 +193,25 @@ namespace LanveVio.Forms.Operacoes
             {
                 // new Bitmap copies the loaded image into memory, and that copy is what gets
                 // returned.
-                return new Bitmap(Image.FromFile(caminho));
+                using (Image imagem = Image.FromFile(caminho))
+                {
+                    Bitmap carregada = new Bitmap(imagem);
+                    defaultBitmapClone.Dispose();
+                    return carregada;
+                }
             }
             catch (Exception)
             {
                 return defaultBitmapClone;
             }
+        }
+
+        private void TrocarImagem(PictureBox pic, Image nova)
+        {
+            Image antiga = pic.Image;
+            pic.Image = nova;
+            if (antiga != null && !ReferenceEquals(antiga, nova))
+                antiga.Dispose();
         }
 
         private Bitmap DesenharDeteccoesErvas(WeedWorkerAnaliseModel frame, Bitmap bitmapOriginal)
@@ -276,7 +290,7 @@ namespace LanveVio.Forms.Operacoes
             // Converts m/s to km/h, so 2 m/s shows as 7.20 km/h.
             this.txtVelocidade.Text = $"{(log.Movimentacao.VelocidadeMedia * 3.6).ToString("0.00")} km/h ({log.Movimentacao.VelocidadeMedia.ToString("0.00")} m/s)";
             this.txtDirecaoControle.Text = $"{(log.Controle?.Direcao ?? Direcao.Parado).ToString()} ({(log.Controle?.Latencia ?? 0d).ToString("0.00")} s)";
-            this.txtVelocidadeControle.Text = $"{((((log.Controle?.PercentualVelocidadeSP ?? 0d) / VariaveisEquipamento.RPM_Max_Roda) * 100d).ToString())} rpm";
+            this.txtVelocidadeControle.Text = $"{((((log.Controle?.PercentualVelocidadeSP ?? 0d) * VariaveisEquipamento.RPM_Max_Roda) / 100d).ToString())} rpm";
             this.txtErvasIdentificadas.Text = $"{totalRuaErvasIdentificadas}";
             // Distances are logged in metres and shown in centimetres. 0.15 shows as 15.00 cm.
             this.txtDistanciasLaterais.Text = $"{(log.Trajetoria.DistanciaEsquerda * 100d).ToString("0.00")} cm / {(log.Trajetoria.DistanciaDireita * 100d).ToString("0.00")} cm";
@@ -312,7 +326,7 @@ namespace LanveVio.Forms.Operacoes
         }
         void AtualizarInformacoesCameras()
         {
-            this.picCameraCaminho.Image = (Image)this.CarregarImagemCamera(this.pathImagensCaminho, "_rgb");
+            this.TrocarImagem(this.picCameraCaminho, (Image)this.CarregarImagemCamera(this.pathImagensCaminho, "_rgb"));
             this.AtualizarInformacoesCameraCaminho();
 
             // The number of ground cameras comes from the current moment's log, so it can change
@@ -328,21 +342,24 @@ namespace LanveVio.Forms.Operacoes
                     WeedWorkerModel feedBackOre = this.LogsOperacao[idxMomentoAtual].OperadorErvas;
                     if (feedBackOre != null)
                     {
-                        imagemRGB = this.DesenharDeteccoesErvas(feedBackOre.Analise, imagemRGB);
-                        this.picsCamSolo[i].Image = (Image)imagemRGB;
+                        using (Bitmap original = imagemRGB)
+                            imagemRGB = this.DesenharDeteccoesErvas(feedBackOre.Analise, original);
+                        this.TrocarImagem(this.picsCamSolo[i], (Image)imagemRGB);
                     }
                 }
                 else
                 {
-                    this.picsCamSolo[i].Image = (Image)imagemRGB;
+                    this.TrocarImagem(this.picsCamSolo[i], (Image)imagemRGB);
                 }
 
                 Bitmap bitmapSegmentacao = this.CarregarImagemCamera(this.pathImagensSolo[i], "_segmentacao");
-                this.picsCamSoloSeg[i].Image = (Image)bitmapSegmentacao;
+                this.TrocarImagem(this.picsCamSoloSeg[i], (Image)bitmapSegmentacao);
                 // The overlay is built from the same RGB bitmap prepared above, so it includes the
                 // detections when they were drawn.
                 Bitmap bitmapOverlay = FuncoesGlobais.FazerOverlay(imagemRGB, bitmapSegmentacao, 0.35f, true);
-                this.picsCamSoloOverlay[i].Image = (Image)bitmapOverlay;
+                this.TrocarImagem(this.picsCamSoloOverlay[i], (Image)bitmapOverlay);
+                if (!ReferenceEquals(this.picsCamSolo[i].Image, imagemRGB) && !ReferenceEquals(bitmapOverlay, imagemRGB))
+                    imagemRGB.Dispose();
             }
 
             this.graficoCameras.AtualizarDados(idxMomentoAtual, null, null);
