@@ -42,9 +42,8 @@ namespace LanveVio.Forms.Operacoes
             GPSService.EnviarCoordenadasParaMapa((sensoriamento_GPS?.Latitude ?? 0), (sensoriamento_GPS?.Longitude ?? 0), (sensoriamento_GPS?.AnguloCarroDefinido ?? 0), true, LoRa?.EnderecoCarro ?? 0);
             GPSService.EnviarCoordenadasParaMapa(LoRa?.PosicaoBase?.Latitude ?? 0, LoRa?.PosicaoBase?.Longitude ?? 0, LoRa?.PosicaoBase?.AnguloCarroDefinido ?? 0, false, LoRa?.EnderecoBase ?? 1);
 
-            // Unlike the lines above, this reads Inicializado without a null check, so a log entry
-            // without Gps fails here.
-            lblGPS.ForeColor = (!sensoriamento_GPS.Inicializado ? Color.Red : Color.Black);
+            // A log entry without Gps is shown as not initialized.
+            lblGPS.ForeColor = (sensoriamento_GPS?.Inicializado != true ? Color.Red : Color.Black);
 
             pnlOrientacaoGPS.Invalidate();
 
@@ -64,7 +63,7 @@ namespace LanveVio.Forms.Operacoes
             List<GPSModel> lstPosicoesAtuadores = _lstPosicoesAtuadores.Take(_lstPosicoesAtuadores.IndexOf(sensoriamento_GPS) + 1).ToList();
             // Only the positions up to the current GPS record are passed for the usage map, so it
             // shows what had been covered at this moment and not the whole operation.
-            MapaDinamico.AtualizarDados(null, (float)OP.Trajetoria.AnguloCaminho, (float)OP.Gps.AnguloCarroDefinido, sensoriamento_GPS, PontosTrajetoria, Models.Variaveis.OperacaoEmAndamento.Trajetoria?._TrajetoriaFixa, lstPosicoesAtuadores, Models.Variaveis.OperacaoEmAndamento.Mapa.TrajetoriaMapa, OP.Controle.SimulacaoMPC);
+            MapaDinamico.AtualizarDados(null, (float)OP.Trajetoria.AnguloCaminho, (float)(OP.Gps?.AnguloCarroDefinido ?? 0), sensoriamento_GPS, PontosTrajetoria, Models.Variaveis.OperacaoEmAndamento.Trajetoria?._TrajetoriaFixa, lstPosicoesAtuadores, Models.Variaveis.OperacaoEmAndamento.Mapa.TrajetoriaMapa, OP.Controle.SimulacaoMPC);
         }
 
         private void AtualizarInformacoesDirecional()
@@ -96,7 +95,7 @@ namespace LanveVio.Forms.Operacoes
             // The mirrored left-wheel image and the sign flip for EF and DT make each wheel's
             // drawn angle match the side and axle it sits on; AnguloReal 10 draws EF at +10 and DF
             // at -10.
-            FuncoesGlobais.FindControlRecursive<PictureBox>(tabDirecional, "picDIR_" + ID).Image = FuncoesGlobais.RotacionarImagem(ImagemRodaUsar, (AnguloReal * rotacao));
+            TrocarImagem(FuncoesGlobais.FindControlRecursive<PictureBox>(tabDirecional, "picDIR_" + ID), FuncoesGlobais.RotacionarImagem(ImagemRodaUsar, (AnguloReal * rotacao)));
             FuncoesGlobais.FindControlRecursive<Label>(tabDirecional, "lblDIR_" + ID).ForeColor = sensoriamento_direcional?.Inicializado == true ? Color.Green : Color.Red;
 
             FuncoesGlobais.FindControlRecursive<TextBox>(tabDirecional, "txtDIR_AnguloSP_" + ID).Text = (sensoriamento_direcional?.Angulo_SP ?? 0).ToString();
