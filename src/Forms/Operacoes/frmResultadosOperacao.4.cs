@@ -182,7 +182,8 @@ namespace LanveVio.Forms.Operacoes {
                 try {
                     // The loaded image is copied into a new Bitmap. Any exception while loading is
                     // swallowed and falls through to the black image.
-                    return new Bitmap(Image.FromFile(caminhoArquivo));
+                    using(var imagemArquivo = Image.FromFile(caminhoArquivo))
+                        return new Bitmap(imagemArquivo);
                 }
                 catch(Exception) {
 
@@ -289,7 +290,7 @@ namespace LanveVio.Forms.Operacoes {
             // Dividing km/h by 3.6 gives m/s. For example, 36 km/h shows as 10.00 m/s.
             txtVelocidade.Text = registroAtual.Movimentacao.VelocidadeMedia.ToString("0.00") + " km/h (" + (registroAtual.Movimentacao.VelocidadeMedia / 3.6).ToString("0.00") + " m/s)";
             txtDirecaoControle.Text = registroAtual.Controle?.Direcao.ToString() ?? Direcao.Parado.ToString();
-            txtVelocidadeControle.Text = ((registroAtual.Controle?.PercentualVelocidadeSP ?? 0) / Models.VariaveisEquipamento.RPM_Max_Roda * 100).ToString() + " rpm";
+            txtVelocidadeControle.Text = ((registroAtual.Controle?.PercentualVelocidadeSP ?? 0) * Models.VariaveisEquipamento.RPM_Max_Roda / 100).ToString() + " rpm";
             txtErvasIdentificadas.Text = $"{ervasIdentificadas}";
             txtDistanciaEsquerda.Text = registroAtual.Trajetoria.DistanciaEsquerda.ToString("0.00");
             txtDistanciaDireita.Text = registroAtual.Trajetoria.DistanciaDireita.ToString("0.00");
@@ -332,7 +333,9 @@ namespace LanveVio.Forms.Operacoes {
         }
 
         private void AtualizarInformacoesCameras() {
+            var imagemAnteriorCaminho = picCameraCaminho.Image;
             picCameraCaminho.Image = CarregarImagemCamera(pathImagensCaminho, "_rgb");
+            imagemAnteriorCaminho?.Dispose();
             AtualizarInformacoesCameraCaminho();
 
             // pathImagensSolo and picsCamSolo must each hold at least QtdCamerasSolo entries for
@@ -346,12 +349,20 @@ namespace LanveVio.Forms.Operacoes {
                     var registroOperador = LogsOperacao[idxMomentoAtual].OperadorErvas;
 
                     if(registroOperador != null) {
-                        bmp = DesenharDeteccoesErvas(registroOperador.Analise, bmp);
+                        using(var bmpOriginal = bmp)
+                            bmp = DesenharDeteccoesErvas(registroOperador.Analise, bmpOriginal);
+                        var imagemAnterior = picsCamSolo[i].Image;
                         picsCamSolo[i].Image = bmp;
+                        imagemAnterior?.Dispose();
+                    }
+                    else {
+                        bmp.Dispose();
                     }
                 }
                 else {
+                    var imagemAnterior = picsCamSolo[i].Image;
                     picsCamSolo[i].Image = bmp;
+                    imagemAnterior?.Dispose();
                 }
             }
 
