@@ -63,11 +63,11 @@ namespace LanveVio.Forms.Operacoes {
             // A lamp is on only when the status reading equals exactly 1; a missing lamp, reading
             // or value leaves the dimmer colour. Lamps are matched by a substring of their ID, so
             // the first ID that contains the code wins.
-            pnlManual.BackColor = tmpArduino.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("MN"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
-            pnlAutomatico.BackColor = tmpArduino.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("AT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
-            pnlOperacao.BackColor = tmpArduino.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("OP"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Green : Color.DarkGreen;
-            lblSEN_QualidadeWifi.Text = $"Qualidade Wi-Fi: {tmpArduino.QualidadeWifi} dBm";
-            lblSEN_LatenciaLoop.Text = $"Latencia de Loop: {tmpArduino.LatenciaLoop} ms";
+            pnlManual.BackColor = tmpArduino?.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("MN"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
+            pnlAutomatico.BackColor = tmpArduino?.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("AT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Yellow : Color.Gold;
+            pnlOperacao.BackColor = tmpArduino?.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("OP"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor == 1 ? Color.Green : Color.DarkGreen;
+            lblSEN_QualidadeWifi.Text = $"Qualidade Wi-Fi: {tmpArduino?.QualidadeWifi} dBm";
+            lblSEN_LatenciaLoop.Text = $"Latencia de Loop: {tmpArduino?.LatenciaLoop} ms";
 
         }
         private void AtualizarInformacoesSonar() {
@@ -88,10 +88,9 @@ namespace LanveVio.Forms.Operacoes {
                 this.gridObstaculos.Columns.Add("clDirecaoDesvio", "Direção Desvio");
             }
             this.gridObstaculos.Rows.Clear();
-            if (tmp != null) {
+            if (tmp?.Resumo?.Obstaculos != null) {
                 // Only obstacles that need an avoidance are listed, nearest first. If Resumo or
-                // Obstaculos is null, the ?. chain yields null and foreach throws even though tmp
-                // is checked.
+                // Obstaculos is null, no rows are listed.
                 foreach (var item in tmp?.Resumo?.Obstaculos?.Where(x => x.DesvioNecessario)?.OrderBy(x => x.DistanciaMedia_mm)) {
                     this.gridObstaculos.Rows.Add(new object[]{
                         item.DistanciaMedia_mm.ToString("0.00"),
@@ -138,9 +137,8 @@ namespace LanveVio.Forms.Operacoes {
         private void pnlOrientacaoDirecional_Paint(object sender, PaintEventArgs e) {
             var tmpLOG = LogsOperacao.FirstOrDefault(x => x.Momento == this.MomentoAtual);
             double angulo = tmpLOG?.Controle?.Angulo ?? 0;
-            // When no Dir control type exists, FirstOrDefault returns null and reading
-            // UltimaDirecao throws; ?? 0 only covers a null list.
-            var direcao = tmpLOG?.Controle.TiposControle?.FirstOrDefault(x => x.Tipo == LanveVio.Models.Enums.T_Code.Dir).UltimaDirecao ?? 0;
+            // When no control or no Dir control type exists, the direction falls back to 0.
+            var direcao = tmpLOG?.Controle?.TiposControle?.FirstOrDefault(x => x.Tipo == LanveVio.Models.Enums.T_Code.Dir)?.UltimaDirecao ?? 0;
             // Left turns the angle negative and right keeps it positive; any other direction
             // zeroes it, so the gauge sits centred.
             angulo *= (direcao) switch {
