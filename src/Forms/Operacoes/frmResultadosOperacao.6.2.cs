@@ -43,7 +43,7 @@ namespace LanveVio.Forms.Operacoes
                 pnlInclinacao.Invalidate(); // <- redesenha apenas esse painel
                 // Heading is negated before being passed as the 3D model's rotation angle; the
                 // last argument is passed as 1.
-                visualizador3D.AtualizarAngulos(logImu.InclinacaoFrontal, logImu.InclinacaoLateral, -LogsOperacao[idxMomentoAtual].Gps.OrientacaoReal, 1);
+                visualizador3D.AtualizarAngulos(logImu.InclinacaoFrontal, logImu.InclinacaoLateral, -(LogsOperacao[idxMomentoAtual].Gps?.OrientacaoReal ?? 0), 1);
                 txtTemperatura.Text = logImu.Temperatura.ToString("0.00");
                 txtAltitude.Text = logImu.Altitude.ToString("0.00");
                 // Pressure is shown in pascals and in atmospheres, taking 101300 Pa as 1 atm; for
@@ -54,6 +54,8 @@ namespace LanveVio.Forms.Operacoes
             // Controle
 
             var logSen = LogsSensoriamento.FirstOrDefault(x => x.Momento == MomentoAtual);
+            if (logSen == null)
+                return;
             // A mode light is lit only when its StatusLEDLeitura reading equals exactly 1; a
             // missing signal, reading or value falls back to the darker colour, as off.
             pnlManual.BackColor = Convert.ToDouble(logSen.Sinaleiros?.FirstOrDefault(x => x.ID.Contains("MN"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura)?.atual?.valor ?? 0) == 1 ? Color.Yellow : Color.Gold;
@@ -74,14 +76,18 @@ namespace LanveVio.Forms.Operacoes
             txtSonarDistanciaParada.Text = (analises.matriz_confianca?.block?.decision?.dist_necessaria ?? 0f).ToString("0.00");
             txtSonarDecisao.Text = analises.matriz_confianca?.block?.reason_detail ?? "";
 
-            picMapaCalor.Image = (Image)CarregarImagemCamera(pathImagensCaminho, "_heatmap");
-            picSonarRadar.Image = (Image)CarregarImagemCamera(pathImagensCaminho, "_radar");
+            TrocarImagem(picMapaCalor, CarregarImagemCamera(pathImagensCaminho, "_heatmap"));
+            TrocarImagem(picSonarRadar, CarregarImagemCamera(pathImagensCaminho, "_radar"));
 
             var original = CarregarImagemCamera(pathImagensCaminho, "_rgb");
             var segmentacao = CarregarImagemCamera(pathImagensCaminho, "_segmentacao");
+            Image antiga = pnlSonarDeteccoes.BackgroundImage;
             // The segmentation mask is laid over the RGB frame at 35% opacity, resized to fit the
             // first image.
             pnlSonarDeteccoes.BackgroundImage = (Image)original.FazerOverlay(segmentacao, opacity: 0.35f, ajustarSegundaImagem: true);
+            antiga?.Dispose();
+            original.Dispose();
+            segmentacao.Dispose();
             pnlSonarDeteccoes.Invalidate();
 
             var analisesLivox = LogsOperacao[idxMomentoAtual].LivoxLidar;
@@ -149,7 +155,9 @@ namespace LanveVio.Forms.Operacoes
             txtTempoDirecionando.Text = dadosMomento.Trajetoria.CorredorAtual.TempoPorStatus.FirstOrDefault(x => x.Key == StatusCarroMapa.Direcionando).Value.ToString("0.00") + " s";
             txtTempoManobrando.Text = dadosMomento.Trajetoria.CorredorAtual.TempoPorStatus.FirstOrDefault(x => x.Key == StatusCarroMapa.Manobrando).Value.ToString("0.00") + " s";
 
+            Image antiga = pnlCaminho.BackgroundImage;
             pnlCaminho.BackgroundImage = (Image)CarregarImagemCamera(pathImagensCaminho, "_segmentacao");
+            antiga?.Dispose();
             pnlCaminho.BackgroundImageLayout = ImageLayout.Zoom;
             pnlCaminho.Invalidate();
         }
