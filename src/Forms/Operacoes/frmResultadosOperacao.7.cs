@@ -83,12 +83,11 @@ namespace LanveVio.Forms.Operacoes
             // Mapeamentos para Bicos e Ervas
             var primeiroLog = _relatorio.Logs.FirstOrDefault();
 
-            // Yields one total per key occurrence, not per distinct weed type. A type seen in
-            // several nozzles or logs repeats its full total each time; for example, two logs each
-            // naming "A" give two equal entries.
+            // Yields one total per distinct weed type, summed over every nozzle of every log.
             var mapErvas = _relatorio.Logs
                 .SelectMany(log => log.Atuador.ErvasIdentificadas)
                 .SelectMany(bico => bico.Keys)
+                .Distinct()
                 .Select(erva => (double)_relatorio.Logs.Sum(x => x.Atuador.ErvasIdentificadas.Sum(y => y.ContainsKey(erva) ? y[erva] : 0)));
 
             // Nozzle count and order come from the first log only. Each nozzle average indexes
