@@ -32,10 +32,10 @@ namespace LanveVio.Forms.Operacoes
 
             // Each wheel's steering angle comes from the sensing log's servo whose ID contains the
             // wheel code; any missing link in the chain yields 0.
-            double AGTual10 = dadoLine.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double AGTual20 = dadoLine.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double AGTual30 = dadoLine.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
-            double AGTual40 = dadoLine.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
+            double AGTual10 = dadoLine?.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
+            double AGTual20 = dadoLine?.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
+            double AGTual30 = dadoLine?.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
+            double AGTual40 = dadoLine?.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0;
 
             // A steering reading strictly between 0 and 180 for this wheel makes the drive
             // set-point show EmFreio. Exactly 0 or 180, or a missing reading (defaulted to 0),
@@ -48,17 +48,17 @@ namespace LanveVio.Forms.Operacoes
             // Control lookups are by composed name; the group is searched only inside tabMovGreal
             // and the other controls inside that group.
             var grp = FuncoesGlobais.FindControlRecursive<GroupBox>(this.tabMovGreal, "gpbMOV_Geral_" + ID);
-            grp.ForeColor = dado.Inicializado ? Color.Black : Color.Red;
+            grp.ForeColor = (dado?.Inicializado ?? false) ? Color.Black : Color.Red;
 
             var chbAlm = FuncoesGlobais.FindControlRecursive<CheckBox>(grp, "chbMOV_Alm_" + ID);
             chbAlm.Checked = (byte)(dado?.CodAlarme ?? 0) > 0;
-            chbAlm.Text = string.Format("Alarme ({0})", dado.CodAlarme);
+            chbAlm.Text = string.Format("Alarme ({0})", dado?.CodAlarme ?? 0);
 
             var chbEn = FuncoesGlobais.FindControlRecursive<CheckBox>(grp, "chbMOV_En_" + ID);
-            chbEn.Checked = dado.Ativado;
+            chbEn.Checked = dado?.Ativado ?? false;
 
             var chbBrk = FuncoesGlobais.FindControlRecursive<CheckBox>(grp, "chbMOV_Brk_" + ID);
-            chbBrk.Checked = dado.EmFreio;
+            chbBrk.Checked = dado?.EmFreio ?? false;
 
             var txtSentidoSP = FuncoesGlobais.FindControlRecursive<TextBox>(grp, "txtMOV_SentidoSP_" + ID);
             // The shown set-point follows the steering angle while the actual direction below
@@ -66,7 +66,7 @@ namespace LanveVio.Forms.Operacoes
             txtSentidoSP.Text = poleAcionada ? Direcao.EmFreio.ToString() : (dado?.Sentido_SP ?? Direcao.SemDirecao).ToString();
 
             var txtSentido = FuncoesGlobais.FindControlRecursive<TextBox>(grp, "txtMOV_Sentido_" + ID);
-            txtSentido.Text = (dado.EmFreio ? Direcao.EmFreio : dado?.Sentido ?? Direcao.SemDirecao).ToString();
+            txtSentido.Text = ((dado?.EmFreio ?? false) ? Direcao.EmFreio : dado?.Sentido ?? Direcao.SemDirecao).ToString();
 
             if (cmbMOV_Temperatura_Componente.SelectedIndex > -1)
             {
@@ -170,7 +170,7 @@ namespace LanveVio.Forms.Operacoes
             var pic = FuncoesGlobais.FindControlRecursive<PictureBox>(this.tabDirecional, "picDIR_" + ID);
             pic.Image = FuncoesGlobais.RotacionarImagem(image, dgr * inv, true);
             var lbl = FuncoesGlobais.FindControlRecursive<Label>(this.tabDirecional, "lblDIR_" + ID);
-            lbl.ForeColor = dado.Inicializado ? System.Drawing.Color.Green : System.Drawing.Color.Red;
+            lbl.ForeColor = (dado?.Inicializado ?? false) ? System.Drawing.Color.Green : System.Drawing.Color.Red;
             var txtDIR_AnguloSP = FuncoesGlobais.FindControlRecursive<TextBox>(this.tabDirecional, "txtDIR_AnguloSP_" + ID);
             txtDIR_AnguloSP.Text = (dado?.Angulo_SP ?? 0).ToString();
             var txtDIR_Angulo = FuncoesGlobais.FindControlRecursive<TextBox>(this.tabDirecional, "txtDIR_Angulo_" + ID);
