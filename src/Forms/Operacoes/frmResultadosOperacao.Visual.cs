@@ -161,7 +161,7 @@ namespace LanveVio.Forms.Operacoes
 		{
 			var log = LogsOperacao.FirstOrDefault(x => x.Momento == MomentoAtual);
 			var orientacao = log?.Controle?.Angulo ?? 0.0;
-			var orientacao2 = log?.Controle.TiposControle?.FirstOrDefault(x => x.Tipo == T_Code.Dir).UltimaDirecao ?? default(Direcao);
+			var orientacao2 = log?.Controle?.TiposControle?.FirstOrDefault(x => x.Tipo == T_Code.Dir)?.UltimaDirecao ?? default(Direcao);
 
 			DesenharInclinacao((Panel)sender, e, (float)orientacao, 90, null);
 		}
@@ -353,7 +353,7 @@ namespace LanveVio.Forms.Operacoes
 			float raioPonto = 3.5f;
 
 			// conversão e plot helper
-			PointF Map(double[] p) => new PointF((float)(p[0] * sx), (float)(p[1] * sy));
+			PointF Map(double[] p) => new PointF((float)(destRect.X + p[0] * sx), (float)(destRect.Y + p[1] * sy));
 
 			// Converte todos os pontos para pixels
 			var pts = centros
