@@ -57,6 +57,14 @@ namespace LanveVio.Forms.Sensoriamento
                 // Blocks the UI thread until the broker confirms, so the subscription is gone
                 // before the form closes.
                 Variaveis.MqttService.UnsubscribeAsync(cameraService._mqttTopico).GetAwaiter().GetResult();
+            }
+            catch (Exception error)
+            {
+                Console.WriteLine(error.Message);
+            }
+
+            try
+            {
                 cameraService.pythonProcess?.Kill();
             }
             catch (Exception error)
@@ -89,8 +97,8 @@ namespace LanveVio.Forms.Sensoriamento
                 cameraService.cameraIndex = cmbCameras.SelectedIndex;
             }
 
-            // Start is allowed only once the selection is locked ("Editar" showing) and the chosen
-            // index is above 0, so the first entry in the list can never be started.
+            // Start is allowed only once the selection is locked ("Editar" showing) and a camera
+            // is chosen; entry 0 is "Sem vídeo".
             btnIniciar.Enabled = btnSalvar.Text == "Editar" && cmbCameras.SelectedIndex > 0;
             cmbCameras.Enabled = btnSalvar.Text == "Salvar";
         }
@@ -119,9 +127,9 @@ namespace LanveVio.Forms.Sensoriamento
                 cameraService.cameraIndex = 0;
             }
 
-            // After the list is rebuilt, the earlier index is applied again; an index past the new
-            // item count makes this assignment throw.
-            cmbCameras.SelectedIndex = cameraService.cameraIndex;
+            // After the list is rebuilt, the earlier index is applied again, limited to the new
+            // item count.
+            cmbCameras.SelectedIndex = Math.Min(cameraService.cameraIndex, cmbCameras.Items.Count - 1);
         }
 
         void ListarObjetosDetectados()
