@@ -220,7 +220,7 @@ namespace LanveVio
             {
                 if (state.Offset == JoystickOffset.PointOfViewControllers0)
                 {
-                    // The hat reports -1 when released. Only one pressed direction is released per
+                    // The hat reports -1 when released. Every pressed direction is released on that
                     // event, checked in the order down, up, left, right.
                     if (state.Value == -1)
                     {
@@ -228,15 +228,15 @@ namespace LanveVio
                         {
                             _botoesSoltos.Add(BotoesJoystick.SBaixo);
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SCima))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SCima))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SCima);
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SEsquerda))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SEsquerda))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SEsquerda); 
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SDireita))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SDireita))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SDireita); 
                         }
@@ -546,9 +546,12 @@ namespace LanveVio
             botoes_pressionados_g.ForEach(botao =>
             {
                 Console.WriteLine($"Botao pressionado: {botao.botao}, Valor: {String.Join(", ", botao.dados.Select(y => y.valor))}");
-                // The list allows duplicates, and Remove drops only one entry, so a stick held
-                // past the threshold across ticks can leave stale entries.
-                BotoesJoyPressionados.Add(botao.botao);
+                // BotoesJoyPressionados holds each button at most once, so the single List.Remove
+                // on release clears it.
+                if (!BotoesJoyPressionados.Contains(botao.botao))
+                {
+                    BotoesJoyPressionados.Add(botao.botao);
+                }
                 // Only the first mapping for a button is used. Buttons without a mapping are only
                 // tracked.
                 var comandoPadrao = DeParaComandos.FirstOrDefault(x => x.botaoJoy == botao.botao);
