@@ -227,24 +227,23 @@ namespace LanveVio
 
                 if (state.Offset == JoystickOffset.PointOfViewControllers0)
                 {
-                    // A POV value of -1 means the hat is centred. Only one direction is released
-                    // per event, checked in the order down, up, left, right. If more than one hat
-                    // direction is held in BotoesJoyPressionados, the others stay held.
+                    // A POV value of -1 means the hat is centred. Every hat direction held in
+                    // BotoesJoyPressionados is released, in the order down, up, left, right.
                     if (state.Value == -1)
                     {
                         if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SBaixo))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SBaixo);
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SCima))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SCima))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SCima);
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SEsquerda))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SEsquerda))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SEsquerda);
                         }
-                        else if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SDireita))
+                        if (BotoesJoyPressionados.Any(x => x == BotoesJoystick.SDireita))
                         {
                             _botoesSoltos.Add(BotoesJoystick.SDireita);
                         }
@@ -604,10 +603,12 @@ namespace LanveVio
             // motor finishes stopped.
             _botoesPressionados.ForEach((botao) =>
             {
-                // BotoesJoyPressionados can take duplicates. Each press event adds another entry,
-                // while List.Remove on release takes out only one, so a button can still read as
-                // held after it is released.
-                BotoesJoyPressionados.Add(botao.botao);
+                // BotoesJoyPressionados holds each button at most once, so the single List.Remove
+                // on release clears it.
+                if (!BotoesJoyPressionados.Contains(botao.botao))
+                {
+                    BotoesJoyPressionados.Add(botao.botao);
+                }
 
                 if (DeParaComandos.Any(x => x.botaoJoy == botao.botao))
                 {
