@@ -32,9 +32,7 @@ namespace LanveVio.Models
             gl.Resize += OnResize;
             gl.Paint += OnPaint;
 
-            gl.TopLevel = false;
             gl.Visible = true;
-            gl.FormBorderStyle = FormBorderStyle.None;
 
             gl.MouseWheel += OnWheel;
             gl.MouseDown += OnMouseDown;
