@@ -331,8 +331,8 @@ namespace LanveVio.Models
         }
 
         /// <summary>
-        /// East/north offsets of ponto from referencia in metres (X east, Y north). The haversine
-        /// distance is scaled by sines of the angle deltas, so it suits only small separations.
+        /// East/north offsets of ponto from referencia in metres (X east, Y north), from a local
+        /// flat-earth approximation around referencia, so it suits only small separations.
         /// </summary>
         public static (double metrosX, double metrosY) ConverterLatLongParaMetros(GPSModel ponto, GPSModel referencia)
         {
@@ -347,14 +347,9 @@ namespace LanveVio.Models
             double dLat = lat2 - lat1;
             double dLon = lon2 - lon1;
 
-            // Fórmula Haversine para calcular a distância
-            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-            double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
-            double distanciaMetros = RaioDaTerra * c;
-
             // Calcular as distâncias no leste (X) e norte (Y) separadamente
-            double distanciaLeste = distanciaMetros * Math.Cos(lat1) * Math.Sin(dLon);  // Distância ao leste (longitude)
-            double distanciaNorte = distanciaMetros * Math.Sin(dLat);  // Distância ao norte (latitude)
+            double distanciaLeste = RaioDaTerra * Math.Cos(lat1) * dLon;  // Distância ao leste (longitude)
+            double distanciaNorte = RaioDaTerra * dLat;  // Distância ao norte (latitude)
 
             return (distanciaLeste, distanciaNorte);
         }
