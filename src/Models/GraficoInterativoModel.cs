@@ -104,10 +104,6 @@ namespace LanveVio.Models
 
 
                 Idx = _idx;
-                var (inicio, fim) = DefineInicioFimLogs(Idx, Momentos.Count());
-                // This is half the window size, not a position relative to inicio. It picks the
-                // value shown in each line legend and must be a valid index into each window.
-                _idxMeio = (fim - inicio) / 2;
 
                 Minimo = double.MaxValue;
                 Maximo = double.MinValue;
@@ -115,8 +111,8 @@ namespace LanveVio.Models
                 chart = Inicializar(chart);
 
 
-                // Replacement happens after the window was computed from the old Momentos count,
-                // so a changed length uses stale bounds on this call.
+                // Replacement happens before the window is computed, so a changed length uses
+                // the new Momentos count on this call.
                 if (momentos != null && !momentos.SequenceEqual(Momentos))
                 {
                     Momentos.Clear();
@@ -129,6 +125,11 @@ namespace LanveVio.Models
                     Series.AddRange(series.ToList());
                 }
 
+                var (inicio, fim) = DefineInicioFimLogs(Idx, Momentos.Count());
+                // This is half the window size, not a position relative to inicio. It picks the
+                // value shown in each line legend and must be a valid index into each window.
+                _idxMeio = (fim - inicio) / 2;
+
                 foreach (var serie in Series)
                 {
 
@@ -139,6 +140,7 @@ namespace LanveVio.Models
                     {
                         var acumuladoErvas = Series.ToDictionary(s => s.Titulo + (s.MostrarValor ? " - " + s.Valores[Idx].ToString("0.00") : ""), s => s.Valores[Idx]);
                         PopularSerieGraficoPizza(chart, acumuladoErvas);
+                        break;
                     }
                     else
                     {
