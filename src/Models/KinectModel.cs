@@ -334,13 +334,13 @@ namespace LanveVio.Models
                 // mm.
                 distanciaPercorrida += passoSimulacaoCm * 10;
 
-                // Once the nearest obstacle is within minDepth of the distance covered, obstacles
+                // Once the nearest obstacle is within minDepth after this step, obstacles
                 // already passed are dropped and one extra step is taken towards the new nearest.
-                if (distanciaPercorrida >= obsMaisPerto.DistanciaMedia_mm - Parametros.minDepth)
+                if (passoSimulacaoCm * 10 >= obsMaisPerto.DistanciaMedia_mm - Parametros.minDepth)
                 {
                     // Atualiza obstaculosSimulados para um novo mais perto que ainda esteja perto
 
-                    obstaculosOriginais = sim.Obstaculos.Where(o => o.DistanciaMedia_mm > distanciaPercorrida).ToList();
+                    obstaculosOriginais = sim.Obstaculos.Where(o => o.DistanciaMedia_mm > 0).ToList();
 
                     if (obstaculosOriginais.Any())
                     {
