@@ -139,10 +139,13 @@ namespace LanveVio.Models
                     string str = EmTexto.Replace(SerialService.BreakLine, "").Replace("\n", "");
                     // The + 4 skips the begin marker, assuming it is four characters long.
                     int beginIdx = str.Contains(SerialService.BeginLine) ? str.IndexOf(SerialService.BeginLine) + 4 : 0;
-                    // With no end marker, the last character is dropped. Line breaks are removed
-                    // before the indices are taken, so they match the text being cut.
-                    int endIdx = str.Contains(SerialService.EndLine) ? str.IndexOf(SerialService.EndLine) : str.Length - 1;
-                    int size = endIdx - beginIdx;
+                    beginIdx = Math.Min(beginIdx, str.Length);
+                    // The end marker is searched from the start index; with none after it, the
+                    // last character is dropped, and a size below zero gives an empty message.
+                    // Line breaks are removed before the indices are taken, so they match the text
+                    // being cut.
+                    int endIdx = str.IndexOf(SerialService.EndLine, beginIdx) >= 0 ? str.IndexOf(SerialService.EndLine, beginIdx) : str.Length - 1;
+                    int size = Math.Max(0, endIdx - beginIdx);
                     str = str.Substring(beginIdx,size);
                     return str;
                 }
