@@ -134,12 +134,13 @@ namespace LanveVio.Models
 
                     // Text starts 4 characters after the start marker, or at 0 without one.
                     int Inicio = mensagem.Contains(SerialService.BeginLine) ? mensagem.IndexOf(SerialService.BeginLine) + 4 : 0;
-                    // Without an end marker, Final is Length-1, so the last character is dropped;
-                    // an end marker before the start gives a negative length and Substring throws.
-                    int Final = mensagem.Contains(SerialService.EndLine) ? mensagem.IndexOf(SerialService.EndLine) : mensagem.Length - 1;
+                    Inicio = Math.Min(Inicio, mensagem.Length);
+                    // Without an end marker after the start, Final is Length-1, so the last character is dropped;
+                    // a length below zero is taken as an empty message.
+                    int Final = mensagem.IndexOf(SerialService.EndLine, Inicio) >= 0 ? mensagem.IndexOf(SerialService.EndLine, Inicio) : mensagem.Length - 1;
 
 
-                    int Tamanho = Final - Inicio;
+                    int Tamanho = Math.Max(0, Final - Inicio);
 
                     mensagem = mensagem.Substring(Inicio, Tamanho);
 
