@@ -121,11 +121,12 @@ namespace LanveVio.Models
                 _statusMovimento = value;
                 if (_statusMovimento == MksMovimentStatus.Complete)
                 {
-                    // The first call moves the angle to the setpoint; the second, with a zero
-                    // delta, sets the velocity to zero (unless no time passed) so the estimate
+                    // The first call moves the angle to the setpoint; the second refreshes the
+                    // reading time, and the velocity is then set to zero so the estimate
                     // stops drifting.
                     AtualizarAngulo(AnguloSP);
                     AtualizarAngulo(AnguloSP);
+                    VelocidadeEstimada = 0;
                 }
             }
         }
