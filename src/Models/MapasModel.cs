@@ -239,6 +239,7 @@ namespace LanveVio.Models
 
         private void IniciarProcessamento()
         {
+            browser?.Dispose();
             browser = new Microsoft.Web.WebView2.WinForms.WebView2();
             browser.Source = new Uri(mapaService.MapaUrl);
             // A load without a map panel (Parametrização's Carregar) has no page to show; failing
@@ -267,9 +268,8 @@ namespace LanveVio.Models
                 }
             }
 
-            // The trajectory is rebuilt only when the count of selected rows changes. A different
-            // selection of the same size is ignored.
-            if (dadosRecebidos && idRuasSelecionadas.Count != RuasPercorrer.Count)
+            // The trajectory is rebuilt only when the selected rows or their order change.
+            if (dadosRecebidos && !idRuasSelecionadas.SequenceEqual(RuasPercorrer))
             {
                 RuasPercorrer = idRuasSelecionadas;
                 PopularTrajetoriaMapa();
