@@ -233,7 +233,7 @@ namespace LanveVio.Models
         /// Approaching means the bearing to the point changed by at most 10 degrees between the
         /// last two readings and the distance to it shrank.
         /// </summary>
-        private void AtualizarAproximando() { Aproximando = Math.Abs(OrientacaoAtual - OrientacaoAnterior) <= 10 && DistanciaAtual < DistanciaAnterior && Math.Abs(OrientacaoAtual - OrientacaoAnterior) < 90; }
+        private void AtualizarAproximando() { var dif = Math.Abs(OrientacaoAtual - OrientacaoAnterior) % 360; dif = Math.Min(dif, 360 - dif); Aproximando = dif <= 10 && DistanciaAtual < DistanciaAnterior && dif < 90; }
 
         /// <summary>
         /// The margin is 80% of the corridor width. A 3 m corridor gives a 2.4 m margin.
