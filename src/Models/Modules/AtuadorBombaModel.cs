@@ -37,14 +37,13 @@ namespace LanveVio.Models.Modules
             // The line pressure is read from the running operation at build time and truncated to
             // a byte.
             dadosConfig1.Add((byte)(conectar ? 1 : 0)); dadosConfig1.Add((byte)Variaveis.OperacaoEmAndamento.Controle.PressaoLinha);
-            // ENA is matched to this pump's ID. CS, INA, INB and PWM below take the first pin with
-            // that function from any component.
+            // ENA, CS, INA, INB and PWM are each matched to this pump's ID.
             dadosConfig1.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.ComponenteID == this.ID && x.Funcao == FuncoesPinout.ENA)?.Pino ?? PinoutUtils.PINO_INVALIDO));
-            dadosConfig1.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.Funcao == FuncoesPinout.CS)?.Pino ?? PinoutUtils.PINO_INVALIDO));
+            dadosConfig1.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.ComponenteID == this.ID && x.Funcao == FuncoesPinout.CS)?.Pino ?? PinoutUtils.PINO_INVALIDO));
             List<byte> dadosConfig2 = new List<byte>() { (byte)this.Componente };
-            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.Funcao == FuncoesPinout.INA)?.Pino ?? PinoutUtils.PINO_INVALIDO));
-            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.Funcao == FuncoesPinout.INB)?.Pino ?? PinoutUtils.PINO_INVALIDO));
-            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.Funcao == FuncoesPinout.PWM)?.Pino ?? PinoutUtils.PINO_INVALIDO));
+            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.ComponenteID == this.ID && x.Funcao == FuncoesPinout.INA)?.Pino ?? PinoutUtils.PINO_INVALIDO));
+            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.ComponenteID == this.ID && x.Funcao == FuncoesPinout.INB)?.Pino ?? PinoutUtils.PINO_INVALIDO));
+            dadosConfig2.Add((byte)(pinout.Pinos.FirstOrDefault(x => x.ComponenteID == this.ID && x.Funcao == FuncoesPinout.PWM)?.Pino ?? PinoutUtils.PINO_INVALIDO));
             // The configuration goes out as two packets, Config1 then Config2, each headed by the
             // component code.
             return new List<(CanMessagePosicaoDados, byte[])>() { (CanMessagePosicaoDados.Config1, dadosConfig1.ToArray()), (CanMessagePosicaoDados.Config2, dadosConfig2.ToArray()) };
