@@ -650,13 +650,14 @@ namespace LanveVio.Models.Modules
             // switched off.
             foreach (var sensor in Sensores.Where(x => ((x.Aferir) && (ConfigurarTodos ? true : x.Inicializado != Conectar)) || (!x.Aferir && x.Inicializado)))
             {
+                bool conectarSensor = Conectar;
                 if (!sensor.Aferir && sensor.Inicializado)
                 {
-                    // Conectar is the loop's own copy, so once a sensor to be switched off is met,
-                    // every later sensor in this loop is also sent with Conectar false.
-                    Conectar = false;
+                    // Only a sensor to be switched off is sent with Conectar false; later sensors
+                    // keep the requested value.
+                    conectarSensor = false;
                 }
-                var (posicao, protocolo) = sensor.ProtocoloConfiguracao(Pinout, Conectar, Dispositivo);
+                var (posicao, protocolo) = sensor.ProtocoloConfiguracao(Pinout, conectarSensor, Dispositivo);
                 if (protocolo != null)
                 {
                     Protocolos.Add((sensor.ID_Num, posicao, protocolo));
@@ -669,12 +670,12 @@ namespace LanveVio.Models.Modules
             List<(int idnum, CanMessagePosicaoDados posicao, byte[] protocolo)> Protocolos = new List<(int idnum, CanMessagePosicaoDados posicao, byte[] protocolo)>();
             foreach (var bico in BicosPulverizadores.Where(x => ((x.Comandar) && (ConfigurarTodos ? true : x.Inicializado != Conectar)) || (!x.Comandar && x.Inicializado)))
             {
+                bool conectarBico = Conectar;
                 if (!bico.Comandar && bico.Inicializado)
                 {
-                    // As with sensors, this overwrites Conectar for all later nozzles in the loop.
-                    Conectar = false;
+                    conectarBico = false;
                 }
-                var (posicao, protocolo) = bico.ProtocoloConfiguracao(Pinout, Conectar);
+                var (posicao, protocolo) = bico.ProtocoloConfiguracao(Pinout, conectarBico);
                 if (protocolo != null)
                 {
                     Protocolos.Add((bico.ID_Num, posicao, protocolo));
@@ -687,12 +688,12 @@ namespace LanveVio.Models.Modules
             List<(int, CanMessagePosicaoDados, byte[])> Protocolos = new List<(int idnum, CanMessagePosicaoDados posicao, byte[] protocolo)>();
             foreach (var bomba in BombasPressurizadoras.Where(x => ((x.Comandar) && (ConfigurarTodos ? true : x.Inicializado != Conectar)) || (!x.Comandar && x.Inicializado)))
             {
+                bool conectarBomba = Conectar;
                 if (!bomba.Comandar && bomba.Inicializado)
                 {
-                    // As with sensors, this overwrites Conectar for all later pumps in the loop.
-                    Conectar = false;
+                    conectarBomba = false;
                 }
-                var protocolos = bomba.ProtocoloConfiguracao(Pinout, Conectar);
+                var protocolos = bomba.ProtocoloConfiguracao(Pinout, conectarBomba);
                 foreach (var protocolo in protocolos)
                 {
                     Protocolos.Add((bomba.ID_Num, protocolo.posicao, protocolo.protocolo));
@@ -769,14 +770,14 @@ namespace LanveVio.Models.Modules
 
             var Bomba = BombasPressurizadoras.FirstOrDefault();
             var Fluxo = Sensores.FirstOrDefault(x => x.Componente == Enums.S_Code.sFLX);
-            // Each sensor check is true only when the sensor exists and Liberado is false, the
-            // opposite sense of the nozzle and pump checks; a missing sensor counts as not OK and
+            // Each sensor check is true only when the sensor exists and Liberado is true, the
+            // same sense as the nozzle and pump checks; a missing sensor counts as not OK and
             // its ID lookup below fails on null.
-            bool fluxoOk = Fluxo?.Liberado == false;
+            bool fluxoOk = Fluxo?.Liberado == true;
             var Massa = Sensores.FirstOrDefault(x => x.Componente == Enums.S_Code.sMAS);
-            bool massaOk = Massa?.Liberado == false;
+            bool massaOk = Massa?.Liberado == true;
             var Pressao = Sensores.FirstOrDefault(x => x.Componente == Enums.S_Code.sPRS);
-            bool pressaoOk = Pressao?.Liberado == false;
+            bool pressaoOk = Pressao?.Liberado == true;
 
             modsOffline = bicosOffline.Select(x => x.ID).ToList();
             bool bombaOk = Bomba?.Liberado ?? false;
