@@ -578,12 +578,13 @@ namespace LanveVio.Models.Modules
             // initialised so they can be switched off.
             foreach (var sensor in this.Sensores.Where(x => x.Aferir && (ConfigurarTodos || x.Inicializado != Conectar) || (!x.Aferir && x.Inicializado)))
             {
+                bool ConectarSensor = Conectar;
                 if (!sensor.Aferir && sensor.Inicializado)
                 {
-                    Conectar = false;
+                    ConectarSensor = false;
                 }
 
-                var (Posicao, Dados) = sensor.ProtocoloConfiguracao(Pinout, Conectar, this.Dispositivo);
+                var (Posicao, Dados) = sensor.ProtocoloConfiguracao(Pinout, ConectarSensor, this.Dispositivo);
                 // A null payload means the sensor has nothing to send.
                 if (Dados != null)
                 {
@@ -598,12 +599,13 @@ namespace LanveVio.Models.Modules
             // Same selection rule as for sensors, using Comandar for nozzles.
             foreach (var atuador in this.BicosPulverizadores.Where(x => x.Comandar && (ConfigurarTodos || x.Inicializado != Conectar) || (!x.Comandar && x.Inicializado)))
             {
+                bool ConectarBico = Conectar;
                 if (!atuador.Comandar && atuador.Inicializado)
                 {
-                    Conectar = false;
+                    ConectarBico = false;
                 }
 
-                var (Posicao, Dados) = atuador.ProtocoloConfiguracao(Pinout, Conectar);
+                var (Posicao, Dados) = atuador.ProtocoloConfiguracao(Pinout, ConectarBico);
                 if (Dados != null)
                 {
                     Mensagens.Add(new(atuador.ID_Num, Posicao, Dados));
@@ -618,12 +620,13 @@ namespace LanveVio.Models.Modules
             // Same selection rule for pumps. A pump can produce several messages.
             foreach (var atuador in this.BombasPressurizadoras.Where(x => x.Comandar && (ConfigurarTodos || x.Inicializado != Conectar) || (!x.Comandar && x.Inicializado)))
             {
+                bool ConectarBomba = Conectar;
                 if (!atuador.Comandar && atuador.Inicializado)
                 {
-                    Conectar = false;
+                    ConectarBomba = false;
                 }
 
-                var protocolos = atuador.ProtocoloConfiguracao(Pinout, Conectar);
+                var protocolos = atuador.ProtocoloConfiguracao(Pinout, ConectarBomba);
                 foreach (var protocolo in protocolos)
                 {
                     Mensagens.Add(new(atuador.ID_Num, protocolo.Posicao, protocolo.Dados));
