@@ -88,9 +88,9 @@ namespace LanveVio.Models.Modules
         public bool Inicializado { get => Leitura?.Iniciado ?? false; } // Verifica se a leitura é valida ou não(Veiculo ligado ou desligado, por exemplo, que sem alimentaçao nao responde ao radar)
         public MKS057DModel? Leitura
         {
-            // Each read queries the service again and overwrites _leitura, so a value assigned
-            // through the setter lasts only until the next read.
-            get => _leitura = MKS057DCanService.DadosLeitura?.FirstOrDefault(x => x.EnderecoTx == _EnderecoCAN_Tx);
+            // Each read queries the service again, under the lock its writer takes, and overwrites
+            // _leitura, so a value assigned through the setter lasts only until the next read.
+            get { lock (MKS057DCanService.DadosLeitura) { return _leitura = MKS057DCanService.DadosLeitura?.FirstOrDefault(x => x.EnderecoTx == _EnderecoCAN_Tx); } }
             set => _leitura = value;
         }    // Guarda a leitura do módulo
 
@@ -148,8 +148,8 @@ namespace LanveVio.Models.Modules
                     }
 
                 default:
-                    // Other modes need the angle to equal Angulo_SP exactly.
-                    return !Comandar || Angulo_SP == Angulo;
+                    // Other modes need the angle to lie within 1 of Angulo_SP.
+                    return !Comandar || Angulo.ValorEstaEntre(Angulo_SP, 1);
             }
         }
 
