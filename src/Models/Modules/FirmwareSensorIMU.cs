@@ -51,9 +51,10 @@ namespace LanveVio.Models.Modules
                 // At most one update every two seconds, however often this is called.
                 if ((DateTime.Now - ultimaAtualizacaoOffset).TotalSeconds > 2.0)
                 {
-                    // Error is the GPS heading minus the corrected heading; it is not wrapped, so
-                    // headings on either side of the wrap point give a large error.
+                    // Error is the GPS heading minus the corrected heading, wrapped to [-180, 180)
+                    // so headings on either side of the wrap point give a small error.
                     double erro = UltimaLeitura.OrientacaoReal - YawFixed;
+                    erro -= 360.0 * Math.Floor((erro + 180.0) / 360.0);
                     // Each update moves the offset 20% of the way: offset 0 and error 10 give 2.
                     Offset = (Offset * 0.8) + (erro * 0.2); // filtro lento
                     ultimaAtualizacaoOffset = DateTime.Now;
