@@ -49,9 +49,9 @@ namespace LanveVio.Models.Modules
             var controle = Variaveis.OperacaoEmAndamento?.Controle;
             var modulos = Variaveis.OperacaoEmAndamento?.DispMvd?.Dados?.Modulos;
 
-            // StatusAtual is read without a null check, so this throws when there is no operation
-            // in progress.
-            if (Variaveis.OperacaoEmAndamento.StatusAtual == Enums.StatusOperacao.EmAndamento &&
+            // StatusAtual is read through a null-conditional, so no operation in progress falls
+            // through to the neutral branch.
+            if (Variaveis.OperacaoEmAndamento?.StatusAtual == Enums.StatusOperacao.EmAndamento &&
                 controle != null &&
                 modulos != null &&
                 MovimentosCompensar.Contains(controle.TipoMovimento))
@@ -62,9 +62,8 @@ namespace LanveVio.Models.Modules
                     .Where(m => m.Modulo_ID?.Contains("F") == true)
                     .Select(m => (double)(m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? -1 : 1)));
 
-                // The rear sign is inverted against the front, so counter-clockwise counts as
-                // positive here and negative on the front axle. The arc radius relies on this when
-                // it takes tF - tR.
+                // Angulo_SP already carries the sign of Sentido_SP, so the front axle reads +|SP|
+                // and the rear -|SP|; the arc radius relies on this when it takes tF - tR.
                 var anguloRearEixo = EqAngleEixo(modulos
                     .Where(m => m.Modulo_ID?.Contains("T") == true)
                     .Select(m => (double)(m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? 1 : -1)));
