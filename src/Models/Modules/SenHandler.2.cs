@@ -407,8 +407,8 @@ namespace LanveVio.Models.Modules
                             case CanMessagePosicaoDados.Dados2:
                                 {
                                     var GyroX = ConverterByteParaDouble(data, 2);
-                                    var GyroY = ConverterValorEscala(data, 4, 10);
-                                    var GyroZ = ConverterValorEscala(data, 6, 10);
+                                    var GyroY = ConverterByteParaDouble(data, 4);
+                                    var GyroZ = ConverterByteParaDouble(data, 6);
                                     AtualizarDados(idComp, posMsg, comp, new List<object>() { GyroX, GyroY, GyroZ });
                                 }
                                 break;
