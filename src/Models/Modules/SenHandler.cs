@@ -406,8 +406,8 @@ namespace LanveVio.Models.Modules
 
                         case CanMessagePosicaoDados.Dados2:
                             double m_imu_Gx = ConverterByteParaDouble(m_DataRx, 2);
-                            double m_imu_Gy = ConverterValorEscala(m_DataRx, 4, 10);
-                            double m_imu_Gz = ConverterValorEscala(m_DataRx, 6, 10);
+                            double m_imu_Gy = ConverterByteParaDouble(m_DataRx, 4);
+                            double m_imu_Gz = ConverterByteParaDouble(m_DataRx, 6);
                             AtualizarDados(m_CompIdNum, m_Posicao, compAtual, new List<object> { m_imu_Gx, m_imu_Gy, m_imu_Gz });
                             break;
 
