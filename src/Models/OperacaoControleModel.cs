@@ -148,9 +148,9 @@ namespace LanveVio.Models
 		/// <summary>
 		/// Sets _tipoMovimento before TipoMovimento, so the setter sees an unchanged value and
 		/// sends no steering commands. BicosAtuados items are cloned one by one, but TiposControle
-		/// and SimulacaoMPC get new lists that share the same items. PulverizadorAutomatico comes
-		/// last. When it is false, its setter clears the nozzles of Variaveis.OperacaoEmAndamento,
-		/// not those of the clone.
+		/// and SimulacaoMPC get new lists that share the same items. _pulverizadorAutomatico is
+		/// copied directly, so the PulverizadorAutomatico setter does not run and no nozzles of
+		/// Variaveis.OperacaoEmAndamento are cleared.
 		/// </summary>
 		public OperacaoControleModel Clone() => new OperacaoControleModel
 		{
@@ -175,7 +175,7 @@ namespace LanveVio.Models
 			Latencia = this.Latencia,
 			ErroLateral = this.ErroLateral,
 			DebugCustoMpc = new Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel>(DebugCustoMpc ?? new Dictionary<string, ManagerWorkerMessageResponseDebugCustoModel>()),
-			PulverizadorAutomatico = PulverizadorAutomatico
+			_pulverizadorAutomatico = this._pulverizadorAutomatico
 		};
 	}
 
