@@ -132,7 +132,7 @@ namespace LanveVio.Models
             // The old health list is copied before it is replaced, so that each module can be
             // compared with its previous status.
             var modulosSaudeAntigo = new List<ManagerWorkerMessageResponseModulosPendentesModel>(HealthWorkerService.ModulosSaude ?? new List<ManagerWorkerMessageResponseModulosPendentesModel>());
-            HealthWorkerService.ModulosSaude = RedisService.GetField<ManagerWorkerMessageResponseModulosPendentesModel[]>("ctx:dados_operacao", "status_modulos", null).ToList();
+            HealthWorkerService.ModulosSaude = RedisService.GetField<ManagerWorkerMessageResponseModulosPendentesModel[]>("ctx:dados_operacao", "status_modulos", null)?.ToList() ?? new List<ManagerWorkerMessageResponseModulosPendentesModel>();
 
             foreach (var mod in HealthWorkerService.ModulosSaude)
             {
@@ -294,9 +294,14 @@ namespace LanveVio.Models
                 // instance.
                 CarregarParametrosOperacaoPadrao(parametros.Modo.Value);
                 
-                // The loaded file replaces Parametros entirely, including DadosLeitura, which may
-                // be null when the file does not contain it.
+                // The loaded file replaces Parametros entirely. DadosLeitura is recreated when the
+                // file does not contain it.
                 Variaveis.OperacaoEmAndamento.Parametros = parametros;
+                if (Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura == null)
+                {
+                    Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura = new OperacaoSensoriamentoLogModel();
+                    Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.AtualizarDados();
+                }
                 Variaveis.OperacaoEmAndamento.Descricao = parametros.Descricao;
                 Variaveis.OperacaoEmAndamento.OprPath = path;
 
@@ -974,7 +979,7 @@ namespace LanveVio.Models
             // there is none, and the trajectory is given one more update.
             Variaveis.OperacaoEmAndamento.Controle.BombaAtuada = false;
             GeneralJoystick.EnviarComandoAtuador(Enums.S_Code.sBMB
-                                               , Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ID ?? ""
+                                               , Variaveis.OperacaoEmAndamento.DispAtu?.Dados?.BombasPressurizadoras?.FirstOrDefault()?.ID ?? ""
                                                , false
                                                , null
                                                , true
@@ -1046,12 +1051,14 @@ namespace LanveVio.Models
             if (calibragemDirNecessaria) tasks.AddRange(DispMvd.Dados.RealizarCalibragemDirAsync(forcar));
             if (calibragemMovNecessaria) tasks.AddRange(DispMvd.Dados.RealizarCalibragemMovAsync(forcar));
 
-            // This path still leaves Pausa set to true. Only the normal path below clears it.
+            // This path clears Pausa and the calibrating flag just like the normal path below.
             if (tasks.Count == 0)
             {
                 Console.WriteLine("Nenhuma calibragem foi iniciada.");
                 _Controle.TipoMovimento = tipoControle;
                 Variaveis.OperacaoEmAndamento.Calibrando = false;
+                Variaveis.OperacaoEmAndamento.Pausa = false;
+                RedisService.AtualizarCampos("ctx:dados_operacao", ("calibrando", Variaveis.OperacaoEmAndamento.Calibrando));
                 return;
             }
 
@@ -1110,10 +1117,10 @@ namespace LanveVio.Models
 
             RedisService.Publish("cmd_rx:manager_worker", JsonConvert.SerializeObject(new ManagerWorkerMessageModel<ManagerWorkerCommandType>(ManagerWorkerCommandType.IniciarMPC)));
 
-            // The nozzle lists are rebuilt here without null checks, so this line requires an
-            // actuator to be present.
-            Variaveis.OperacaoEmAndamento.Controle.BicosAtuados = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BicosPulverizadores.Select(x => x.Clone()).ToList();
-            Variaveis.OperacaoEmAndamento.ControleAnterior.BicosAtuados = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BicosPulverizadores.Select(x => x.Clone()).ToList();
+            // The nozzle lists are rebuilt from the actuator's; with no actuator the list set above
+            // is kept.
+            Variaveis.OperacaoEmAndamento.Controle.BicosAtuados = Variaveis.OperacaoEmAndamento.DispAtu?.Dados?.BicosPulverizadores.Select(x => x.Clone()).ToList() ?? Variaveis.OperacaoEmAndamento.Controle.BicosAtuados;
+            Variaveis.OperacaoEmAndamento.ControleAnterior.BicosAtuados = Variaveis.OperacaoEmAndamento.Controle.BicosAtuados.Select(x => x.Clone()).ToList();
         }
 
         public void ReiniciarSimulacao()
@@ -1778,7 +1785,7 @@ namespace LanveVio.Models
                         PressaoLinha_SP = Variaveis.OperacaoEmAndamento.Parametros.Controle.AtuPressaoLinha,
                         PressaoLinha = Variaveis.OperacaoEmAndamento.DispAtu.Dados.PressaoLinha,
                         PotenciaBomba = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0,
-                        BombaLigada = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault().ComandoAtuar,
+                        BombaLigada = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ComandoAtuar ?? false,
                         VazaoFluxoMLpSInstantanea = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSInstantanea,
                         VazaoFluxoMLpSMedia = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSMedia,
                         VolumeVazaoML = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VolumeVazaoML,
@@ -1843,13 +1850,14 @@ namespace LanveVio.Models
                         File.WriteAllText(nomeArquivoData, JsonConvert.SerializeObject(op));
                     }
 
-                    // idxLog advances only after a complete save. It numbers the camera frames and
-                    // drives the every-5 and every-10 tick actions.
+                    // idxLog advances once per save, also when the save fails. It numbers the
+                    // camera frames and drives the every-5 and every-10 tick actions.
                     Variaveis.OperacaoEmAndamento.idxLog++;
                 }
             }
             catch (Exception e)
             {
+                Variaveis.OperacaoEmAndamento.idxLog++;
                 Console.WriteLine("Erro ao salvar log: " + e.Message);
             }
         }
