@@ -111,7 +111,7 @@ namespace LanveVio.Models
             Variaveis.OperacaoEmAndamento.TempoAguardando = DateTimeOffset.FromUnixTimeSeconds(_tempoAguardandoUnix).UtcDateTime.AddSeconds(_tempoAguardandoUnix % 1).ToLocalTime();
             // The Redis field holds an array of module health entries. It replaces the whole list
             // that PopularTreeView displays.
-            HealthWorkerService.ModulosSaude = RedisService.GetField<ManagerWorkerMessageResponseModulosPendentesModel[]>($"ctx:dados_operacao", "status_modulos", null).ToList();
+            HealthWorkerService.ModulosSaude = RedisService.GetField<ManagerWorkerMessageResponseModulosPendentesModel[]>($"ctx:dados_operacao", "status_modulos", null)?.ToList() ?? new List<ManagerWorkerMessageResponseModulosPendentesModel>();
             Variaveis.OperacaoEmAndamento.ErroOperacaoLiberada = RedisService.GetField<string>($"ctx:dados_operacao", "motivo_nao_liberado", null);
             var t2 = DateTime.Now;
         }
@@ -660,8 +660,8 @@ namespace LanveVio.Models
             this.GPSTrajetoria = new List<GPSModel>();
             // Controle and ControleAnterior get separate clones of the device nozzles. Changing
             // one does not change the other, and change detection stays meaningful.
-            this.Controle.BicosAtuados = DispAtu.Dados.BicosPulverizadores.Select(x => x.Clone()).ToList();
-            this.ControleAnterior.BicosAtuados = DispAtu.Dados.BicosPulverizadores.Select(x => x.Clone()).ToList();
+            this.Controle.BicosAtuados = DispAtu?.Dados?.BicosPulverizadores.Select(x => x.Clone()).ToList() ?? this.Controle.BicosAtuados;
+            this.ControleAnterior.BicosAtuados = this.Controle.BicosAtuados.Select(x => x.Clone()).ToList();
         }
 
         /// <summary>
@@ -978,7 +978,7 @@ namespace LanveVio.Models
                         PressaoLinha_SP = Variaveis.OperacaoEmAndamento.Controle.PressaoLinha,
                         PressaoLinha = Variaveis.OperacaoEmAndamento.DispAtu.Dados.PressaoLinha,
                         PotenciaBomba = Convert.ToDouble(Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),
-                        BombaLigada = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault().ComandoAtuar,
+                        BombaLigada = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ComandoAtuar ?? false,
                         VazaoFluxoMLpSInstantanea = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSInstantanea,
                         VazaoFluxoMLpSMedia = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VazaoFluxoMLpSMedia,
                         VolumeVazaoML = Variaveis.OperacaoEmAndamento.DispAtu.Dados.VolumeVazaoML,
@@ -1086,8 +1086,8 @@ namespace LanveVio.Models
                 cam.SaveFrames(new List<CameraFrameType>() { CameraFrameType.Rgb, CameraFrameType.Segmentacao }, frameId, pasta);
                 // The Redis value is keyed by camera Id. Only cameras present in it get a data
                 // entry, while frames are saved for every camera.
-                var datas = JsonConvert.DeserializeObject<Dictionary<string, object>>(RedisService.Get("ctx:dados_cameras"));
-                if (datas.ContainsKey(cam.Id)) this.SalvarLog(arquivoCam, datas[cam.Id], false);
+                var datas = JsonConvert.DeserializeObject<Dictionary<string, object>>(RedisService.Get("ctx:dados_cameras") ?? "{}");
+                if (datas?.ContainsKey(cam.Id) == true) this.SalvarLog(arquivoCam, datas[cam.Id], false);
             }
         }
 
@@ -1098,8 +1098,8 @@ namespace LanveVio.Models
             if (!Directory.Exists(pasta)) Directory.CreateDirectory(pasta);
             string frameId = Variaveis.OperacaoEmAndamento.idxLog.ToString();
             cam.SaveFrames(new List<CameraFrameType>() { CameraFrameType.Rgb, CameraFrameType.Heatmap, CameraFrameType.RadarTopDown, CameraFrameType.Segmentacao }, frameId, pasta);
-            var datas = JsonConvert.DeserializeObject<Dictionary<string, object>>(RedisService.Get("ctx:dados_cameras"));
-            if (datas.ContainsKey(cam.Id)) this.SalvarLog(cam.Dispositivo.ToString(), datas[cam.Id], false);
+            var datas = JsonConvert.DeserializeObject<Dictionary<string, object>>(RedisService.Get("ctx:dados_cameras") ?? "{}");
+            if (datas?.ContainsKey(cam.Id) == true) this.SalvarLog(cam.Dispositivo.ToString(), datas[cam.Id], false);
         }
         #endregion
 
