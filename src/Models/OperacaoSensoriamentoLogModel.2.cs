@@ -145,15 +145,15 @@ namespace LanveVio.Models
             // is read from the actuator, the sensor device and the herbicide counter.
             var logAtu = atu == null ? new OperacaoSensoriamentoLogAtuModel() : new OperacaoSensoriamentoLogAtuModel
             {
-                QtdCamerasSolo = sen.Dados.CamerasSolo.Count,
+                QtdCamerasSolo = sen?.Dados?.CamerasSolo?.Count ?? 0,
                 CapacidadeReservatorio = VariaveisEquipamento.CapacidadeReservatorio,
                 HerbicidaConsumido = atu.Dados.VolumeVazaoML,
                 PercentualErvasTerreno = atu.Dados.PercentualErvasTerreno,
-                HerbicidaPorErva = herbicida.HerbicidaPorAtuacao,
+                HerbicidaPorErva = herbicida?.HerbicidaPorAtuacao ?? 0,
                 ErvasNoRadar = WeedWorkerService.DadosLeitura?.Analise?.ervas_no_radar ?? false,
                 PercentualErvasNoRadar = WeedWorkerService.DadosLeitura?.Analise?.estatisticas?.erva?.ema_global ?? 0,
-                PercentualReservatorio = herbicida.PercentualAtual,
-                VolumeReservatorio = herbicida.VolumeAtual_L,
+                PercentualReservatorio = herbicida?.PercentualAtual ?? 0,
+                VolumeReservatorio = herbicida?.VolumeAtual_L ?? 0,
 
                 PressaoLinha = atu.Dados.PressaoLinha,
                 VazaoInstantanea = atu.Dados.VazaoFluxoMLpSInstantanea,
@@ -171,10 +171,10 @@ namespace LanveVio.Models
                 AnguloBarraDireita = atu.Dados.AnguloBarraDireita,
                 AnguloBarraAltura = atu.Dados.AnguloBarraAltura,
                 UltimoComandoRespondido = atu.Dados.DadosLeitura?.UltimoComandoRespondido ?? DateTime.MinValue,
-                LPorMetro = herbicida.LPorMetro,
-                LPorMinuto = herbicida.LPorMinuto,
-                TempoEstimadoRestanteMinutos = herbicida.TempoEstimadoMinutosPulverizando,
-                DistanciaEstimadaRestanteMetros = herbicida.DistanciaEstimadaRestantePulverizando_m,
+                LPorMetro = herbicida?.LPorMetro ?? 0,
+                LPorMinuto = herbicida?.LPorMinuto ?? 0,
+                TempoEstimadoRestanteMinutos = herbicida?.TempoEstimadoMinutosPulverizando ?? 0,
+                DistanciaEstimadaRestanteMetros = herbicida?.DistanciaEstimadaRestantePulverizando_m ?? 0,
                 Bicos = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BicosPulverizadores
                 .Select(Bico => new AtuBicoSensoriamentoLogModel
                 {
@@ -396,9 +396,9 @@ namespace LanveVio.Models
             // Camera frames are replaced by empty dictionaries in the copy, so displayed snapshots
             // carry no image data.
             var ole = OperadorVisual?.Clone();
-            ole.CameraFrames = new Dictionary<Models.Operadores.CameraFrameType, OAKCameraFrameModel>();
+            if (ole != null) ole.CameraFrames = new Dictionary<Models.Operadores.CameraFrameType, OAKCameraFrameModel>();
             var owe = OperadorErvas?.Clone();
-            owe.CameraFrames = new Dictionary<Models.Operadores.CameraFrameType, OAKCameraFrameModel>();
+            if (owe != null) owe.CameraFrames = new Dictionary<Models.Operadores.CameraFrameType, OAKCameraFrameModel>();
             OperacaoSensoriamentoLogModel novoLog = new OperacaoSensoriamentoLogModel()
             {
                 Modo = Modo,
