@@ -148,7 +148,7 @@ namespace LanveVio.Models
             var varAtu = objAtu == null ? new OperacaoSensoriamentoLogAtuModel() :
                     new OperacaoSensoriamentoLogAtuModel
                     {
-                        QtdCamerasSolo = objSen.Dados.CamerasSolo.Count,
+                        QtdCamerasSolo = objSen?.Dados?.CamerasSolo?.Count ?? 0,
                         HerbicidaConsumido = objAtu.Dados.VolumeVazaoML,
                         PercentualErvasTerreno = objAtu.Dados.PercentualErvasTerreno,
                         HerbicidaPorErva = mlHerbicidaPorPlanta,
@@ -159,7 +159,7 @@ namespace LanveVio.Models
                         PressaoLinha = objAtu.Dados.PressaoLinha,
                         VazaoInstantanea = objAtu.Dados.VazaoFluxoMLpSInstantanea,
                         VazaoMedia = objAtu.Dados.VazaoFluxoMLpSMedia,
-                        LeituraPotenciaBomba = FuncoesMatematicas.Clamp(Convert.ToDouble(objAtu.Dados.BombasPressurizadoras.FirstOrDefault().ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),0,100),
+                        LeituraPotenciaBomba = FuncoesMatematicas.Clamp(Convert.ToDouble(objAtu.Dados.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor ?? 0),0,100),
                         VolumeVazaoMl = objAtu.Dados.VolumeVazaoML,
                     };
 
