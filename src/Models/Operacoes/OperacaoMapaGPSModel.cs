@@ -247,7 +247,7 @@ namespace LanveVio.Models.Operacoes
             {
                 List<AtuadorBicoModel> BicosAtuados = new List<AtuadorBicoModel>(Variaveis.OperacaoEmAndamento.DispAtu?.Dados?.BicosPulverizadores ?? new List<AtuadorBicoModel>());
 
-                BicosAtuados.ForEach(x => x.ComandoAtuar = false);
+                BicosAtuados.ForEach(x => { if (x != null) x.ComandoAtuar = false; });
 
                 Controle.BicosAtuados = new List<AtuadorBicoModel>(BicosAtuados.ToList());
                 return;
