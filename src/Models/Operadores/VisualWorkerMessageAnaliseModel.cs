@@ -49,18 +49,18 @@ public class VisualWorkerMessageAnaliseModel
         if (bmp == null) return null;
         using (var g = Graphics.FromImage(bmp))
         {
-            // These pens, brushes and the font are created on every call and are not disposed
-            // here.
-            Pen penAnomaly = new Pen(Color.Red, 2);
-            Pen penErosion = new Pen(Color.Blue, 2);
-            Pen penLombada = new Pen(Color.Orange, 2);
-            Pen penSolo = new Pen(Color.Black, 2);
-            Pen penPerfil = new Pen(Color.DarkGreen, 2);
-            Font font = new Font("Arial", 8);
+            // These pens, brushes and the font are created on every call and are disposed when
+            // the call ends.
+            using Pen penAnomaly = new Pen(Color.Red, 2);
+            using Pen penErosion = new Pen(Color.Blue, 2);
+            using Pen penLombada = new Pen(Color.Orange, 2);
+            using Pen penSolo = new Pen(Color.Black, 2);
+            using Pen penPerfil = new Pen(Color.DarkGreen, 2);
+            using Font font = new Font("Arial", 8);
             Brush textBrush = Brushes.Black;
-            Brush fillBrush = new SolidBrush(Color.FromArgb(60, Color.Red));
-            Brush fillBrushErode = new SolidBrush(Color.FromArgb(60, Color.Blue));
-            Brush fillBrushLomb = new SolidBrush(Color.FromArgb(60, Color.Orange));
+            using Brush fillBrush = new SolidBrush(Color.FromArgb(60, Color.Red));
+            using Brush fillBrushErode = new SolidBrush(Color.FromArgb(60, Color.Blue));
+            using Brush fillBrushLomb = new SolidBrush(Color.FromArgb(60, Color.Orange));
             int w = bmp.Width, h = bmp.Height;
             // Plot anomalias
             var allItems = new List<VisualWorkerMessageAnaliseBBoxModel>();
@@ -157,14 +157,14 @@ public class VisualWorkerMessageAnaliseSoloModel
     public double inclinacao { get; set; }
 
     /// <summary>
-    /// perfil must not be null here, because new List&lt;double&gt;(null) throws.
+    /// A null perfil stays null in the copy.
     /// </summary>
     public VisualWorkerMessageAnaliseSoloModel Clone()
     {
         return new VisualWorkerMessageAnaliseSoloModel()
         {
             inclinacao = inclinacao,
-            perfil = new List<double>(perfil),
+            perfil = perfil == null ? null : new List<double>(perfil),
             percent_y = percent_y,
         };
     }
