@@ -156,7 +156,7 @@ namespace LanveVio.Models.Operadores {
     public VisualWorkerMessageResponseModel Clone() {
       return new VisualWorkerMessageResponseModel {
         cmd = this.cmd,
-        save_frames = this.save_frames.Clone()
+        save_frames = this.save_frames?.Clone()
       };
     }
   }
@@ -256,7 +256,7 @@ namespace LanveVio.Models.Operadores {
     public double inclinacao { get; set; }
     public VisualWorkerMessageAnaliseSoloModel Clone() {
       return new VisualWorkerMessageAnaliseSoloModel {
-        perfil = new List<double>(this.perfil),
+        perfil = this.perfil == null ? null : new List<double>(this.perfil),
         percent_y = this.percent_y,
         inclinacao = this.inclinacao
       };
