@@ -48,6 +48,7 @@ public class WeedWorkerModel
             IniciadoEm = IniciadoEm,
             Pronto = Pronto,
             ProntoEm = ProntoEm,
+            UltimaMensagem = UltimaMensagem,
             CameraFrames = new Dictionary<CameraFrameType, OAKCameraFrameModel>(CameraFrames ?? new Dictionary<CameraFrameType, OAKCameraFrameModel>()),
             Analise = this.Analise.Clone()
         };
