@@ -304,9 +304,8 @@ namespace LanveVio.Models
                     percentualDireita = distDireitaDoCentro / Width;
                 }
 
-                // DistanciaDaLateralDireita and DistanciaLivreEsquerda are recomputed later in
-                // AtualizarDados. This test therefore reads the values from the previous call, or
-                // 0 on a fresh object. Only obstacles closer than minDepth plus 10% can trigger a
+                // DistanciaDaLateralDireita and DistanciaLivreEsquerda are computed before this
+                // step in AtualizarDados. Only obstacles closer than minDepth plus 10% can trigger a
                 // stop.
                 if (DistanciaMedia_mm < minDepth * 1.10 && (DistanciaDaLateralDireita < VariaveisEquipamento.LarguraDireita || DistanciaLivreEsquerda < VariaveisEquipamento.LarguraEsquerda))
                 {
@@ -466,10 +465,10 @@ namespace LanveVio.Models
             var radianos = Math.Atan((DistanciaMedia_mm / 10) / (DeslocamentoNecessarioEsquerda));
             var grausReais = radianos * (180 / Math.PI);
             // The left angle is always 90° minus Atan, negated, so it lies between -90 and 0. The
-            // 60° cap below never limits it. In the example it gives -26.57.
+            // 60° cap below limits it to -60. In the example it gives -26.57.
             grausReais -= 90;
 
-            AnguloParaDesvioEsquerda = Math.Min(grausReais, SonarCamModel.AnguloDesvioMaximo);
+            AnguloParaDesvioEsquerda = Math.Max(grausReais, -SonarCamModel.AnguloDesvioMaximo);
         }
 
 
@@ -479,7 +478,7 @@ namespace LanveVio.Models
             var radianos = Math.Atan((DistanciaMedia_mm / 10) / (DeslocamentoNecessarioDireita));
             var grausReais = radianos * (180 / Math.PI);
             // The right angle mirrors the left one and lies between 0 and 90. In the example it
-            // gives +26.57. The AnguloDesvioMaximo cap of 60 only takes effect here.
+            // gives +26.57. The AnguloDesvioMaximo cap of 60 applies here as an upper bound.
             grausReais = 90 - grausReais;
             AnguloParaDesvioDireita = Math.Min(grausReais, SonarCamModel.AnguloDesvioMaximo);
         }
@@ -492,12 +491,12 @@ namespace LanveVio.Models
         public void AtualizarDados(int depthFrameWidth, double minDepth)
         {
             AtualizarDesvioNecessario();
-            AtualizarDirecaoDesvio(depthFrameWidth, minDepth);
             AtualizarDistanciaLivreEsquerda();
             AtualizarDistanciaLivreDireita(depthFrameWidth);
 
             AtualizarDistanciaLateralDireita(depthFrameWidth);
             AtualizarDistanciaLateralEsquerda(depthFrameWidth);
+            AtualizarDirecaoDesvio(depthFrameWidth, minDepth);
 
             AtualizarADireita(depthFrameWidth);
             AtualizarAEsquerda(depthFrameWidth);
