@@ -75,11 +75,12 @@ namespace LanveVio.Models
                 }
                 else if (ObstaculosDetectados.Count() == 1)
                 {
-                    // With a single obstacle, ObstaculoCritico is not null here: the Parado branch
-                    // above has already been ruled out, so the obstacle's direction is Frente,
-                    // Esquerda or Direita, and those last two only with a positive shift.
-                    AnguloDesvio = ObstaculoCritico.AnguloParaDesvio;
-                    return ObstaculoCritico.DirecaoDesvio;
+                    // With a single obstacle, that obstacle is used directly: the Parado branch
+                    // above has already been ruled out, so its direction is Frente, Esquerda or
+                    // Direita, and the shift for those last two may be clamped to zero.
+                    var unico = ObstaculosDetectados.First();
+                    AnguloDesvio = unico.AnguloParaDesvio;
+                    return unico.DirecaoDesvio;
                 }
                 else
                 {
@@ -88,7 +89,7 @@ namespace LanveVio.Models
                     // choice is the opposite side.
                     if (ObstaculosDetectados.Count(x => x.Aesquerda) > ObstaculosDetectados.Count(x => x.Adireita))
                     {
-                        if (ObstaculoCritico.DirecaoDesvio == Enums.Direcao.Esquerda)
+                        if (ObstaculoCritico?.DirecaoDesvio == Enums.Direcao.Esquerda)
                         {
                             AnguloDesvio = ObstaculoCritico.AnguloParaDesvioDireita;
 
@@ -97,7 +98,7 @@ namespace LanveVio.Models
                     }
                     else
                     {
-                        if (ObstaculoCritico.DirecaoDesvio == Enums.Direcao.Direita)
+                        if (ObstaculoCritico?.DirecaoDesvio == Enums.Direcao.Direita)
                         {
                             AnguloDesvio = ObstaculoCritico.AnguloParaDesvioEsquerda;
 
@@ -623,7 +624,7 @@ namespace LanveVio.Models
         {
             get
             {
-                return DistanciaMedia / FuncoesMatematicas.ConverteKmhParaMs(Variaveis.OperacaoEmAndamento.Sensoriamento.Movimentacao.VelocidadeMedia);
+                return DistanciaMedia / 100 / FuncoesMatematicas.ConverteKmhParaMs(Variaveis.OperacaoEmAndamento.Sensoriamento.Movimentacao.VelocidadeMedia);
             }
         }
 
@@ -754,7 +755,7 @@ namespace LanveVio.Models
 
         /// <summary>
         /// With the same numbers this gives 63.4 - 90 = -26.6°, so right-side angles come out
-        /// negative and are never capped by Math.Min.
+        /// negative and are capped at -AnguloDesvioMaximo.
         /// </summary>
         public double AnguloParaDesvioDireita
         {
@@ -763,7 +764,7 @@ namespace LanveVio.Models
                 var op = Math.Atan(DistanciaMedia / DeslocamentoNecessarioDireita);
                 var angulo = (op * 180 / Math.PI);
                 angulo = angulo - 90;
-                return Math.Min(angulo, SonarModel.AnguloDesvioMaximo);
+                return Math.Max(angulo, -SonarModel.AnguloDesvioMaximo);
             }
 
         }
@@ -793,17 +794,18 @@ namespace LanveVio.Models
         {
             get
             {
-                // Calcula o ângulo médio do obstáculo em relação ao norte
-                double direcao = (Variaveis.OperacaoEmAndamento.Sensoriamento.Gps.AnguloCarroDefinido + AnguloInicial + AnguloFinal) / 2;
+                // Bearing of the obstacle from north: sonar angle 90 is straight ahead (0 left,
+                // 180 right), so 90 is taken off the mean angle before adding the heading.
+                double direcao = Variaveis.OperacaoEmAndamento.Sensoriamento.Gps.AnguloCarroDefinido + (AnguloInicial + AnguloFinal) / 2 - 90;
 
                 // Converte o ângulo para radianos
                 double radianos = direcao * Math.PI / 180;
 
                 // Calcula o deslocamento em latitude e longitude
-                double deslocamentoLat = DistanciaMedia * Math.Cos(radianos) / 111111; // 111111 é aproximadamente a distância em metros de um grau de latitude
+                double deslocamentoLat = DistanciaMedia / 100 * Math.Cos(radianos) / 111111; // 111111 é aproximadamente a distância em metros de um grau de latitude
                 // Longitude degrees shrink by cos(latitude), so the same shift gives a larger
                 // change in degrees away from the equator.
-                double deslocamentoLong = DistanciaMedia * Math.Sin(radianos) / (111111 * Math.Cos(Variaveis.OperacaoEmAndamento.Sensoriamento.Gps.Latitude * Math.PI / 180)); // Ajuste pela latitude
+                double deslocamentoLong = DistanciaMedia / 100 * Math.Sin(radianos) / (111111 * Math.Cos(Variaveis.OperacaoEmAndamento.Sensoriamento.Gps.Latitude * Math.PI / 180)); // Ajuste pela latitude
 
                 // Retorna o novo ponto como coordenadas
                 return new GPSModel()
