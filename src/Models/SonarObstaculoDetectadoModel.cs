@@ -97,11 +97,11 @@ namespace LanveVio.Models {
         /// </summary>
         /// <returns>Tempo até colisão em segundos.</returns>
         public double TempoAteColisao {
-            // The speed is converted from km/h to m/s before dividing. A converted speed of zero
-            // gives a double infinity, or NaN when DistanciaMedia is also zero, instead of
-            // throwing.
+            // The distance is converted from cm to m and the speed from km/h to m/s before
+            // dividing. A converted speed of zero gives a double infinity, or NaN when
+            // DistanciaMedia is also zero, instead of throwing.
             get {
-                return DistanciaMedia / FuncoesMatematicas.ConverteKmhParaMs(
+                return DistanciaMedia / 100 / FuncoesMatematicas.ConverteKmhParaMs(
                     Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Movimentacao.VelocidadeMedia
                 );
             }
@@ -252,8 +252,8 @@ namespace LanveVio.Models {
         }
         /// <summary>
         /// For positive inputs atan stays below 90°, so this result is zero or negative. The right
-        /// side is therefore signed negative. For example, a distance of 4 and a shift of 4 give 45
-        /// - 90 = -45°.
+        /// side is therefore signed negative and capped at -AnguloDesvioMaximo. For example, a
+        /// distance of 4 and a shift of 4 give 45 - 90 = -45°.
         /// </summary>
         public double AnguloParaDesvioDireita {
             get {
@@ -264,9 +264,8 @@ namespace LanveVio.Models {
                 // Calcula o ângulo para ir para o outro lado(definido como 90°)
                 aGraus = aGraus - 90;
 
-                // Math.Min caps only the positive side, so a negative right angle is never limited
-                // by AnguloDesvioMaximo.
-                return Math.Min(aGraus, SonarModel.AnguloDesvioMaximo);
+                // The right angle is negative, so it is capped at -AnguloDesvioMaximo.
+                return Math.Max(aGraus, -SonarModel.AnguloDesvioMaximo);
             }
         }
 
@@ -293,17 +292,19 @@ namespace LanveVio.Models {
         /// </summary>
         public GPSModel Coordenadas {
             get {
-                // The result is converted to radians below for the north and east components.
-                double anguloMedio = (Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Gps.AnguloCarroDefinido + AnguloInicial + AnguloFinal) / 2;
+                // Sonar angle 90 is straight ahead (0 left, 180 right), so 90 is taken off to get
+                // the bearing from north. It is converted to radians below for the north and east
+                // components.
+                double anguloMedio = Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Gps.AnguloCarroDefinido + (AnguloInicial + AnguloFinal) / 2 - 90;
                 double anguloMedioConvertido = anguloMedio * (Math.PI / 180);
 
 
                 // One degree of latitude is taken as 111111 m, so 111.111 m along the cosine axis
                 // adds 0.001° of latitude.
-                double deltaLatitude = (DistanciaMedia * Math.Cos(anguloMedioConvertido)) / 111111.0;
+                double deltaLatitude = (DistanciaMedia / 100 * Math.Cos(anguloMedioConvertido)) / 111111.0;
                 // A degree of longitude shrinks with the cosine of the vehicle's current latitude.
                 // Near ±90° this denominator approaches zero.
-                double deltaLongitude = (DistanciaMedia * Math.Sin(anguloMedioConvertido)) / (111111.0 * Math.Cos(Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Gps.Latitude * (Math.PI / 180)));
+                double deltaLongitude = (DistanciaMedia / 100 * Math.Sin(anguloMedioConvertido)) / (111111.0 * Math.Cos(Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Gps.Latitude * (Math.PI / 180)));
 
                 return new GPSModel() {
                     Latitude = Variaveis.OperacaoEmAndamento.Parametros.DadosLeitura.Gps.Latitude + deltaLatitude,
