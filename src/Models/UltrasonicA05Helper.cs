@@ -76,9 +76,8 @@ namespace LanveVio.Models
                     configuracoesPadraoUltrassom.Sensores.Add(DefineDadosSensor(_id: 3, _posicao: PosicaoSensorUltrassonico.LateralEsquerdaTraseiro, _limiteMin: true, _limiteMax: true, _limiteMinVal: 15, _limiteMaxVal: 30, _margemMin: 3, _margemMax: 3, _desvio: true));
                     configuracoesPadraoUltrassom.Sensores.Add(DefineDadosSensor(_id: 4, _posicao: PosicaoSensorUltrassonico.LateralDireitaTraseiro, _limiteMin: true, _limiteMax: true, _limiteMinVal: 15, _limiteMaxVal: 30, _margemMin: 3, _margemMax: 3, _desvio: true));
                     break;
-                // The front and rear centre sensors stop the robot. The side-centre positions are
-                // not among the four lateral positions that CalcularErroUltrassons checks for
-                // avoidance, so there they only add to the stop and avoidance directions.
+                // The front and rear centre sensors stop the robot. The side-centre sensors set the
+                // avoidance direction in CalcularErroUltrassons.
                 case ConfiguracaoSensorUltrassonico.SupervisaoAreaComObstaculos:
                     configuracoesPadraoUltrassom.Sensores.Add(DefineDadosSensor(_id: 1, _posicao: PosicaoSensorUltrassonico.FrontalCentro, _limiteMin: true, _limiteMax: true, _limiteMinVal: 20, _limiteMaxVal: 50, _margemMin: 4, _margemMax: 4, _desvio: true, _parada: true));
                     configuracoesPadraoUltrassom.Sensores.Add(DefineDadosSensor(_id: 2, _posicao: PosicaoSensorUltrassonico.LateralEsquerdaCentral, _limiteMin: true, _limiteMax: true, _limiteMinVal: 20, _limiteMaxVal: 50, _margemMin: 4, _margemMax: 4, _desvio: true));
@@ -199,11 +198,14 @@ namespace LanveVio.Models
                 // Verifica obstáculo lateral
                 if (sensor.Desvio)
                 {
-                    // Only the four front and rear lateral positions set a direction. Other
-                    // avoid-only sensors are seen but do not change the result.
-                    if (sensor.Posicao == PosicaoSensorUltrassonico.LateralEsquerdaFrontal || sensor.Posicao == PosicaoSensorUltrassonico.LateralEsquerdaTraseiro)
+                    // The six lateral positions (front, centre and rear) and the four front and rear
+                    // corner positions set a direction. An avoid-only front or rear centre sensor is
+                    // seen but does not change the result.
+                    if (sensor.Posicao == PosicaoSensorUltrassonico.LateralEsquerdaFrontal || sensor.Posicao == PosicaoSensorUltrassonico.LateralEsquerdaTraseiro
+                        || sensor.Posicao == PosicaoSensorUltrassonico.FrontalEsquerdo || sensor.Posicao == PosicaoSensorUltrassonico.TraseiroEsquerdo || sensor.Posicao == PosicaoSensorUltrassonico.LateralEsquerdaCentral)
                         desvioEsq = true;  // Força o movimento para a direita
-                    else if (sensor.Posicao == PosicaoSensorUltrassonico.LateralDireitaFrontal || sensor.Posicao == PosicaoSensorUltrassonico.LateralDireitaTraseiro)
+                    else if (sensor.Posicao == PosicaoSensorUltrassonico.LateralDireitaFrontal || sensor.Posicao == PosicaoSensorUltrassonico.LateralDireitaTraseiro
+                        || sensor.Posicao == PosicaoSensorUltrassonico.FrontalDireito || sensor.Posicao == PosicaoSensorUltrassonico.TraseiroDireito || sensor.Posicao == PosicaoSensorUltrassonico.LateralDireitaCentral)
                         desvioDir = true;  // Força o movimento para a esquerda
                 }
             }
