@@ -202,7 +202,8 @@ namespace LanveVio.Models
                     GPSModel posicao = JsonConvert.DeserializeObject<GPSModel>(json);
                     posicao.Momento = DateTime.Now;
                     // The whole PosicaoBase object is replaced on each position message, not
-                    // updated field by field.
+                    // updated field by field. The time of the last base reply is carried over.
+                    posicao.UltimoComandoRespondido = VariaveisOperacao.PosicaoBase.UltimoComandoRespondido;
                     VariaveisOperacao.PosicaoBase = posicao;
                 }
                 catch (Exception ex)
