@@ -151,8 +151,8 @@ namespace LanveVio.Models
             foreach (var ponto in PontosCamera)
             {
                 // The bounds are strict, so a contour with only one distinct X leaves slot 1 at
-                // its sentinel. The First() call below then throws, because no point has X ==
-                // 9999.
+                // its sentinel. The lookup below then falls back to the extreme point of that
+                // side, because no point has X == 9999.
                 if (ponto.X < Pontos[1].X && ponto.X > maiorY1.X)
                 {
                     Pontos[1] = new Point(ponto.X, ponto.Y);
@@ -163,9 +163,9 @@ namespace LanveVio.Models
                 }
             }
 
-            Point menorY1 = PontosCamera.Where(Ponto => Ponto.X == Pontos[1].X).OrderByDescending(Ponto => Ponto.Y).First();
+            Point menorY1 = PontosCamera.Where(Ponto => Ponto.X == Pontos[1].X).OrderByDescending(Ponto => Ponto.Y).DefaultIfEmpty(maiorY1).First();
             Pontos[1] = menorY1;
-            Point menorY2 = PontosCamera.Where(Ponto => Ponto.X == Pontos[4].X).OrderByDescending(Ponto => Ponto.Y).First();
+            Point menorY2 = PontosCamera.Where(Ponto => Ponto.X == Pontos[4].X).OrderByDescending(Ponto => Ponto.Y).DefaultIfEmpty(maiorY2).First();
             Pontos[4] = menorY2;
 
             var minimoY = PontosCamera.OrderBy(Ponto => Ponto.Y).First();
