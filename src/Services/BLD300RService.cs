@@ -155,11 +155,13 @@ namespace LanveVio.Services
 
         /// <summary>
         /// Holds the send gate closed while detection runs, so no queued command interleaves with
-        /// the request/response pairs below. Each failure exit reopens the gate itself, except the
-        /// _isReconnecting exit, which leaves EnvioLiberado false.
+        /// the request/response pairs below. Each failure exit reopens the gate itself.
         /// </summary>
         public static async Task<bool> VerificaPortaBLD()
         {
+            while (!EnvioLiberado)
+                await Task.Delay(100);
+
             EnvioLiberado = false;
 
             bool connect = await InicializarEthernetService();
@@ -173,6 +175,7 @@ namespace LanveVio.Services
 
             if (_ethernetService._isReconnecting)
             {
+                EnvioLiberado = true;
                 return false;
             }
 
@@ -265,7 +268,7 @@ namespace LanveVio.Services
 
                 // 19/10/2024 - 17:57 UTC-3 
                 // Quando o programa 'Perdeu' a conexão, infinitos stackings de 'SendData' de parâmetros eram adicionados
-                if (comando == null || comando.Length == 0) return;
+                if (comando == null || comando.Length == 0) { Comando.ErroEnvio = true; Comando.Enviado = true; return; }
                 Comando.ErroEnvio = !await EnviarComando(_ethernetService, comando);
                 Comando.Enviado = true;
 
@@ -542,6 +545,11 @@ namespace LanveVio.Services
 
             EnvioLiberado = false;
 
+            lock (FilaLock)
+            {
+                FilaComandos.RemoveAll(x => x.Enviado);
+            }
+
             // Conexão perdida, tentar reconectar
             if (_ethernetService != null && !_ethernetService.IsConnected)
             {
@@ -611,9 +619,9 @@ namespace LanveVio.Services
                     .OrderBy(x => x.Momento)
                     .ToList();
             }
-            // Keeps taking new snapshots until no unsent write remains, which picks up writes
-            // added while sending. A write whose frame comes out empty is never marked sent, so it
-            // keeps this loop going.
+            // Keeps taking new snapshots until no unsent write that is due remains, which picks up
+            // writes added while sending. A write whose frame comes out empty is marked sent with
+            // an error.
             while (FilaPrioridade.Count > 0)
             {
                 foreach (BLDComandoModel Comando in FilaPrioridade)
@@ -623,7 +631,7 @@ namespace LanveVio.Services
                 lock (FilaLock)
                 {
                     FilaPrioridade = FilaComandos
-                        .Where(x => !x.Enviado && !x.Get)
+                        .Where(x => !x.Enviado && !x.Get && x.Momento <= DateTime.Now)
                         .OrderBy(x => x.Momento)
                         .ToList();
                 }
