@@ -88,11 +88,20 @@ namespace LanveVio.Services
             segundosFixEstavel = segsFixEstavel;
             maxJanelaSegundos = maxJanelaSegs;
 
-            // 1) Rover parado + RTK rover
-            await ConfigurarComoRoverParadoAsync(portaUsb, portaEntrada);
+            try
+            {
+                // 1) Rover parado + RTK rover
+                await ConfigurarComoRoverParadoAsync(portaUsb, portaEntrada);
 
-            // 2) (Opcional) Iniciar Ntrip para receber RTK fix
-            if (startNtrip != null) await startNtrip();
+                // 2) (Opcional) Iniciar Ntrip para receber RTK fix
+                if (startNtrip != null) await startNtrip();
+            }
+            catch
+            {
+                fimProcesso = DateTime.UtcNow;
+                CorrecaoEmAndamento = false;
+                throw;
+            }
 
             try
             {
