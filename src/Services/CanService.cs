@@ -157,6 +157,7 @@ namespace LanveVio.Services
                                                                  !x.Respondido &&
                                                                  x.Dispositivo == Dispositivo &&
                                                                  x.IdRx == id &&
+                                                                 x.DataTx.Length > 1 &&
                                                                  x.DataTx[1] == data[1]);
                 }
 
@@ -413,6 +414,7 @@ namespace LanveVio.Services
         {
             tmrOuvirCAN?.Dispose();
             tmrEnviarCAN?.Dispose();
+            tmrProcessarCAN?.Dispose();
 
             lock (_LockMensagens)
             {
