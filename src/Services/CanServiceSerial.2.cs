@@ -239,7 +239,7 @@ public class CanServiceSerial : ICanService, IDisposable
                     x.Enviado &&
                     !x.Respondido &&
                     x.Dispositivo == x.Dispositivo &&
-                    x.IdRx == id &&  x.DataTx[1] == data[1]
+                    x.IdRx == id &&  x.DataTx.Length > 1 && x.DataTx[1] == data[1]
                     );
             }
 
