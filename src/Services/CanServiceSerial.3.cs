@@ -398,9 +398,8 @@ namespace LanveVio.Services
                 lock (_LockMensagens)
                 {
                     // Matches a pending request by device, ID and the second data byte (the
-                    // element). A one-byte frame makes data[1] throw, which is caught below and
-                    // the frame dropped.
-                    canMessage = Mensagens.FirstOrDefault(x => x.Enviado && !x.Respondido && x.Dispositivo == dispositivo && x.IdRx == _ID_Num && x.DataTx[1] == data[1]);
+                    // element). A missing second byte counts as element 0.
+                    canMessage = Mensagens.FirstOrDefault(x => x.Enviado && !x.Respondido && x.Dispositivo == dispositivo && x.IdRx == _ID_Num && (x.DataTx.Length > 1 ? x.DataTx[1] : (byte)0) == fCodeComplementoRx);
                 }
 
                 // No pending request matched, so the frame is treated as unsolicited and wrapped
