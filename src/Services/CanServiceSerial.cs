@@ -134,8 +134,9 @@ namespace LanveVio.Services
                 {
                     lock (_lock)
                     {
-                        _portName = Porta.PortName;
+                        _portName = Porta?.PortName ?? _portName;
                         _baudRate = 115200;
+                        try { _PortaCAN?.Dispose(); } catch { }
                         _PortaCAN = new SerialPort(_portName, _baudRate, Parity.None, 8, StopBits.One)
                         {
                             NewLine = "\r",
@@ -212,7 +213,7 @@ namespace LanveVio.Services
             }
             catch (Exception)
             {
-                lock (_lock) { _PortaCAN = null; }
+                lock (_lock) { try { _PortaCAN?.Dispose(); } catch { } _PortaCAN = null; }
                 return false;
             }
         }
@@ -342,7 +343,7 @@ namespace LanveVio.Services
                         !x.Respondido &&
                         x.Dispositivo == dispositivo &&
                         x.IdRx == id &&
-                        x.DataTx[1] == data[1]);
+                        (x.DataTx.Length > 1 ? x.DataTx[1] : (byte)0) == subFuncRx);
                 }
 
                 // Unsolicited frames get a new CanMessage that is delivered to the handler but
@@ -785,6 +786,7 @@ namespace LanveVio.Services
                     Thread.Sleep(50);
                     EnviarComando("O\r");
                     Thread.Sleep(50);
+                    IsConnected = true;
                 }
                 catch
                 {
