@@ -129,7 +129,7 @@ namespace LanveVio.Services
 
                             // The driver buffer is cloned because it may be reused by the next
                             // callback.
-                            var payload = dlc > 0 ? (byte[])f.Data.Clone() : Array.Empty<byte>();
+                            var payload = dlc > 0 ? f.Data.Take(dlc).ToArray() : Array.Empty<byte>();
                             FramesRecebidos.Enqueue((f.ID, payload));
 
                             // trava de segurança contra acúmulo infinito
@@ -530,8 +530,8 @@ namespace LanveVio.Services
 
                 try
                 {
-                    // Reconnects at a fixed bit rate of 250, not the rate from the last call.
-                    Inicializar(250);
+                    // Reconnects at the bit rate from the last call.
+                    Inicializar(_bitRate);
                 }
                 catch { }
             }
@@ -545,8 +545,9 @@ namespace LanveVio.Services
 
         public void Fechar()
         {
-            // Only the send timer is disposed here; the processing timer keeps running.
+            // Both the send and the processing timers are disposed here.
             tmrEnviarCAN?.Dispose();
+            tmrProcessarCAN?.Dispose();
 
             lock (_LockMensagens)
             {
@@ -560,6 +561,7 @@ namespace LanveVio.Services
             }
 
             _roteadores.Clear();
+            _roteadoresRegistrados.Clear();
 
             _ultimoIdEnviado = null;
 
