@@ -205,7 +205,7 @@ namespace LanveVio.Services
                         x => x.Enviado == true && x.Respondido == false &&
                         x.Dispositivo == x.Dispositivo && 
                         x.IdRx == Id && 
-                        x.DataTx[1] == data[1]
+                        (x.DataTx.Length > 1 ? x.DataTx[1] : (byte)0) == data[1]
                     );
                 }
 
@@ -468,9 +468,9 @@ namespace LanveVio.Services
 
         public void Fechar()
         {
-            // The processing timer is not stopped here and keeps running after close.
             tmrOuvirCAN?.Dispose();
             tmrEnviarCAN?.Dispose();
+            tmrProcessarCAN?.Dispose();
 
             lock (_LockMensagens)
             {
