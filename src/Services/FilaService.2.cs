@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using LanveVio.Models;
 using LanveVio.Models.Enums;
@@ -60,7 +61,7 @@ namespace LanveVio.Services
 
             MensagemFilaModel msg = new MensagemFilaModel
             {
-                Id = _counter,
+                Id = Interlocked.Increment(ref _counter) - 1,
                 ID_Modulo = XModulo_ID,
                 Dispositivo = XDispositivo,
                 Mensagem = XMensagem,
@@ -71,9 +72,12 @@ namespace LanveVio.Services
                 AguardaCallback = _aguardaCallback,
                 Reenvios = 0
             };
-            // The message is handed straight to RealizarEnvio and is never added to MensagensFila.
+            // The message is added to MensagensFila and dispatched by the queue timer.
             // The queue rules below apply only to entries already in the list.
-            RealizarEnvio(msg);
+            lock (_lock)
+            {
+                MensagensFila.Add(msg);
+            }
         }
         #region "Marcação de itens que foram enviados e recebidos"
         public static void MarcarMensagemEnviada(int Id)
