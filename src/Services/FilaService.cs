@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using LanveVio.Models;
 using static LanveVio.Models.Enums;
@@ -51,7 +52,7 @@ namespace LanveVio.Services
         {
             MensagemFilaModel msg = new MensagemFilaModel
             {
-                Id = _counter,
+                Id = Interlocked.Increment(ref _counter) - 1,
                 ID_Modulo = Modulo_ID,
                 Dispositivo = Dispositivo,
                 Mensagem = Mensagem,
@@ -63,7 +64,15 @@ namespace LanveVio.Services
                 Reenvios = 0
             };
 
-            RealizarEnvio(msg);
+            lock (_lock)
+            {
+                MensagensFila.Add(msg);
+            }
+
+            if (RealizarEnvio(msg))
+            {
+                MarcarMensagemEnviada(msg.Id);
+            }
         }
 
         /// <summary>
