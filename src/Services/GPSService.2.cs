@@ -30,12 +30,15 @@ namespace LanveVio.Services
         private static int rtk_timeout = 60;
         private static int TempoMin_Ntrip = 10;
         static bool LoopRTK_Ntrip = false;
+        static int GeracaoNtrip = 0;
+        static System.Net.Sockets.TcpClient ClienteNtrip = null;
         public static bool CorrecaoRTK_Ntrip = false;
         public static DateTime UltimoEnvioCorrecaoRTK = DateTime.MinValue;
 
         public static GeoLeverArm LeverArm = new GeoLeverArm(LanveVio.Models.VariaveisEquipamento.LeverArmFrontal, LanveVio.Models.VariaveisEquipamento.LeverArmLateral, false,false);
 
         private static StringBuilder _buffer = new StringBuilder();
+        private static readonly NumberFormatInfo _formatoDecimalVirgula = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
 
         public static bool Iniciado
         {
@@ -66,7 +69,7 @@ namespace LanveVio.Services
             }
             else
             {
-                if (Iniciado)
+                if (PortaGPS.IsOpen)
                 {
                     PortaGPS.Close();
                 }
@@ -229,7 +232,14 @@ namespace LanveVio.Services
                     string s = sentences[i].Trim();
                     if (s.Length > 0)
                     {
-                        ProcessarDadosNMEA(s);
+                        try
+                        {
+                            ProcessarDadosNMEA(s);
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine("Erro ao processar sentença NMEA: " + ex.Message);
+                        }
                     }
                 }
                 if(sentences.Length > 0)
@@ -522,8 +532,8 @@ namespace LanveVio.Services
             string Azimute = partes[8].Replace(".", ",");
             string Data = partes[9].Replace(".", ",");
             string VariacaoMagnetica = partes[10].Replace(".", ",");
-            // Parsed with the current culture; if that fails the variation is set to 0.
-            double.TryParse(VariacaoMagnetica, out double VariacaoMagneticaCoversao);
+            // Parsed with a comma as decimal separator; if that fails the variation is set to 0.
+            double.TryParse(VariacaoMagnetica, NumberStyles.Float, _formatoDecimalVirgula, out double VariacaoMagneticaCoversao);
 
             PenultimaLeitura.Momento = UltimaLeitura.Momento;
             PenultimaLeitura.VariacaoMagnetica = UltimaLeitura.VariacaoMagnetica;
@@ -547,11 +557,11 @@ namespace LanveVio.Services
             PenultimaLeitura.Velocidade = UltimaLeitura.Velocidade;
 
             UltimaLeitura.Momento = DateTime.Now;
-            // Parsing depends on the machine culture, because '.' was already swapped for ','; if
+            // '.' was already swapped for ',', so parsing uses a comma as decimal separator; if
             // parsing fails the value is 0.
-            double.TryParse(cursoVerdadeiroStr, out double cursoVerdadeiro);
+            double.TryParse(cursoVerdadeiroStr, NumberStyles.Float, _formatoDecimalVirgula, out double cursoVerdadeiro);
             UltimaLeitura.CursoVerdadeiro = cursoVerdadeiro;
-            double.TryParse(velKmh, out double velocidadeKmh);
+            double.TryParse(velKmh, NumberStyles.Float, _formatoDecimalVirgula, out double velocidadeKmh);
             UltimaLeitura.Velocidade = velocidadeKmh;
         }
 
@@ -613,9 +623,9 @@ namespace LanveVio.Services
                     string snr = partes[i + 3].Replace(".", ",");
 
                     // Converte para número, tentando interpreta-los e obter os números racionais, trasformando em 0,0 caso não seja possivel
-                    double.TryParse(elevacao, out double elevacaoDouble);
-                    double.TryParse(azimute, out double azimuteDouble);
-                    double.TryParse(snr, out double snrDouble);
+                    double.TryParse(elevacao, NumberStyles.Float, _formatoDecimalVirgula, out double elevacaoDouble);
+                    double.TryParse(azimute, NumberStyles.Float, _formatoDecimalVirgula, out double azimuteDouble);
+                    double.TryParse(snr, NumberStyles.Float, _formatoDecimalVirgula, out double snrDouble);
 
                     satelites.Dados.Add(new GPSSatelitesEmVistaDadosModel()
                     {
@@ -649,9 +659,8 @@ namespace LanveVio.Services
             try
             {
                 
-                // Parsing uses the current culture after changing '.' to ','; it matches the field
-                // only where the decimal separator is ','.
-                double headingValue = double.Parse(campos[1].Replace(".", ","));
+                // Parsing uses the invariant culture, so '.' is read as the decimal separator.
+                double headingValue = double.Parse(campos[1], NumberStyles.Float, CultureInfo.InvariantCulture);
 
                 // Indicador: separar '*' caso esteja junto
                 string indicadorCampo = campos[2].Split('*')[0];
@@ -933,6 +942,7 @@ namespace LanveVio.Services
                 return;
 
             LoopRTK_Ntrip = true;
+            int geracao = GeracaoNtrip;
 
             // PARÂMETROS DE CONEXÃO
             string host = "gps-ntrip.ibge.gov.br";
@@ -942,7 +952,7 @@ namespace LanveVio.Services
             string password = "NTRIP_PASSWORD_PLACEHOLDER";
 
             // CONEXÃO COM O NTRIP
-            while (CorrecaoRTK_Ntrip && APIService.HasInternet)
+            while (CorrecaoRTK_Ntrip && APIService.HasInternet && geracao == GeracaoNtrip)
             {
                 try
                 {
@@ -961,6 +971,7 @@ namespace LanveVio.Services
                     using (var stream = client.GetStream())
                     using (var writer = new System.IO.StreamWriter(stream, System.Text.Encoding.ASCII))
                     {
+                        ClienteNtrip = client;
                         writer.Write(request);
                         writer.Flush();
 
@@ -1003,7 +1014,8 @@ namespace LanveVio.Services
                     await Task.Delay(5000);
                 }
             }
-            LoopRTK_Ntrip = false;
+            if (geracao == GeracaoNtrip)
+                LoopRTK_Ntrip = false;
         }
         public static void AplicarCorrecaoRTK_Mqtt(byte[] correcao, int bytesRead)
         {
@@ -1106,8 +1118,10 @@ namespace LanveVio.Services
                 {
                     UltimoEnvioCorrecaoRTK = DateTime.Now;
                     // Clearing the flag lets AplicarCorrecaoRTK_Ntrip pass its re-entry guard; a
-                    // loop still running keeps reading alongside the new one, because only
-                    // CorrecaoRTK_Ntrip ends it.
+                    // loop still running sees a newer generation and ends once its connection is
+                    // closed.
+                    GeracaoNtrip++;
+                    ClienteNtrip?.Close();
                     LoopRTK_Ntrip = false;
                     // Reinicia a correção RTK caso não tenha recebido correção por muito tempo
                     Task.Run(async () =>
@@ -1383,7 +1397,7 @@ namespace LanveVio.Services
                 ("lon",          gps.Longitude),                // graus decimais
                 ("theta",        gps.AnguloCarroDefinido),                 // graus
                 ("fix",          (int)gps.QualidadeFix),        // 4: RTK fixo
-                ("rtk",          gps.IdadeCorrecao < rtk_timeout),            // NTRIP ok?
+                ("rtk",          gps.IdadeCorrecao >= 0 && gps.IdadeCorrecao < rtk_timeout),            // NTRIP ok?
                 ("hAcc",         gps.PrecisaoCm),                  // acurácia horizontal
                 ("nSatelites",   gps.NumeroSatelites),          //Numero de satelites da ultima atualizacao
 
@@ -1401,8 +1415,8 @@ namespace LanveVio.Services
         public static Queue<GPSModel> historicoPosicao = new Queue<GPSModel>();
         public static void AtualizarAtrasoPosicoes(int errosConsiderar=0)
         {
-            historicoPosicao.Enqueue(UltimaLeitura);
-            // The queue holds the same UltimaLeitura reference each time, not copies; with
+            historicoPosicao.Enqueue(UltimaLeitura.Clone());
+            // The queue holds a copy of UltimaLeitura each time; with
             // errosConsiderar 0 only the newest entry is kept, otherwise up to errosConsiderar
             // entries remain so Peek returns a reading that many updates old.
             while (historicoPosicao.Count > 1 && (historicoPosicao.Count > errosConsiderar || errosConsiderar == 0))
