@@ -33,6 +33,7 @@ namespace LanveVio.Services
         public static string NtripUsuario { get; set; } = "YOUR_NTRIP_USERNAME";
         public static string NtripSenha { get; set; } = "YOUR_NTRIP_PASSWORD";
         private static StringBuilder _buffer = new StringBuilder();
+        private static readonly NumberFormatInfo _formatoDecimalVirgula = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
         private static AsyncTaskTimerModel tmrLeitura;
 
         //Definições gerais
@@ -68,7 +69,7 @@ namespace LanveVio.Services
             {
                 // The port is closed before PortName and BaudRate are changed, because SerialPort
                 // does not allow its name to change while open.
-                if (Iniciado) { PortaGPS.Close(); }
+                if (PortaGPS.IsOpen) { PortaGPS.Close(); }
             }
 
             PortaGPS.BaudRate = Porta.BaudRate;
@@ -148,7 +149,8 @@ namespace LanveVio.Services
                     string linha = linhas[i].Trim();
                     if (linha.Length > 0)
                     {
-                        ProcessarDadosNMEA(linha);
+                        try { ProcessarDadosNMEA(linha); }
+                        catch (Exception exLinha) { Console.WriteLine("Erro ao processar linha NMEA: " + exLinha.Message); }
                     }
                 }
 
@@ -264,8 +266,8 @@ namespace LanveVio.Services
 
             // Dados do GGA
             string hora = dados[1].Replace(".", ",");
-            // Dots become commas here, and the numbers below are parsed with the current culture,
-            // so this conversion depends on a culture that uses a comma as its decimal separator.
+            // Dots become commas here, and the numbers below are parsed with a format whose
+            // decimal separator is a comma, so the result does not depend on the current culture.
             string latitudeStr = dados[2].Replace(".", ",");
             string latitudeDir = dados[3].Replace(".", ",");
             string longitudeStr = dados[4].Replace(".", ",");
@@ -276,34 +278,33 @@ namespace LanveVio.Services
             string altitude = dados[9].Replace(".", ",");
 
             // Convertendo latitude para graus decimais
-            double latitudeDecimal = 0;
-            // If the field is empty, latitude and longitude are stored as 0 rather than keeping
-            // the previous values.
+            double latitudeDecimal = UltimaLeitura.Latitude;
+            // If the field is empty, latitude and longitude keep the previous values.
             if (!string.IsNullOrEmpty(latitudeStr))
             {
                 // The field has the form ddmm.mmmm. For "2230,5000" this gives 22 + 30.5 / 60 =
                 // 22.5083°. A southern hemisphere makes the value negative.
                 double graus = double.Parse(latitudeStr.Substring(0, 2));
-                double minutos = double.Parse(latitudeStr.Substring(2)) / 60.0;
+                double minutos = double.Parse(latitudeStr.Substring(2), NumberStyles.Float, _formatoDecimalVirgula) / 60.0;
                 latitudeDecimal = graus + minutos;
                 if (latitudeDir == "S") latitudeDecimal *= -1;
             }
 
             // Convertendo longitude para graus decimais
-            double longitudeDecimal = 0;
+            double longitudeDecimal = UltimaLeitura.Longitude;
             if (!string.IsNullOrEmpty(longitudeStr))
             {
                 // Longitude uses three degree digits (dddmm.mmmm). For "04730,0000" this gives
                 // 47.5°, and west makes it negative.
                 double graus = double.Parse(longitudeStr.Substring(0, 3));
-                double minutos = double.Parse(longitudeStr.Substring(3)) / 60.0;
+                double minutos = double.Parse(longitudeStr.Substring(3), NumberStyles.Float, _formatoDecimalVirgula) / 60.0;
                 longitudeDecimal = graus + minutos;
                 if (longitudeDir == "W") longitudeDecimal *= -1;
             }
 
             // Processamento HDOp e Altitude 
-            double.TryParse(altitude, out double novaAltitude);
-            double.TryParse(hdop, out double novaPrecisaoHorizontal);
+            double.TryParse(altitude, NumberStyles.Float, _formatoDecimalVirgula, out double novaAltitude);
+            double.TryParse(hdop, NumberStyles.Float, _formatoDecimalVirgula, out double novaPrecisaoHorizontal);
             int.TryParse(satellites, out int novaNumeroSatelites);
             int.TryParse(fixQuality, out int novoFixQuality);
 
@@ -352,7 +353,7 @@ namespace LanveVio.Services
 
             // Of this sentence, only the magnetic variation is stored. The other fields are split
             // out but not used.
-            double.TryParse(variacaoMagnetica, out double novoVariacaoMagnetica);
+            double.TryParse(variacaoMagnetica, NumberStyles.Float, _formatoDecimalVirgula, out double novoVariacaoMagnetica);
 
             PenultimaLeitura.Momento = UltimaLeitura.Momento;
             PenultimaLeitura.VariacaoMagnetica = UltimaLeitura.VariacaoMagnetica;
@@ -378,9 +379,9 @@ namespace LanveVio.Services
             UltimaLeitura.Momento = DateTime.Now;
 
             // Processamento de Curso Verdadeiro e Velocidade
-            double.TryParse(cursoVerdadeiro, out double novoVelocidadeVerdadeiro);
+            double.TryParse(cursoVerdadeiro, NumberStyles.Float, _formatoDecimalVirgula, out double novoVelocidadeVerdadeiro);
             UltimaLeitura.CursoVerdadeiro = novoVelocidadeVerdadeiro;
-            double.TryParse(velocidadeKmH, out double nova_velocidade);
+            double.TryParse(velocidadeKmH, NumberStyles.Float, _formatoDecimalVirgula, out double nova_velocidade);
             UltimaLeitura.Velocidade = nova_velocidade;
         }
         private static void ProcessarGSV(string sentenca)
@@ -447,15 +448,15 @@ namespace LanveVio.Services
 
                     // Elevação (graus)
                     string elevacao = dados[i + 1].Replace(".", ",");
-                    double.TryParse(elevacao, out double novoElevacao);
+                    double.TryParse(elevacao, NumberStyles.Float, _formatoDecimalVirgula, out double novoElevacao);
 
                     // Azimute (graus)
                     string azimute = dados[i + 2].Replace(".", ",");
-                    double.TryParse(azimute, out double novoAzimute);
+                    double.TryParse(azimute, NumberStyles.Float, _formatoDecimalVirgula, out double novoAzimute);
 
                     // Qualidade do Sinal (SNR)
                     string snr = dados[i + 3].Replace(".", ",");
-                    double.TryParse(snr, out double novaSnr);
+                    double.TryParse(snr, NumberStyles.Float, _formatoDecimalVirgula, out double novaSnr);
 
                     Sentenca.Dados.Add(new GPSSatelitesEmVistaDadosModel()
                     {
@@ -487,7 +488,7 @@ namespace LanveVio.Services
             try
             {
                 // Tentar converter o valor de THS
-                double orientacaoReal = double.Parse(dados[1].Replace(".", ","));
+                double orientacaoReal = double.Parse(dados[1].Replace(".", ","), NumberStyles.Float, _formatoDecimalVirgula);
 
                 // Tipo de orientação antes do asterisco
                 string tipoOrientacao = dados[2].Split('*')[0];
@@ -776,6 +777,13 @@ namespace LanveVio.Services
 
             UltimaLeitura.AnguloCarroDefinido = anguloDefinido;
         }
+        private static double DiferencaAngular(double angulo, double referencia)
+        {
+            double d = (angulo - referencia) % 360;
+            if (d > 180) d -= 360;
+            else if (d < -180) d += 360;
+            return d;
+        }
         public static double CalcularAnguloUnificado(double orientacaoReal, TiposCorrecaoGPS precisaoGPS, double anguloMovimento, double distanciaMovimento, double? anguloWT901C = null)
         {
             double baseReal = 0, baseMovimento = 0, baseWT901C = 0;
@@ -849,12 +857,12 @@ namespace LanveVio.Services
             // ===============================
             // Calcular o Ângulo Unificado com Pesos Ajustados
             // ===============================
-            double anguloUnificado = (orientacaoReal * baseReal) + (anguloMovimento * baseWT901C);
+            double anguloUnificado = orientacaoReal + (DiferencaAngular(anguloMovimento, orientacaoReal) * baseWT901C);
 
             // IMU WT901C ajuda se disponível
             if (anguloWT901C != null)
             {
-                anguloUnificado += anguloWT901C.Value * baseMovimento;
+                anguloUnificado += DiferencaAngular(anguloWT901C.Value, orientacaoReal) * baseMovimento;
             }
 
             // Normalizar o ângulo para garantir que está entre 0° e 360°

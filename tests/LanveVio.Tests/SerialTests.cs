@@ -42,11 +42,15 @@ namespace LanveVio.Tests
             Assert.True(await Bancada.Esperar(() => Em(gps, -21.25, -48.125) && Em(GPSService.PenultimaLeitura, -21.25, -48.125)));
             Assert.Equal(271.5, gps.OrientacaoReal);
 
-            // Sem satélites suficientes o GGA vem sem posição, que fica 0 até o fix voltar.
+            // Sem satélites suficientes o GGA vem sem posição: a posição mostrada continua a última válida.
             Bancada.Enviar("gps", "satelites 2");
-            try { Assert.True(await Bancada.Esperar(() => gps.Latitude == 0 && gps.Longitude == 0 && gps.NumeroSatelites.valor == 2)); }
+            try
+            {
+                Assert.True(await Bancada.Esperar(() => gps.NumeroSatelites.valor == 2));
+                await Task.Delay(1000);
+                Assert.True(Em(gps, -21.25, -48.125));
+            }
             finally { Bancada.Enviar("gps", "satelites 14"); }
-            Assert.True(await Bancada.Esperar(() => Em(gps, -21.25, -48.125)));
         }
 
         [Fact]
