@@ -268,8 +268,8 @@ namespace LanveVio.Services
 
         /// <summary>
         /// Byte-wise framer. Config replies start with the response code and are length-delimited.
-        /// Messages start with 0xAA and end at the first 0x55. Any other byte seen while idle is
-        /// dropped.
+        /// Messages start with 0xAA and end after 6 + their length byte bytes. Any other byte seen
+        /// while idle is dropped.
         /// </summary>
         private static async Task tmrLeitura_Tick()
         {
@@ -318,9 +318,9 @@ namespace LanveVio.Services
                     }
                     else if (_tipoAtual == TipoRecepcao.Mensagem)
                     {
-                        // The first 0x55 ends the frame even if it appears inside the payload.
-                        // ProcessarMensagemLoRaCAN then rejects it on length.
-                        if (b == 0x55)
+                        // The frame ends once 6 + length bytes have arrived, so a 0x55 inside the
+                        // payload does not end it. ProcessarMensagemLoRaCAN then checks the end byte.
+                        if (_bufferAtual.Count == 6 + _bufferAtual[1])
                         {
                             _filaRx.Enqueue((false, _bufferAtual.ToArray()));
                             _bufferAtual.Clear();
@@ -457,21 +457,25 @@ namespace LanveVio.Services
                 Console.WriteLine($"Dados LoRa recebidos do rover {codigo} ({(LoRaEspService.DadosLoRaParse)codigo}) {string.Join(" ", dadosRecebidos)}");
 
                 // One record is kept per sender address and created on first contact. The list is
-                // used here without taking _dadosOperacaoLock.
-                LoRaProtocoloTransmissaoModel Operacao = LeituraDadosOperacao.FirstOrDefault(x => x.EnderecoCarro == remetente);
-                if (Operacao == null)
+                // changed here under _dadosOperacaoLock.
+                LoRaProtocoloTransmissaoModel Operacao;
+                lock (_dadosOperacaoLock)
                 {
-                    Operacao = new LoRaProtocoloTransmissaoModel()
+                    Operacao = LeituraDadosOperacao.FirstOrDefault(x => x.EnderecoCarro == remetente);
+                    if (Operacao == null)
                     {
-                        EnderecoCarro = remetente,
-                        Coordenadas = new LoRaProtocoloTransmissaoCoordenadasModel(),
-                        CodigoFalha = 0,
-                        Momento = DateTime.Now,
-                        Operacao = new LoRaProtocoloTransmissaoOperacaoModel(),
-                        Sensores = new LoRaProtocoloTransmissaoSensoresModel(),
-                        RecebidoEm = DateTime.Now
-                    };
-                    LeituraDadosOperacao.Add(Operacao);
+                        Operacao = new LoRaProtocoloTransmissaoModel()
+                        {
+                            EnderecoCarro = remetente,
+                            Coordenadas = new LoRaProtocoloTransmissaoCoordenadasModel(),
+                            CodigoFalha = 0,
+                            Momento = DateTime.Now,
+                            Operacao = new LoRaProtocoloTransmissaoOperacaoModel(),
+                            Sensores = new LoRaProtocoloTransmissaoSensoresModel(),
+                            RecebidoEm = DateTime.Now
+                        };
+                        LeituraDadosOperacao.Add(Operacao);
+                    }
                 }
                 Operacao.RecebidoEm = DateTime.Now;
 
