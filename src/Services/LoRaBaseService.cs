@@ -294,10 +294,10 @@ namespace LanveVio.Services
                     }
                     else if (_tipoAtual == TipoRecepcao.Mensagem)
                     {
-                        // A message frame ends at the first 0x55, even one inside the payload.
-                        // ProcessarMensagemLoRaCAN then rejects such a cut frame by its length
-                        // check.
-                        if (b == 0x55)
+                        // A message frame ends once length + 6 bytes are in, the length being the
+                        // second byte. ProcessarMensagemLoRaCAN then checks the end byte and
+                        // checksum.
+                        if (_bufferAtual.Count >= 2 && _bufferAtual.Count == _bufferAtual[1] + 6)
                         {
                             _filaRx.Enqueue((false, _bufferAtual.ToArray()));
                             _bufferAtual.Clear();
@@ -415,17 +415,21 @@ namespace LanveVio.Services
             var dado = data[1];
 
             // One entry is kept per sender address and created on its first valid message. The
-            // list is changed here without taking _dadosOperacaoLock.
-            var dadoCA = LeituraDadosOperacao.FirstOrDefault(x => x.EnderecoCarro == sender);
- 
-            if (dadoCA == null)
+            // list is changed here under _dadosOperacaoLock.
+            LoRaProtocoloTransmissaoModel dadoCA;
+            lock (_dadosOperacaoLock)
             {
-                dadoCA = new LoRaProtocoloTransmissaoModel
+                dadoCA = LeituraDadosOperacao.FirstOrDefault(x => x.EnderecoCarro == sender);
+ 
+                if (dadoCA == null)
                 {
-                    EnderecoCarro = sender,
-                    Coordenadas = new LoRaProtocoloTransmissaoCoordenadasModel()
-                };
-                LeituraDadosOperacao.Add(dadoCA);
+                    dadoCA = new LoRaProtocoloTransmissaoModel
+                    {
+                        EnderecoCarro = sender,
+                        Coordenadas = new LoRaProtocoloTransmissaoCoordenadasModel()
+                    };
+                    LeituraDadosOperacao.Add(dadoCA);
+                }
             }
 
             dadoCA.RecebidoEm = DateTime.Now;
