@@ -124,7 +124,7 @@ namespace LanveVio.Services
             while (!Atualizado && Inicio.AddMilliseconds(2000) > DateTime.Now)
             {
                 await Task.Delay(10);
-                Atualizado = ParametrosGet.UltimaLeitura < Inicio;
+                Atualizado = ParametrosGet.UltimaLeitura > Inicio;
             }
             return (Atualizado, ParametrosGet);
         }
