@@ -33,7 +33,8 @@ namespace LanveVio.Services
             get
             {
                 if (CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Dir))
-                    return DadosLeitura.Any(x => x.Iniciado);
+                    lock (DadosLeitura)
+                        return DadosLeitura.Any(x => x.Iniciado);
 
                 return false;
             }
@@ -78,10 +79,13 @@ namespace LanveVio.Services
                 // line is not counted.
                 var Inicio = DateTime.Now;
                 await FuncoesGlobais.AguardarCondicaoAsync(() =>
-                    DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio), tempoMaximoMs: 500, intervaloMs: 50
+                    { lock (DadosLeitura) return DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio); }, tempoMaximoMs: 500, intervaloMs: 50
                 );
 
-                if (DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio))
+                bool respondeu;
+                lock (DadosLeitura)
+                    respondeu = DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio);
+                if (respondeu)
                 {
                     Mod_IDs.Add(Modulo.Modulo_ID);
                 }
@@ -106,7 +110,9 @@ namespace LanveVio.Services
                 var Modulo = Variaveis.OperacaoEmAndamento.DispMvd.Dados.Modulos.FirstOrDefault(x => x.Modulo_ID == Mod_ID);
                 if (!SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Dir && x.Mod_ID == Mod_ID))
                 {
-                    var dados = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo.DirMotor._EnderecoCAN_Tx);
+                    MKS057DModel dados;
+                    lock (DadosLeitura)
+                        dados = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo.DirMotor._EnderecoCAN_Tx);
                     if (dados != null)
                     {
                         SerialService.DispositivosMapeados.Add(new DispositivoDetalhesModel
@@ -423,6 +429,7 @@ namespace LanveVio.Services
                             // Atualiza estado da entrada
                             bool estadoAnterior = item.EntradaIN1.valor;
                             item.EntradaIN1.valor = item.Entradas[0];
+                            VerificarAnguloZero(item, estadoAnterior);
                         }
                         break;
 
