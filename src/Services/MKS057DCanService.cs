@@ -16,8 +16,10 @@ namespace LanveVio.Services
         /// All three must hold: the CAN link is up, a direction device is mapped, and at least one
         /// driver reading reports started.
         /// </summary>
-        public static bool Iniciado =>
-            CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Dir) && DadosLeitura.Any(x => x.Iniciado);
+        public static bool Iniciado
+        {
+            get { lock (DadosLeitura) { return CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Dir) && DadosLeitura.Any(x => x.Iniciado); } }
+        }
 
         public static bool Referenciando =>
             Variaveis.OperacaoEmAndamento.DispMvd?.Dados?.Modulos?.Any(x => x?.DirMotor?.Referenciando ?? false) ?? false;
@@ -57,8 +59,10 @@ namespace LanveVio.Services
                 var Inicio = DateTime.Now;
                 // Polls every 50 during a 500 window. The condition is checked again afterwards
                 // because the wait can end by timeout.
-                await FuncoesGlobais.AguardarCondicaoAsync(() => DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio), 500, 50);
-                if (DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio))
+                await FuncoesGlobais.AguardarCondicaoAsync(() => { lock (DadosLeitura) { return DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio); } }, 500, 50);
+                bool respondeu;
+                lock (DadosLeitura) { respondeu = DadosLeitura.Any(x => x.EnderecoRx == Modulo.DirMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio); }
+                if (respondeu)
                 {
                     Mod_IDs.Add(Modulo.Modulo_ID);
                 }
@@ -85,7 +89,8 @@ namespace LanveVio.Services
                 {
                     // The firmware version comes from the reply to the version request. If no
                     // reading exists for the Tx address, the module is not mapped.
-                    var _Mks = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo.DirMotor._EnderecoCAN_Tx);
+                    MKS057DModel _Mks;
+                    lock (DadosLeitura) { _Mks = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo.DirMotor._EnderecoCAN_Tx); }
 
                     if (_Mks != null)
                     {
