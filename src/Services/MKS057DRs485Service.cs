@@ -99,6 +99,9 @@ namespace LanveVio.Services
         // Detecta o driver de testes instalado na porta escolhida pelo usuário
         public static async Task<bool> VerificaPortaMKS()
         {
+            while (!EnvioLiberado)
+                await Task.Delay(100);
+
             EnvioLiberado = false;
 
             // Inicializa o EthernetService com a configuração atual
@@ -111,10 +114,10 @@ namespace LanveVio.Services
                 return false;
             }
 
-            // EnvioLiberado stays false on this path, so the command timer pauses until another
-            // caller sets it back to true.
+            // EnvioLiberado is set back to true on this path, so the command timer keeps running.
             if (_ethernetService._isReconnecting)
             {
+                EnvioLiberado = true;
                 return false;
             }
             // The connection check only runs when no module is started yet.
@@ -284,6 +287,11 @@ namespace LanveVio.Services
             }
             finally
             {
+                // Remove da fila os comandos já enviados
+                lock (FilaLock)
+                {
+                    FilaComandos.RemoveAll(x => x.Enviado);
+                }
                 // Libera novamente o acesso
                 EnvioLiberado = true;
             }
@@ -300,8 +308,9 @@ namespace LanveVio.Services
                     .ToList();
             }
             // The SET queue is read again after each pass, so movement and stop commands added
-            // while sending are also drained. The loop only ends when no SET command is left
-            // pending.
+            // while sending are also drained. The re-read skips commands whose Momento lies
+            // ahead, so a command put back after an error waits for a later pass. The loop ends
+            // when no due SET command is left pending.
             while(FilaPrioridade.Count>0)
             {
                 foreach (var Comando in FilaPrioridade)
@@ -311,7 +320,7 @@ namespace LanveVio.Services
                 lock (FilaLock)
                 {
                     FilaPrioridade = FilaComandos
-                    .Where(x => !x.Enviado && !x.Get)
+                    .Where(x => !x.Enviado && !x.Get && x.Momento <= DateTime.Now)
                     .OrderBy(x => x.Momento)
                     .ToList();
                 }
@@ -409,7 +418,7 @@ namespace LanveVio.Services
             {
                 Get = false,
                 Comando = Convert.ToByte("13"),
-                Registro = (byte)(_ModoControle == ModosControle.Pulsos ? 0xFD : _ModoControle == ModosControle.AnguloRelativo ? 0xF4 : _ModoControle == ModosControle.AnguloAbsoluto ? 0xF5 : 0xFD),
+                Registro = (byte)(Controle == ModosControle.Pulsos ? 0xFD : Controle == ModosControle.AnguloRelativo ? 0xF4 : Controle == ModosControle.AnguloAbsoluto ? 0xF5 : 0xFD),
                 ModoComando = ModosComando.SetMovimento,
                 Endereco = Endereco,
                 Angulo = Angulo_SP,
@@ -433,10 +442,14 @@ namespace LanveVio.Services
 
         public static int ConverterAnguloParaValor(double _angulo)
         {
+            return ConverterAnguloParaValor(_angulo, _ModoControle);
+        }
+        private static int ConverterAnguloParaValor(double _angulo, ModosControle _modo)
+        {
 
             // Verifica o modo de controle atual
             int _valor = 0;
-            if (_ModoControle == ModosControle.Pulsos)
+            if (_modo == ModosControle.Pulsos)
             {
                 // Carregando o divisor da variável contida no campo txtMStep usado no modelo MKS SERVO42D_485
                 int.TryParse(_MStep, out int _divisor);
@@ -460,9 +473,8 @@ namespace LanveVio.Services
         public static double PulsosParaAngulo(int valor)
         {
             double _ReducaoDirecional = VariaveisEquipamento.ReducaoDirecional; // Redução do motor
-            // The divisor is fixed at 16 here, while ConverterAnguloParaValor uses _MStep. The
-            // results only match when _MStep is 16.
-            int _divisor = 16; // Resolução do encoder
+            // The divisor comes from _MStep, as in ConverterAnguloParaValor.
+            int.TryParse(_MStep, out int _divisor); // Resolução do encoder
             double _NumeroPulsosParaUmaVoltaCompleta = _divisor * 200; // calcula os pulsos para uma volta no eixo do motor
             _NumeroPulsosParaUmaVoltaCompleta = _NumeroPulsosParaUmaVoltaCompleta * _ReducaoDirecional; // calcula os pulsos com a redução do equipamento
             _NumeroPulsosParaUmaVoltaCompleta = _NumeroPulsosParaUmaVoltaCompleta / 360; // calcula os pulsos por grau depois de calcular a redução do equipamento
@@ -592,7 +604,7 @@ namespace LanveVio.Services
                     var VelocidadeBytes = BitConverter.GetBytes(velocidade);
                     // ajusta a velocidade e o sentido passado para a propriedade cidade pois apenas um registro é específico para as duas funções
                     var _Sentido = Comando._Sentido == Sentido.Horario ? FWD : RWD;
-                    string _AnguloStr = ConverterAnguloParaValor(Comando.Angulo).ToString();
+                    string _AnguloStr = ConverterAnguloParaValor(Comando.Angulo, Comando.ModoControle).ToString();
 
                     // Define o modo de controle:
                     // Modo 5
