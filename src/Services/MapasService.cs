@@ -57,12 +57,11 @@ namespace LanveVio.Services
             {
                 CaminhoArquivo = string.IsNullOrEmpty(caminhoArquivo) ? opfMapa.FileName : caminhoArquivo;
 
-                // The extension is the text after the last dot. The folder is then found by
-                // removing the name and extension with string replace, which also removes any
-                // other matches in the path.
+                // The extension is the text after the last dot. The folder is the part of the
+                // path up to and including the last separator.
                 string extensao = "." + CaminhoArquivo.Split('.')[CaminhoArquivo.Split('.').Length - 1];
                 NomeArquivos = CaminhoArquivo.Split('\\', '/')[CaminhoArquivo.Split('\\', '/').Length - 1].Replace(extensao, "");
-                CaminhoMapa = CaminhoArquivo.Replace(NomeArquivos, "").Replace(extensao, "").Replace("\\", "/");
+                CaminhoMapa = CaminhoArquivo.Substring(0, CaminhoArquivo.LastIndexOfAny(new[] { '\\', '/' }) + 1).Replace("\\", "/");
 
                 lock (processLock)
                 {
