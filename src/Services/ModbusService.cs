@@ -147,6 +147,7 @@ namespace LanveVio.Services
             {
                 lock (_lock)
                 {
+                    _PortaModbus?.Close();
                     _PortaModbus = new SerialPort();
                     _PortaModbus.BaudRate = 9600;
                     _PortaModbus.PortName = Porta.PortName;
