@@ -12,7 +12,7 @@ namespace LanveVio.Services
     {
         public static List<OAKCameraModel> CamerasConectadas = new List<OAKCameraModel>();
         private static readonly object Cameras_Lock = new object();
-        private static AsyncTaskTimerModel tmrAtualizacao = new AsyncTaskTimerModel("tmrAtualizacao_OAK", async () => { AtualizarListaCameras(); }, 30000, null, 60000);
+        private static AsyncTaskTimerModel tmrAtualizacao = new AsyncTaskTimerModel("tmrAtualizacao_OAK", async () => { AtualizarListaCameras(true); }, 30000, null, 60000);
 
         public static void IniciarRotinas()
         {
@@ -22,8 +22,8 @@ namespace LanveVio.Services
         }
         public static void AtualizarListaCameras(bool Forcar = false)
         {
-            // Calls without Forcar return at once; only the forced call from IniciarRotinas
-            // rebuilds the list.
+            // Calls without Forcar return at once; the forced calls from IniciarRotinas and
+            // the periodic timer rebuild the list.
             if(!Forcar) return;
 
             // The "Sem video" entry with Index -1 is always first, ahead of any detected camera.
