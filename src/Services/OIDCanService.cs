@@ -17,7 +17,8 @@ namespace LanveVio.Services
             {
                 // True only while CAN is connected, a Mov device is mapped, and at least one motor
                 // entry is marked as started.
-                return CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mov) && DadosLeitura.Any(x => x.Iniciado);
+                lock (DadosLeitura)
+                    return CanManager.CanService.IsConnected && SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mov) && DadosLeitura.Any(x => x.Iniciado);
             }
         }
         public static int TaxaAmostragem
@@ -32,8 +33,8 @@ namespace LanveVio.Services
         {
             /// <summary>
             /// Creates the per-address entry the first time a motor answers. The lock keeps the
-            /// handler thread from adding duplicates to DadosLeitura; the other readers of the list
-            /// do not take this lock.
+            /// handler thread from adding duplicates to DadosLeitura; discovery and configuration
+            /// also take this lock when reading the list.
             /// </summary>
             private OIDModel ObterOuCriar(byte idTx, byte idRx)
             {
@@ -234,11 +235,14 @@ namespace LanveVio.Services
                 // Waits up to 500 ms, polling every 50 ms, for a reply timestamped after this
                 // request. Motors are probed one after another, so each silent motor adds about
                 // half a second.
-                await FuncoesGlobais.AguardarCondicaoAsync(() => DadosLeitura.Any(x => x.EnderecoRx == Mod.MovMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio), 500, 50);
+                await FuncoesGlobais.AguardarCondicaoAsync(() => { lock (DadosLeitura) return DadosLeitura.Any(x => x.EnderecoRx == Mod.MovMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio); }, 500, 50);
 
                 // The condition is checked again because the wait can end without a reply; only
                 // motors that answered are passed on for setup.
-                if (DadosLeitura.Any(x => x.EnderecoRx == Mod.MovMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio))
+                bool respondeu;
+                lock (DadosLeitura)
+                    respondeu = DadosLeitura.Any(x => x.EnderecoRx == Mod.MovMotor._EnderecoCAN_Rx && x.UltimoComandoRecebido > Inicio);
+                if (respondeu)
                 {
                     Mod_IDs.Add(Mod.Modulo_ID);
                 }
@@ -270,14 +274,19 @@ namespace LanveVio.Services
 
                 // Each driver gets configured once; the Configurado flag stops the configuration
                 // from being sent again on later discovery runs.
-                if (DadosLeitura.Any(x => x.EnderecoTx == Modulo._EnderecoCAN_Tx && !x.Configurado))//Caso esse dispositivo nao tenha sido configurado (Primeiro Dispositivo tipo Mov):
+                bool naoConfigurado;
+                lock (DadosLeitura)
+                    naoConfigurado = DadosLeitura.Any(x => x.EnderecoTx == Modulo._EnderecoCAN_Tx && !x.Configurado);
+                if (naoConfigurado)//Caso esse dispositivo nao tenha sido configurado (Primeiro Dispositivo tipo Mov):
                 {
                     ConfigurarDriver(Modulo); //Requisita configuracoes basicas do driver
                 }
 
                 if (!SerialService.DispositivosMapeados.Any(x => x.Dispositivo == T_Code.Mov && x.Mod_ID == Mod_ID))//Caso este dispositivo ainda nao tenha sido mapeado
                 {
-                    OIDModel OidMov = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo._EnderecoCAN_Tx);
+                    OIDModel OidMov;
+                    lock (DadosLeitura)
+                        OidMov = DadosLeitura.FirstOrDefault(x => x.EnderecoTx == Modulo._EnderecoCAN_Tx);
 
                     if (OidMov != null)
                     {
@@ -378,7 +387,9 @@ namespace LanveVio.Services
 
             // First() throws if no entry exists for this Tx address; callers reach this only after
             // such an entry is found.
-            OIDModel Oid = DadosLeitura.Where(x => x.EnderecoTx == addrTx).First();
+            OIDModel Oid;
+            lock (DadosLeitura)
+                Oid = DadosLeitura.Where(x => x.EnderecoTx == addrTx).First();
             Oid.Configurado = true;
         }
         private static async Task tmrHeartbeat_Tick()
