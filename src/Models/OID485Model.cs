@@ -263,7 +263,9 @@ namespace LanveVio.Models
         //Converter um array de bytes em um float
         private static float ConvertByteArrayToFloat(byte[] bytes)
         {
-            // Any value that is not exactly 4 bytes decodes as 0.
+            // A 2-byte value is one signed register; any other length but 4 decodes as 0.
+            if (bytes != null && bytes.Length == 2)
+                return BitConverter.ToInt16(bytes.Reverse().ToArray(), 0);
             if (bytes == null || bytes.Length != 4)
                 return 0;
             // The array is two big-endian words, so each pair is reversed before BitConverter

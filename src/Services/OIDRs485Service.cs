@@ -55,7 +55,7 @@ namespace LanveVio.Services
                 Escala = 10,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5003,
                 LeituraEntrada = true
             },
@@ -66,7 +66,7 @@ namespace LanveVio.Services
                 Escala = 1,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5004,
                 LeituraEntrada = true
             },
@@ -77,7 +77,7 @@ namespace LanveVio.Services
                 Escala = 1,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5005,
                 LeituraEntrada = true
             },
@@ -88,7 +88,7 @@ namespace LanveVio.Services
                 Escala = 100,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5006,
                 LeituraEntrada = true
             },
@@ -99,7 +99,7 @@ namespace LanveVio.Services
                 Escala = 100,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5007,
                 LeituraEntrada = true
             },
@@ -110,7 +110,7 @@ namespace LanveVio.Services
                 Escala = 1,
                 LeituraLoop = true,
                 LeituraGeral = true,
-                N_Registros = 2,
+                N_Registros = 1,
                 Registro = 5008,
                 LeituraEntrada = true
             },
@@ -565,6 +565,10 @@ namespace LanveVio.Services
         {
             // Clearing the flag first stops the command timer from using the connection while it
             // is replaced.
+            while (!EnvioLiberado)
+            {
+                await Task.Delay(100);
+            }
             EnvioLiberado = false;
 
             // Inicializar o serviço Ethernet
@@ -581,6 +585,7 @@ namespace LanveVio.Services
 
             if (_ethernetService._isReconnecting)
             {
+                EnvioLiberado = true;
                 return false;
             }
 
@@ -671,6 +676,7 @@ namespace LanveVio.Services
 
             if (_ethernetService._isReconnecting)
             {
+                EnvioLiberado = true;
                 return false;
             }
 
@@ -1037,7 +1043,7 @@ namespace LanveVio.Services
         /// </summary>
         public static void RegisrarErrosComunicacao(byte addr, string mensagem)
         {
-            mensagem = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss:fff") + " - Endereço " + addr + " (" + _ethernetService._ipAddress + "): " + mensagem + Environment.NewLine;
+            mensagem = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss:fff") + " - Endereço " + addr + " (" + _ethernetService?._ipAddress + "): " + mensagem + Environment.NewLine;
             ErrosComunicacao.Add(mensagem);
             VariaveisOperacao.RegistrarLogDispositivo(ErrosComunicacao, T_Code.Mov, "_err.txt", 50);
         }
@@ -1046,7 +1052,7 @@ namespace LanveVio.Services
         /// </summary>
         public static void RegisrarComandosComunicacao(byte addr, string mensagem)
         {
-            mensagem = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss:fff") + " - Endereço " + addr + " (" + _ethernetService._ipAddress + "): " + mensagem + Environment.NewLine;
+            mensagem = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss:fff") + " - Endereço " + addr + " (" + _ethernetService?._ipAddress + "): " + mensagem + Environment.NewLine;
             ComandosComunicacao.Add(mensagem);
             VariaveisOperacao.RegistrarLogDispositivo(ComandosComunicacao, T_Code.Mov, "_log.txt", 1000);
         }
@@ -1103,6 +1109,11 @@ namespace LanveVio.Services
             }
             finally
             {
+                // Remove da fila os comandos já enviados
+                lock (FilaLock)
+                {
+                    FilaComandos.RemoveAll(x => x.Enviado);
+                }
                 // The flag is released in finally, so an exception inside the queue work does not
                 // block later ticks.
                 EnvioLiberado = true;
@@ -1135,7 +1146,7 @@ namespace LanveVio.Services
             }
             // Writes are drained until none remain unsent. This includes writes queued while this
             // loop runs, because the list is rebuilt under the lock after each pass. A write that
-            // throws is marked unsent again, so it is picked up on the next pass.
+            // throws is marked unsent again, so it is picked up once its Momento has passed.
             while (FilaPrioridade.Count > 0)
             {
                 foreach (var Comando in FilaPrioridade)
@@ -1147,6 +1158,7 @@ namespace LanveVio.Services
                 {
                     FilaPrioridade = FilaComandos
                     .Where(x => !x.Enviado)
+                    .Where(x => x.Momento <= DateTime.Now)
                     .Where(x => !x.Get)
                     .OrderBy(x => x.Momento).ToList();
                 }
