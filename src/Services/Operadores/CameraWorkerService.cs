@@ -114,10 +114,10 @@ namespace LanveVio.Services.Operadores
                     }
                 };
                 string camerasAtualizadas = RedisService.Get("ctx:dados_cameras");
-                var camerasDic = JsonConvert.DeserializeObject<Dictionary<string, CameraWorkerItemModel>>(camerasAtualizadas);
+                var camerasDic = string.IsNullOrWhiteSpace(camerasAtualizadas) ? null : JsonConvert.DeserializeObject<Dictionary<string, CameraWorkerItemModel>>(camerasAtualizadas);
                 // Cameras are appended in the dictionary's value order; their Index is not set
                 // here.
-                if (camerasDic.Any()){
+                if (camerasDic != null && camerasDic.Any()){
                     CamerasConectadas.AddRange(
                         camerasDic.Values.Select(x => new OAKCameraModel()
                         {
