@@ -144,6 +144,8 @@ namespace LanveVio.Services.Operadores
             if (AtualizandoRedis) return;
 
             AtualizandoRedis = true;
+            try
+            {
 
             // These three writes happen first and do not depend on read data being present.
             AtualizarDadosContextoLocal();
@@ -177,7 +179,7 @@ namespace LanveVio.Services.Operadores
                       trajetoria.ErroOrientacaoAngularCombinado,
                       trajetoria.ErroOrientacaoAngularCaminho,
                       trajetoria.ErroOrientacaoAngularProximoPonto,
-                      ProximoIdx = trajetoria.ProximoPonto.idxPonto,
+                      ProximoIdx = trajetoria.ProximoPonto?.idxPonto,
                       IdxProximo = _idProximoPonto,
                       Corredor = new
                       {
@@ -207,10 +209,12 @@ namespace LanveVio.Services.Operadores
                   }));
             }
 
-            // Clears the guard so the next cycle can publish. The only early exit sits above the
-            // try-free body, so an exception thrown in any step leaves the flag set and later
-            // calls return at once.
-            AtualizandoRedis = false;
+            }
+            finally
+            {
+                // Clears the guard so the next cycle can publish, also when a step throws.
+                AtualizandoRedis = false;
+            }
         }
 
 
@@ -245,6 +249,8 @@ namespace LanveVio.Services.Operadores
             if (AtualizandoRedis) return;
 
             AtualizandoRedis = true;
+            try
+            {
 
             AtualizarDadosEquipamento();
 
@@ -324,8 +330,8 @@ namespace LanveVio.Services.Operadores
                 ("Snr", new
                 {
                     PercAlturaSolo = Variaveis.OperacaoEmAndamento.DispSen.Dados.CameraCaminho.PercentualAlturaSolo,
-                    MinDist = Variaveis.OperacaoEmAndamento.DispSen.Dados.CameraCaminho.DistanciaMaximaVisao,
-                    MaxDist = Variaveis.OperacaoEmAndamento.DispSen.Dados.CameraCaminho.DistanciaMinimaVisao
+                    MinDist = Variaveis.OperacaoEmAndamento.DispSen.Dados.CameraCaminho.DistanciaMinimaVisao,
+                    MaxDist = Variaveis.OperacaoEmAndamento.DispSen.Dados.CameraCaminho.DistanciaMaximaVisao
                 })
             );
             // The map-update command goes out only after ctx:dados_operacao holds the fixed trail,
@@ -336,9 +342,12 @@ namespace LanveVio.Services.Operadores
                 RedisService.Publish("cmd_rx:health_worker", JsonConvert.SerializeObject(mensagem));
             }
 
-            // Reset only on the normal path. An exception earlier in this method leaves the guard
-            // set.
-            AtualizandoRedis = false;
+            }
+            finally
+            {
+                // Reset in every case, so an exception earlier in this method also clears the guard.
+                AtualizandoRedis = false;
+            }
         }
 
         public static void AtualizarDadosControleOperacao()
@@ -660,19 +669,19 @@ namespace LanveVio.Services.Operadores
             );
 
             // Dados de performance
-            var _DadosPerformance = dadosLeitura.DadosPerformance;
+            var _DadosPerformance = dadosLeitura?.DadosPerformance;
             string perfKey = RedisService.ModKey(Enums.T_Code.Npc);
             // The base frequency is the reciprocal of the reading interval. For example, an
             // interval of 0.1 gives 10.0. An interval of zero would give infinity.
             RedisService.AtualizarCampos(perfKey,
                 ("timestamp", timestampRegistro),
                 ("freq_base", 1.0 / Variaveis.OperacaoEmAndamento.tmrLeiturasInterval),
-                ("cpu_load", _DadosPerformance.CPU_load ?? 0),
-                ("gpu_load", _DadosPerformance.GPU_load ?? 0),
-                ("hdd_load", _DadosPerformance.HDD_load ?? 0),
-                ("ram_usage", _DadosPerformance.RAM_usage ?? 0),
-                ("cpu_temp", _DadosPerformance.CPU_temp ?? 0),
-                ("gpu_temp", _DadosPerformance.GPU_temp ?? 0)
+                ("cpu_load", _DadosPerformance?.CPU_load ?? 0),
+                ("gpu_load", _DadosPerformance?.GPU_load ?? 0),
+                ("hdd_load", _DadosPerformance?.HDD_load ?? 0),
+                ("ram_usage", _DadosPerformance?.RAM_usage ?? 0),
+                ("cpu_temp", _DadosPerformance?.CPU_temp ?? 0),
+                ("gpu_temp", _DadosPerformance?.GPU_temp ?? 0)
             );
 
             // Dados do CAN
