@@ -150,18 +150,14 @@ namespace LanveVio.Services.Operadores
         {
             if (AtualizandoRedis) return;
             AtualizandoRedis = true;
+            try
+            {
             AtualizarDadosContextoLocal();
-            // AtualizarDadosModulos reads Sensoriamento.Gps, so it expects Sensoriamento to be
-            // non-null whenever DispMvd is set.
             AtualizarDadosModulos();
             var sensoriamento = Variaveis.OperacaoEmAndamento.Sensoriamento;
             // With no sensing data, the trajectory and general fields stay as they were in the
-            // store. The flag must be cleared before returning.
-            if (sensoriamento == null)
-            {
-                AtualizandoRedis = false;
-                return;
-            }
+            // store.
+            if (sensoriamento == null) return;
 
             // Trajetoria is written as null when there is no trajectory. Speed and weed count fall
             // back to 0 when their sources are missing.
@@ -186,8 +182,11 @@ namespace LanveVio.Services.Operadores
                     ervasNoRadar = sensoriamento.Atuador != null ? sensoriamento.Atuador.ErvasNoRadar : 0 }
                     )
                 );
-
-            AtualizandoRedis = false;
+            }
+            finally
+            {
+                AtualizandoRedis = false;
+            }
         }
 
         /// <summary>
@@ -218,16 +217,14 @@ namespace LanveVio.Services.Operadores
         {
             if (AtualizandoRedis) return;
             AtualizandoRedis = true;
+            try
+            {
             AtualizarDadosEquipamento();
             AtualizarDadosControleOperacao();
 
             // Leaving early here means "configurado" is never set, so the worker can tell the
             // operation block is absent.
-            if (Variaveis.OperacaoEmAndamento.DispMvd == null)
-            {
-                AtualizandoRedis = false;
-                return;
-            }
+            if (Variaveis.OperacaoEmAndamento.DispMvd == null) return;
 
             var controle = Variaveis.OperacaoEmAndamento.Controle;
             string chave = "ctx:dados_operacao";
@@ -272,8 +269,11 @@ namespace LanveVio.Services.Operadores
                 var msgReload = new { cmd = HealthWorkerCommandType.AtualizarPontosMapa };
                 RedisService.Publish("cmd_rx:health_worker", JsonConvert.SerializeObject(msgReload));
             }
-
-            AtualizandoRedis = false;
+            }
+            finally
+            {
+                AtualizandoRedis = false;
+            }
         }
 
         public static void AtualizarDadosControleOperacao()
@@ -297,7 +297,7 @@ namespace LanveVio.Services.Operadores
             // This lets the worker compare entries from the same pass.
             long timestampNow = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-            if (_sensoriamento.Gps != null)
+            if (_sensoriamento?.Gps != null)
             {
                 RedisService.AtualizarCampos(RedisService.ModKey(Enums.T_Code.Gps),
                     ("timestamp", timestampNow),
@@ -371,11 +371,11 @@ namespace LanveVio.Services.Operadores
                     );
             }
 
-            // Unlike the checks above, this assumes DispSen and DispAtu are set whenever DispMvd
-            // is.
-            var sensoriamento = Variaveis.OperacaoEmAndamento.DispSen.Dados;
+            var sensoriamento = Variaveis.OperacaoEmAndamento.DispSen?.Dados;
 
             string chaveModulo = RedisService.ModKey(Enums.T_Code.Sen);
+            if (sensoriamento != null)
+            {
             RedisService.AtualizarCampos(chaveModulo,
                 ("timestamp", timestampNow),
                 ("conectado", sensoriamento.Conectado),
@@ -460,6 +460,7 @@ namespace LanveVio.Services.Operadores
 
             // Atualização em bloco
             RedisService.AtualizarCampos(RedisService.ModKey(Enums.T_Code.Sen), novos_servos.ToArray());
+            }
 
 
             // Actuator telemetry goes to its own module hash, with the same timestamp and
@@ -482,9 +483,9 @@ namespace LanveVio.Services.Operadores
 
                 var key_sensor = $"sensores.{comp_can}.{comp_num}";
 
-                // The saved "saude" value is read from the sensing module's hash, not from the
-                // actuator hash where this entry is written.
-                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Sen), key_sensor + ".saude");
+                // The saved "saude" value is read from the actuator hash where this entry is
+                // written.
+                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Atu), key_sensor + ".saude");
 
                 var valores = sensor.ValoresLeituras.Where(y => y.analise_health).Select(y => new {
                         analise = y.funcao.ToString(),
@@ -521,7 +522,7 @@ namespace LanveVio.Services.Operadores
                 // Nozzles use "bicos.<component>.<id>" and publish "comandar" instead of "aferir".
                 var key_bico = $"bicos.{comp_can}.{comp_num}";
 
-                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Sen), key_bico + ".saude");
+                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Atu), key_bico + ".saude");
 
                 var valores = bico.ValoresLeituras.Where(y => y.analise_health).Select(y => new {
                         analise = y.funcao.ToString(),
@@ -558,7 +559,7 @@ namespace LanveVio.Services.Operadores
                 // Pumps use "bombas.<component>.<id>" and are built the same way as nozzles.
                 var key_bomba = $"bombas.{comp_can}.{comp_num}";
 
-                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Sen), key_bomba + ".saude");
+                object saude = RedisService.GetField<object>(RedisService.ModKey(Enums.T_Code.Atu), key_bomba + ".saude");
 
                 var valores = bomba.ValoresLeituras.Where(y => y.analise_health).Select(y => new {
                         analise = y.funcao.ToString(),
