@@ -15,7 +15,7 @@ namespace LanveVio.Services.Operadores
 {
     /// <summary>
     /// Owns the worker list, the Python process and the one-second heartbeat. The heartbeat stops
-    /// the robot when no worker reports connected.
+    /// the robot when any worker reports disconnected.
     /// </summary>
     public class OperadoresService
     {
@@ -96,18 +96,18 @@ namespace LanveVio.Services.Operadores
         {
             // Verificar se algum worker esta desconectado
 
-            Conectado = false;
+            Conectado = true;
             foreach (var worker in Workers)
             {
                 worker.AtualizarSaude();
-                // Connection is an OR across workers: the robot counts as connected if even one
+                // Connection is an AND across workers: the robot counts as connected only if every
                 // worker reports connected.
-                Conectado |= worker.Saude.conectado;
+                Conectado &= worker.Saude.conectado;
             }
 
             if (!Conectado)
             { // Algum equipamento desconectado ou script travado...
-                // Counts consecutive ticks without any connected worker, which is roughly seconds.
+                // Counts consecutive ticks with any disconnected worker, which is roughly seconds.
                 TempoDesconectado++;
 
                 // Definindo equipamento como desconectado no potal de gerenciamento
@@ -149,7 +149,7 @@ namespace LanveVio.Services.Operadores
             }
             else
             {
-                // Any tick with a connected worker resets the counter, so the reconnect cycle
+                // Any tick with every worker connected resets the counter, so the reconnect cycle
                 // starts over after the next drop.
                 TempoDesconectado = 0;
 
