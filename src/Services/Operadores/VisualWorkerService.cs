@@ -175,13 +175,13 @@ namespace LanveVio.Services.Operadores
 
         public static void ReiniciarLeituraAnalise()
         {
-            // Writes empty values under dotted analysis keys in the weed worker context, not the
-            // visual worker context read above.
-            RedisService.AtualizarCampos(RedisService.CtxDados_WeedWorker,
-                ("analise.anomalias", new Dictionary<string, object>()),
-                ("analise.perfil_corredor", new Dictionary<string, object>()),
-                ("analise.solo", new VisualWorkerMessageAnaliseSoloModel()),
-                ("analise.segmentacao", new VisualWorkerMessageSegmentacaoSemanticaModel())
+            // Empties the analysis fields that AtualizarAnalise reads, in the shape the worker
+            // writes.
+            RedisService.AtualizarCampos(RedisService.CtxDados_VisualWorker,
+                ("anomalias", new { deteccoes = new object[0], sombras = new object[0] }),
+                ("perfil_corredor", new { segmentacao = new object[0], profundidade = new object[0] }),
+                ("solo", new VisualWorkerMessageAnaliseSoloModel()),
+                ("segmentacao", new VisualWorkerMessageSegmentacaoSemanticaModel())
             );
         }
     }
