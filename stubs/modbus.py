@@ -74,7 +74,8 @@ class PZEM(Sensor):
             return dict(enumerate(self.ajustes))
         self.acumular()
         valores = [round(self.tensao * 100), round(self.corrente / 0.025)]
-        valores += palavras(round(self.tensao * self.corrente * 1000), 2) + palavras(int(self.energia_wh), 2)
+        # potência e energia em 32 bits, palavra menos significativa primeiro, como no PZEM-017
+        valores += palavras(round(self.tensao * self.corrente * 1000), 2)[::-1] + palavras(int(self.energia_wh), 2)[::-1]
         valores += [0xFFFF if self.tensao * 100 > self.ajustes[0] else 0, 0xFFFF if self.tensao * 100 < self.ajustes[1] else 0]
         return dict(enumerate(valores))
 

@@ -119,10 +119,11 @@ namespace LanveVio.Services
             }
 
             // Iniciado depends on the reading just stored having a DataHora within
-            // ModbusService.TempoLimiteConexao of now, so it becomes true only if this response
-            // decoded.
+            // ModbusService.TempoLimiteConexao of now; the reading is also compared with the
+            // previous one so that only a response decoded here counts.
+            var leituraAnterior = UltimaLeitura;
             DecifrarRespostaAquisicao(Comando.Resposta);
-            if (Iniciado)
+            if (!ReferenceEquals(UltimaLeitura, leituraAnterior) && Iniciado)
             {
                 DefinirDispositivo();
                 return Iniciado;
@@ -198,14 +199,14 @@ namespace LanveVio.Services
                         respostaModel.Corrente = valor * FatorLeituraCorrente;
 
                         // Potência (4 bytes)
-                        bytes = "0x" + resposta[7].ToString("X2") + resposta[8].ToString("X2") + resposta[9].ToString("X2") + resposta[10].ToString("X2");
-                        // Four bytes are read high byte first. A first byte of 0x80 or more is
-                        // outside Int32 and throws, which lands in the catch and returns true.
+                        bytes = "0x" + resposta[9].ToString("X2") + resposta[10].ToString("X2") + resposta[7].ToString("X2") + resposta[8].ToString("X2");
+                        // Power and energy are 32-bit, low 16-bit word first (registers 0x0002 and
+                        // 0x0004), then the high word.
                         valor = Convert.ToInt32(bytes, 16);
                         respostaModel.Potencia = valor * FatorLeituraPotencia;
 
                         // Energia (4 bytes)
-                        bytes = "0x" + resposta[11].ToString("X2") + resposta[12].ToString("X2") + resposta[13].ToString("X2") + resposta[14].ToString("X2");
+                        bytes = "0x" + resposta[13].ToString("X2") + resposta[14].ToString("X2") + resposta[11].ToString("X2") + resposta[12].ToString("X2");
                         valor = Convert.ToInt32(bytes, 16);
                         // Energy is stored as the raw count with no scaling.
                         respostaModel.Energia = valor * 1;
