@@ -255,9 +255,11 @@ namespace LanveVio.Services
                 Console.WriteLine(processo.StartInfo.FileName + " " + processo.StartInfo.Arguments);
 
                 processo.Start();
+                processo.ErrorDataReceived += PythonProcess_ErrorDataReceived;
+                processo.BeginErrorReadLine();
                 // Stdout is read to the end before WaitForExit, otherwise a full pipe would leave
-                // the child and this thread waiting on each other. Stderr is redirected but never
-                // read, so heavy stderr output can still block the child.
+                // the child and this thread waiting on each other. Stderr is read asynchronously
+                // and logged, so it cannot fill its pipe.
                 string output = processo.StandardOutput.ReadToEnd();
                 // No timeout: this call blocks until the script exits.
                 processo.WaitForExit();
