@@ -325,8 +325,8 @@ namespace LanveVio.Services
 
         /// <summary>
         /// Returns an empty string on timeout, on a closed port or on any error, so callers cannot
-        /// tell "no data" from a failure. Cancelling the token only stops the task from starting; a
-        /// ReadLine that is already blocked keeps running after this returns.
+        /// tell "no data" from a failure. The ReadLine uses the same timeout on the port, and on a
+        /// timeout this waits for it to end, so it never takes a line meant for a later reader.
         /// </summary>
         public static string ReadLineWithTimeout(SerialPort porta, int timeout)
         {
@@ -338,7 +338,16 @@ namespace LanveVio.Services
                     {
                         if (porta.IsOpen)
                         {
-                            return porta.ReadLine();
+                            int timeoutAnterior = porta.ReadTimeout;
+                            porta.ReadTimeout = timeout;
+                            try
+                            {
+                                return porta.ReadLine();
+                            }
+                            finally
+                            {
+                                porta.ReadTimeout = timeoutAnterior;
+                            }
                         }
                         else
                         {
@@ -353,7 +362,15 @@ namespace LanveVio.Services
                     else
                     {
                         cts.Cancel();
-                        return "";
+                        try
+                        {
+                            readTask.Wait();
+                        }
+                        catch (AggregateException)
+                        {
+                            return "";
+                        }
+                        return readTask.Result;
                     }
                 }
                 catch (IOException ioEx)
