@@ -54,11 +54,11 @@ namespace LanveVio.Services {
                 // Kept in mm so it compares directly with DistanciaMedia_mm. A 5 cm step adds 50.
                 distanciaPercorrida += passoSimulacaoCm * 10; // para não incluir divergência de calculo, a distancia percorrida sempre aumenta o valor exato do passo
 
-                // Once the travelled distance reaches the nearest obstacle less minDepth,
-                // obstacles at or behind that distance are dropped, and one more step runs against
-                // the rest within the same iteration.
-                if (distanciaPercorrida >= (obstaculoMaisProximo.DistanciaMedia_mm - minDepth)) {
-                    obstaculosRestantesSimulacao = resultado.Obstaculos.Where(o => o.DistanciaMedia_mm > distanciaPercorrida).ToList();
+                // Once the nearest obstacle is within minDepth after this step, obstacles already
+                // passed are dropped, and one more step runs against the rest within the same
+                // iteration.
+                if (passoSimulacaoCm * 10 >= (obstaculoMaisProximo.DistanciaMedia_mm - minDepth)) {
+                    obstaculosRestantesSimulacao = resultado.Obstaculos.Where(o => o.DistanciaMedia_mm > 0).ToList();
 
                     if (obstaculosRestantesSimulacao.Any()) {
                         obstaculoMaisProximo = obstaculosRestantesSimulacao.OrderBy(o => o.DistanciaMedia_mm).First();
@@ -128,7 +128,7 @@ namespace LanveVio.Services {
                     obstaculo.X += deslocarX / 2;
                 }
                 else if (direcaoDesvio == Direcao.Direita) {
-                    obstaculo.X -= deslocarX * 2;
+                    obstaculo.X -= deslocarX / 2;
                 }
                 obstaculo.Width = Convert.ToInt32(obstaculo.Width * proporcao);
                 obstaculo.Height = Convert.ToInt32(obstaculo.Height * proporcao);
