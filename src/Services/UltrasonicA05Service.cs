@@ -39,11 +39,12 @@ namespace LanveVio.Services
             {
                 await Task.Delay(200);
             }
-            // The result is ignored; success is judged by Iniciado, that is, by whether
-            // DadosLeitura got a fresh timestamp.
+            // The result is ignored; success is judged by whether this reply replaced
+            // DadosLeitura and gave it a fresh timestamp.
+            UltrasonicA05Model leituraAnterior = DadosLeitura;
             DecifrarRespostaAquisicao(Comando.Resposta);
 
-            if (Iniciado)
+            if (Iniciado && !ReferenceEquals(DadosLeitura, leituraAnterior))
             {
                 DefinirDispositivo();
                 return Iniciado;
