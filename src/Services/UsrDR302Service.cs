@@ -75,9 +75,9 @@ namespace LanveVio.Services
             catch (Exception ex)
             {
                 Console.WriteLine("Erro ao enviar comando AT: " + ex.Message);
-                // Null here makes the Contains calls in CheckDeviceAsync, SetNetworkConfigAsync
-                // and ExitATModeAsync throw.
-                return null;
+                // An empty string here makes the Contains calls in CheckDeviceAsync, SetNetworkConfigAsync
+                // and ExitATModeAsync return false.
+                return string.Empty;
             }
         }
 
