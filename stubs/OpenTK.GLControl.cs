@@ -22,20 +22,6 @@ namespace OpenTK
             }
         }
 
-        /// <summary>Callers set this as on an embedded form; a control is never top level.</summary>
-        public bool TopLevel
-        {
-            get => GetTopLevel();
-            set => SetTopLevel(value);
-        }
-
-        /// <summary>Callers set this as on an embedded form; maps onto the control's border.</summary>
-        public FormBorderStyle FormBorderStyle
-        {
-            get => BorderStyle == BorderStyle.None ? FormBorderStyle.None : FormBorderStyle.FixedSingle;
-            set => BorderStyle = value == FormBorderStyle.None ? BorderStyle.None : BorderStyle.FixedSingle;
-        }
-
         public void SwapBuffers() => contexto.SwapBuffers();
     }
 }

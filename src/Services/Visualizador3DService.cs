@@ -59,9 +59,8 @@ namespace LanveVio.Services
             glControl.Paint += GlControl_Paint;
             glControl.Resize += GlControl_Resize;
             glControl.Load += GlControl_Load;
-            glControl.TopLevel = false;
             glControl.Visible = true;
-            glControl.FormBorderStyle = FormBorderStyle.None;
+            glControl.BorderStyle = BorderStyle.None;
             controlePai.Controls.Add(glControl);
 
             // This GL call runs before the control's Load event, so it relies on whatever GL
@@ -226,9 +225,9 @@ namespace LanveVio.Services
                 for (int i = 0; i < plyLoader.Indices.Count; i += 3)
                 {
                     // Colors are indexed per vertex, using the first vertex of each triangle. They
-                    // are used only when there are more colors than indices; otherwise every
+                    // are used only when there is a color for every vertex; otherwise every
                     // triangle is gray.
-                    var colorPLY = plyLoader.Colors.Count > 0 && plyLoader.Colors.Count() > plyLoader.Indices.Count() ? plyLoader.Colors[plyLoader.Indices[i]] : color;
+                    var colorPLY = plyLoader.Colors.Count > 0 && plyLoader.Colors.Count() >= plyLoader.Vertices.Count / 3 ? plyLoader.Colors[plyLoader.Indices[i]] : color;
                     GL.Color3(colorPLY); // Define a cor
 
                     // Assegurando que as coordenadas X, Y e Z são usadas corretamente
