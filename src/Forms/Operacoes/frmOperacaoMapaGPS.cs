@@ -205,7 +205,7 @@ namespace LanveVio.Forms.Operacoes
                     StatusBico = (dynamic)x.ValoresLeituras.FirstOrDefault(y => y.funcao == FuncoesPinout.EstadoLeitura).atual.valor == Estado.Ligado,
                     TempoAtuado = x.TempoAtuado
                 }).ToList(),
-                (dynamic)atuador.BombasPressurizadoras.FirstOrDefault().ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor > 0, 
+                (dynamic)atuador.BombasPressurizadoras.FirstOrDefault()?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.Potencia)?.atual?.valor > 0, 
                 atuador.PressaoLinha, 
                 atuador.TempoAtuado);
         }
