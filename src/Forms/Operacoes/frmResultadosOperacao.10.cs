@@ -155,7 +155,7 @@ namespace LanveVio.Forms.Operacoes
                 // Media folders sit beside the data file, named after their log key, found by
                 // swapping the "data.lgop" file name; a file with another name leaves the path
                 // unchanged.
-                pathImagensCaminho = ofd.FileName.Replace("data.lgop", data.cam_caminho + Path.DirectorySeparatorChar);
+                pathImagensCaminho = ofd.FileName.Replace("data.lgop", (data.cam_caminho ?? T_Code.Snr.ToString()) + Path.DirectorySeparatorChar);
                 LogsCam_Caminho = JsonConvert.DeserializeObject<List<CameraWorkerItemModel>>(OperacaoModel.DeserializarDadosOperacao(ofd.FileName, data.cam_caminho ?? T_Code.Snr.ToString())).ToList();
 
                 // Lists and the camera panel are rebuilt on every load, so camera boxes from a
