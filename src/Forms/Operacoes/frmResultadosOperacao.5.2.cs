@@ -13,15 +13,15 @@ namespace LanveVio.Forms.Operacoes
         //========================================================================================
         private void AtulizarDadosMotorMovimentacao(string ID)
         {
-            // The module's first movement log and the sensing log of the current moment; the
-            // servo readings below expect that sensing log to exist.
+            // The module's first movement log and the sensing log of the current moment; without
+            // that sensing log every servo angle below reads 0.
             var logs = LogsMovimentacao.FirstOrDefault(x => x.Modulo_ID == ID);
             var sensores = LogsSensoriamento.FirstOrDefault(x => x.Momento == MomentoAtual);
 
-            double _val1 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
-            double _val2 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
-            double _val3 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
-            double _val4 = Convert.ToDouble(sensores.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val1 = Convert.ToDouble(sensores?.Servos?.FirstOrDefault(x => x.ID.Contains("ET"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val2 = Convert.ToDouble(sensores?.Servos?.FirstOrDefault(x => x.ID.Contains("DT"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val3 = Convert.ToDouble(sensores?.Servos?.FirstOrDefault(x => x.ID.Contains("EF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
+            double _val4 = Convert.ToDouble(sensores?.Servos?.FirstOrDefault(x => x.ID.Contains("DF"))?.ValoresLeituras?.FirstOrDefault(x => x.funcao == FuncoesPinout.ServoAnguloLeitura)?.atual?.valor ?? 0);
 
             // Brake is shown for the setpoint only from the servo whose code appears in ID, and
             // only when its angle is strictly between 0 and 180. A missing servo or reading gives
