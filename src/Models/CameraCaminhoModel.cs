@@ -138,15 +138,16 @@ namespace LanveVio.Models
             foreach (Point Ponto in PontosCamera)
             {
                 // Index 1 takes the next column strictly right of the leftmost; if only one
-                // distinct X exists, it stays at the sentinel and the First call below throws.
+                // distinct X exists, it stays at the sentinel and the lookup below falls back to
+                // the extreme point of that side.
                 if (Ponto.X < Pontos[1].X && Ponto.X > Extremo1.X) { Pontos[1] = new Point(Ponto.X, Ponto.Y); };
                 if (Ponto.X > Pontos[4].X && Ponto.X < Extremo3.X) { Pontos[4] = new Point(Ponto.X, Ponto.Y); };
             }
 
-            Point Extremo2 = PontosCamera.Where(Ponto => Ponto.X == Pontos[1].X).OrderByDescending((Ponto) => Ponto.Y).First();
+            Point Extremo2 = PontosCamera.Where(Ponto => Ponto.X == Pontos[1].X).OrderByDescending((Ponto) => Ponto.Y).DefaultIfEmpty(Extremo1).First();
             Pontos[1] = Extremo2;
 
-            Point Extremo4 = PontosCamera.Where(Ponto => Ponto.X == Pontos[4].X).OrderByDescending((Ponto) => Ponto.Y).First();
+            Point Extremo4 = PontosCamera.Where(Ponto => Ponto.X == Pontos[4].X).OrderByDescending((Ponto) => Ponto.Y).DefaultIfEmpty(Extremo3).First();
             Pontos[4] = Extremo4;
 
             // Y_min is the top row in image coordinates, since Y grows downward.
