@@ -97,9 +97,10 @@ namespace LanveVio.Models.Modules
         {
             get
             {
-                // Every read re-queries the shared read-back list by Tx address, so a value given
-                // to the setter lasts only until the next get.
-                _leitura = LanveVio.Services.OIDCanService.DadosLeitura?.FirstOrDefault(x => x.EnderecoTx == _EnderecoCAN_Tx);
+                // Every read re-queries the shared read-back list by Tx address, under the lock its
+                // writer takes, so a value given to the setter lasts only until the next get.
+                lock (LanveVio.Services.OIDCanService.DadosLeitura)
+                    _leitura = LanveVio.Services.OIDCanService.DadosLeitura?.FirstOrDefault(x => x.EnderecoTx == _EnderecoCAN_Tx);
                 return _leitura;
             }
             set
