@@ -147,9 +147,11 @@ namespace LanveVio.Models
 
         private void AtualizarAproximando()
         {
-            // Approaching needs a heading change of at most 10 degrees between readings and a
-            // shrinking distance; the 90 degree test is always met when the 10 degree one is.
-            this.Aproximando = (Math.Abs(this.OrientacaoAtual - this.OrientacaoAnterior) <= 10.0 && this.DistanciaAtual < this.DistanciaAnterior && Math.Abs(this.OrientacaoAtual - this.OrientacaoAnterior) < 90.0);
+            // Approaching needs the bearing to the point to change by at most 10 degrees between
+            // readings, wrapped at 360 (359 to 1 is 2 degrees), and a shrinking distance.
+            var dif = Math.Abs(this.OrientacaoAtual - this.OrientacaoAnterior) % 360;
+            dif = Math.Min(dif, 360 - dif);
+            this.Aproximando = dif <= 10.0 && this.DistanciaAtual < this.DistanciaAnterior;
         }
         private void AtualizarNaMargem()
         {
