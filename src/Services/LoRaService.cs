@@ -286,10 +286,10 @@ namespace LanveVio.Services
                     }
                     else if (_tipoAtual == TipoRecepcao.Mensagem)
                     {
-                        // A message frame ends at the first 0x55. If 0x55 occurs inside the
-                        // payload or checksum, the frame is cut short and the length check in
-                        // ProcessarMensagemLoRaCAN discards it.
-                        if (b == 0x55)
+                        // A message frame ends once length + 6 bytes are in, the length being the
+                        // second byte, so a 0x55 inside the payload or checksum does not end it.
+                        // ProcessarMensagemLoRaCAN then checks the end byte and checksum.
+                        if (_bufferAtual.Count == _bufferAtual[1] + 6)
                         {
                             var resultado = (resposta: false, buffer: _bufferAtual.ToArray());
                             _filaRx.Enqueue(resultado);
