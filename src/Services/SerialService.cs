@@ -489,8 +489,8 @@ namespace LanveVio.Services
 
         /// <summary>
         /// Returns an empty string on timeout or error, so callers cannot tell a silent port from a
-        /// failure. On timeout, ReadLine keeps blocking in the background task, because cancelling
-        /// the token does not interrupt a read that has already started.
+        /// failure. The ReadLine uses the same timeout on the port, and on a timeout this waits for
+        /// it to end, so it never takes a line meant for a later reader.
         /// </summary>
         public static string ReadLineWithTimeout(SerialPort porta, int timeout)
         {
@@ -502,7 +502,18 @@ namespace LanveVio.Services
                     var task = System.Threading.Tasks.Task.Run(() =>
                     {
                         if (porta.IsOpen)
-                            return porta.ReadLine();
+                        {
+                            int timeoutAnterior = porta.ReadTimeout;
+                            porta.ReadTimeout = timeout;
+                            try
+                            {
+                                return porta.ReadLine();
+                            }
+                            finally
+                            {
+                                porta.ReadTimeout = timeoutAnterior;
+                            }
+                        }
                         else
                             throw new System.IO.IOException("A porta serial não está aberta.");
                     }, cts.Token);
@@ -516,8 +527,15 @@ namespace LanveVio.Services
                     {
                         // Cancela a task se o timeout for atingido
                         cts.Cancel();
-
-                        return "";
+                        try
+                        {
+                            task.Wait();
+                        }
+                        catch (AggregateException)
+                        {
+                            return "";
+                        }
+                        return task.Result;
                     }
                 }
                 catch (System.IO.IOException ioEx)
