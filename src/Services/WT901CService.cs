@@ -63,13 +63,12 @@ namespace LanveVio.Services
                 await System.Threading.Tasks.Task.Delay(200);
             }
 
-            // A successful decode stamps Momento, and that is what makes Iniciado true on the next
-            // line. If this call were skipped or moved below the check, detection would always
-            // fail.
-            DecifrarRespostaAquisicao(Comando.Resposta, WT901CService.ComandoAquisicaoDados());
+            // Detection needs this decode to succeed. Iniciado alone can still be true from an
+            // earlier reading, so the result is checked as well.
+            bool decodificado = DecifrarRespostaAquisicao(Comando.Resposta, WT901CService.ComandoAquisicaoDados());
 
 
-            if (Iniciado)
+            if (decodificado && Iniciado)
             {
                 // Both calls must run only after the decode above. DefinirDispositivo checks
                 // Iniciado again, and ConfiguraModulo sends to the port that DefinirPortaCOM
