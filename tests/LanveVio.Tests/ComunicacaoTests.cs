@@ -41,6 +41,16 @@ namespace LanveVio.Tests
 
                 DirectInput.Feed(guid, JoystickOffset.Buttons0, 0);
                 Assert.True(await Bancada.Esperar(() => UltimaDirecao() == Direcao.Parado, 3000));
+
+                // O direcional à direita vira a direção; passando por cima antes de voltar ao centro, ela para.
+                inicio = DateTime.Now;
+                DirectInput.Feed(guid, JoystickOffset.PointOfViewControllers0, 9000);
+                Assert.True(await Bancada.Esperar(() => comandos.ToArray().Any(x => x.Comando == Keys.Right && x.Momento >= inicio), 3000));
+                DirectInput.Feed(guid, JoystickOffset.PointOfViewControllers0, 0);
+                await Task.Delay(300);
+                inicio = DateTime.Now;
+                DirectInput.Feed(guid, JoystickOffset.PointOfViewControllers0, -1);
+                Assert.True(await Bancada.Esperar(() => comandos.ToArray().Any(x => x.Comando == Keys.Escape && x.Dispositivo == T_Code.Dir && x.Momento >= inicio), 3000));
             }
             finally
             {

@@ -51,6 +51,27 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
+        /// Cada amostra do log copia o controle; com a pulverização automática desligada, a cópia
+        /// não desliga os bicos da operação em andamento.
+        /// </summary>
+        [Fact]
+        public void CopiaDoControleMantemOsBicosDaOperacao()
+        {
+            PrepararModulos();
+            var controle = Variaveis.OperacaoEmAndamento.Controle;
+            controle.PulverizadorAutomatico = false;
+            var bico = Variaveis.OperacaoEmAndamento.DispAtu.Dados.BicosPulverizadores.First().Clone();
+            bico.ComandoAtuar = true;
+            controle.BicosAtuados.Add(bico);
+            try
+            {
+                Assert.False(controle.Clone().PulverizadorAutomatico);
+                Assert.True(bico.ComandoAtuar);
+            }
+            finally { controle.BicosAtuados.Remove(bico); }
+        }
+
+        /// <summary>
         /// Um plano escolhido e iniciado no início de operação, pulverizado à mão na tela manual e
         /// encerrado pelo botão dela, deixa na pasta da execução o plano, o índice data.lgop e os
         /// logs; "Resultados" abre o data.lgop com as amostras da execução e as fotos das câmeras

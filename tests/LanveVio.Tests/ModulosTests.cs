@@ -21,7 +21,7 @@ namespace LanveVio.Tests
     {
         /// <summary>
         /// Os três sensores do barramento Modbus (substituto "modbus") são achados pela varredura,
-        /// que os lê a cada 500 ms: a corrente do PZEM segue a carga dada e a energia acumula.
+        /// que os lê a cada 500 ms: a corrente e a potência do PZEM seguem a carga dada e a energia acumula.
         /// </summary>
         [Fact]
         public async Task VarreduraAchaSensoresModbusEOPZEMSegueACarga()
@@ -30,7 +30,7 @@ namespace LanveVio.Tests
             Assert.True(await Bancada.Esperar(() => SerialService.DispositivosModbus.All(d => SerialService.DispositivosMapeados.ToArray().Any(x => x.Dispositivo == d && x.Endereco == "/dev/ttyS22")), 60000));
 
             Bancada.Enviar("modbus", "carga 12.5");
-            Assert.True(await Bancada.Esperar(() => PZEMService.UltimaLeitura.Corrente == 12.5));
+            Assert.True(await Bancada.Esperar(() => PZEMService.UltimaLeitura.Corrente == 12.5 && Math.Abs(PZEMService.UltimaLeitura.Potencia - 40 * 12.5) < 0.01));
             Bancada.Enviar("modbus", "carga 50");
             var energia = PZEMService.UltimaLeitura.Energia;
             Assert.True(await Bancada.Esperar(() => PZEMService.UltimaLeitura.Energia > energia && PZEMService.UltimaLeitura.Corrente == 50));

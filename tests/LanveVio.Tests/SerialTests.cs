@@ -153,11 +153,15 @@ namespace LanveVio.Tests
                 Assert.True(await Bancada.Esperar(() => Math.Abs((Robo(7)?.Coordenadas.Latitude ?? 0) + 22.0123456) < 1e-7 && Math.Abs(Robo(7).Coordenadas.Longitude + 47.8901234) < 1e-7));
                 Assert.True(await Bancada.Esperar(() => Robo(7).Coordenadas.Orientacao == 271));
                 Assert.Null(Robo(9));
+                // Esta latitude começa pelo byte 0x55, o mesmo que fecha o quadro.
+                Bancada.Enviar("lora", "robo 8 -21.9999915 -47.5 90");
+                Assert.True(await Bancada.Esperar(() => Math.Abs((Robo(8)?.Coordenadas.Latitude ?? 0) + 21.9999915) < 1e-7));
             }
             finally
             {
                 Variaveis.CaminhoSistema = caminho;
                 Bancada.Enviar("lora", "sem robo 7");
+                Bancada.Enviar("lora", "sem robo 8");
             }
         }
 

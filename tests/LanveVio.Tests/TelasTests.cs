@@ -300,6 +300,8 @@ namespace LanveVio.Tests
                 try
                 {
                     var picMapa = inicio.Controls.Find("picMapa", true).Single();
+                    // Fechado, o diálogo abre de novo pela mesma figura.
+                    AbrirEFechar(typeof(frmDialogoMapa), () => Clicar(picMapa));
                     AbrirEFechar(typeof(frmDialogoMapa), () => Clicar(picMapa));
                 }
                 finally { Fechar(inicio); }
