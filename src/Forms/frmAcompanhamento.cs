@@ -472,10 +472,10 @@ namespace LanveVio.Forms
 
         private void pnlOrientacaoGPS_Paint(object sender, PaintEventArgs e)
         {
-            var GpsService = OperacaoEmAndamento.Sensoriamento;
+            var sensoriamento = OperacaoEmAndamento.Sensoriamento;
 
-            double preciso = GpsService.Gps.OrientacaoReal;
-            double movimento = GpsService.Gps.OrientacaoMovimento;
+            double preciso = sensoriamento.Gps.OrientacaoReal;
+            double movimento = sensoriamento.Gps.OrientacaoMovimento;
 
             // The heading from the GPS and the heading from movement are drawn together on the
             // same rose.
@@ -484,13 +484,13 @@ namespace LanveVio.Forms
 
         private void pnlOrientacaoMagnetometro_Paint(object sender, PaintEventArgs e)
         {
-            var GpsService = OperacaoEmAndamento.Sensoriamento;
+            var sensoriamento = OperacaoEmAndamento.Sensoriamento;
 
-            double preciso = GpsService.IMU.Rotacao;
-            double movimento = GpsService.IMU.RotacaoCorrigida;
+            double rotacao = sensoriamento.IMU.Rotacao;
+            double rotacaoCorrigida = sensoriamento.IMU.RotacaoCorrigida;
 
             // Draws the raw and corrected rotation of the IMU the same way as the GPS rose.
-            FuncoesGlobais.DesenharInclinacao((Panel)sender, e, (float)preciso, -90, (float)movimento);
+            FuncoesGlobais.DesenharInclinacao((Panel)sender, e, (float)rotacao, -90, (float)rotacaoCorrigida);
         }
     }
 }

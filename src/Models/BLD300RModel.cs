@@ -18,9 +18,9 @@ namespace LanveVio.Models
         /// Counts as started while a command arrived within the last 10 seconds. Otherwise, reading
         /// this clears Configurado as a side effect and returns false.
         /// </summary>
-        public bool Iniciado => UltimoComandoRecebido.AddSeconds(10) > DateTime.Now ? true : configurado();
+        public bool Iniciado => UltimoComandoRecebido.AddSeconds(10) > DateTime.Now ? true : DesmarcarConfigurado();
 
-        private bool configurado()
+        private bool DesmarcarConfigurado()
         {
             if (Configurado)
             {
@@ -87,9 +87,7 @@ namespace LanveVio.Models
                 if (param == null)
                     return -1;
 
-                double temperatura = ConvertByteArrayToFloat(param.Valor);
-
-                return temperatura;
+                return ConvertByteArrayToFloat(param.Valor);
             }
         } // obtém os valores máximos de corrente entregue em Ampers - o sinalizador do motor robusto gerará um alarme de sobrecarga quando a corrente for excedida por 1.5 vezes durante 1minuto
         public List<BLDParametrosRequisitar> parametros { get; set; }

@@ -308,8 +308,8 @@ namespace LanveVio.Models
         public static GPSModel GerarPontoDeslocado(GPSModel pontoInicial, double angulo, double distancia)
         {
             // Coordenadas do ponto inicial
-            double latitudePonto2 = pontoInicial.Latitude;
-            double longitudePonto = pontoInicial.Longitude;
+            double latitudeInicial = pontoInicial.Latitude;
+            double longitudeInicial = pontoInicial.Longitude;
 
             // Converter o ângulo de graus para radianos
             double anguloRad = angulo * (Math.PI / 180);
@@ -317,16 +317,16 @@ namespace LanveVio.Models
 
             // Delta de latitude (em graus)
             double deltaLatitude = distancia * Math.Cos(anguloRad) / RaioDaTerra;
-            double latitudePonto = latitudePonto2 + deltaLatitude * (180.0 / Math.PI);  // Convertendo deltaLatitude de radianos para graus
+            double novaLatitude = latitudeInicial + deltaLatitude * (180.0 / Math.PI);  // Convertendo deltaLatitude de radianos para graus
 
             // Delta de longitude (em graus), ajustado pela latitude
-            double deltaLongitude = distancia * Math.Sin(anguloRad) / (RaioDaTerra * Math.Cos(latitudePonto2 * (Math.PI / 180)));
-            double longitudePonto2 = longitudePonto + deltaLongitude * (180.0 / Math.PI);  // Convertendo deltaLongitude de radianos para graus
+            double deltaLongitude = distancia * Math.Sin(anguloRad) / (RaioDaTerra * Math.Cos(latitudeInicial * (Math.PI / 180)));
+            double novaLongitude = longitudeInicial + deltaLongitude * (180.0 / Math.PI);  // Convertendo deltaLongitude de radianos para graus
 
             return new GPSModel
             {
-                Latitude = latitudePonto,
-                Longitude = longitudePonto2,
+                Latitude = novaLatitude,
+                Longitude = novaLongitude,
             };
         }
 

@@ -233,7 +233,7 @@ namespace LanveVio.Models
             nextobstaculosSimulados.Remove(proximoObstaculo);
 
             // Definir o ângulo de desvio com base no obstáculo mais próximo
-            double MenorAngulo = proximoObstaculo.AnguloParaDesvio;
+            double SomaAngulos = proximoObstaculo.AnguloParaDesvio;
 
             // Aplicar o desvio: alterar coordenadas e tamanho dos obstáculos
             // Ajustar coordenadas e dimensões dos obstáculos restantes
@@ -266,7 +266,7 @@ namespace LanveVio.Models
                 obstaculo.DistanciaMedia_mm = distanciaParaAtingir;
                
 
-                MenorAngulo += obstaculo.AnguloParaDesvio;
+                SomaAngulos += obstaculo.AnguloParaDesvio;
             }
 
             // Recalcular o risco total com base nos obstáculos ajustados
@@ -276,7 +276,7 @@ namespace LanveVio.Models
             var desvio = new SimulacaoDesvio
             {
                 DirecaoDesvio = proximoObstaculo.DirecaoDesvio,
-                AnguloDesvio = MenorAngulo,
+                AnguloDesvio = SomaAngulos,
                 RiscoTotal = riscoTotal,
                 Obstaculos = nextobstaculosSimulados
             };

@@ -164,10 +164,10 @@ namespace LanveVio.Models
 
             // Readings are ordered newest first. The first one in the loop is the current beam.
             var detecPos = Deteccoes.First(x => x.Posicao == PosicaoAtual).Leituras.OrderByDescending(d => d.Momento);
-            var ding = detecPos.ToList();
+            var leiturasRecentes = detecPos.ToList();
             int i = 0;
             // Desenha os dados do radar
-            foreach (var reading in ding)
+            foreach (var reading in leiturasRecentes)
             {
                 // The newest reading is always drawn out to full range with a thick pen, as the
                 // sweep line. Older readings stop at their measured distance.

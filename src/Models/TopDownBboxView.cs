@@ -91,10 +91,10 @@ namespace LanveVio.Models
             var h = Height;
             // The robot sits PaddingPx above the bottom edge. The forward range is not fitted to
             // the height, so a tall range can run past the top.
-            var maxPixels = PaddingPx;
+            var margemInferior = PaddingPx;
 
             // Ponto do robô (X=0, Y=0) no centro-inferior.
-            var origin = new PointF(w / 2f, h - maxPixels);
+            var origin = new PointF(w / 2f, h - margemInferior);
 
             // Desenha grade
             if (ShowGrid) DrawGrid(g, origin);
@@ -164,11 +164,11 @@ namespace LanveVio.Models
             var penAxis = new Pen(System.Drawing.Color.FromArgb(160, 180, 180, 255), 2f);
 
             // linhas horizontais (metros em X)
-            int fwd = (int)Math.Floor(-RangeBackwardMeters);
-            int bwd = (int)Math.Ceiling(RangeForwardMeters);
+            int mTras = (int)Math.Floor(-RangeBackwardMeters);
+            int mFrente = (int)Math.Ceiling(RangeForwardMeters);
             // Runs from floor(-back) to ceil(forward). With 1.5 m and 12 m that is -2..12, so
             // lines can extend up to one metre beyond the configured ranges.
-            for (int m = fwd; m <= bwd; m++)
+            for (int m = mTras; m <= mFrente; m++)
             {
                 float y = originPx.Y - m * stepPx;
                 // C# % keeps the sign of the dividend, and -5 % 5 == 0, so negative multiples of 5

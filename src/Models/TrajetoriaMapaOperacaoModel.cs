@@ -1007,21 +1007,21 @@ namespace LanveVio.Models
                 if (distanciaFinalCorredor < distanciaAtualCorredor && distanciaCorredorUltPonto < distanciaAtualCorredor)
                 {
                     VisualWorkerModel Visual = Variaveis.OperacaoEmAndamento.Sensoriamento?.OperadorVisual ?? new VisualWorkerModel();
-                    Enums.StatusModulo ManobraManualSensorGPS = Variaveis.OperacaoEmAndamento.Sensoriamento.ModulosSaude
+                    Enums.StatusModulo statusSnr = Variaveis.OperacaoEmAndamento.Sensoriamento.ModulosSaude
                            .FirstOrDefault(x => x.modulo == Enums.T_Code.Snr)?.status ?? Enums.StatusModulo.Desconectado;
                     var visualSegmentacao = Visual.Analises?.segmentacao ?? new VisualWorkerMessageSegmentacaoSemanticaModel();
 
                     // The skip only happens when the visual worker has started, the Snr module is
                     // operating, and segmentation reports Direcionando.
-                    if ( Visual.Iniciado && ManobraManualSensorGPS == StatusModulo.Operante && visualSegmentacao.status_corredor == StatusCarroMapa.Direcionando )
+                    if ( Visual.Iniciado && statusSnr == StatusModulo.Operante && visualSegmentacao.status_corredor == StatusCarroMapa.Direcionando )
                     {
                         
                         var pontosNaoVisitados = CorredorAtual.Pontos.Where(x => !x.Visitado);
-                        int idxCorredor = 0;
+                        int qtdPontosMarcados = 0;
                         foreach (var ponto in pontosNaoVisitados)
                         {
                             ponto.Visitado = true;
-                            idxCorredor++;
+                            qtdPontosMarcados++;
                         }
                         if (!CorredorAtual.Ultimo)
                         {
@@ -1035,7 +1035,7 @@ namespace LanveVio.Models
                             AtualizarCorredorAtual();
                             // The first points of the new corridor are marked visited, as many as
                             // were marked unvisited in the old one.
-                            for (int i = 0; i < idxCorredor; i++)
+                            for (int i = 0; i < qtdPontosMarcados; i++)
                             {
                                 CorredorAtual.Pontos[i].Visitado = true;
                             }
@@ -1250,19 +1250,19 @@ namespace LanveVio.Models
                 if (espacamentoMedioDelta1)
                 {
                     // Extende a lista no Inicio em direção a cabeceira da rua correspondente
-                    double penultimoRuaAtual = Math.Abs(comprimentoRuaAtual - comprimentoMedio);
+                    double diferencaComprimento = Math.Abs(comprimentoRuaAtual - comprimentoMedio);
                     // This heading points from the last point back toward the previous one, and is
                     // applied to the first point to push the start outward.
                     double angulo = GPSUtils.CalcularOrientacao(Corredor[Corredor.Count - 1], Corredor[Corredor.Count - 2]);
-                    GPSModel novoPontoProjetado = GPSUtils.ProjetarPontoDeslocado(Corredor[0], penultimoRuaAtual, angulo);
+                    GPSModel novoPontoProjetado = GPSUtils.ProjetarPontoDeslocado(Corredor[0], diferencaComprimento, angulo);
                     Corredor.Insert(0, novoPontoProjetado);
                 }
                 else if (espacamentoMedioDelta2)
                 {
                     // Extende a lista no Final em direção a cabeceira da rua correspondente
-                    double penultimoproxRua = Math.Abs(comprimentoProxRua - comprimentoMedio);
+                    double diferencaComprimento = Math.Abs(comprimentoProxRua - comprimentoMedio);
                     double angulo = GPSUtils.CalcularOrientacao(Corredor[Corredor.Count - 1], Corredor[Corredor.Count - 2]);
-                    GPSModel novoPontoProjetado = GPSUtils.ProjetarPontoDeslocado(Corredor[0], penultimoproxRua, angulo);
+                    GPSModel novoPontoProjetado = GPSUtils.ProjetarPontoDeslocado(Corredor[0], diferencaComprimento, angulo);
                     Corredor.Insert(0, novoPontoProjetado);
                 }
 

@@ -167,11 +167,11 @@ namespace LanveVio.Models
         {
             // This scales the turning radius, from 1.85 at a straight control angle down toward
             // 1.35 at large angles. At 15 degrees it is 1.35 + 0.5/e ≈ 1.53.
-            double num = 1.35 + 0.5 * Math.Exp(-Math.Abs(anguloControle) / 15.0);
-            double a = anguloControle * (Math.PI / 180.0);
+            double fatorRaio = 1.35 + 0.5 * Math.Exp(-Math.Abs(anguloControle) / 15.0);
+            double anguloControleRad = anguloControle * (Math.PI / 180.0);
             // Below 0.01 rad (about 0.57 degrees), the radius is fixed at 99999 so tan near zero
             // never divides the wheelbase. The wheelbase is divided by 100, so 92 becomes 0.92.
-            double num2 = ((Math.Abs(a) < 0.01) ? 99999.0 : (DistanciaEntreEixos / 100.0 / Math.Tan(a)));
+            double raioCurva = ((Math.Abs(anguloControleRad) < 0.01) ? 99999.0 : (DistanciaEntreEixos / 100.0 / Math.Tan(anguloControleRad)));
             // Diagonal, front-wheel and rear-wheel steering keep the base radius. Types without a
             // case, such as rotating on the axis or lateral movement, also keep it.
             switch (tipoMovimento)
@@ -183,38 +183,38 @@ namespace LanveVio.Models
                 case TipoMovimentoDirecional.MovimentoArco:
                     // Arc movement halves the radius, which doubles the heading change for the
                     // same speed.
-                    num2 *= 0.5;
+                    raioCurva *= 0.5;
                     break;
             }
-            num2 *= num;
+            raioCurva *= fatorRaio;
             // The yaw rate in rad/s is v / R. For example, at 1 m/s with a 20 degree angle, R ≈
             // 0.92 / 0.364 * 1.60 ≈ 4.04 m, giving about 0.25 rad/s.
-            double num3 = velocidadeMs / num2;
-            double d = num3 * tempoDelta;
+            double velocidadeAngular = velocidadeMs / raioCurva;
+            double deltaOrientacaoRad = velocidadeAngular * tempoDelta;
             // The heading is in degrees and is normalized after adding the turn made during
             // tempoDelta.
-            double a2 = GPSUtils.NormalizarAngulo(anguloAtual + d * (180.0 / Math.PI));
+            double novaOrientacao = GPSUtils.NormalizarAngulo(anguloAtual + deltaOrientacaoRad * (180.0 / Math.PI));
             // The distance travelled uses the full speed along the new heading, not an arc length.
-            double num4 = velocidadeMs * tempoDelta;
+            double distancia = velocidadeMs * tempoDelta;
             double latitude = PosicaoAtual.Latitude;
             double longitude = PosicaoAtual.Longitude;
-            double num5 = a2 * (Math.PI / 180.0);
+            double orientacaoRad = novaOrientacao * (Math.PI / 180.0);
             double raioDaTerra = GPSUtils.RaioDaTerra;
             // This is a flat-earth step. North displacement divided by the Earth radius gives the
             // change in latitude in radians.
-            double num6 = num4 * Math.Cos(num5) / raioDaTerra;
-            double num7 = latitude + num6 * (180.0 / Math.PI);
+            double deltaLatitudeRad = distancia * Math.Cos(orientacaoRad) / raioDaTerra;
+            double novaLatitude = latitude + deltaLatitudeRad * (180.0 / Math.PI);
             // The east step is divided by cos(latitude), because meridians converge. Near the
             // poles the divisor approaches zero.
-            double num8 = num4 * Math.Sin(num5) / (raioDaTerra * Math.Cos(latitude * (Math.PI / 180.0)));
-            double num9 = longitude + num8 * (180.0 / Math.PI);
+            double deltaLongitudeRad = distancia * Math.Sin(orientacaoRad) / (raioDaTerra * Math.Cos(latitude * (Math.PI / 180.0)));
+            double novaLongitude = longitude + deltaLongitudeRad * (180.0 / Math.PI);
             return new GPSModel
             {
                 Momento = DateTime.Now,
-                Latitude = num7,
-                Longitude = num9,
-                OrientacaoReal = a2,
-                Distancia = num4,
+                Latitude = novaLatitude,
+                Longitude = novaLongitude,
+                OrientacaoReal = novaOrientacao,
+                Distancia = distancia,
                 Velocidade = velocidadeMs
             };
         }

@@ -48,8 +48,8 @@ namespace LanveVio.Models
         /// </summary>
         public static void RegistrarLogDispositivo(List<string> Logs, T_Code Dispositivo, string Sulfixo, int MinLogs = 100)
         {
-            string text = Path.Combine(Variaveis.CaminhoLogsDispositivos, Dispositivo.ToString());
-            string text2 = Dispositivo.ToString() + Sulfixo;
+            string caminho = Path.Combine(Variaveis.CaminhoLogsDispositivos, Dispositivo.ToString());
+            string nomeArquivo = Dispositivo.ToString() + Sulfixo;
             DispositivoDetalhesModel dispositivoDetalhesModel = SerialService.DispositivosMapeados.FirstOrDefault((DispositivoDetalhesModel x) => x.Dispositivo == Dispositivo);
             try
             {
@@ -58,30 +58,30 @@ namespace LanveVio.Models
                     // A mapped device names its file after its creation timestamp, so every batch
                     // from the same session appends to one file. An unmapped device uses its own
                     // name plus the suffix.
-                    text2 = dispositivoDetalhesModel.CriadoEm.ToString("dd_MM_yyyy_HH_mm_ss") + Sulfixo;
+                    nomeArquivo = dispositivoDetalhesModel.CriadoEm.ToString("dd_MM_yyyy_HH_mm_ss") + Sulfixo;
                 }
                 if (Logs.Count() >= MinLogs)
                 {
-                    if (!Directory.Exists(text))
+                    if (!Directory.Exists(caminho))
                     {
-                        Directory.CreateDirectory(text);
+                        Directory.CreateDirectory(caminho);
                     }
-                    text = Path.Combine(text, text2);
+                    caminho = Path.Combine(caminho, nomeArquivo);
                     // The first batch creates the file and later batches append to it.
-                    if (!File.Exists(text))
+                    if (!File.Exists(caminho))
                     {
-                        File.WriteAllLines(text, Logs);
+                        File.WriteAllLines(caminho, Logs);
                     }
                     else
                     {
-                        File.AppendAllLines(text, Logs);
+                        File.AppendAllLines(caminho, Logs);
                     }
                     Logs.Clear();
                 }
             }
             catch
             {
-                System.Console.WriteLine("Erro ao salvar log: " + text2);
+                System.Console.WriteLine("Erro ao salvar log: " + nomeArquivo);
             }
         }
     }

@@ -379,8 +379,8 @@ namespace LanveVio.Services
             UltimaLeitura.Momento = DateTime.Now;
 
             // Processamento de Curso Verdadeiro e Velocidade
-            double.TryParse(cursoVerdadeiro, NumberStyles.Float, _formatoDecimalVirgula, out double novoVelocidadeVerdadeiro);
-            UltimaLeitura.CursoVerdadeiro = novoVelocidadeVerdadeiro;
+            double.TryParse(cursoVerdadeiro, NumberStyles.Float, _formatoDecimalVirgula, out double novoCursoVerdadeiro);
+            UltimaLeitura.CursoVerdadeiro = novoCursoVerdadeiro;
             double.TryParse(velocidadeKmH, NumberStyles.Float, _formatoDecimalVirgula, out double nova_velocidade);
             UltimaLeitura.Velocidade = nova_velocidade;
         }
@@ -786,7 +786,7 @@ namespace LanveVio.Services
         }
         public static double CalcularAnguloUnificado(double orientacaoReal, TiposCorrecaoGPS precisaoGPS, double anguloMovimento, double distanciaMovimento, double? anguloWT901C = null)
         {
-            double baseReal = 0, baseMovimento = 0, baseWT901C = 0;
+            double baseReal = 0, pesoWT901C = 0, pesoMovimento = 0;
             switch (precisaoGPS)
             {
                 case TiposCorrecaoGPS.RTKFlutuante:
@@ -804,23 +804,19 @@ namespace LanveVio.Services
                     // (0.475 / 0.95) = 0.5, which gives equal weight to the true heading and the
                     // movement angle.
                     double fatorRTK = Math.Min(1, Math.Max(0, (distanciaMovimento - DIST_MIN_RTK) / (DIST_MAX_RTK - DIST_MIN_RTK)));
-                    // In this branch baseWT901C is the weight applied to the movement angle in the
-                    // sum below, not to the IMU.
-                    baseWT901C = novaPesoMovRTK + (novaPesoRealRTK - novaPesoMovRTK) * fatorRTK;
-                    baseReal = 1 - baseWT901C;
-                    baseMovimento = 0;
+                    pesoMovimento = novaPesoMovRTK + (novaPesoRealRTK - novaPesoMovRTK) * fatorRTK;
+                    baseReal = 1 - pesoMovimento;
+                    pesoWT901C = 0;
                     break;
                 case TiposCorrecaoGPS.DGPS:
                     // ===============================
                     // DGPS: IMU pode ajudar, menos peso de distância
                     // ===============================
                     baseReal = 0.50;       // Confiança no heading do GPS
-                    // baseMovimento is the weight for the IMU angle and is non-zero only when an
-                    // IMU angle is given.
-                    baseMovimento = anguloWT901C != null ? 0.40 : 0;  // IMU auxilia
+                    pesoWT901C = anguloWT901C != null ? 0.40 : 0;  // IMU auxilia
                     // The movement-angle weight grows with distance and is capped at 0.50. Moving
                     // 1 m gives 0.2.
-                    baseWT901C = Math.Min(0.50, distanciaMovimento / 5.0);  // Peso pela distância menor
+                    pesoMovimento = Math.Min(0.50, distanciaMovimento / 5.0);  // Peso pela distância menor
                     break;
                 case TiposCorrecaoGPS.Autonomo:
                 default:
@@ -828,9 +824,9 @@ namespace LanveVio.Services
                     // Autônomo (RAIM/WAAS) - Ajuda de IMU e odometria
                     // ===============================
                     baseReal = 0.30;       // Confiança menor no heading do GPS
-                    baseMovimento = anguloWT901C != null ? 0.50 : 0;  // IMU ajuda mais
+                    pesoWT901C = anguloWT901C != null ? 0.50 : 0;  // IMU ajuda mais
                     // Here the movement-angle weight is capped at 0.80. Moving 1.5 m gives 0.5.
-                    baseWT901C = Math.Min(0.80, distanciaMovimento / 3.0);  // Peso pela distância maior
+                    pesoMovimento = Math.Min(0.80, distanciaMovimento / 3.0);  // Peso pela distância maior
                     break;
             }
 
@@ -841,28 +837,28 @@ namespace LanveVio.Services
             {
                 // Without an IMU its weight is split evenly between the true heading and the
                 // movement angle. In the shown branches it is already 0 at this point.
-                baseReal += baseMovimento / 2; // Metade vai para o GPS
-                baseWT901C += baseMovimento / 2; // Outra metade para a distância
-                baseMovimento = 0;
+                baseReal += pesoWT901C / 2; // Metade vai para o GPS
+                pesoMovimento += pesoWT901C / 2; // Outra metade para a distância
+                pesoWT901C = 0;
             }
 
             // The weights are rescaled to sum to 1. For DGPS at 1 m with no IMU: 0.5 + 0.2 = 0.7,
             // so the weights become 0.714 and 0.286. The sum is always positive because baseReal
             // is never 0 before this.
-            double somaPesos = baseReal + baseMovimento + baseWT901C;
+            double somaPesos = baseReal + pesoWT901C + pesoMovimento;
             baseReal /= somaPesos;
-            baseMovimento /= somaPesos;
-            baseWT901C /= somaPesos;
+            pesoWT901C /= somaPesos;
+            pesoMovimento /= somaPesos;
 
             // ===============================
             // Calcular o Ângulo Unificado com Pesos Ajustados
             // ===============================
-            double anguloUnificado = orientacaoReal + (DiferencaAngular(anguloMovimento, orientacaoReal) * baseWT901C);
+            double anguloUnificado = orientacaoReal + (DiferencaAngular(anguloMovimento, orientacaoReal) * pesoMovimento);
 
             // IMU WT901C ajuda se disponível
             if (anguloWT901C != null)
             {
-                anguloUnificado += DiferencaAngular(anguloWT901C.Value, orientacaoReal) * baseMovimento;
+                anguloUnificado += DiferencaAngular(anguloWT901C.Value, orientacaoReal) * pesoWT901C;
             }
 
             // Normalizar o ângulo para garantir que está entre 0° e 360°

@@ -74,13 +74,13 @@ namespace LanveVio.Services
                                                      double lFwd, double lLeft)
         {
             // Note a transposta em relação ao vetor normal
-            double cos = Math.Sin(thetaRad);
-            double sin = Math.Cos(thetaRad);
-            double R11 = cos;
-            double R12 = sin; // Transposição cruzada do coeficiente
+            double sinTheta = Math.Sin(thetaRad);
+            double cosTheta = Math.Cos(thetaRad);
+            double R11 = sinTheta;
+            double R12 = cosTheta; // Transposição cruzada do coeficiente
 
-            double R21 = -sin;
-            double R22 = cos; // Transposição cruzada do coeficiente
+            double R21 = -cosTheta;
+            double R22 = sinTheta; // Transposição cruzada do coeficiente
 
             double dx = lFwd * R11 + lLeft * R21;
             double dy = lFwd * R12 + lLeft * R22;
@@ -94,7 +94,7 @@ namespace LanveVio.Services
         public (double latAnt, double lonAnt) FixLeverArmLatLon_Fast(double latAnt_deg, double lonAnt_deg, double headingDeg)
         {
             // Lateral direto: positivo = direita | negativo = esquerda
-            double lat = mirrorLateral ? -yB : yB;
+            double lateral = mirrorLateral ? -yB : yB;
 
             // Heading is clockwise from north, so forward maps to east sin and north cos. At 90
             // degrees with xB 1 m and no lateral offset, dx is 1 and dy is 0.
@@ -105,8 +105,8 @@ namespace LanveVio.Services
             double st = Math.Sin(thRad);
 
             // versão da antena
-            double dx = xB * st + lat * ct;               // leste (m)
-            double dy = xB * ct + lat * -st;               // norte (m)
+            double dx = xB * st + lateral * ct;           // leste (m)
+            double dy = xB * ct + lateral * -st;           // norte (m)
 
             double latRad = latAnt_deg * Math.PI / 180;
 

@@ -87,7 +87,7 @@ namespace LanveVio.Services
         /// The flag is true for a configuration response and false for a framed message, as set by
         /// tmrLeitura_Tick.
         /// </summary>
-        private static readonly ConcurrentQueue<(bool File, byte[] buffer)> _filaRx = new();
+        private static readonly ConcurrentQueue<(bool EhConfiguracao, byte[] buffer)> _filaRx = new();
         /// <summary>
         /// These framing fields carry state between read ticks, so a frame split across several
         /// reads is still put back together.
@@ -323,7 +323,7 @@ namespace LanveVio.Services
         {
             while (_filaRx.TryDequeue(out var pacote))
             {
-                if (pacote.File)// resposta de configuração
+                if (pacote.EhConfiguracao)
                     ProcessarRespostaConfiguracao(pacote.buffer);
                 else
                     ProcessarMensagemLoRaCAN(pacote.buffer);

@@ -69,8 +69,8 @@ namespace LanveVio.Services
             // With no pins for this ID, Config1 carries only the address byte.
             if (localPinout.Pinos.Count > 0)
             {
-                byte[] promisedPinout = PinoutModel.PinoProtocolo(localPinout, Funcoes, false);
-                pinoutProtocol.AddRange(promisedPinout);
+                byte[] pinosProtocolo = PinoutModel.PinoProtocolo(localPinout, Funcoes, false);
+                pinoutProtocol.AddRange(pinosProtocolo);
             }
 
             List<byte> parametros_config = new List<byte> { ParametrosSet.address, ParametrosSet.baudAndAirRate, ParametrosSet.packetSizeAndPower, ParametrosSet.channel, ParametrosSet.tranModeAndWorCycle };

@@ -314,10 +314,10 @@ namespace LanveVio.Services
         /// Rounds to a whole number and stores it as a 2-byte ushort. The range is 0..65535, and
         /// negative or larger values are not kept, so 12.6 becomes 13.
         /// </summary>
-        private static byte[] CompactarDecimal(double precisaoCm)
+        private static byte[] CompactarDecimal(double valor)
         {
             // Converte pra ushort
-            var vl = (ushort)Math.Round(precisaoCm);
+            var vl = (ushort)Math.Round(valor);
             return BitConverter.GetBytes(vl); // 2 bytes
         }
 

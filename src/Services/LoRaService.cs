@@ -445,10 +445,10 @@ namespace LanveVio.Services
                     break;
 
                 case LoRaEspService.DadosLoRaParse.GpsGerais:
-                    double qualidade = LoRaSerializer.DescompactarDecimal(payload, 2);
+                    double altitude = LoRaSerializer.DescompactarDecimal(payload, 2);
                     double velocidade = LoRaSerializer.DescompactarDecimal(payload, 4);
                     double angulo = LoRaSerializer.DescompactarDecimal(payload, 6);
-                    // Only the angle is stored; quality and speed are decoded but discarded.
+                    // Only the angle is stored; altitude and speed are decoded but discarded.
                     item.Coordenadas.Orientacao = angulo;
                     break;
 

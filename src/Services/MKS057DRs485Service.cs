@@ -696,13 +696,12 @@ namespace LanveVio.Services
 
             // This finds the record for the address or creates one, so each address has at most
             // one entry in DadosLeitura.
-            var atu = DadosLeitura.FirstOrDefault(x=>x.EnderecoTx==addr);
-            if(atu == null)
+            var leitura = DadosLeitura.FirstOrDefault(x=>x.EnderecoTx==addr);
+            if(leitura == null)
             {
-                atu = new MKS057DModel();
-                atu.EnderecoTx = addr;
+                leitura = new MKS057DModel();
+                leitura.EnderecoTx = addr;
             }
-            var leitura = atu;
             if (!DadosLeitura.Any(x => x.EnderecoTx == leitura.EnderecoTx))
             {
                 DadosLeitura.Add(leitura);

@@ -532,14 +532,14 @@ namespace LanveVio.Services
             byte funcao = Parametro.EscritaMultipla ? (byte)0x10 : (byte)0x06;
             ushort registro = Parametro.Registro;
 
-            var rosto = new List<byte>
+            var quadro = new List<byte>
             {
                 slaveAddress,
                 funcao
             };
 
             // Endereço inicial (16 bits, big endian)
-            rosto.AddRange(BitConverter.GetBytes(registro).Reverse());
+            quadro.AddRange(BitConverter.GetBytes(registro).Reverse());
 
             // Se for escrita múltipla
             if (funcao == 0x10)
@@ -548,28 +548,28 @@ namespace LanveVio.Services
                 ushort n_registros = 2;
 
                 // Quantidade de registradores (16 bits, big endian)
-                rosto.AddRange(BitConverter.GetBytes(n_registros).Reverse());
+                quadro.AddRange(BitConverter.GetBytes(n_registros).Reverse());
 
                 // Byte count = 2 * quantidade
-                rosto.Add((byte)(n_registros * 2));
+                quadro.Add((byte)(n_registros * 2));
 
                 // Valor (32 bits, big endian)
                 byte[] valorBytes = BitConverter.GetBytes(valorEscalado).Reverse().ToArray();
-                rosto.AddRange(valorBytes);
+                quadro.AddRange(valorBytes);
             }
             else
             {
                 // Escrita única usa apenas 2 bytes, na ordem big endian
-                rosto.AddRange(BitConverter.GetBytes((short)valorEscalado).Reverse());
+                quadro.AddRange(BitConverter.GetBytes((short)valorEscalado).Reverse());
             }
 
             // CRC
-            byte[] crc = Crc16(rosto.ToArray());
+            byte[] crc = Crc16(quadro.ToArray());
             // The resulting frame for function 0x06 is 8 bytes long. For 0x10 it is 13 bytes:
             // address, function, register, count, byte count, 4 data bytes, and 2 CRC bytes.
-            rosto.AddRange(crc);
+            quadro.AddRange(crc);
 
-            return rosto.ToArray();
+            return quadro.ToArray();
         }
         /// <summary>
         /// Monta um comando Modbus RTU para leitura de registradores, conforme o tipo de função definido.
@@ -591,23 +591,23 @@ namespace LanveVio.Services
             ushort registro = Parametro.Registro;
             ushort quantidade = Parametro.N_Registros;
 
-            var rosto = new List<byte>
+            var quadro = new List<byte>
             {
                 slaveAddress,
                 funcao
             };
 
             // Endereço inicial (16 bits, big endian)
-            rosto.AddRange(BitConverter.GetBytes(registro).Reverse());
+            quadro.AddRange(BitConverter.GetBytes(registro).Reverse());
 
             // Quantidade de registradores (16 bits, big endian)
-            rosto.AddRange(BitConverter.GetBytes(quantidade).Reverse());
+            quadro.AddRange(BitConverter.GetBytes(quantidade).Reverse());
 
             // CRC
-            byte[] crc = Crc16(rosto.ToArray());
-            rosto.AddRange(crc);
+            byte[] crc = Crc16(quadro.ToArray());
+            quadro.AddRange(crc);
 
-            return rosto.ToArray();
+            return quadro.ToArray();
         }
 
         /// <summary>
@@ -623,9 +623,9 @@ namespace LanveVio.Services
             // have at least 6 bytes. The expected reply is address + function + byte count + 2
             // bytes per register + 2 CRC bytes. For example, a count of 0x0002 gives 5 + 4 = 9
             // bytes.
-            int form = sendByte[4];
-            int form2 = sendByte[5];
-            int numBytes = 5 + ((form << 8 | form2) * 2);
+            int qtdRegistrosAlto = sendByte[4];
+            int qtdRegistrosBaixo = sendByte[5];
+            int numBytes = 5 + ((qtdRegistrosAlto << 8 | qtdRegistrosBaixo) * 2);
 
             if (returnByte == null || returnByte.Length < numBytes)
             {

@@ -40,17 +40,17 @@ namespace LanveVio.Services
             {
                 lock (OIDCanService.DadosLeitura)
                 {
-                    var codigo = OIDCanService.DadosLeitura.FirstOrDefault(x => x.EnderecoTx == idTx && x.EnderecoRx == idRx);
-                    if (codigo == null)
+                    var oid = OIDCanService.DadosLeitura.FirstOrDefault(x => x.EnderecoTx == idTx && x.EnderecoRx == idRx);
+                    if (oid == null)
                     {
-                        codigo = new OIDModel
+                        oid = new OIDModel
                         {
                             EnderecoTx = idTx,
                             EnderecoRx = idRx
                         };
-                        OIDCanService.DadosLeitura.Add(codigo);
+                        OIDCanService.DadosLeitura.Add(oid);
                     }
-                    return codigo;
+                    return oid;
                 }
             }
 

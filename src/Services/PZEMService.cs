@@ -336,7 +336,7 @@ namespace LanveVio.Services
         {
             // The value is scaled by 100 and truncated. For example, 36.5 becomes 3650. Values
             // past 655.35 or below zero wrap when cast to ushort.
-            int F1toI = (int)(valor * 100);
+            int valorEscalado = (int)(valor * 100);
 
             byte comandoFuncao = CodigosFuncoes["GravacaoParametro"];
             // Parameter codes from Parametros are used directly as register addresses.
@@ -347,7 +347,7 @@ namespace LanveVio.Services
             mensagem.Add(comandoFuncao); // Código da função
 
             mensagem.AddRange(BitConverter.GetBytes(enderecoRegistroInicio).Reverse()); // Endereço de registro inicial (big-endian)
-            mensagem.AddRange(BitConverter.GetBytes((ushort)F1toI).Reverse()); // Valor do parâmetro (big-endian)
+            mensagem.AddRange(BitConverter.GetBytes((ushort)valorEscalado).Reverse()); // Valor do parâmetro (big-endian)
 
             byte[] crc = ModbusService.Crc16(mensagem.ToArray());
             mensagem.AddRange(crc); // CRC-16

@@ -434,18 +434,17 @@ namespace LanveVio.Services {
         }
 
         /// <summary>
-        /// Builds the bounding box of the group. Here largura and altura hold the minimum X and Y,
-        /// and distanciaX and distanciaY hold the far edges.
+        /// Builds the bounding box of the group.
         /// </summary>
         private Obstaculo CriarObstaculo(List<Subdivisao> grupoObstaculo) {
-            int largura = grupoObstaculo.Min(x => x.X);
-            int altura = grupoObstaculo.Min(s => s.Y);
-            int distanciaX = grupoObstaculo.Max(s => s.X + s.Largura);
-            int distanciaY = grupoObstaculo.Max(s => s.Y + s.Altura);
+            int minX = grupoObstaculo.Min(x => x.X);
+            int minY = grupoObstaculo.Min(s => s.Y);
+            int maxX = grupoObstaculo.Max(s => s.X + s.Largura);
+            int maxY = grupoObstaculo.Max(s => s.Y + s.Altura);
 
             // Calcular as dimensões do obstáculo
-            int width = distanciaX - largura;
-            int height = distanciaY - altura;
+            int width = maxX - minX;
+            int height = maxY - minY;
 
             // Calcular a distância média (profundidade)
             float distanciamedia_mm = (float)grupoObstaculo.Average(s => s.ProfundidadeMedia);
@@ -458,8 +457,8 @@ namespace LanveVio.Services {
 
             // Criar o objeto Obstaculo
             return new Obstaculo {
-                X = largura,
-                Y = altura,
+                X = minX,
+                Y = minY,
                 Width = width,
                 Height = height,
                 DistanciaMedia_mm = distanciamedia_mm,

@@ -118,10 +118,10 @@ namespace LanveVio.Services
         /// Builds (source path, name inside the zip, zip folder) for every image not already sent
         /// with success according to Sync.json.
         /// </summary>
-        private static List<(string FullName, string PastaImagem, string TipoImagem)> ListarArquivosParaSyncar(SyncDataModel SyncOperacao)
+        private static List<(string FullName, string NomeImagem, string TipoImagem)> ListarArquivosParaSyncar(SyncDataModel SyncOperacao)
         {
 
-            List<(string FullName, string PastaImagem, string TipoImagem)> arquivosParaSyncar = new();
+            List<(string FullName, string NomeImagem, string TipoImagem)> arquivosParaSyncar = new();
 
             //Listar pastas de imagem do solo
             List<string> pastaImagensSolo = Directory.GetDirectories(SyncOperacao.Caminho).Where(x => Path.GetFileName(x).StartsWith(T_Code.Cam.ToString())).ToList();
@@ -181,7 +181,7 @@ namespace LanveVio.Services
             // Each attempt appends a start time, so InicioSync and FimSync grow one entry per run.
             SyncOperacao.InicioSync.Add(DateTime.Now);
 
-            List<(string FullName, string PastaImagem, string TipoImagem)> arquivosParaSyncar = ListarArquivosParaSyncar(SyncOperacao);
+            List<(string FullName, string NomeImagem, string TipoImagem)> arquivosParaSyncar = ListarArquivosParaSyncar(SyncOperacao);
             // New files are recorded before the upload, once each: a failed file sent again keeps
             // its record.
             SyncOperacao.Arquivos.AddRange(arquivosParaSyncar.Where(x => !SyncOperacao.Arquivos.Any(a => a.Nome == x.FullName)).Select(x => new SyncDataArquivoModel()
@@ -231,7 +231,7 @@ namespace LanveVio.Services
         /// <summary>
         /// Whole archive is built in memory, so its size is bounded by available RAM.
         /// </summary>
-        private static byte[] CompactarArquivos(List<(string FullName, string PastaImagem, string TipoImagem)> arquivosParaSyncar)
+        private static byte[] CompactarArquivos(List<(string FullName, string NomeImagem, string TipoImagem)> arquivosParaSyncar)
         {
             using (var memoryStream = new MemoryStream())
             {
@@ -239,10 +239,10 @@ namespace LanveVio.Services
                 // disposing the archive first is what writes the central directory before ToArray.
                 using (var archive = new ZipArchive(memoryStream, ZipArchiveMode.Create, true))
                 {
-                    foreach (var (FullName, PastaImagem, TipoImagem) in arquivosParaSyncar)
+                    foreach (var (FullName, NomeImagem, TipoImagem) in arquivosParaSyncar)
                     {
                         //Definir caminho no zip
-                        string entryPath = Path.Combine(TipoImagem, PastaImagem);
+                        string entryPath = Path.Combine(TipoImagem, NomeImagem);
 
                         //Criar entrada
                         var entry = archive.CreateEntry(entryPath, CompressionLevel.Optimal);

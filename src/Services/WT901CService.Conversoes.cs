@@ -79,10 +79,10 @@ namespace LanveVio.Services
         /// </summary>
         private static double DmsToD(double value, int digits)
         {
-            double num = Math.Floor(value / 100.0);
-            double num2 = (value / 100.0 - num) * 100.0;
-            num += num2 / 60.0;
-            return Math.Round(num, digits);
+            double graus = Math.Floor(value / 100.0);
+            double minutos = (value / 100.0 - graus) * 100.0;
+            graus += minutos / 60.0;
+            return Math.Round(graus, digits);
         }
         private static double DmsToD(double value) => DmsToD(value, 7);
 

@@ -311,17 +311,17 @@ namespace LanveVio.Forms.Operacoes
             try
             {
                 // Aguarda a trajetória retornar algo ou até 15 segundos se não for encontrado
-                var (emAndamento, ruasSelecionadas) = OperacaoEmAndamento.CarregarParametrizacaoOperacao(frmDialogo.pnlMapa, frmDialogo.lblMapaCarregado, path);
+                var (sucesso, ruasSelecionadas) = OperacaoEmAndamento.CarregarParametrizacaoOperacao(frmDialogo.pnlMapa, frmDialogo.lblMapaCarregado, path);
 
                 // If the trajectory never gets a current corridor, the load is treated as failed.
                 // In that case the fields, the street list and the selected path keep their
                 // previous values.
-                var OperacaoAtual = await FuncoesGlobais.AguardarCondicaoAsync(() =>
+                var trajetoriaCarregada = await FuncoesGlobais.AguardarCondicaoAsync(() =>
                 {
                     return OperacaoEmAndamento.Trajetoria?.CorredorAtual != null;
                 }, TimeOut: 15000);
 
-                if (!OperacaoAtual)
+                if (!trajetoriaCarregada)
                 {
                     throw new Exception("Erro ao carregar a trajetória do mapa!");
                 }
@@ -340,11 +340,11 @@ namespace LanveVio.Forms.Operacoes
                     // checkbox in fpnlInformacoes needs a matching enum member.
                     string dispositivo = chb.Name.Replace("chb", "");
 
-                    T_Code teste = (T_Code)Enum.Parse(typeof(T_Code), dispositivo);
+                    T_Code codigoDispositivo = (T_Code)Enum.Parse(typeof(T_Code), dispositivo);
 
                     // A box is ticked only when the plan lists that device with Mandatorio set.
                     // Devices the plan does not list stay unticked.
-                    chb.Checked = OperacaoEmAndamento.ModulosMandatorios.Any(x => x.Dispositivo == teste && x.Mandatorio);
+                    chb.Checked = OperacaoEmAndamento.ModulosMandatorios.Any(x => x.Dispositivo == codigoDispositivo && x.Mandatorio);
                 }
 
                 this.txtModoOperacao.Text = OperacaoEmAndamento.Modo.ToString();

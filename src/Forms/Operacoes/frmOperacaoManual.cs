@@ -596,14 +596,14 @@ namespace LanveVio.Forms.Operacoes
         private void AtualizarInformacoesGerais()
         {
             // Only sCOR sensors are searched, and each power bus is matched by its ID string.
-            var eventos = Variaveis.OperacaoEmAndamento.DispSen.Dados.Sensores.Where(x => x.Componente == S_Code.sCOR);
+            var sensoresCorrente = Variaveis.OperacaoEmAndamento.DispSen.Dados.Sensores.Where(x => x.Componente == S_Code.sCOR);
 
-            SensorModel Bat3V = eventos.FirstOrDefault(x => x.ID == "AB3V");
-            SensorModel Bat5V = eventos.FirstOrDefault(x => x.ID == "AB5V");
-            SensorModel Bat7V2 = eventos.FirstOrDefault(x => x.ID == "AB7V2");
-            SensorModel Bat12V = eventos.FirstOrDefault(x => x.ID == "AB12V");
-            SensorModel Bat19V= eventos.FirstOrDefault(x => x.ID == "AB19V");
-            SensorModel Bat24V = eventos.FirstOrDefault(x => x.ID == "AB24V");
+            SensorModel Bat3V = sensoresCorrente.FirstOrDefault(x => x.ID == "AB3V");
+            SensorModel Bat5V = sensoresCorrente.FirstOrDefault(x => x.ID == "AB5V");
+            SensorModel Bat7V2 = sensoresCorrente.FirstOrDefault(x => x.ID == "AB7V2");
+            SensorModel Bat12V = sensoresCorrente.FirstOrDefault(x => x.ID == "AB12V");
+            SensorModel Bat19V= sensoresCorrente.FirstOrDefault(x => x.ID == "AB19V");
+            SensorModel Bat24V = sensoresCorrente.FirstOrDefault(x => x.ID == "AB24V");
 
             OperacaoSensoriamentoLogModel _Sensoriamento = Variaveis.OperacaoEmAndamento.Sensoriamento;
             gridDados.Rows[0].Cells[1].Value = _Sensoriamento.TempoDecorrido.ToString("HH:mm:ss");

@@ -39,10 +39,10 @@ namespace LanveVio.Forms.Operacoes
 
         private void InitializeGLControl()
         {
-            VersaoArquivoModel schemaJson = VersionamentoService.ArquivoModelo3D("obj");
+            VersaoArquivoModel versao = VersionamentoService.ArquivoModelo3D("obj");
             visualizador3D = new Visualizador3DService();
 
-            visualizador3D.InitializeGLControl(pnl3D, schemaJson.CaminhoCompleto);
+            visualizador3D.InitializeGLControl(pnl3D, versao.CaminhoCompleto);
         }
 
         private void frmResultadosOperacao_Load(object sender, EventArgs e)

@@ -68,15 +68,15 @@ namespace LanveVio.Models.Modules
             int panelWidth = panel.Width;
 
             // Diâmetro dos círculos que representam os atuadores
-            int raio = 40;
+            int diametro = 40;
 
-            int raioIndicador = (raio / 2);
+            int diametroIndicador = (diametro / 2);
 
             // Espaçamento entre os atuadores para distribuí-los uniformemente no painel
-            int espacoEntreAtuadores = (panelWidth - (raio * numAtuadores)) / (numAtuadores + 1);
+            int espacoEntreAtuadores = (panelWidth - (diametro * numAtuadores)) / (numAtuadores + 1);
 
             // Posição vertical fixa onde os atuadores serão desenhados, a um terço da altura livre do painel
-            int posicaoYAtuador = (panel.Height - raio) / 3;
+            int posicaoYAtuador = (panel.Height - diametro) / 3;
 
             // Loop para desenhar cada atuador (círculo)
             for (int i = 0; i < numAtuadores; i++)
@@ -84,13 +84,13 @@ namespace LanveVio.Models.Modules
                 // Calcula a posição X do círculo
                 // Começa com um espaço à esquerda para ajustar o primeiro atuador
                 // e faz o espaçamento dinâmico entre os círculos para distribuí-los horizontalmente
-                int posicaoXAtuador = espacoEntreAtuadores + i * (raio + espacoEntreAtuadores);
+                int posicaoXAtuador = espacoEntreAtuadores + i * (diametro + espacoEntreAtuadores);
 
                 // Desenha o contorno do círculo e o preenche se o bico estiver atuado
-                graphics.DrawEllipse(System.Drawing.Pens.Red, posicaoXAtuador, posicaoYAtuador, raio, raio);
+                graphics.DrawEllipse(System.Drawing.Pens.Red, posicaoXAtuador, posicaoYAtuador, diametro, diametro);
                 if (Bicos[i].Atuado)
                 {
-                    graphics.FillEllipse(System.Drawing.Brushes.Red, posicaoXAtuador, posicaoYAtuador, raio, raio);
+                    graphics.FillEllipse(System.Drawing.Brushes.Red, posicaoXAtuador, posicaoYAtuador, diametro, diametro);
                 }
 
                 // Texto a ser exibido no centro do círculo
@@ -101,8 +101,8 @@ namespace LanveVio.Models.Modules
                 System.Drawing.SizeF textSize = graphics.MeasureString(text, font);
 
                 // Calcula as coordenadas X e Y para centralizar o texto no círculo
-                float textX = posicaoXAtuador + (raio - textSize.Width) / 2; // Centralizar horizontalmente
-                float textY = posicaoYAtuador + (raio - textSize.Height) / 2; // Centralizar verticalmente
+                float textX = posicaoXAtuador + (diametro - textSize.Width) / 2; // Centralizar horizontalmente
+                float textY = posicaoYAtuador + (diametro - textSize.Height) / 2; // Centralizar verticalmente
 
                 // Desenha o texto centralizado dentro do círculo
                 graphics.DrawString(text, font, System.Drawing.Brushes.Black, textX, textY);
@@ -114,7 +114,7 @@ namespace LanveVio.Models.Modules
 		        string textoVazao = $"{Bicos[i].MediaNivelFluxo:0.0} mL/s";
                 System.Drawing.Font fonteVazao = new System.Drawing.Font("Arial", 6, System.Drawing.FontStyle.Regular);
                	System.Drawing.SizeF tamanhoVazao = graphics.MeasureString(textoVazao, fonteVazao);
-                float vazaoX = posicaoXAtuador + raio + 3;
+                float vazaoX = posicaoXAtuador + diametro + 3;
                 float vazaoY = textY + 3;
 
 				// Desenha o texto da vazão à direita do círculo, um pouco abaixo do nome
@@ -132,8 +132,8 @@ namespace LanveVio.Models.Modules
                 System.Drawing.SizeF textSizeAtu = graphics.MeasureString(textAtu, fontAtu);
 
                 // Calcula as coordenadas X e Y para centralizar o texto abaixo do círculo
-                float textXAtu = posicaoXAtuador + (raio - textSizeAtu.Width) / 2; // Centralizar horizontalmente
-                float textYAtu = raio + posicaoYAtuador + 5; // 5 pixels abaixo do círculo
+                float textXAtu = posicaoXAtuador + (diametro - textSizeAtu.Width) / 2; // Centralizar horizontalmente
+                float textYAtu = diametro + posicaoYAtuador + 5; // 5 pixels abaixo do círculo
 
                 // Desenha o texto centralizado abaixo do círculo
                 graphics.DrawString(textAtu, fontAtu, System.Drawing.Brushes.Black, textXAtu, textYAtu);
@@ -146,7 +146,7 @@ namespace LanveVio.Models.Modules
 
                 System.Drawing.SizeF textSizeTempoAtuado = graphics.MeasureString(textTempoAtuado, fontTempoAtuado);
 
-                float textXTempoAtuado = posicaoXAtuador + (raio - textSizeTempoAtuado.Width) / 2; // Centralizar horizontalmente
+                float textXTempoAtuado = posicaoXAtuador + (diametro - textSizeTempoAtuado.Width) / 2; // Centralizar horizontalmente
                 float textYTempoAtuado = posicaoYAtuador - textSizeTempoAtuado.Height - 3; // 3 pixels acima do círculo
 
                 graphics.DrawString(textTempoAtuado, fontTempoAtuado, System.Drawing.Brushes.Gray, textXTempoAtuado, textYTempoAtuado);
@@ -156,16 +156,16 @@ namespace LanveVio.Models.Modules
 
 				// Desenhar o indicador de status do bico no canto inferior direito do círculo
 
-				int posX = (Convert.ToInt32((posicaoXAtuador + (raio )) - (raioIndicador/1.3)));
-                int posY = (Convert.ToInt32((posicaoYAtuador + raio) - (raioIndicador / 1.3)));
+				int posX = (Convert.ToInt32((posicaoXAtuador + (diametro )) - (diametroIndicador/1.3)));
+                int posY = (Convert.ToInt32((posicaoYAtuador + diametro) - (diametroIndicador / 1.3)));
 
 				System.Drawing.Pen pen = System.Drawing.Pens.Blue; // Cor do círculo (borda)
 				System.Drawing.Brush brush = Bicos[i].StatusBico? System.Drawing.Brushes.Blue : System.Drawing.Brushes.Transparent; // Cor do preenchimento
 
                 // Desenhar o círculo
-                graphics.DrawEllipse(pen, posX, posY, raioIndicador, raioIndicador);
+                graphics.DrawEllipse(pen, posX, posY, diametroIndicador, diametroIndicador);
 
-                graphics.FillEllipse(brush, posX, posY, raioIndicador, raioIndicador);
+                graphics.FillEllipse(brush, posX, posY, diametroIndicador, diametroIndicador);
             }
 
 
@@ -185,15 +185,15 @@ namespace LanveVio.Models.Modules
 			// Coordenadas do centro do círculo
 			int centerX = posXBomba + tamCirculo / 2;
 			int centerY = posYBomba + tamCirculo / 2;
-			int radius = tamCirculo - 6; // Diâmetro dos arcos internos
+			int diametroArcos = tamCirculo - 6;
 
 			// Desenhar os arcos dentro do círculo
 			System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.Black, 1);
 
 			// The two 180° arcs, from 45° and from 225°, together trace a full inner ring 14 px
 			// wide inside the 20 px pump circle.
-			graphics.DrawArc(pen2, centerX - radius / 2, centerY - radius / 2, radius, radius, 45, 180);
-            graphics.DrawArc(pen2, centerX - radius / 2, centerY - radius / 2, radius, radius, 225, 180);
+			graphics.DrawArc(pen2, centerX - diametroArcos / 2, centerY - diametroArcos / 2, diametroArcos, diametroArcos, 45, 180);
+            graphics.DrawArc(pen2, centerX - diametroArcos / 2, centerY - diametroArcos / 2, diametroArcos, diametroArcos, 225, 180);
 
 
 			// Definir as dimensões do retângulo 

@@ -125,9 +125,9 @@ namespace LanveVio.Models.Modules
                     // only for IDs containing "F", rear-wheel mode only for "T".
                     bool modeloMovimentacaoUsaled = op_controle.TipoMovimento == Enums.TipoMovimentoDirecional.MovimentoArco || op_controle.TipoMovimento == Enums.TipoMovimentoDirecional.RodasDianteiras && Mod_ID.Contains("F") || op_controle.TipoMovimento == Enums.TipoMovimentoDirecional.RodasTraseiras && Mod_ID.Contains("T");
                     bool direcionando = tipo_controle_movimento.UltimaDirecao != Enums.Direcao.Parado;
-                    double anguloEsquerda = Math.Abs(Variaveis.OperacaoEmAndamento.DispMvd?.Dados?.Modulos?.FirstOrDefault(x => x.Modulo_ID == Mod_ID)?.DirMotor?.Angulo_SP ?? 0);
+                    double anguloDirecionalSP = Math.Abs(Variaveis.OperacaoEmAndamento.DispMvd?.Dados?.Modulos?.FirstOrDefault(x => x.Modulo_ID == Mod_ID)?.DirMotor?.Angulo_SP ?? 0);
 
-                    bool existeMovimentacao = anguloEsquerda > 0;
+                    bool existeMovimentacao = anguloDirecionalSP > 0;
                     if (modeloMovimentacaoUsaled && direcionando && existeMovimentacao)
                     {
                         // Only the wheel on the outer side of the curve is compensated: a left

@@ -343,18 +343,18 @@ new PinoutModel { Controlador= TiposControladores.ESP32_WROVER,Barramento=TiposB
 
             if (pinagem != null)
             {
-                string codigoPinagem = pinagem.CaminhoCompleto;
+                string caminhoPinagem = pinagem.CaminhoCompleto;
 
                 // A missing file is first created from the default. It is then read back like any
                 // other file, so the caller always gets the deserialized copy when a path exists.
-                if (!File.Exists(codigoPinagem))
+                if (!File.Exists(caminhoPinagem))
                 {
-                    File.WriteAllText(codigoPinagem, JsonConvert.SerializeObject(m));
+                    File.WriteAllText(caminhoPinagem, JsonConvert.SerializeObject(m));
                 }
 
                 // Read and parse errors are not caught here and reach the caller. A file that
                 // parses to nothing makes DeserializeObject return null.
-                string old_pinout = File.ReadAllText(codigoPinagem);
+                string old_pinout = File.ReadAllText(caminhoPinagem);
 
                 PinoutDataModel pin1 = JsonConvert.DeserializeObject<PinoutDataModel>(old_pinout);
 
