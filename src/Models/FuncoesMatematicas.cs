@@ -126,7 +126,7 @@ namespace LanveVio.Models
         }
         public static double CalculaRPMVelocidade(double Velocidade)
         {
-            var RPM = System.Math.Round((double)(1000 * Velocidade / ((Math.PI * VariaveisEquipamento.DiametroRoda * 60))), 2);
+            var RPM = System.Math.Round((1000 * Velocidade / ((Math.PI * VariaveisEquipamento.DiametroRoda * 60))), 2);
             return RPM;
         }
         public static double ConverteKmhParaMs(double Velocidade)
@@ -156,7 +156,7 @@ namespace LanveVio.Models
         }
         public static double GrausParaRadianos(double angle)
         {
-            return ((double)Math.PI / 180) * angle;
+            return (Math.PI / 180) * angle;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace LanveVio.Models
         {
             get
             {
-                return (!Variaveis.IsAgroMonitor && Variaveis.OperacaoEmAndamento.DispAtu != null) ? ((double)Variaveis.OperacaoEmAndamento.Sensoriamento.Atuador.PercentualErvasTerreno / 100.0) : 0.3;
+                return (!Variaveis.IsAgroMonitor && Variaveis.OperacaoEmAndamento.DispAtu != null) ? (Variaveis.OperacaoEmAndamento.Sensoriamento.Atuador.PercentualErvasTerreno / 100.0) : 0.3;
             }
         }
 
@@ -31,7 +31,7 @@ namespace LanveVio.Models
         {
             get
             {
-                return (!Variaveis.IsAgroMonitor && Variaveis.OperacaoEmAndamento.DispAtu != null) ? ((100.0 - (double)Variaveis.OperacaoEmAndamento.Sensoriamento.Atuador.PercentualErvasTerreno) / 100.0) : 0.7;
+                return (!Variaveis.IsAgroMonitor && Variaveis.OperacaoEmAndamento.DispAtu != null) ? ((100.0 - Variaveis.OperacaoEmAndamento.Sensoriamento.Atuador.PercentualErvasTerreno) / 100.0) : 0.7;
             }
         }
 

@@ -322,7 +322,7 @@ namespace LanveVio.Services
                 _roteadores.TryGetValue((byte)id, out var roteador);
 
                 // The value -1 marks that no handler is registered for this ID.
-                T_Code dispositivo = (T_Code)(roteador?.Dispositivo ?? (T_Code)(-1));
+                T_Code dispositivo = roteador?.Dispositivo ?? (T_Code)(-1);
 
                 byte funcCodeRx = data.Length > 0 ? data[0] : (byte)0;
                 byte subFuncRx = data.Length > 1 ? data[1] : (byte)0;

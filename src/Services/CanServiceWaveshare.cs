@@ -182,10 +182,10 @@ namespace LanveVio.Services
 
                 // Verifica se existe um roteador registrado para esse ID
                 ICanMessageHandler? handler;
-                _roteadores.TryGetValue((byte)Id, out handler);
+                _roteadores.TryGetValue(Id, out handler);
 
                 // Busca a mensagem correspondente no buffer de mensagens pendentes
-                T_Code Dispositivo = (T_Code)(handler?.Dispositivo ?? (T_Code)(-1));
+                T_Code Dispositivo = handler?.Dispositivo ?? (T_Code)(-1);
 
                 // Frames shorter than 2 bytes throw here and are only logged.
                 byte fCodeRx = data[0]; // Primeiro byte do data é o código da resposta

@@ -854,9 +854,9 @@ namespace LanveVio.Services
 
                     // The current limit is picked by hardware code: 1 and 2 give 3000, 3 and 4
                     // give 5200, and every other code falls back to 3000.
-                    Max_Current = (ushort)((_SerialBuffer_RX[3] == 0x01 || _SerialBuffer_RX[3] == 0x02)
+                    Max_Current = (_SerialBuffer_RX[3] == 0x01 || _SerialBuffer_RX[3] == 0x02)
                         ? (ushort)3000
-                        : ((_SerialBuffer_RX[3] == 0x03 || _SerialBuffer_RX[3] == 0x04) ? (ushort)5200 : (ushort)3000));
+                        : ((_SerialBuffer_RX[3] == 0x03 || _SerialBuffer_RX[3] == 0x04) ? (ushort)5200 : (ushort)3000);
                     break;
 
                 case 0xF4:

@@ -261,7 +261,7 @@ namespace LanveVio.Forms.Operacoes
                             {
                                 // A missing frame, or one that fails to convert, leaves the panel
                                 // without an image.
-                                targetPanel.BackgroundImage = (Image)frame?.image();
+                                targetPanel.BackgroundImage = frame?.image();
                             }
                             catch
                             {
@@ -292,7 +292,7 @@ namespace LanveVio.Forms.Operacoes
 
                             try
                             {
-                                pnlCameraRua.BackgroundImage = (Image)frame?.image();
+                                pnlCameraRua.BackgroundImage = frame?.image();
                             }
                             catch
                             {
@@ -310,7 +310,7 @@ namespace LanveVio.Forms.Operacoes
 
                             try
                             {
-                                pnlDeteccoesRua.BackgroundImage = (Image)frame2?.image();
+                                pnlDeteccoesRua.BackgroundImage = frame2?.image();
                             }
                             catch
                             {

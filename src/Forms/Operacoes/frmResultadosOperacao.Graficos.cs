@@ -348,16 +348,14 @@ namespace LanveVio.Forms.Operacoes
                     {
                         // The actuator series read LogsAtuador with no filter, so they line up
                         // with the X labels only when that list has one entry per operation log.
-                        // The casts to double are needed because the series model takes a list of
-                        // double.
                         Titulo = "Pressão SP",
-                        Valores = LogsAtuador.Select(x => (double)x.PressaoLinha_SP).ToList(),
+                        Valores = LogsAtuador.Select(x => x.PressaoLinha_SP).ToList(),
                         Visivel = false, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Pressão",
-                        Valores = LogsAtuador.Select(x => (double)x.PressaoLinha).ToList(),
+                        Valores = LogsAtuador.Select(x => x.PressaoLinha).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
@@ -369,19 +367,19 @@ namespace LanveVio.Forms.Operacoes
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Volume",
-                        Valores = LogsAtuador.Select(x => (double)x.VolumeVazaoML).ToList(),
+                        Valores = LogsAtuador.Select(x => x.VolumeVazaoML).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Reservatório",
-                        Valores = LogsAtuador.Select(x => (double)x.VolumeReservatorio).ToList(),
+                        Valores = LogsAtuador.Select(x => x.VolumeReservatorio).ToList(),
                         Visivel = true, MostrarValor = true,
                     },
                     new GraficoInterativoSerieModel
                     {
                         Titulo = "Vazão",
-                        Valores = LogsAtuador.Select(x => (double)x.VazaoFluxoMLpSInstantanea).ToList(),
+                        Valores = LogsAtuador.Select(x => x.VazaoFluxoMLpSInstantanea).ToList(),
                         Visivel = true, MostrarValor = true,
                     }
                 },

@@ -326,7 +326,7 @@ namespace LanveVio.Forms.Operacoes
         }
         void AtualizarInformacoesCameras()
         {
-            this.TrocarImagem(this.picCameraCaminho, (Image)this.CarregarImagemCamera(this.pathImagensCaminho, "_rgb"));
+            this.TrocarImagem(this.picCameraCaminho, this.CarregarImagemCamera(this.pathImagensCaminho, "_rgb"));
             this.AtualizarInformacoesCameraCaminho();
 
             // The number of ground cameras comes from the current moment's log, so it can change
@@ -344,20 +344,20 @@ namespace LanveVio.Forms.Operacoes
                     {
                         using (Bitmap original = imagemRGB)
                             imagemRGB = this.DesenharDeteccoesErvas(feedBackOre.Analise, original);
-                        this.TrocarImagem(this.picsCamSolo[i], (Image)imagemRGB);
+                        this.TrocarImagem(this.picsCamSolo[i], imagemRGB);
                     }
                 }
                 else
                 {
-                    this.TrocarImagem(this.picsCamSolo[i], (Image)imagemRGB);
+                    this.TrocarImagem(this.picsCamSolo[i], imagemRGB);
                 }
 
                 Bitmap bitmapSegmentacao = this.CarregarImagemCamera(this.pathImagensSolo[i], "_segmentacao");
-                this.TrocarImagem(this.picsCamSoloSeg[i], (Image)bitmapSegmentacao);
+                this.TrocarImagem(this.picsCamSoloSeg[i], bitmapSegmentacao);
                 // The overlay is built from the same RGB bitmap prepared above, so it includes the
                 // detections when they were drawn.
                 Bitmap bitmapOverlay = FuncoesGlobais.FazerOverlay(imagemRGB, bitmapSegmentacao, 0.35f, true);
-                this.TrocarImagem(this.picsCamSoloOverlay[i], (Image)bitmapOverlay);
+                this.TrocarImagem(this.picsCamSoloOverlay[i], bitmapOverlay);
                 if (!ReferenceEquals(this.picsCamSolo[i].Image, imagemRGB) && !ReferenceEquals(bitmapOverlay, imagemRGB))
                     imagemRGB.Dispose();
             }

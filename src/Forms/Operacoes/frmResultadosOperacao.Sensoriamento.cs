@@ -84,7 +84,7 @@ namespace LanveVio.Forms.Operacoes
             Image antiga = pnlSonarDeteccoes.BackgroundImage;
             // The segmentation mask is laid over the RGB frame at 35% opacity, resized to fit the
             // first image.
-            pnlSonarDeteccoes.BackgroundImage = (Image)original.FazerOverlay(segmentacao, opacity: 0.35f, ajustarSegundaImagem: true);
+            pnlSonarDeteccoes.BackgroundImage = original.FazerOverlay(segmentacao, opacity: 0.35f, ajustarSegundaImagem: true);
             antiga?.Dispose();
             original.Dispose();
             segmentacao.Dispose();
@@ -156,7 +156,7 @@ namespace LanveVio.Forms.Operacoes
             txtTempoManobrando.Text = dadosMomento.Trajetoria.CorredorAtual.TempoPorStatus.FirstOrDefault(x => x.Key == StatusCarroMapa.Manobrando).Value.ToString("0.00") + " s";
 
             Image antiga = pnlCaminho.BackgroundImage;
-            pnlCaminho.BackgroundImage = (Image)CarregarImagemCamera(pathImagensCaminho, "_segmentacao");
+            pnlCaminho.BackgroundImage = CarregarImagemCamera(pathImagensCaminho, "_segmentacao");
             antiga?.Dispose();
             pnlCaminho.BackgroundImageLayout = ImageLayout.Zoom;
             pnlCaminho.Invalidate();

@@ -297,9 +297,9 @@ namespace LanveVio.Models.Modules
                             Enums.Estado EstadoBmb = (Enums.Estado)dataRx[2];
                             // Each of these fields is one unsigned byte, from 0 to 255, with no
                             // scaling.
-                            int TensaoRevBmb = (int)dataRx[3];
-                            int CorrenteBmb = (int)dataRx[4];
-                            int FrequenciaBmb = (int)dataRx[5];
+                            int TensaoRevBmb = dataRx[3];
+                            int CorrenteBmb = dataRx[4];
+                            int FrequenciaBmb = dataRx[5];
 
                             // The order must match indices 0 to 3 of the pump's Dados1 readings:
                             // state, voltage, current and frequency.

@@ -57,7 +57,7 @@ namespace LanveVio.Models.Modules
             PinoutModel pino = pinout.Pinos.FirstOrDefault(p => p.ComponenteID == ID);
             // Config1 is 5 bytes: component code, connect flag, active-high flag, bus, pin. Each
             // value is cast to byte.
-            return (((CanMessagePosicaoDados, byte[]))(CanMessagePosicaoDados.Config1, new byte[] { (byte)Componente, (byte)(conectar ? 1 : 0), (byte)(AtuacaoNivelAlto ? 1 : 0), (byte)(pino?.Barramento ?? TiposBarramentos.CONTROLADOR), (byte)(pino?.Pino ?? PinoutUtils.PINO_INVALIDO) }));
+            return (CanMessagePosicaoDados.Config1, new byte[] { (byte)Componente, (byte)(conectar ? 1 : 0), (byte)(AtuacaoNivelAlto ? 1 : 0), (byte)(pino?.Barramento ?? TiposBarramentos.CONTROLADOR), (byte)(pino?.Pino ?? PinoutUtils.PINO_INVALIDO) });
         }
 
         public (int, CanMessagePosicaoDados, byte[]) ProtocoloComando()

@@ -60,13 +60,13 @@ namespace LanveVio.Models.Modules
                 // Se só há um motor, o ângulo do eixo = ângulo daquele motor.
                 var anguloFrontEixo = EqAngleEixo(modulos
                     .Where(m => m.Modulo_ID?.Contains("F") == true)
-                    .Select(m => (double)(m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? -1 : 1)));
+                    .Select(m => (m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? -1 : 1)));
 
                 // Angulo_SP already carries the sign of Sentido_SP, so the front axle reads +|SP|
                 // and the rear -|SP|; the arc radius relies on this when it takes tF - tR.
                 var anguloRearEixo = EqAngleEixo(modulos
                     .Where(m => m.Modulo_ID?.Contains("T") == true)
-                    .Select(m => (double)(m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? 1 : -1)));
+                    .Select(m => (m.DirMotor?.Angulo_SP ?? 0) * (m.DirMotor.Sentido_SP == Enums.Sentido.Antihorario ? 1 : -1)));
 
                 // --- 2) Fatores por roda, com base no raio do centro (Rc) via eixo
                 // Usa o tipo de movimento atual do controle da operação:

@@ -21,7 +21,7 @@ namespace LanveVio.Models.Modules
 
         private double ConverterBytesParaDouble32(byte[] data, int idx)
         {
-            int intValue = (int)(data[idx] << 24 | data[idx + 1] << 16 | data[idx + 2] << 8 | data[idx + 3]);
+            int intValue = (data[idx] << 24 | data[idx + 1] << 16 | data[idx + 2] << 8 | data[idx + 3]);
             return (intValue / 100d);
         }
 
