@@ -1035,8 +1035,7 @@ namespace LanveVio
         {
             // Matches on the key or the button, and the first entry wins. The default
             // BotoesJoystick.Vazio matches any entry whose botaoJoy is Vazio.
-            T_Code Result = DeParaComandos.FirstOrDefault(x => x.key == Tecla || x.botaoJoy == botao)?.Dispositivo ?? T_Code.Vzo;
-            return Result;
+            return DeParaComandos.FirstOrDefault(x => x.key == Tecla || x.botaoJoy == botao)?.Dispositivo ?? T_Code.Vzo;
         }
 
         

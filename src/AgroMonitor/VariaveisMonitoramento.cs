@@ -88,9 +88,6 @@ namespace AgroMonitor
                 // it twice; both give the same single key.
                 dados.Add(EquipamentosPadrao.First().Key, EquipamentosPadrao.First().Value.First());
 
-                // dadosAux is the same dictionary as dados, not a copy.
-                var dadosAux = dados;
-
                 if (LoRaBaseService.Iniciado)
                 {
                     lock (LoRaBaseService._dadosOperacaoLock)
@@ -111,12 +108,12 @@ namespace AgroMonitor
                             );
 
                         foreach (var item in dadosFiltrados)
-                            dadosAux.Add(item.Key, item.Value);
+                            dados.Add(item.Key, item.Value);
 
                     }
                 }
 
-                return dadosAux;
+                return dados;
             }
         }
 
@@ -131,7 +128,6 @@ namespace AgroMonitor
                 // Copies the freshly built default, so the local entry's list is the same one-item
                 // list EquipamentosPadrao created.
                 Dictionary<byte, List<LoRaProtocoloTransmissaoModel>> dados = new(EquipamentosPadrao);
-                var dadosAux = dados;
 
                 if (LoRaBaseService.Iniciado)
                 {
@@ -149,10 +145,10 @@ namespace AgroMonitor
                         );
 
                     foreach (var item in dadosFiltrados)
-                        dadosAux.Add(item.Key, item.Value);
+                        dados.Add(item.Key, item.Value);
                 }
 
-                return dadosAux;
+                return dados;
             }
         }
     }

@@ -60,9 +60,7 @@ namespace LanveVio.Models
                 if (param == null)
                     return -1;
 
-                double tensao_V = ConvertByteArrayToFloat(param.Valor);
-
-                return tensao_V;
+                return ConvertByteArrayToFloat(param.Valor);
             }
         }  // Obtém a tensão do motor em Volts
         public double Temperatura
@@ -73,9 +71,7 @@ namespace LanveVio.Models
                 if (param == null)
                     return -1;
 
-                double temperatura = ConvertByteArrayToFloat(param.Valor);
-               
-                return temperatura;
+                return ConvertByteArrayToFloat(param.Valor);
             }
         }  // Obtém a temperatura do motor em graus Celsius 
 

@@ -18,8 +18,7 @@ namespace LanveVio.Models
         }
         public static double ConvertDegreesToRadians(double degrees)
         {
-            double radians = (System.Math.PI / 180) * degrees;
-            return radians;
+            return (System.Math.PI / 180) * degrees;
         }
         /// <summary>
         /// Height of a triangle relative to side c, from Heron's formula; returns 0 when the sides
@@ -37,8 +36,7 @@ namespace LanveVio.Models
             double area = Math.Sqrt(s * (s - a) * (s - b) * (s - c));
 
             // Area is base times height over two, so height is twice the area over c.
-            double altura = (2 * area) / c; 
-            return altura;
+            return (2 * area) / c;
         }
         /// <summary>
         /// Sorts the caller's list in place. An empty list throws on indexing.
@@ -69,12 +67,10 @@ namespace LanveVio.Models
         public static double CalcularModa(List<double> numbers)
         {
             
-            var moda = numbers.GroupBy(n => n)
-                               .OrderByDescending(g => g.Count())
-                               .First()
-                               .Key;
-
-            return moda;
+            return numbers.GroupBy(n => n)
+                          .OrderByDescending(g => g.Count())
+                          .First()
+                          .Key;
         }
         /// <summary>
         /// Reading is a 12-bit ADC count (0..4095) from a 5 V divider, converted with the Beta
@@ -121,13 +117,11 @@ namespace LanveVio.Models
         /// </summary>
         public static double CalculaVelocidadeRPM(double RPM)
         {
-            var Velocidade = System.Math.Round((System.Math.PI * VariaveisEquipamento.DiametroRoda * 60 * RPM / 1000), 2);
-            return Velocidade;
+            return System.Math.Round((System.Math.PI * VariaveisEquipamento.DiametroRoda * 60 * RPM / 1000), 2);
         }
         public static double CalculaRPMVelocidade(double Velocidade)
         {
-            var RPM = System.Math.Round((1000 * Velocidade / ((Math.PI * VariaveisEquipamento.DiametroRoda * 60))), 2);
-            return RPM;
+            return System.Math.Round((1000 * Velocidade / ((Math.PI * VariaveisEquipamento.DiametroRoda * 60))), 2);
         }
         public static double ConverteKmhParaMs(double Velocidade)
         {
@@ -143,9 +137,7 @@ namespace LanveVio.Models
         /// </summary>
         public static double CalculaVelocidadeMsPercentual(double percentual)
         {
-            var velocidade = ConverteKmhParaMs(CalculaVelocidadeRPM(((percentual / 100) * VariaveisEquipamento.RPM_Max_Roda)));
-
-            return velocidade;
+            return ConverteKmhParaMs(CalculaVelocidadeRPM(((percentual / 100) * VariaveisEquipamento.RPM_Max_Roda)));
         }
         /// <summary>
         /// Speed in m/s as a percent of the wheel's maximum RPM; the inverse of CalculaVelocidadeMsPercentual.

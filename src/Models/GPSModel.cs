@@ -33,8 +33,6 @@ namespace LanveVio.Models
         {
             get
             {
-                double precisao = 0;
-
                 double ValorRazao = QualidadeFix == TiposCorrecaoGPS.Autonomo ? 10
                     : QualidadeFix == TiposCorrecaoGPS.DGPS ? 3
                     : QualidadeFix == TiposCorrecaoGPS.PPS ? 1
@@ -42,9 +40,7 @@ namespace LanveVio.Models
                     : QualidadeFix == TiposCorrecaoGPS.RTKFixo ? 0.01
                     : 1;
 
-                precisao = ValorRazao * PrecisaoHorizontal * 100;
-
-                return precisao;
+                return ValorRazao * PrecisaoHorizontal * 100;
             }
         }
         public CanCommandFreqModel<int> NumeroSatelites { get; set; } = new CanCommandFreqModel<int>();

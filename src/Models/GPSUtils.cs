@@ -149,9 +149,7 @@ namespace LanveVio.Models
                        Math.Sin(dLon / 2) * Math.Sin(dLon / 2) * Math.Cos(lat1Rad) * Math.Cos(lat2Rad);
             double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
 
-            double distancia = RaioDaTerra * c;  // Raio da Terra em metros
-
-            return distancia;
+            return RaioDaTerra * c;  // Raio da Terra em metros
         }
 
         /// <summary>
@@ -190,7 +188,7 @@ namespace LanveVio.Models
             deltaLon *= (180.0 / Math.PI);
 
             // Criar o novo ponto GPS deslocado
-            GPSModel pontoDeslocado = new GPSModel
+            return new GPSModel
             {
                 Latitude = pontoOriginal.Latitude + deltaLat,
                 Longitude = pontoOriginal.Longitude + deltaLon,
@@ -200,8 +198,6 @@ namespace LanveVio.Models
                 PrecisaoHorizontal = pontoOriginal.PrecisaoHorizontal,  // Mantém a precisão
                 Velocidade = pontoOriginal.Velocidade  // Mantém a velocidade
             };
-
-            return pontoDeslocado;
         }
 
         /// <summary>
@@ -281,9 +277,7 @@ namespace LanveVio.Models
             double anguloPerpendicular = angulo - 90;
 
             // Projetar o ponto médio para o lado com base no deslocamento lateral
-            GPSModel pontoDeslocado = MoverPonto(pontoMedio, deslocamentoLateralGPS, anguloPerpendicular);
-
-            return pontoDeslocado;
+            return MoverPonto(pontoMedio, deslocamentoLateralGPS, anguloPerpendicular);
         }
 
         /// <summary>

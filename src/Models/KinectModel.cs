@@ -54,15 +54,13 @@ namespace LanveVio.Models
 
                 // Obstacles that require avoidance come first, then the nearest, then the widest,
                 // tallest and sharpest-angled, in that order of tie-breaking.
-                Obstaculo Critico = Obstaculos
-                                   .OrderByDescending(o => o.DesvioNecessario)
-                                   .ThenBy(o => o.DistanciaMedia_mm)
-                                   .ThenByDescending(o => o.Largura_mm)
-                                   .ThenByDescending(o => o.Altura_mm)
-                                   .ThenByDescending(o => Math.Abs(o.AnguloParaDesvio))
-                                   .FirstOrDefault();
-
-                return Critico;
+                return Obstaculos
+                       .OrderByDescending(o => o.DesvioNecessario)
+                       .ThenBy(o => o.DistanciaMedia_mm)
+                       .ThenByDescending(o => o.Largura_mm)
+                       .ThenByDescending(o => o.Altura_mm)
+                       .ThenByDescending(o => Math.Abs(o.AnguloParaDesvio))
+                       .FirstOrDefault();
             }
         }
 
@@ -273,15 +271,13 @@ namespace LanveVio.Models
             double riscoTotal = CalcularRiscoTotal(nextobstaculosSimulados);
 
             // Retornar um objeto representando o desvio realizado
-            var desvio = new SimulacaoDesvio
+            return new SimulacaoDesvio
             {
                 DirecaoDesvio = proximoObstaculo.DirecaoDesvio,
                 AnguloDesvio = SomaAngulos,
                 RiscoTotal = riscoTotal,
                 Obstaculos = nextobstaculosSimulados
             };
-
-            return desvio;
         }
 
         /// <summary>

@@ -425,7 +425,7 @@ namespace LanveVio.Models
                     var ponto = Trajetoria._TrajetoriaFixa.First(y => y.Posicao.Latitude == x.Latitude && y.Posicao.Longitude == x.Longitude);
                     var velocidade = this.Current_State.Control.Speed;
 
-                    var np = new NextPoint
+                    return new NextPoint
                     {
                         Distance = ponto.DistanciaTrajeto,
                         EstimatedTime = velocidade > 0 ? ponto.DistanciaTrajeto / velocidade : 999999,
@@ -434,8 +434,6 @@ namespace LanveVio.Models
                         Orientation = GPSUtils.CalcularOrientacao(PosicaoAtual, x),
                         Approaching = ponto.Aproximando
                     };
-
-                    return np;
                 }).ToList();
 
             // Setting the timestamp marks the snapshot as valid for UpdateDeltas.

@@ -164,8 +164,7 @@ namespace LanveVio.Models
                 {
                     // Electrical RPM divided by the pole count gives the shaft speed. For example,
                     // 3000 ERPM on a 10-pole motor gives 300.
-                    double RPM = Math.Abs((double)ERPM / VariaveisEquipamento.NumeroPolosMotor);
-                    return RPM;
+                    return Math.Abs((double)ERPM / VariaveisEquipamento.NumeroPolosMotor);
                 }
             }
         }
@@ -179,8 +178,7 @@ namespace LanveVio.Models
                 else
                 {
                     // Voltage keeps its sign, unlike current and power.
-                    var tensao = (ConvertByteArrayToFloat(temp.Valor) / temp.Escala);
-                    return tensao;
+                    return ConvertByteArrayToFloat(temp.Valor) / temp.Escala;
                 }
             }
         }
@@ -193,8 +191,7 @@ namespace LanveVio.Models
                     return -1;
                 else
                 {
-                    var temperatura = (ConvertByteArrayToFloat(temp.Valor) / temp.Escala);
-                    return temperatura;
+                    return ConvertByteArrayToFloat(temp.Valor) / temp.Escala;
                 }
             }
         }
@@ -275,8 +272,7 @@ namespace LanveVio.Models
 
             // Each half is a signed 16-bit integer: the first is the whole part, the second is
             // ten-thousandths. Bytes 00 03 13 88 give 3 + 5000/10000 = 3.5.
-            float result = valor1 + (valor2 / 10000.0f);
-            return result;
+            return valor1 + (valor2 / 10000.0f);
         }
 
         //Buscar valor dos parametros pelo registro

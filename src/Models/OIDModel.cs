@@ -45,8 +45,7 @@ namespace LanveVio.Models
             {
                 // The pole count turns electrical RPM into shaft RPM, and the result is always
                 // zero or positive.
-                double RPM = Math.Abs((double)ERPM.valor / VariaveisEquipamento.NumeroPolosMotor);
-                return RPM;
+                return Math.Abs((double)ERPM.valor / VariaveisEquipamento.NumeroPolosMotor);
             }
         }
         public bool Freado

@@ -23,7 +23,7 @@ namespace LanveVio.Models
         /// </summary>
         public OperacaoSensoriamentoLogImuModel Clone()
         {
-            OperacaoSensoriamentoLogImuModel novo = new OperacaoSensoriamentoLogImuModel()
+            return new OperacaoSensoriamentoLogImuModel()
             {
                 Iniciado = this.Iniciado,
                 InclinacaoLateral = this.InclinacaoLateral,
@@ -35,7 +35,6 @@ namespace LanveVio.Models
                 Altitude = this.Altitude,
 
             };
-            return novo;
         }
     }
 
@@ -103,7 +102,7 @@ namespace LanveVio.Models
         /// </summary>
         public OperacaoSensoriamentoLogAtuModel Clone()
         {
-            OperacaoSensoriamentoLogAtuModel novo = new OperacaoSensoriamentoLogAtuModel()
+            return new OperacaoSensoriamentoLogAtuModel()
             {
                 QtdCamerasSolo = this.QtdCamerasSolo,
                 ErvasIdentificadas = new List<Dictionary<string, int>>(this.ErvasIdentificadas ?? new List<Dictionary<string, int>>()),
@@ -134,9 +133,6 @@ namespace LanveVio.Models
                 DistanciaEstimadaRestanteMetros = this.DistanciaEstimadaRestanteMetros,
                 Bicos = new List<AtuBicoSensoriamentoLogModel>(this.Bicos ?? new List<AtuBicoSensoriamentoLogModel>())
             };
-
-
-            return novo;
         }
 
 
@@ -211,7 +207,7 @@ namespace LanveVio.Models
         public OperacaoSensoriamentoLogMovModel Clone()
         {
 
-            OperacaoSensoriamentoLogMovModel novo = new OperacaoSensoriamentoLogMovModel()
+            return new OperacaoSensoriamentoLogMovModel()
             {
                 VelocidadeMedia = this.VelocidadeMedia,
                 RPMMedio = this.RPMMedio,
@@ -223,8 +219,6 @@ namespace LanveVio.Models
                 DistanciaPercorridaTotal = this.DistanciaPercorridaTotal,
                 Dados = new List<OperacaoSensoriamentoLogMovDadosModel>(this.Dados ?? new List<OperacaoSensoriamentoLogMovDadosModel>()),
             };
-
-            return novo;
         }
     }
 
@@ -262,15 +256,13 @@ namespace LanveVio.Models
         /// </summary>
         public OperacaoSensoriamentoLogDirModel Clone()
         {
-            OperacaoSensoriamentoLogDirModel novo = new OperacaoSensoriamentoLogDirModel
+            return new OperacaoSensoriamentoLogDirModel
             {
                 AnguloMedio = this.AnguloMedio,
                 Status = this.Status,
                 Dados = new List<DirSensoriamentoLogModel>(this.Dados ?? new List<DirSensoriamentoLogModel>()),
 
             };
-
-            return novo;
         }
     }
 
@@ -309,7 +301,7 @@ namespace LanveVio.Models
         /// </summary>
         public OperacaoSensoriamentoLogBateriaModel Clone()
         {
-            var novo = new OperacaoSensoriamentoLogBateriaModel()
+            return new OperacaoSensoriamentoLogBateriaModel()
             {
                 Iniciado = this.Iniciado,
                 _dt = this._dt,
@@ -329,8 +321,6 @@ namespace LanveVio.Models
 
                 Barramentos = new List<OperacaoSensoriamentoLogBateriaBarramentoModel>(this.Barramentos ?? new List<OperacaoSensoriamentoLogBateriaBarramentoModel>()),
             };
-
-            return novo;
         }
     }
 
@@ -395,7 +385,7 @@ namespace LanveVio.Models
         /// </summary>
         public OperacaoSensoriamentoLogTrajetoriaModel Clone()
         {
-            OperacaoSensoriamentoLogTrajetoriaModel novo = new OperacaoSensoriamentoLogTrajetoriaModel()
+            return new OperacaoSensoriamentoLogTrajetoriaModel()
             {
                 StatusCarro = this.StatusCarro,
                 AnguloCaminho = this.AnguloCaminho,
@@ -429,7 +419,6 @@ namespace LanveVio.Models
                 DistanciaErroMapaCana = this.DistanciaErroMapaCana,
                 AutonomiaCooredor = this.AutonomiaCooredor?.Clone(),
             };
-            return novo;
         }
     }
 

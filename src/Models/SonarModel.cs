@@ -43,11 +43,10 @@ namespace LanveVio.Models
             {
                 if (ObstaculosDetectados.Any())
                 {
-                    var critico = ObstaculosDetectados
+                    return ObstaculosDetectados
                          .OrderBy(x => x.DistanciaMedia)
                          .Where(x => x.DirecaoDesvio == Enums.Direcao.Frente || x.DeslocamentoNecessarioDesvio > 0)
                          .FirstOrDefault();
-                    return critico;
 
                 }
                 return null;
@@ -443,9 +442,7 @@ namespace LanveVio.Models
 
             // A group is dropped if any of its readings is beyond maxDistanceCm. Such readings are
             // taken as no echo.
-            var gruposFiltrados = grupos.Where(x => x.All(y => y.Distancia <= maxDistanceCm)).ToList();
-
-            return gruposFiltrados;
+            return grupos.Where(x => x.All(y => y.Distancia <= maxDistanceCm)).ToList();
         }
         /// <summary>
         /// Always reads position 1, whatever PosicaoAtual is. Left is the mean of angles &lt;= 5°

@@ -1339,9 +1339,7 @@ namespace LanveVio.Models
                 count++;
             }
 
-            double larguraMedia = count > 0 ? somaDistancias / count : 0;
-
-            return larguraMedia;
+            return count > 0 ? somaDistancias / count : 0;
         }
 
 
@@ -1588,7 +1586,7 @@ namespace LanveVio.Models
 
                 (incDir, incEsq) = AtualizaIndiceRuaLateralCorredor(i, idxDir, incDir, incEsq);
 
-                var corredorAtual = new CorredorTrajetoriaModel
+                return new CorredorTrajetoriaModel
                 {
                     Idx = x.Key,
                     Largura = CorredoresLarguras[x.Key],
@@ -1601,8 +1599,6 @@ namespace LanveVio.Models
                     idxRuaEsquerda = idxEsq + incEsq,
                     FatorLarguraCorredor = CorredoresLarguras[x.Key] / LarguraCorredorPadrao
                 };
-
-                return corredorAtual;
             }
 
             ).ToList();

@@ -20,11 +20,9 @@ namespace LanveVio.Models
             {
                 // Recomputed on every read, so each property reflects the current readings.
                 // Sensores must not be null.
-                var _sensoresAtuados = Sensores
+                return Sensores
             .Where(x => x.SensorAtuado) // Filtra os sensores que estão atuados
             .GroupBy(x => UltrasonicA05Helper.ObterCategoriaSensor(x.Posicao)); // Agrupa por categoria
-
-                return _sensoresAtuados;
             }
         }
 

@@ -103,7 +103,7 @@ namespace LanveVio.Models
             double _margemMin = 0, double _margemMax = 0,
             bool _desvio = false, bool _parada = false)
         {
-            var sensorUltrassom = new UltrasonicA05ConfiguracoesSensor
+            return new UltrasonicA05ConfiguracoesSensor
             {
                 ID = _id,
                 Posicao = _posicao,
@@ -116,8 +116,6 @@ namespace LanveVio.Models
                 Desvio = _desvio,
                 Parada = _parada
             };
-
-            return sensorUltrassom;
         }
 
         /// <summary>

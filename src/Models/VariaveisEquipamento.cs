@@ -100,10 +100,9 @@ namespace LanveVio.Models
             {
                 _status = Variaveis.OperacaoEmAndamento.StatusAtual;
             }
-            StatusOperacao? statusOperacao = _status;
-            if (statusOperacao.HasValue)
+            if (_status.HasValue)
             {
-                switch (statusOperacao.GetValueOrDefault())
+                switch (_status.GetValueOrDefault())
                 {
                     case StatusOperacao.Parametrizando:
                         sensorSinaleiroComportamentoModel = new SensorSinaleiroComportamentoModel

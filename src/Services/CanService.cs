@@ -301,12 +301,10 @@ namespace LanveVio.Services
             }
 
             // Within the chosen address the oldest queued message goes first.
-            var mensagem = mensagensParaEnviar
+            return mensagensParaEnviar
                 .Where(x => x.IdTx == proximoId)
                 .OrderBy(x => x.Momento)
                 .FirstOrDefault();
-
-            return mensagem;
         }
 
         private static async Task EnviarCAN()

@@ -354,13 +354,10 @@ namespace LanveVio.Services
             }
 
             // Obtém a mensagem mais antiga
-            var proximaMensagem = mensagensBase
+            return mensagensBase
                 .Where(x => x.IdTx == proximoId)
                 .OrderBy(x => x.Momento)
                 .FirstOrDefault();
-
-
-            return proximaMensagem;
         }
 
 

@@ -43,9 +43,7 @@ namespace LanveVio.Services
         public CoulombCounterService(double _max_Amp)
         {
             // Capacity in Ah times 3600 gives Coulombs: 10 Ah is 36000 C.
-            double _carga = (_max_Amp) * 3600;
-
-            CargaMaxima = _carga;
+            CargaMaxima = (_max_Amp) * 3600;
             Consumido = 0;
             CargaAtual = CargaMaxima - Consumido;
         }
@@ -102,9 +100,7 @@ namespace LanveVio.Services
         /// </summary>
         public void AtualizarValorConsumido(double _consumo_Amp)
         {
-            double _Consumido = (_consumo_Amp) * 3600;
-
-            Consumido = _Consumido;
+            Consumido = (_consumo_Amp) * 3600;
         }
     }
 }

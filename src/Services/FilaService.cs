@@ -184,8 +184,7 @@ namespace LanveVio.Services
                 MensagemFilaModel Mensagem = Filas.FirstOrDefault(x => x.Enviado && !x.Recebido);
                 // EnviadoEm is read only for sent messages, where MarcarMensagemEnviada has
                 // already set it.
-                bool _liberado = Mensagem == null || (Mensagem.AguardaCallback == false || Mensagem.EnviadoEm.Value.AddMilliseconds(1500) <= DateTime.Now);
-                return _liberado;
+                return Mensagem == null || (Mensagem.AguardaCallback == false || Mensagem.EnviadoEm.Value.AddMilliseconds(1500) <= DateTime.Now);
             }
 
         }

@@ -573,7 +573,7 @@ namespace LanveVio.Services
         {
             // The command holds the 0xC0 function code, a length byte, a command byte, a zero
             // byte, and then the five parameter bytes in the order the module expects.
-            byte[] Comando = new byte[]
+            return new byte[]
             {
             CodigosFuncoes["ComandoConfiguracao"], // Código função
             0x00, // Tamanho do comando em bytes
@@ -585,7 +585,6 @@ namespace LanveVio.Services
             parametrosModel.channel, //Channel
             parametrosModel.tranModeAndWorCycle, //TranMode
             };
-            return Comando;
         }
         /// <summary>
         /// Monta o comando para requisitar os parametros do módulo.
@@ -593,13 +592,12 @@ namespace LanveVio.Services
         /// <returns></returns>
         public static byte[] ComandoRequisitarParametros()
         {
-            byte[] Comando = new byte[]
+            return new byte[]
             {
                 CodigosFuncoes["RespostaConfiguracao"], // Código função
                 0x00, // Tamanho do comando em bytes
                 0x0B, // Função
             };
-            return Comando;
         }
         public static async Task tmrPing_Tick()
         {

@@ -323,8 +323,7 @@ namespace LanveVio.Services
 
         public static double DescompactarDecimal(byte[] payload, int offset)
         {
-            ushort vl = BitConverter.ToUInt16(payload, offset);
-            return vl; // retorna double
+            return BitConverter.ToUInt16(payload, offset); // retorna double
         }
 
         /// <summary>

@@ -582,14 +582,12 @@ namespace LanveVio.Services
         {
             // Header C0 00 06 00 followed by six parameter bytes. The reply parser reads the same
             // offsets 4-8.
-            byte[] command = new byte[] { CodigosFuncoes["ComandoConfiguracao"], 0x00, 0x06, 0x00, parametrosModel.address, parametrosModel.baudAndAirRate, parametrosModel.packetSizeAndPower, parametrosModel.channel, parametrosModel.tranModeAndWorCycle};
-            return command;
+            return new byte[] { CodigosFuncoes["ComandoConfiguracao"], 0x00, 0x06, 0x00, parametrosModel.address, parametrosModel.baudAndAirRate, parametrosModel.packetSizeAndPower, parametrosModel.channel, parametrosModel.tranModeAndWorCycle};
         }
         public static byte[] ComandoRequisitarParametros()
         {
             // Asks the module to return 11 bytes of parameters.
-            byte[] command = new byte[] { CodigosFuncoes["RespostaConfiguracao"], 0x00, 0x0B };
-            return command;
+            return new byte[] { CodigosFuncoes["RespostaConfiguracao"], 0x00, 0x0B };
         }
         #endregion
 

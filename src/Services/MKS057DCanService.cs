@@ -270,8 +270,7 @@ namespace LanveVio.Services
                 double _reducao = VariaveisEquipamento.ReducaoDirecional;
                 double _pulsoMm = (_MStep * 200);
                 double _numeroPulsosMm = _pulsoMm * _reducao / 360.0;
-                double _angulo = valor / _numeroPulsosMm;
-                return _angulo;
+                return valor / _numeroPulsosMm;
             }
 
             /// <summary>

@@ -478,8 +478,7 @@ namespace LanveVio.Services
             double _NumeroPulsosParaUmaVoltaCompleta = _divisor * 200; // calcula os pulsos para uma volta no eixo do motor
             _NumeroPulsosParaUmaVoltaCompleta = _NumeroPulsosParaUmaVoltaCompleta * _ReducaoDirecional; // calcula os pulsos com a redução do equipamento
             _NumeroPulsosParaUmaVoltaCompleta = _NumeroPulsosParaUmaVoltaCompleta / 360; // calcula os pulsos por grau depois de calcular a redução do equipamento
-            double _anguloGraus = valor / _NumeroPulsosParaUmaVoltaCompleta;
-            return _anguloGraus;
+            return valor / _NumeroPulsosParaUmaVoltaCompleta;
         }
 
         // Envia o comando GET assincrono

@@ -495,11 +495,9 @@ namespace LanveVio.Services
             switch (bytes.Length)
             {
                 case 2:
-                    var n2 = BitConverter.ToInt16(bytes, 0);
-                    return n2;
+                    return BitConverter.ToInt16(bytes, 0);
                 case 4:
-                    var n4 = BitConverter.ToInt32(bytes, 0);
-                    return n4;
+                    return BitConverter.ToInt32(bytes, 0);
                 default:
                     throw new ArgumentException("O array de bytes deve ter 2 ou 4 elementos.");
             }

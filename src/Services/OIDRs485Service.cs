@@ -553,8 +553,7 @@ namespace LanveVio.Services
             await Task.Delay(1000);
             _ethernetService = new EthernetService(ipAddress, port);
 
-            var result = await _ethernetService.ConnectAsync(1000);
-            return result;
+            return await _ethernetService.ConnectAsync(1000);
         }
         /// <summary>
         /// Discovery sends an error-code read to every module not yet initialised. Modules that

@@ -138,14 +138,12 @@ namespace LanveVio.Services {
             double riscoTotalRecalculado = CalcularRiscoTotal(obstaculosResultado);
 
             // Gerar a simulação do próximo passo
-            SimulacaoDesvio simulacao = new SimulacaoDesvio {
+            return new SimulacaoDesvio {
                 DirecaoDesvio = direcaoDesvio,
                 AnguloDesvio = angulo,
                 RiscoTotal = riscoTotalRecalculado,
                 Obstaculos = obstaculosResultado
             };
-
-            return simulacao;
         }
 
         /// <summary>
@@ -173,8 +171,7 @@ namespace LanveVio.Services {
         /// 1000/500 * (6.4/640) * 10 = 0.2.
         /// </summary>
         public static float CalculatePixelToMMRatio(float distance) {
-            float ratio = ((distance / sfocalLength) * (sensorWidthMM / depthFrameWidth) * 10f);
-            return ratio;
+            return ((distance / sfocalLength) * (sensorWidthMM / depthFrameWidth) * 10f);
         }
 
         /// <summary>

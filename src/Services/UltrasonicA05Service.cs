@@ -136,7 +136,7 @@ namespace LanveVio.Services
 
                         List<int> dadosRecebidos = [data1, data2, data3, data4];
 
-                        UltrasonicA05Model DadosRecebidos = new UltrasonicA05Model
+                        DadosLeitura = new UltrasonicA05Model
                         {
                             Momento = DateTime.Now,
                             Endereco = resposta[0],
@@ -145,7 +145,6 @@ namespace LanveVio.Services
                             U3 = data3,
                             U4 = data4,
                         };
-                        DadosLeitura = DadosRecebidos;
 
                         if (Variaveis.OperacaoEmAndamento.DispSen?.Dados?.ConfiguracaoSensorUltrassom != null)
                         {

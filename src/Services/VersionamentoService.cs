@@ -87,8 +87,7 @@ namespace LanveVio.Services
                 lock (_ArquivoLock)
                 {
                     var listaTemp = new List<VersaoArquivoModel>(_ArquivosVersionados);
-                    List<string> ArquivosNaoAtualizados = listaTemp.Where(x => !x.ArquivoAtualizado).Select(x => x.ArquivoDownload).ToList();
-                    return ArquivosNaoAtualizados;
+                    return listaTemp.Where(x => !x.ArquivoAtualizado).Select(x => x.ArquivoDownload).ToList();
                 }
             }
         }

@@ -442,15 +442,13 @@ namespace LanveVio.Services
         {
             // This reads 0x30 registers starting at 0x30. A change to either number changes the
             // reply size, so TamanhoEsperado in VerificaPortaWT901C must change with it.
-            byte[] Comando = ModbusService.ComandoGetParametro(
+            return ModbusService.ComandoGetParametro(
                                     slaveAddress,
                                     new ModbusParametrosModel()
                                     {
                                         N_Registros = 0x30,
                                         Registro = 0x30 //Registradores iniciais do vetor de aceleração e angulo.
                                     });
-
-            return Comando;
         }
 
         /// <summary>

@@ -56,8 +56,7 @@ namespace LanveVio.Forms.IHM
                 get
                 {
                     double CompletosSucesso = Testes.Count(x => x.Resultado == ComplementosPadrao[1]);
-                    double percentual = CompletosSucesso > 0 ? (CompletosSucesso / Testes.Count) * 100 : 0;
-                    return percentual;
+                    return CompletosSucesso > 0 ? (CompletosSucesso / Testes.Count) * 100 : 0;
                 }
             }
             /// <summary>

@@ -91,24 +91,23 @@ namespace LanveVio.Forms.Operacoes
             pnlSonarDeteccoes.Invalidate();
 
             var analisesLivox = LogsOperacao[idxMomentoAtual].LivoxLidar;
-            var gridObstaculos_Temp = gridObstaculos;
             // Columns are built once, on the first call; later calls only replace the rows.
-            if (gridObstaculos_Temp.Columns.Count == 0)
+            if (gridObstaculos.Columns.Count == 0)
             {
-                gridObstaculos_Temp.Columns.Clear();
-                gridObstaculos_Temp.Columns.Add("clDist", "Dist (m)");
-                gridObstaculos_Temp.Columns.Add("clFrente", "Frente (m)");
-                gridObstaculos_Temp.Columns.Add("clLateral", "Lat (m)");
-                gridObstaculos_Temp.Columns.Add("clW", "W (m)");
-                gridObstaculos_Temp.Columns.Add("clD", "D (m)");
-                gridObstaculos_Temp.Columns.Add("clH", "H (m)");
-                gridObstaculos_Temp.Columns.Add("clVoxels", "Voxels");
-                gridObstaculos_Temp.Columns.Add("clTempo", "t (ms)");
+                gridObstaculos.Columns.Clear();
+                gridObstaculos.Columns.Add("clDist", "Dist (m)");
+                gridObstaculos.Columns.Add("clFrente", "Frente (m)");
+                gridObstaculos.Columns.Add("clLateral", "Lat (m)");
+                gridObstaculos.Columns.Add("clW", "W (m)");
+                gridObstaculos.Columns.Add("clD", "D (m)");
+                gridObstaculos.Columns.Add("clH", "H (m)");
+                gridObstaculos.Columns.Add("clVoxels", "Voxels");
+                gridObstaculos.Columns.Add("clTempo", "t (ms)");
             }
 
             // Rows are cleared even when there is no lidar data, so an earlier moment's obstacles
             // never stay on screen.
-            gridObstaculos_Temp.Rows.Clear();
+            gridObstaculos.Rows.Clear();
 
             if (analisesLivox != null)
             {
@@ -117,7 +116,7 @@ namespace LanveVio.Forms.Operacoes
                 var orderedBboxes = analisesLivox.bboxes.OrderBy(x => x.dist_xy_m).ToList();
                 foreach (var bbox in orderedBboxes)
                 {
-                    gridObstaculos_Temp.Rows.Add(
+                    gridObstaculos.Rows.Add(
                         bbox.dist_xy_m.ToString("0.00"),
                         bbox.frente_m.ToString("0.00"),
                         bbox.cy.ToString("0.00"),

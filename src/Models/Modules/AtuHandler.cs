@@ -27,8 +27,7 @@ namespace LanveVio.Models.Modules
             short signed = (short)bruto;
             // Dividing by 100.0 rather than 100 keeps the fraction. The result always lies between
             // -327.68 and 327.67.
-            double res = signed / 100.0;
-            return res;
+            return signed / 100.0;
         }
 
         /// <summary>

@@ -243,8 +243,7 @@ namespace LanveVio.Models.Modules
                 // mapped linearly from Vmin–Vmax onto 0–_PressaoMax PSI. For example, a count of
                 // 2048 gives about 1.65 V, which gives about 63.8 PSI.
                 double VDig = FuncoesMatematicas.Map(VdigLeitura, 0, 4095, 0, 3300) / 1000;
-                double PressaoPSI = FuncoesMatematicas.Map(VDig, VMinAProut, VMaxAProut, PressaoMin, PressaoMax);
-                return PressaoPSI;
+                return FuncoesMatematicas.Map(VDig, VMinAProut, VMaxAProut, PressaoMin, PressaoMax);
             }
         }
         #endregion

@@ -107,8 +107,7 @@ namespace LanveVio.Models.Modules
 
             // ângulo equivalente: tanφ = Σ tanθ_i / n
             var mediaTangente = angs.Select(th => Math.Tan(th * Math.PI / 180.0)).Average();
-            var deg = Math.Atan(mediaTangente) * 180.0 / Math.PI;
-            return deg;
+            return Math.Atan(mediaTangente) * 180.0 / Math.PI;
         }
 
         /// <summary>

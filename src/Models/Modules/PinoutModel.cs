@@ -356,9 +356,7 @@ new PinoutModel { Controlador= TiposControladores.ESP32_WROVER,Barramento=TiposB
                 // parses to nothing makes DeserializeObject return null.
                 string old_pinout = File.ReadAllText(caminhoPinagem);
 
-                PinoutDataModel pin1 = JsonConvert.DeserializeObject<PinoutDataModel>(old_pinout);
-
-                return pin1;
+                return JsonConvert.DeserializeObject<PinoutDataModel>(old_pinout);
             }
             else
             {
@@ -426,9 +424,7 @@ new PinoutModel { Controlador= TiposControladores.ESP32_WROVER,Barramento=TiposB
                 fc++;
             }
 
-            byte[] ret = pinos.ToArray();
-            
-            return ret;
+            return pinos.ToArray();
         }
 
     }

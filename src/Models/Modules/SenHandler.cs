@@ -15,8 +15,7 @@ namespace LanveVio.Models.Modules
         {
             int intValue = (data[idx] << 8 | data[idx + 1]);
             short shortValue = (short)intValue;
-            double datad = shortValue / 100d;
-            return datad;
+            return shortValue / 100d;
         }
 
         private double ConverterBytesParaDouble32(byte[] data, int idx)

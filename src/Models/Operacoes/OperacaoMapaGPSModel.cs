@@ -228,9 +228,7 @@ namespace LanveVio.Models.Operacoes
             double velocidadeFinal = Math.Max(Controle.PercentualVelocidadeMin, velocidadeAlvo);
 
             // Each call advances the filter state once.
-            double resultado = Math.Round(Controle.FiltroVelocidade.Filtrar(velocidadeFinal), 2);
-
-            return resultado;
+            return Math.Round(Controle.FiltroVelocidade.Filtrar(velocidadeFinal), 2);
         }
 
         /// <summary>

@@ -72,8 +72,7 @@ namespace LanveVio.Models.Operadores {
       var tempo_desconectado = (DateTime.Now - momento_convertido).TotalSeconds;
       // The comparison is strict, so a gap of exactly 2 s already counts as disconnected.
       var conectado = tempo_desconectado < HeartbeatWorkers;
-      var conexao = new SaudeWorkerModel { momento = momento_convertido, frequencia = frequencia, latencia = latencia, conectado = conectado, tempo_desconectado = tempo_desconectado };
-      return conexao;
+      return new SaudeWorkerModel { momento = momento_convertido, frequencia = frequencia, latencia = latencia, conectado = conectado, tempo_desconectado = tempo_desconectado };
     }
 
     public interface IWorkerModel {
