@@ -46,10 +46,10 @@ namespace LanveVio.Models
         public bool Ativado => ConvertByteArrayToInt(GetParametroValue(0x66)) == 1;  // Obtém o valor de registro 102 
         public bool Freado => ConvertByteArrayToInt(GetParametroValue(0x6A)) == 1;  // Obtém o valor de registro 106
         /// <summary>
-        /// A register value of 1 maps to Sentido 1. Any other value, including a missing register,
-        /// maps to 2.
+        /// A register value of 1 maps to Horario. Any other value, including a missing register,
+        /// maps to Antihorario.
         /// </summary>
-        public Enums.Sentido Direcao => (Enums.Sentido)(ConvertByteArrayToInt(GetParametroValue(0x6D)) == 1 ? 1 : 2); // Obtém o valor de registro 109
+        public Enums.Sentido Direcao => ConvertByteArrayToInt(GetParametroValue(0x6D)) == 1 ? Enums.Sentido.Horario : Enums.Sentido.Antihorario; // Obtém o valor de registro 109
         public double Tensao
         {
             get

@@ -53,7 +53,7 @@ namespace LanveVio.Services
         private const double TARGET_FPS = 200;
 
         // Controle de fluxo CAN
-        private double _tokens = 200;
+        private double _tokens = _capacity;
         private const double _capacity = 200;      // burst máximo
         private const double _refillPerMs = 0.2;     // ~200 msg/s
         private DateTime _lastRefill = DateTime.UtcNow;

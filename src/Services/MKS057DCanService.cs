@@ -149,16 +149,16 @@ namespace LanveVio.Services
 
         public static void SetZero(byte idTx, byte idRx)
         {
-            EnviarComando(Dispositivo, idTx, idRx, 0x92, null, false);
+            EnviarComando(Dispositivo, idTx, idRx, (byte)MksHandler.MksFuncCode.SetZero, null, false);
         }
 
         public static void Parar(byte idTx, byte idRx, ModosControle modo = ModosControle.AnguloAbsoluto)
         {
             // The stop is sent with the same function code as the mode that started the move, with
             // a zero payload.
-            byte selectedFunctionCode = modo == ModosControle.Pulsos ? (byte)0xFD
-                                : modo == ModosControle.AnguloRelativo ? (byte)0xF4
-                                : (byte)0xF5;
+            byte selectedFunctionCode = modo == ModosControle.Pulsos ? (byte)MksHandler.MksFuncCode.ModoControlePulsos
+                                : modo == ModosControle.AnguloRelativo ? (byte)MksHandler.MksFuncCode.ModoControleAnguloRelativo
+                                : (byte)MksHandler.MksFuncCode.ModoControleAnguloAbsoluto;
             EnviarComando(Dispositivo, idTx, idRx, selectedFunctionCode, new byte[] { 0 }, false);
         }
 
@@ -190,7 +190,7 @@ namespace LanveVio.Services
                 _data.Add(_puslesB[2]);
                 _data.Add(_puslesB[1]);
                 _data.Add(_puslesB[0]);
-                EnviarComando(Dispositivo, idTx, idRx, 0xFD, _data.ToArray(), false);
+                EnviarComando(Dispositivo, idTx, idRx, (byte)MksHandler.MksFuncCode.ModoControlePulsos, _data.ToArray(), false);
             }
             else
             {
@@ -206,7 +206,7 @@ namespace LanveVio.Services
                 _data.Add(_controlOperationReserve);
                 _data.AddRange(_axisFinal);
 
-                byte _functionCode = (modo == ModosControle.AnguloRelativo) ? (byte)0xF4 : (byte)0xF5;
+                byte _functionCode = (modo == ModosControle.AnguloRelativo) ? (byte)MksHandler.MksFuncCode.ModoControleAnguloRelativo : (byte)MksHandler.MksFuncCode.ModoControleAnguloAbsoluto;
 
                 EnviarComando(Dispositivo, idTx, idRx, _functionCode, _data.ToArray(), false);
             }
@@ -215,7 +215,7 @@ namespace LanveVio.Services
         public static void AlterarStatusMotor(byte idTx, byte idRx, bool Habilitado)
         {
             byte habilitarByte = Habilitado ? (byte)0x01 : (byte)0x00;
-            EnviarComando(Dispositivo, idTx, idRx, 0xF3, new byte[] { habilitarByte }, false);
+            EnviarComando(Dispositivo, idTx, idRx, (byte)MksHandler.MksFuncCode.HabilitarMotor, new byte[] { habilitarByte }, false);
         }
         public class MksHandler : ICanMessageHandler
         {

@@ -310,7 +310,7 @@ namespace LanveVio.Models.Modules
 
         // ======= Estado =======
         public int AnguloControle { get; set; } = -1; // -1 => será FIM (0 incremental / 180 decremental no 1º ciclo)
-        private int AnguloControleMax { get; set; } = 20;
+        private int AnguloControleMax { get; set; } = AnguloControleMaxDefault;
         private bool VelOkMemo { get; set; } = true;   // começa ok
         private bool UltimoControle { get; set; } = false;
         private const int AnguloControleMaxDefault = 20;
@@ -392,7 +392,7 @@ namespace LanveVio.Models.Modules
             if (anguloInicial == -1) anguloInicial = AnguloInicial;
             // -1 means never set; the first cycle starts from the end position, 0 for incremental
             // or 180 for decremental.
-            if (AnguloControle == -1) AnguloControle = Incremental ? 0 : 180;
+            if (AnguloControle == -1) AnguloControle = Incremental ? AnguloMin : AnguloMax;
 
             int anguloAnterior = AnguloControle;
 
@@ -400,7 +400,7 @@ namespace LanveVio.Models.Modules
             if (!statusEmFreio)
             {
                 // COLAR rodas: incremental -> 0, decremental -> 180
-                AnguloControle = Incremental ? 0 : 180;
+                AnguloControle = Incremental ? AnguloMin : AnguloMax;
             }
             else
             {
@@ -410,13 +410,13 @@ namespace LanveVio.Models.Modules
                 // [initial-20, 180]. Example: decremental initial 170 gives [150, 180].
                 if (Incremental)
                 {
-                    lo = 0;
-                    hi = Clamp(anguloInicial + AnguloControleMax, 0, 180);
+                    lo = AnguloMin;
+                    hi = Clamp(anguloInicial + AnguloControleMax, AnguloMin, AnguloMax);
                 }
                 else
                 {
-                    lo = Clamp(anguloInicial - AnguloControleMax, 0, 180);
-                    hi = 180;
+                    lo = Clamp(anguloInicial - AnguloControleMax, AnguloMin, AnguloMax);
+                    hi = AnguloMax;
                 }
 
                 if (anguloSP != -1)
