@@ -248,26 +248,9 @@ namespace LanveVio.Forms.Operacoes
                     {
                         var frame = await WeedWorkerService.GetCameraFrame(CameraFrameType.Rgb);
 
-                        this.Invoke(new MethodInvoker(() =>
-                        {
-                            // Only the first soil camera receives frames, even though Load creates one
-                            // panel per camera.
-                            Panel targetPanel = FuncoesGlobais.FindControlRecursive<Panel>(flwCamerasSolo, "pnlCamSolo_" + Variaveis.OperacaoEmAndamento.DispSen.Dados.CamerasSolo[0].Name);
-                            // The previous image is disposed before the panel gets a new one, so bitmaps
-                            // from earlier frames are released.
-                            targetPanel.BackgroundImage?.Dispose();
-
-                            try
-                            {
-                                // A missing frame, or one that fails to convert, leaves the panel
-                                // without an image.
-                                targetPanel.BackgroundImage = frame?.image();
-                            }
-                            catch
-                            {
-                                targetPanel.BackgroundImage = null;
-                            }
-                        }));
+                        // Only the first soil camera receives frames, even though Load creates one
+                        // panel per camera.
+                        this.Invoke(new MethodInvoker(() => MostrarQuadro(FuncoesGlobais.FindControlRecursive<Panel>(flwCamerasSolo, "pnlCamSolo_" + Variaveis.OperacaoEmAndamento.DispSen.Dados.CamerasSolo[0].Name), frame)));
                     }
                     finally
                     {
@@ -286,43 +269,38 @@ namespace LanveVio.Forms.Operacoes
                     {
                         var frame = await VisualWorkerService.GetCameraFrame(CameraFrameType.Rgb);
 
-                        this.Invoke(new MethodInvoker(() =>
-                        {
-                            pnlCameraRua.BackgroundImage?.Dispose();
-
-                            try
-                            {
-                                pnlCameraRua.BackgroundImage = frame?.image();
-                            }
-                            catch
-                            {
-                                pnlCameraRua.BackgroundImage = null;
-                            }
-                        }));
+                        this.Invoke(new MethodInvoker(() => MostrarQuadro(pnlCameraRua, frame)));
 
                         // The segmentation frame is requested only after the RGB frame has been
                         // handled, so both panels update in sequence under one flag.
                         var frame2 = await VisualWorkerService.GetCameraFrame(CameraFrameType.Segmentacao);
 
-                        this.Invoke(new MethodInvoker(() =>
-                        {
-                            pnlDeteccoesRua.BackgroundImage?.Dispose();
-
-                            try
-                            {
-                                pnlDeteccoesRua.BackgroundImage = frame2?.image();
-                            }
-                            catch
-                            {
-                                pnlDeteccoesRua.BackgroundImage = null;
-                            }
-                        }));
+                        this.Invoke(new MethodInvoker(() => MostrarQuadro(pnlDeteccoesRua, frame2)));
                     }
                     finally
                     {
                         ReqFrameSnr = false;
                     }
                 });
+            }
+        }
+
+        /// <summary>
+        /// Shows a camera frame in a panel, on the UI thread. The previous image is disposed first,
+        /// so bitmaps from earlier frames are released; a missing frame, or one that fails to
+        /// convert, leaves the panel without an image.
+        /// </summary>
+        private static void MostrarQuadro(Panel painel, OAKCameraFrameModel frame)
+        {
+            painel.BackgroundImage?.Dispose();
+
+            try
+            {
+                painel.BackgroundImage = frame?.image();
+            }
+            catch
+            {
+                painel.BackgroundImage = null;
             }
         }
         #endregion
