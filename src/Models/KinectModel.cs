@@ -312,8 +312,6 @@ namespace LanveVio.Models
 
             List<Obstaculo> obstaculosOriginais = obstaculosSimulados.Select(o => o.Clone()).ToList();
 
-            float distanciaPercorrida = 0;
-
             int passo = 0;
 
             while (obstaculosOriginais.Any())
@@ -326,9 +324,6 @@ namespace LanveVio.Models
 
                 simulacoes.Add(sim);
 
-                // Step is in cm and distances in mm, hence the factor 10: a 10 cm step adds 100
-                // mm.
-                distanciaPercorrida += passoSimulacaoCm * 10;
 
                 // Once the nearest obstacle is within minDepth after this step, obstacles
                 // already passed are dropped and one extra step is taken towards the new nearest.

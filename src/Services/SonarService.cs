@@ -40,8 +40,6 @@ namespace LanveVio.Services {
         public List<SimulacaoDesvio> RealizarSimulacaoGranular(List<Obstaculo> obstaculosSimulados, float passoSimulacaoCm, float LimiteRiscoAceitavel) {
             List<SimulacaoDesvio> Simulacoes = new List<SimulacaoDesvio>();
             List<Obstaculo> obstaculosRestantesSimulacao = obstaculosSimulados.Select(o => o.Clone()).ToList();
-            float distanciaPercorrida = 0;
-
             int passo = 0;
 
             while (obstaculosRestantesSimulacao.Any()) {
@@ -51,8 +49,6 @@ namespace LanveVio.Services {
 
                 resultado = SimularPasso(obstaculoMaisProximo.DirecaoDesvio, obstaculoMaisProximo.AnguloParaDesvio, obstaculosRestantesSimulacao, passoSimulacaoCm, ref passo);
                 Simulacoes.Add(resultado);
-                // Kept in mm so it compares directly with DistanciaMedia_mm. A 5 cm step adds 50.
-                distanciaPercorrida += passoSimulacaoCm * 10; // para não incluir divergência de calculo, a distancia percorrida sempre aumenta o valor exato do passo
 
                 // Once the nearest obstacle is within minDepth after this step, obstacles already
                 // passed are dropped, and one more step runs against the rest within the same
