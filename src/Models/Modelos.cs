@@ -292,8 +292,9 @@ namespace LanveVio.Models
 
         public void AtualizarDados(int idxCorredor, bool bateria_liberada, bool reservatorio_liberado)
         {
-            // Does nothing when the index is at or beyond the number of corridors.
-            if (Variaveis.OperacaoEmAndamento.Trajetoria?._Corredores?.Count <= idxCorredor) return;
+            // Does nothing without a corridor list or when the index is at or beyond the number of
+            // corridors.
+            if (!(Variaveis.OperacaoEmAndamento.Trajetoria?._Corredores?.Count > idxCorredor)) return;
 
             var DistanciaCorredor = Variaveis.OperacaoEmAndamento.Trajetoria._Corredores[idxCorredor]?.DistanciaTotal ?? 0;
 

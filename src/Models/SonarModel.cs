@@ -84,11 +84,10 @@ namespace LanveVio.Models
                 else
                 {
                     // With more obstacles on the left than on the right, steer right; on a tie,
-                    // steer left. The angle is replaced only when the critical obstacle's own
-                    // choice is the opposite side.
+                    // steer left. The angle is the critical obstacle's angle for that side.
                     if (ObstaculosDetectados.Count(x => x.Aesquerda) > ObstaculosDetectados.Count(x => x.Adireita))
                     {
-                        if (ObstaculoCritico?.DirecaoDesvio == Enums.Direcao.Esquerda)
+                        if (ObstaculoCritico != null)
                         {
                             AnguloDesvio = ObstaculoCritico.AnguloParaDesvioDireita;
 
@@ -97,7 +96,7 @@ namespace LanveVio.Models
                     }
                     else
                     {
-                        if (ObstaculoCritico?.DirecaoDesvio == Enums.Direcao.Direita)
+                        if (ObstaculoCritico != null)
                         {
                             AnguloDesvio = ObstaculoCritico.AnguloParaDesvioEsquerda;
 

@@ -10,7 +10,7 @@ namespace LanveVio.Models
 {
     /// <summary>
     /// Control para desenhar bboxes AABB em vista top-down (X à frente, Y à esquerda no mundo).
-    /// No desenho, X é o pixel horizontal que cresce com Y_mundo, e X_mundo é o pixel vertical (invertido).
+    /// No desenho, X é o pixel horizontal que decresce com Y_mundo, e X_mundo é o pixel vertical (invertido).
     /// </summary>
     public class TopDownBboxView : Control
     {
@@ -184,7 +184,7 @@ namespace LanveVio.Models
             int right = (int)Math.Ceiling(RangeSideMeters);
             for (int m = left; m <= right; m++)
             {
-                float x = originPx.X + m * stepPx;
+                float x = originPx.X - m * stepPx;
                 var pen = (m % 5 == 0) ? penMajor : penMinor;
                 g.DrawLine(pen, x, originPx.Y + maxBackward, x, originPx.Y - maxForward);
                 // The 0 m label is skipped here because the horizontal loop already prints "0 m"
@@ -242,13 +242,13 @@ namespace LanveVio.Models
         /// <summary>
         /// Converte coordenadas do mundo (X à frente, Y à esquerda) em pixels:
         /// - X_world (vertical) cresce para cima -> invertendo o eixo vertical
-        /// - Y_world (horizontal) cresce para a direita
+        /// - Y_world (horizontal) cresce para a esquerda
         /// </summary>
         private PointF WorldToScreen(PointF originPx, float x_m, float y_m)
         {
-            // Positive world Y is drawn to the right of the origin. With origin (400,582) at 120
-            // px/m, x=2, y=1 maps to (520,342).
-            float px = originPx.X + y_m * PixelsPerMeter; // Y_mundo -> eixo horizontal (para a direita)
+            // Positive world Y is drawn to the left of the origin. With origin (400,582) at 120
+            // px/m, x=2, y=1 maps to (280,342).
+            float px = originPx.X - y_m * PixelsPerMeter; // Y_mundo -> eixo horizontal (para a esquerda)
             float py = originPx.Y - x_m * PixelsPerMeter; // X_mundo -> invertido (para cima)
             return new PointF(px, py);
         }

@@ -1021,8 +1021,8 @@ namespace LanveVio.Models
             int timeoutForcaParadaMs = 2000;
 
             Models.Operadores.ManagerWorkerMessageResponseComandoModel resposta = null;
-            // Any parse failure leaves resposta null. That skips applying a command and resets the
-            // no-response timer in the else branch below.
+            // Any parse failure leaves resposta null. That skips applying a command and counts as
+            // no response for the stall timer below.
             try
             {
                 string json = RedisService.Get("ctx:dados_controle");
@@ -1087,9 +1087,9 @@ namespace LanveVio.Models
                 Variaveis.OperacaoEmAndamento.AtualizaInformacoesControleOperacao();
             }
 
-            // An unchanged heartbeat starts the stall timer once and keeps its first timestamp. A
-            // changed heartbeat, or no response, clears it.
-            if (resposta != null && resposta.heartbeat == controle.heartbeat)
+            // An unchanged heartbeat, or no response, starts the stall timer once and keeps its
+            // first timestamp. A changed heartbeat clears it.
+            if (resposta == null || resposta.heartbeat == controle.heartbeat)
             {
                 if (controle.ticks_sem_resposta == DateTime.MinValue)
                 {
@@ -1437,10 +1437,10 @@ namespace LanveVio.Models
                 List<GPSModel> corredorEmOperacao = Corredores[idxCorredorAtual];
                 double orientacaoCorredor = GPSUtils.CalcularOrientacao(corredorEmOperacao[0], corredorEmOperacao[1]);
 
-                // An unknown real orientation counts as a difference of 0, which means the same
-                // direction.
-                double diferencaAngulo = Math.Abs((orientacaoCorredor - (PontoRoboInicio.Posicao?.OrientacaoReal)) ?? 0);
-                bool caminhandoMesmoSentidoCorredor = (diferencaAngulo < 180);
+                // The difference is wrapped to -180..180. An unknown real orientation counts as a
+                // difference of 0, which means the same direction.
+                double diferencaAngulo = Math.Abs((((orientacaoCorredor - (PontoRoboInicio.Posicao?.OrientacaoReal)) + 540) % 360 - 180) ?? 0);
+                bool caminhandoMesmoSentidoCorredor = (diferencaAngulo < 90);
 
 
                 // Corridors alternate direction, so for odd corridors the heading maps to the

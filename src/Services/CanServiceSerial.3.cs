@@ -670,13 +670,13 @@ namespace LanveVio.Services
                 return;
             }
 
-            // Reopen when both directions have been idle over 1 s, when nothing has been received
-            // for over 5 s, or when a port error or pin event set the flag. All of this applies
-            // only while IsConnected is true.
+            // Reopen while IsConnected is true when both directions have been idle over 1 s or
+            // nothing has been received for over 5 s, and in any case when a port error or pin
+            // event set the flag (those events also clear IsConnected).
             bool precisaReabrir =
-                IsConnected && (((agora - _ultimoTx).TotalSeconds > 1 && (agora - _ultimoRx).TotalSeconds > 1
+                IsConnected && ((agora - _ultimoTx).TotalSeconds > 1 && (agora - _ultimoRx).TotalSeconds > 1
                 || (agora - _ultimoRx).TotalSeconds > 5)
-                || _precisaReabrir);
+                || _precisaReabrir;
 
             if (precisaReabrir)
             {

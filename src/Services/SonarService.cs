@@ -321,8 +321,7 @@ namespace LanveVio.Services {
             double tolerancia = 100; // Valor de tolerância para considerar objetos próximos
 
 
-            // There is no break after a match, so a cell is added to every group holding a cell
-            // within 100 mm of its depth.
+            // A cell joins the first group holding a cell within 100 mm of its depth.
             foreach (var sub in subdivisoes.Where(x => x.ObstaculoDetectado)) {
                 bool agrupado = false;
 
@@ -331,6 +330,7 @@ namespace LanveVio.Services {
                     if (grupo.Any(x => Math.Abs(x.ProfundidadeMedia - sub.ProfundidadeMedia) <= tolerancia)) {
                         grupo.Add(sub);
                         agrupado = true;
+                        break;
                     }
                 }
 

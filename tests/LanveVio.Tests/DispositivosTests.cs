@@ -234,6 +234,24 @@ namespace LanveVio.Tests
         }
 
         /// <summary>
+        /// Na vista de cima dos Resultados, uma caixa do lidar à esquerda do robô (Y positivo) fica
+        /// à esquerda dele no desenho.
+        /// </summary>
+        [Fact]
+        public void VistaDeCimaDesenhaAEsquerdaOQueEstaAEsquerdaDoRobo()
+        {
+            using var vista = new TopDownBboxView { Width = 800, Height = 600, ShowGrid = false, ShowLabels = false };
+            vista.SetBboxes(new[] { new LivoxBboxModel { cx = 2, cy = 1, d = 0.5, w = 0.5, h = 0.5 } });
+            using var imagem = new System.Drawing.Bitmap(800, 600);
+            using (var g = System.Drawing.Graphics.FromImage(imagem))
+                typeof(TopDownBboxView).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(vista, new object[] { new PaintEventArgs(g, new System.Drawing.Rectangle(0, 0, 800, 600)) });
+            var colunas = Enumerable.Range(0, 800).Where(x => Enumerable.Range(0, 600).Any(y => imagem.GetPixel(x, y).ToArgb() == System.Drawing.Color.Lime.ToArgb())).ToList();
+            Assert.NotEmpty(colunas);
+            Assert.True(colunas.Max() < 400, string.Join(",", colunas));
+        }
+
+        /// <summary>
         /// O plano escolhido no Carregar da parametrização passa a ser a operação, e a tela mostra
         /// os valores dele.
         /// </summary>

@@ -308,6 +308,25 @@ namespace LanveVio.Tests
             });
         }
 
+        /// <summary>
+        /// O diagnóstico dos sinaleiros, pelo seu botão, vai até o fim (uma luz que não iniciou
+        /// só falha nas suas linhas) e a tela fecha depois dele.
+        /// </summary>
+        [Fact]
+        public void DiagnosticoDosSinaleirosConcluiEATelaFecha()
+        {
+            NaUI(() =>
+            {
+                var tela = Abrir(typeof(frmDiagnosticos), () => Botao(principal, "btnTela4").PerformClick());
+                tela.Controls.Find("tabControl1", true).OfType<TabControl>().Single().SelectedIndex = 6;
+                var dialogos = ResponderDialogos(() => Clicar(tela.Controls.Find("picIniciarDiagnostico", true).Single()), "Sim", "OK");
+                Assert.StartsWith("Diagnóstico Concluído", dialogos[1]);
+                Clicar(tela.Controls.Find("picVoltar", true).Single());
+                Rodar(150);
+                Assert.False(tela.Visible);
+            });
+        }
+
         [Theory]
         [InlineData(T_Code.Mvd, typeof(frmMvdConfig))]
         [InlineData(T_Code.Atu, typeof(frmAtuConfig))]

@@ -317,51 +317,56 @@ namespace LanveVio.Forms.IHM
             // Diagnosticando block the buttons.
             Diagnostico.EmAndamento = true;
 
-            // PULVERIZADOR
-            if (idx == 0)
+            try
             {
-                Sucesso = await IniciarDiagnosticoPulverizador(Diagnostico);
+                // PULVERIZADOR
+                if (idx == 0)
+                {
+                    Sucesso = await IniciarDiagnosticoPulverizador(Diagnostico);
+                }
+                // MOVIMENTACAO
+                else if (idx == 1)
+                {
+                    Sucesso = await IniciarDiagnosticoMovimentacao(Diagnostico);
+                }
+                // DIRECIONAL
+                else if (idx == 2)
+                {
+                    Sucesso = await IniciarDiagnosticoDirecional(Diagnostico);
+                }
+                // SENSORIAMENTO
+                else if (idx == 3)
+                {
+                    Sucesso = await IniciarDiagnosticoSensoriamento(Diagnostico);
+                }
+                // COMUNICACAO
+                else if (idx == 4)
+                {
+                    Sucesso = await IniciarDiagnosticoComunicacao(Diagnostico);
+                }
+                // CAMERAS
+                else if (idx == 5)
+                {
+                    Sucesso = await IniciarDiagnosticoCameras(Diagnostico);
+                }
+                // SINALEIROS
+                else if (idx == 6)
+                {
+                    Sucesso = await IniciarDiagnosticoSinaleiros(Diagnostico);
+                }
+                // RELES
+                else if (idx == 7)
+                {
+                    Sucesso = await IniciarDiagnosticoReles(Diagnostico);
+                }
             }
-            // MOVIMENTACAO
-            else if (idx == 1)
+            finally
             {
-                Sucesso = await IniciarDiagnosticoMovimentacao(Diagnostico);
+                // The module is marked concluded even when its routine returned early or threw, so
+                // its rating is then computed from whichever rows were filled, and a new run can start.
+                Diagnostico.Concluido = true;
+                Diagnostico.EmAndamento = false;
             }
-            // DIRECIONAL
-            else if (idx == 2)
-            {
-                Sucesso = await IniciarDiagnosticoDirecional(Diagnostico);
-            }
-            // SENSORIAMENTO
-            else if (idx == 3)
-            {
-                Sucesso = await IniciarDiagnosticoSensoriamento(Diagnostico);
-            }
-            // COMUNICACAO
-            else if (idx == 4)
-            {
-                Sucesso = await IniciarDiagnosticoComunicacao(Diagnostico);
-            }
-            // CAMERAS
-            else if (idx == 5)
-            {
-                Sucesso = await IniciarDiagnosticoCameras(Diagnostico);
-            }
-            // SINALEIROS
-            else if (idx == 6)
-            {
-                Sucesso = await IniciarDiagnosticoSinaleiros(Diagnostico);
-            }
-            // RELES
-            else if (idx == 7)
-            {
-                Sucesso = await IniciarDiagnosticoReles(Diagnostico);
-            }
-
-            // The module is marked concluded even when its routine returned early, so its rating
-            // is then computed from whichever rows were filled.
-            Diagnostico.Concluido = true;
-            Diagnostico.EmAndamento = false;
 
             return Sucesso;
         }
@@ -497,6 +502,7 @@ namespace LanveVio.Forms.IHM
             var Dispositivo = Variaveis.DispositivosConectados.FirstOrDefault(x => x.Dispositivo == T_Code.Atu) as DispositivosService<AtuadorModel>;
             bool Inicializado = Dispositivo != null && Dispositivo.Dados.ConexaoAtiva;
             idx = PreencheDadosLinha(grid, Testes, idx, Inicializado ? 1 : 0);
+            if (Dispositivo == null) { return false; }
 
             //Bomba Hidráulica Inicializado
             var Bomba = Dispositivo.Dados.BombasPressurizadoras.FirstOrDefault();
@@ -791,8 +797,8 @@ namespace LanveVio.Forms.IHM
 
                 //Tensao
                 var SensorAB7V2 = Modulo_Sen.Sensores.FirstOrDefault(x => x.ID == "AB7V2");
-                double CorrenteFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor : -1;
-                double TensaoFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor : -1;
+                double CorrenteFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Corrente).atual.valor ?? -1 : -1;
+                double TensaoFreio = SensorAB7V2 != null ? (dynamic)SensorAB7V2.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.Tensao).atual.valor ?? -1 : -1;
 
                 //Desativar
                 var (desatuar, angDesativar) = Modulo.MovMotor.ConfigFreio.AtualizarDadosFreio(false, 0, -1);
@@ -1410,7 +1416,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoSinaleiro(Dispositivo, Sinaleiro, true, 1000);
                 }
 
-                StatusLED Status = (dynamic)Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
+                StatusLED? Status = (dynamic)Sinaleiro.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.StatusLEDLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == StatusLED.Aceso) ? 1 : -1);
 
                 if (Iniciado)
@@ -1489,7 +1495,7 @@ namespace LanveVio.Forms.IHM
                     await EnviarComandoRele(Dispositivo, Rele, true, 1000);
                 }
 
-                Estado Status = (dynamic)Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
+                Estado? Status = (dynamic)Rele.ValoresLeituras.FirstOrDefault(x => x.funcao == FuncoesPinout.EstadoLeitura).atual.valor;
                 idx = PreencheDadosLinha(grid, Testes, idx, (Iniciado && Status == Estado.Ligado) ? 1 : -1);
 
                 if (Iniciado)

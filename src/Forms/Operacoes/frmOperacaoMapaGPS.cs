@@ -143,8 +143,8 @@ namespace LanveVio.Forms.Operacoes
 
                 // This branch keys on the caption text, so it must match the strings set in
                 // AtualizaComponentesOperacao exactly; otherwise a click would try to start
-                // instead of finish.
-                if (btnIniciarOperacao.Text == "Finalizar Operação")
+                // instead of finish. The caption is read and written on the UI thread.
+                if ((string)btnIniciarOperacao.Invoke(new Func<string>(() => btnIniciarOperacao.Text)) == "Finalizar Operação")
                 {
                     await Variaveis.OperacaoEmAndamento.FinalizarOperacao();
 
@@ -166,7 +166,7 @@ namespace LanveVio.Forms.Operacoes
 
                 // This runs after either branch, so the caption follows whatever state
                 // IniciarOperacao or FinalizarOperacao left behind.
-                AtualizaComponentesOperacao();
+                btnIniciarOperacao.Invoke(new MethodInvoker(AtualizaComponentesOperacao));
             });
 
         }
@@ -184,11 +184,13 @@ namespace LanveVio.Forms.Operacoes
         /// <summary>
         /// Each nozzle is projected into a log model for drawing. StatusBico is true when the
         /// nozzle's EstadoLeitura reading is Ligado; the pump counts as on while its power reading
-        /// is above 0, as in the manual operation screen.
+        /// is above 0, as in the manual operation screen. Without an actuator device nothing is
+        /// drawn.
         /// </summary>
         private void pnlAtuadores_Paint(object sender, PaintEventArgs e)
         {
-            AtuadorModel atuador = Variaveis.OperacaoEmAndamento.DispAtu.Dados;
+            AtuadorModel atuador = Variaveis.OperacaoEmAndamento.DispAtu?.Dados;
+            if (atuador == null) return;
 
             AtuadorFuncoesGerais.DesenharAtuadores(
                 pnlAtuadores,

@@ -107,10 +107,11 @@ namespace LanveVio.Forms.Operacoes {
             this.picMapaCalor.Image = CarregarImagemCamera(this.pathImagensCaminho, "_heatmap");
             //Mostra o radar do sonar
             this.picSonarRadar.Image = CarregarImagemCamera(this.pathImagensCaminho, "_radar");
-            // With the grid option checked, the radar image is disposed while still assigned to
-            // the picture box.
+            // With the grid option checked, the radar image is disposed and taken off the picture
+            // box, so no repaint draws a disposed image.
             if (this.chbGrade.Checked) {
                 this.picSonarRadar.Image?.Dispose();
+                this.picSonarRadar.Image = null;
             }
         }
         private void AtualizarInformacoesCameraCaminho() {

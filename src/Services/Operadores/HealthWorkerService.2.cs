@@ -689,8 +689,8 @@ namespace LanveVio.Services.Operadores
             string canKey = RedisService.ModKey(Enums.T_Code.Can);
             RedisService.AtualizarCampos(canKey,
                 ("timestamp", timestampRegistro),
-                ("conectado", canService.Iniciado),
-                ("iniciado", canService.IsConnected),
+                ("conectado", canService.IsConnected),
+                ("iniciado", canService.Iniciado),
                 ("executando", SerialService.DispositivosMapeados.Any(x => SerialService.DispositivosCan.Contains(x.Dispositivo))),
                 ("erros_criticos", canService.ErrosCriticos),
                 ("freq_tx", canService.FreqTx),
