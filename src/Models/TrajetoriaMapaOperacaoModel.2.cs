@@ -1437,9 +1437,9 @@ namespace LanveVio.Models
                 List<GPSModel> corredorEmOperacao = Corredores[idxCorredorAtual];
                 double orientacaoCorredor = GPSUtils.CalcularOrientacao(corredorEmOperacao[0], corredorEmOperacao[1]);
 
-                // The difference is wrapped to -180..180. An unknown real orientation counts as a
-                // difference of 0, which means the same direction.
-                double diferencaAngulo = Math.Abs((((orientacaoCorredor - (PontoRoboInicio.Posicao?.OrientacaoReal)) + 540) % 360 - 180) ?? 0);
+                // The difference is taken in -180..180. An unknown position counts as a difference
+                // of 0, which means the same direction.
+                double diferencaAngulo = Math.Abs(PontoRoboInicio.Posicao == null ? 0 : GPSUtils.CalcularDiferencaAngulo(orientacaoCorredor, PontoRoboInicio.Posicao.OrientacaoReal));
                 bool caminhandoMesmoSentidoCorredor = (diferencaAngulo < 90);
 
 
